@@ -1,0 +1,11 @@
+using UnityEngine;
+
+[System.Serializable]
+public class BillboardJustDoBillboardFFS : MonoBehaviour
+{
+	public
+ 	virtual void Update()
+	{
+		transform.LookAt(Camera.main.transform);
+	}
+}

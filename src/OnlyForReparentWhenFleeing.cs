@@ -1,0 +1,12 @@
+using UnityEngine;
+
+
+[System.Serializable]
+public class OnlyForReparentWhenFleeing : MonoBehaviour {
+
+ public TheKingsSpeech kS;
+
+ public void  DoTheThing (){
+  kS.ReparentToFleeing();
+ }
+}

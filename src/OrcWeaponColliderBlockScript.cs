@@ -1,0 +1,104 @@
+using UnityEngine;
+
+[System.Serializable]
+public class OrcWeaponColliderBlockScript : MonoBehaviour{
+
+public GameObject orcBaseObject;
+	
+public Component orcCombatBehaviour;
+public Component enemyGeneralBehaviour;
+
+public GameObject sparks;
+public GameObject armStructure;
+ArmMove armMove;
+
+GameObject sparksGameObject;
+
+public virtual void  Awake (){
+	armMove = (ArmMove)((GlobalGameControls)GameObject.Find("GlobalFunctions").GetComponent(typeof(GlobalGameControls))).armStructure.GetComponent(typeof(ArmMove));
+}
+
+public virtual void  Start (){
+	orcCombatBehaviour = (OrcCombatBehaviour)orcBaseObject.GetComponent(typeof(OrcCombatBehaviour));
+	enemyGeneralBehaviour = (EnemyGeneralBehaviour)orcBaseObject.GetComponent(typeof(EnemyGeneralBehaviour));
+
+}
+
+public virtual void DoExtraordinaryParry (Vector3 pos){
+	if(ArmMove.swinging && ((OrcCombatBehaviour)orcCombatBehaviour).parrying){
+		print(Time.time+" EXTRAORDINARY PARRY");
+		if(!armMove.takingParry){
+			armMove.takingParry = true;
+			if(sparksGameObject) Destroy(sparksGameObject);
+			GameObject usedPrefab = sparks;
+			if(((EnemyGeneralBehaviour)enemyGeneralBehaviour).isZombie) usedPrefab = armMove.bloodSparks;
+			sparksGameObject = (GameObject)Instantiate(usedPrefab, pos, Quaternion.identity);
+			sparksGameObject.transform.parent = Camera.main.transform;
+			Vector3 sparksAngles = sparksGameObject.transform.localEulerAngles;
+			sparksAngles.x = 315;
+			sparksGameObject.transform.localEulerAngles = sparksAngles;
+			if(Random.Range(0.0f, 1.0f) > 0.5f){
+				sparksAngles = sparksGameObject.transform.localEulerAngles;
+				sparksAngles.y = 180;
+				sparksGameObject.transform.localEulerAngles = sparksAngles;
+				}
+			sparksGameObject.transform.parent = transform.root;
+			armMove.startTakeParryPushback();
+			((OrcCombatBehaviour)orcCombatBehaviour).StartParryPushback(pos);	
+		}
+	}
+}
+
+public virtual void  OnCollisionEnter (Collision  collision){
+	if(collision.gameObject.layer == 17/*WEAPONS*/){
+		var contactPoint = collision.contacts[0];
+		var pushPoint = contactPoint.point;
+		if(ArmMove.swinging && ((OrcCombatBehaviour)orcCombatBehaviour).parrying && !armMove.takingParry){
+			armMove.takingParry = true;
+			if(sparksGameObject) Destroy(sparksGameObject);
+			GameObject usedPrefab = sparks;
+			if(((EnemyGeneralBehaviour)enemyGeneralBehaviour).isZombie) usedPrefab = armMove.bloodSparks;
+			sparksGameObject = (GameObject)Instantiate(usedPrefab, pushPoint, Quaternion.identity);
+			sparksGameObject.transform.parent = Camera.main.transform;
+			Vector3 sparksAngles = sparksGameObject.transform.localEulerAngles;
+			sparksAngles.x = 315;
+			sparksGameObject.transform.localEulerAngles = sparksAngles;
+			if(Random.Range(0.0f, 1.0f) > 0.5f){
+				sparksAngles = sparksGameObject.transform.localEulerAngles;
+				sparksAngles.y = 180;
+				sparksGameObject.transform.localEulerAngles = sparksAngles;
+				}
+			sparksGameObject.transform.parent = transform.root;
+			armMove.startTakeParryPushback();
+			((OrcCombatBehaviour)orcCombatBehaviour).StartParryPushback(pushPoint);	
+		}
+	}
+}
+
+public virtual void  OnCollisionStay (Collision  collision){
+	if(collision.gameObject.layer == 17/*WEAPONS*/){
+		var contactPoint = collision.contacts[0];
+		var pushPoint = contactPoint.point;
+		if(ArmMove.swinging && ((OrcCombatBehaviour)orcCombatBehaviour).parrying && !armMove.takingParry){
+			armMove.takingParry = true;
+			if(sparksGameObject) Destroy(sparksGameObject);
+			GameObject usedPrefab = sparks;
+			if(((EnemyGeneralBehaviour)enemyGeneralBehaviour).isZombie) usedPrefab = armMove.bloodSparks;
+			sparksGameObject = (GameObject)Instantiate(usedPrefab, pushPoint, Quaternion.identity);
+			sparksGameObject.transform.parent = Camera.main.transform;
+			Vector3 sparksAngles = sparksGameObject.transform.localEulerAngles;
+			sparksAngles.x = 315;
+			sparksGameObject.transform.localEulerAngles = sparksAngles;
+			if(Random.Range(0.0f, 1.0f) > 0.5f){
+				sparksAngles = sparksGameObject.transform.localEulerAngles;
+				sparksAngles.y = 180;
+				sparksGameObject.transform.localEulerAngles = sparksAngles;
+				}
+			sparksGameObject.transform.parent = transform.root;
+			armMove.startTakeParryPushback();
+			((OrcCombatBehaviour)orcCombatBehaviour).StartParryPushback(pushPoint);	
+		}
+	}
+}
+
+} /*class OrcWeaponColliderBlockScript*/

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+[System.Serializable]
+public class PointToChild : MonoBehaviour {
+	public GameObject thing;
+	
+	
+}

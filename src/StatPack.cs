@@ -1,0 +1,8 @@
+using UnityEngine;
+
+[System.Serializable]
+public class StatPack {
+	public StatVonSteam stt;
+	public float val;
+	public bool unique;
+}

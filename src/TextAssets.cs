@@ -1,0 +1,12 @@
+using System;
+using UnityEngine;
+
+[Serializable]
+public class TextAssets
+{
+    public TextAsset[] y;
+
+    public TextAssets()
+    {
+    }
+}
