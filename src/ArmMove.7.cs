@@ -122,46 +122,6 @@ public partial class ArmMove : MonoBehaviour{
 		moveToRunning = false;
 	}
 	
-	// Effects: Makes ACTUAL move from current angles to destination angles
-	IEnumerator MoveTo(ArmAngles destination, float runtime)
-	{
-		ArmAngles inAngles = GetAngles();
-		ArmAngles newAngles = new ArmAngles();
-		ArmAngles targetAngles = new ArmAngles();
-		float time = runtime;
-		targetAngles = MakeRightAngles(destination);
-		newAngles = Differences(inAngles, targetAngles);
-		newAngles = MakeRightAngles(newAngles);
-		ArmAngles speed = new ArmAngles();
-		speed.upperArm = newAngles.upperArm / time;
-		speed.forearm = newAngles.forearm / time;
-		speed.hand = newAngles.hand / time;
-		speed.weapon = newAngles.weapon / time;
-		ArmAngles working = new ArmAngles();
-		moveToRunning = true;
-		int i = 0;
-		while (GetAngles().upperArm.x != destination.upperArm.x && moveToRunning && i < 300)
-		{
-			i++;
-
-			working.upperArm = new Vector3(Mathf.MoveTowardsAngle(working.upperArm.x, destination.upperArm.x, speed.upperArm.x*Time.deltaTime),
-			                               Mathf.MoveTowardsAngle(working.upperArm.y, destination.upperArm.y, speed.upperArm.y*Time.deltaTime),
-			                               Mathf.MoveTowardsAngle(working.upperArm.z, destination.upperArm.z, speed.upperArm.z*Time.deltaTime));
-			working.forearm = new Vector3(Mathf.MoveTowardsAngle(working.forearm.x, destination.forearm.x, speed.forearm.x*Time.deltaTime),
-			                              Mathf.MoveTowardsAngle(working.forearm.y, destination.forearm.y, speed.forearm.y*Time.deltaTime),
-			                              Mathf.MoveTowardsAngle(working.forearm.z, destination.forearm.z, speed.forearm.z*Time.deltaTime));
-			working.hand = new Vector3(Mathf.MoveTowardsAngle(working.hand.x, destination.hand.x, speed.hand.x*Time.deltaTime),
-			                           Mathf.MoveTowardsAngle(working.hand.y, destination.hand.y, speed.hand.y*Time.deltaTime),
-			                           Mathf.MoveTowardsAngle(working.hand.z, destination.hand.z, speed.hand.z*Time.deltaTime));
-			working.weapon = new Vector3(Mathf.MoveTowardsAngle(working.weapon.x, destination.weapon.x, speed.weapon.x*Time.deltaTime),
-			                             Mathf.MoveTowardsAngle(working.weapon.y, destination.weapon.y, speed.weapon.y*Time.deltaTime),
-			                             Mathf.MoveTowardsAngle(working.weapon.z, destination.weapon.z, speed.weapon.z*Time.deltaTime));
-			SetAngles(working);
-
-			yield return new WaitForEndOfFrame();
-		}
-		moveToRunning = false;
-	}
 	
 	// Effects: Moves between any arm angles at varying speed
 	IEnumerator MoveToSmart(ArmAngles angles, float speed)

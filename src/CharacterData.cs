@@ -6,7 +6,6 @@ using Boo.Lang.Runtime;
 using System.Collections;
 using System.Collections.Generic;
 
-[Serializable]
 public partial class CharacterData : MonoBehaviour
 {
 	private int aggroedNMEs;

@@ -13,7 +13,6 @@ using UnityEngine;
 using UnityScript.Lang;
 using Array = UnityScript.Lang.Array;
 
-[System.Serializable]
 public partial class WorldFunctions : MonoBehaviour
 {
     /// <summary>

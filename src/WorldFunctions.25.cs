@@ -276,10 +276,6 @@ public partial class WorldFunctions : MonoBehaviour
 		}
 	}
 
-	private static object GetMember(object target, string name)
-	{
-		return UnityScript.Lang.UnityRuntimeServices.GetProperty(target, name);
-	}
 
 	private static float NumberOf(object target, string name)
 	{
@@ -291,8 +287,4 @@ public partial class WorldFunctions : MonoBehaviour
 		return Boo.Lang.Runtime.RuntimeServices.GetSlice(target, string.Empty, new object[] { index });
 	}
 
-	private static int AuxValue(Room room, int row, int column)
-	{
-		return System.Convert.ToInt32(GetItem(room.auxArray[row], column));
-	}
 }

@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityScript.Lang;
 
-[System.Serializable]
 public partial class WorldFunctions : MonoBehaviour {
 
 	public virtual void AddObjectsAndEnemiesToRoom(Floor floor, Room room, WorldParameters worldParameters) {

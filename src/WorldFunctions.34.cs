@@ -3,7 +3,6 @@ using UnityEngine;
 using UnityScript.Lang;
 using Boo.Lang.Runtime;
 
-[Serializable]
 public partial class WorldFunctions : MonoBehaviour
 {
     public UnityScript.Lang.Array UpperArcadePositions(Room room, Vector3 primeRE)

@@ -9,7 +9,6 @@
  */
 using UnityEngine;
 
-[System.Serializable]
 public partial class WorldFunctions : MonoBehaviour
 
 {

@@ -13,16 +13,8 @@ using UnityEngine;
 using System.Collections;
 using System;
 
-[Serializable]
 
 public partial class WorldFunctions : MonoBehaviour {
-	//read a numeric entry out of one of a room's aux records
-	private float AuxValue(object entry, int index)
-	{
-		// The entry must be an IList whose element at index converts to a number; a failed cast or
-		// an index out of range throws.
-		return Convert.ToSingle(((IList)entry)[index]);
-	}
 
 	//generate a catwalk auxArray for a room that has a specified upperArcade style.  Used both for making upperArcades at runtime and when editing rooms.
 	// 1: 2 corners, 2: middle

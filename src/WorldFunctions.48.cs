@@ -140,13 +140,5 @@ public partial class WorldFunctions : MonoBehaviour
         return conditionTile2;
     }
 
-    static float AuxFloat(object list, int index)
-    {
-        return System.Convert.ToSingle(((Array) list)[index]);
-    }
 
-    static int AuxInt(object list, int index)
-    {
-        return System.Convert.ToInt32(((Array) list)[index]);
-    }
 }

@@ -1,0 +1,8 @@
+using UnityEngine;
+using UnityScript.Lang;
+using System;
+
+[Serializable]
+public class RoomDetailTypeRates
+{
+}
