@@ -60,7 +60,7 @@ public class CharacterCreation : MonoBehaviour {
 	
 	
 	public void Initialize () {
-		if ((bool)globalGameControls.doingVeteranStart) {
+		if ((bool)GlobalGameControls.doingVeteranStart) {
 			currentCharData = (NewCharData)globalGameControls.saveLoad.GetActiveNewCharData ();
 			SetHeadImage (currentCharData.raceIndex, currentCharData.headIndex);
 			SetHeadColor (currentCharData.raceIndex, currentCharData.colorIndex);
@@ -88,7 +88,7 @@ public class CharacterCreation : MonoBehaviour {
 			buttonRandom.SetActive (true);
 			textAreaCollider.collider.enabled = true;
 			for (int i = 0; i < sliderStuffDepth.Length; i++)
-				sliderStuffDepth [i].SetActive ((bool)globalGameControls.dungeonDepthSliderEnabled);
+				sliderStuffDepth [i].SetActive ((bool)GlobalGameControls.dungeonDepthSliderEnabled);
 			textArea.Initiate ();
 			Randomize (true);
 		}
@@ -100,7 +100,7 @@ public class CharacterCreation : MonoBehaviour {
 		currentCharData = new NewCharData ();
 		UnityScript.Lang.Array availableRaces = new UnityScript.Lang.Array ();
 		for (int i = 0; i < characterData.races.Length; i++)
-			if ((bool)globalGameControls.racesUnlocked [i])
+			if ((bool)GlobalGameControls.racesUnlocked [i])
 				availableRaces.Push (i);
 		currentCharData.raceIndex = (int)availableRaces [UnityEngine.Random.Range (0, availableRaces.length)];
 		currentCharData.headIndex = UnityEngine.Random.Range (0, characterData.races [currentCharData.raceIndex].texHeads.Length);
@@ -172,10 +172,10 @@ public class CharacterCreation : MonoBehaviour {
 		case 0:
 			currentCharData.raceIndex = raceOrder [(int)Mathf.RoundToInt ((float)((float)knobPosPercent * (characterData.races.Length - .5001f)))];
 			sliderTexts [0].text = (raceOrderInv [currentCharData.raceIndex] + 1).ToString ("#");
-			buttonStart.SetActive ((bool)globalGameControls.racesUnlocked [currentCharData.raceIndex]);
-			buttonFrontStart.SetActive ((bool)globalGameControls.racesUnlocked [currentCharData.raceIndex]);
-			buttonStartText.SetActive ((bool)globalGameControls.racesUnlocked [currentCharData.raceIndex]);
-			if ((bool)!globalGameControls.racesUnlocked [currentCharData.raceIndex]) {
+			buttonStart.SetActive ((bool)GlobalGameControls.racesUnlocked [currentCharData.raceIndex]);
+			buttonFrontStart.SetActive ((bool)GlobalGameControls.racesUnlocked [currentCharData.raceIndex]);
+			buttonStartText.SetActive ((bool)GlobalGameControls.racesUnlocked [currentCharData.raceIndex]);
+			if ((bool)!GlobalGameControls.racesUnlocked [currentCharData.raceIndex]) {
 				headImage.renderer.material.SetTexture ("_Diffuse", lockedHeadTex);
 				headImage.renderer.material.SetTexture ("_ColorAlpha", colorAlphaEmpty);
 				headText.text = String.Empty;
@@ -354,11 +354,11 @@ public class CharacterCreation : MonoBehaviour {
 						draggedSlider = i;
 			} else {
 				if (clickedButton == buttonStart) {
-					if (!(bool)globalGameControls.racesUnlocked [currentCharData.raceIndex])
+					if (!(bool)GlobalGameControls.racesUnlocked [currentCharData.raceIndex])
 						return;
 					
 					currentCharData.name = enteredNameText.text;
-					if (!(bool)globalGameControls.dungeonDepthSliderEnabled) {
+					if (!(bool)GlobalGameControls.dungeonDepthSliderEnabled) {
 						currentCharData.dungeonDepth = (int)globalGameControls.defaultDungeonDepth;
 						currentCharData.depthBracket = 0;
 					} else if (currentCharData.depthBracket == -1)
@@ -368,12 +368,12 @@ public class CharacterCreation : MonoBehaviour {
 					Camera.main.gameObject.audio.PlayOneShot ((AudioClip)globalGameControls.sounds.menuButton);
 					if ((bool)globalGameControls.forceBossRoom)
 						currentCharData.storyProgress = 9;
-					mainMenuFunctions.StartGame (currentCharData.Clone ());
+					mainMenuFunctions.StartCoroutine (mainMenuFunctions.StartGame (currentCharData.Clone ()));
 				} else if (clickedButton == buttonRandom) {
 					Randomize (false);
 					Camera.main.gameObject.audio.PlayOneShot ((AudioClip)globalGameControls.sounds.menuButton);
 				} else if (clickedButton == buttonBack) {
-					globalGameControls.doingVeteranStart = false;
+					GlobalGameControls.doingVeteranStart = false;
 					mainMenuFunctions.HideCharacterCreation ();
 					Camera.main.gameObject.audio.PlayOneShot ((AudioClip)globalGameControls.sounds.menuButton);
 				} else if (clickedButton == checkboxPermadeath)

@@ -36,7 +36,7 @@ public class DeathPrompt : MonoBehaviour {
 	    	Physics.Raycast(ray, out hit, 1000, layerMask)){
 
 			if (hit.transform.gameObject == buttonLoad) {
-				saveLoad.LoadActiveSavegame();
+				saveLoad.StartCoroutine(saveLoad.LoadActiveSavegame());
 				text.SetActive(false);
 				gameObject.SetActive(false);
 			}

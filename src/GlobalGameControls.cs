@@ -78,7 +78,7 @@ public class GlobalGameControls : MonoBehaviour{
 	[NonSerialized]
 	public static Component enemyFunctions;
 	[NonSerialized]
-	public static Component inventory;
+	public static Inventory inventory;
 	[NonSerialized]
 	public static Component comboGraphics;
 	public KeyboardInterface keyboardInterface;
@@ -91,11 +91,11 @@ public class GlobalGameControls : MonoBehaviour{
 	[NonSerialized]
 	public static Component armMove;
 	[NonSerialized]
-	public static Component messageText;
+	public static MessageText messageText;
 	public BossHPBarScript bossHPBarScript;
 	private Component hintsFunctions;
 	[NonSerialized]
-	public static Component mainMenuFunctions;
+	public static MainMenu mainMenuFunctions;
 	public AnimationCurve universalCurve;
 	public AnimationCurve universalCurveLesser;
 	public float evaluationMax = 100;
@@ -449,11 +449,11 @@ public class GlobalGameControls : MonoBehaviour{
 	private float movementSpeedMultiFreeze = 1;
 	public GameObject combo;
 	[NonSerialized]
-	public static Component itemFunctions;
+	public static ItemFunctions itemFunctions;
 	public PopUpScroll popUpScroll;
-	public Component characterData;
+	public CharacterData characterData;
 	public CharacterCreation characterCreation;
-	public Component worldFunctions;
+	public WorldFunctions worldFunctions;
 	public Component waypointPathfinder;
 	public Character testCharacter;
 	public WorldParameters testWorldParameters;

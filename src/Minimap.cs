@@ -99,7 +99,7 @@ public class Minimap : MonoBehaviour {
 		gOGrid = new GameObject[floor.mapGrid.GetLength(0), floor.mapGrid.GetLength(1)];
 		
 		if (worldFunctions.doingBossRoom){
-			prefabToPlace = worldFunctions.activeFloor.type.bossMapPrefab;
+			prefabToPlace = WorldFunctions.activeFloor.type.bossMapPrefab;
 			gOGrid[0, 0] = (GameObject)Instantiate(prefabToPlace, Vector3.zero, Quaternion.identity);
 			gOGrid[0, 0].transform.parent = tilesParent;
 			gOGrid[0, 0].transform.localPosition = Vector3.zero;
@@ -251,7 +251,7 @@ public class Minimap : MonoBehaviour {
 		}
 	}
 	public bool IsCaveWall(int x, int y){
-		var floor = worldFunctions.activeFloor;
+		var floor = WorldFunctions.activeFloor;
 		if (floor.grid[x, y] == 3 && floor.rooms[floor.indexGrid[x, y]].detailType.architectureType == ArchitectureType.Cave && floor.rooms[floor.indexGrid[x, y]].miniMaze[x - floor.rooms[floor.indexGrid[x, y]].originX, y - floor.rooms[floor.indexGrid[x, y]].originY]){
 			return true;
 		}
@@ -403,7 +403,7 @@ public class Minimap : MonoBehaviour {
 	
 	//checks a grid position to see if its a floor object
 	public bool Walkable(int x, int y){
-		var floor = worldFunctions.activeFloor;
+		var floor = WorldFunctions.activeFloor;
 		if (x >= floor.grid.GetLength(0) || x < 0){
 			return false;
 		}else if (y >= floor.grid.GetLength(1) || y < 0){
@@ -444,7 +444,7 @@ public class Minimap : MonoBehaviour {
 			gOGrid[(int)currentSilverKeyPosition.x, (int)currentSilverKeyPosition.y].SetActive(true);	
 		}
 		
-		gGC.messageText.SpawnNoticeText("YOUR MAP HAS BEEN UPDATED.", 100);
+		GlobalGameControls.messageText.SpawnNoticeText("YOUR MAP HAS BEEN UPDATED.", 100);
 		mapSecretParticles.Play();
 	}
 	
@@ -481,7 +481,7 @@ public class Minimap : MonoBehaviour {
 		
 		currentSilverKeyPosition = new Vector2(p.x, p.y);
 		
-		var floor = worldFunctions.activeFloor;
+		var floor = WorldFunctions.activeFloor;
 		gOGrid[(int)p.x, (int)p.y].SetActive(floor.mapGrid[(int)p.x, (int)p.y]);
 
 	}

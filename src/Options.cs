@@ -54,7 +54,7 @@ public class Options : MonoBehaviour
     //invoked by pause menu.
     public virtual void SetSlidersToAUO()
     {
-        currentUserOptions = (UserOptions)((GlobalGameControls)globalGameControls).activeUserOptions.Clone();
+        currentUserOptions = (UserOptions)GlobalGameControls.activeUserOptions.Clone();
         
         if (currentUserOptions.lookSensX == currentUserOptions.lookSensY)
         {
@@ -132,34 +132,34 @@ public class Options : MonoBehaviour
     public virtual void ToggleSimpleAttacks()
     {
         if (currentUserOptions.simpleAttacks == 1F)
-            currentUserOptions.simpleAttacks = 0F;
+            currentUserOptions.simpleAttacks = 0;
         else
-            currentUserOptions.simpleAttacks = 1F;
+            currentUserOptions.simpleAttacks = 1;
         checkboxXSimpleAttacks.SetActive(currentUserOptions.simpleAttacks == 1F            ? true : false);
     }
 
     public virtual void ToggleSimpleParrying()
     {
         if (currentUserOptions.simpleParrying == 1F)
-            currentUserOptions.simpleParrying = 0F;
+            currentUserOptions.simpleParrying = 0;
         else
-            currentUserOptions.simpleParrying = 1F;
+            currentUserOptions.simpleParrying = 1;
         checkboxXSimpleParrying.SetActive(currentUserOptions.simpleParrying == 1F               ? true : false);
     }
 
     public virtual void ToggleHints()
     {
         if (currentUserOptions.showHints == 1F)
-            currentUserOptions.showHints = 0F;
+            currentUserOptions.showHints = 0;
         else
-            currentUserOptions.showHints = 1F;
+            currentUserOptions.showHints = 1;
         
         checkboxXHints.SetActive(currentUserOptions.showHints == 1F              ? true : false);
     }
 
     public virtual void ApplyUserOptions()
     {
-        ((GlobalGameControls)globalGameControls).activeUserOptions = ((UserOptions)(currentUserOptions.Clone()));
+        GlobalGameControls.activeUserOptions = ((UserOptions)(currentUserOptions.Clone()));
         ((GlobalGameControls)globalGameControls).ApplyActiveUserOptions(true);
         ((MessageText)messageText).SpawnNoticeText("SETTINGS SAVED.", 70);
     }

@@ -52,7 +52,7 @@ public virtual void  Start (){
 	}
 
 public virtual void GeneratePathfindingGrid(){
-	Floor currentFloor = (Floor)worldFunctions.currentFloor;
+	Floor currentFloor = (Floor)WorldFunctions.activeFloor;
 	/* Create the grid based on currentFloor and current Room details. Attributes of note:
 	Walls are impassible.
 	Floors are generally passible.
@@ -102,8 +102,8 @@ public virtual void GeneratePathfindingGrid(){
 public virtual UnityScript.Lang.Array GetGridPath (Vector3  from, Vector3  to){
 	// Get start point and end point converted to grid points and then proceed from there:
 	UnityScript.Lang.Array path = new UnityScript.Lang.Array();
-	Vector2 pos = (Vector2)worldFunctions.WorldToGridPos(from);
-	Vector2 target = (Vector2)worldFunctions.WorldToGridPos(to);
+	Vector2 pos = (Vector2)worldFunctions.WorldToGrid(from);
+	Vector2 target = (Vector2)worldFunctions.WorldToGrid(to);
 	
 	return null;
 	} /*GetGridPath()*/

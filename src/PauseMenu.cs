@@ -19,10 +19,10 @@ public class PauseMenu : MonoBehaviour
     public GameObject surePromptTextYes;
     public GameObject surePromptTextNo;
     public Camera hUDCam;
-    private Component keyboardInterface;
+    private KeyboardInterface keyboardInterface;
     public GameObject hUD;
     public GameObject globalFunctions;
-    private Component saveLoad;
+    private SaveLoad saveLoad;
     private Component globalGameControls;
     public bool baseLevel = true;
     private int layerMask = 524288;
@@ -61,9 +61,9 @@ public class PauseMenu : MonoBehaviour
         switch(surePromptState)
         {
         case 1:
-            ((SaveLoad)saveLoad).LoadActiveSavegame();
+            saveLoad.StartCoroutine(saveLoad.LoadActiveSavegame());
             HideSurePrompt();
-            ((KeyboardInterface)keyboardInterface).LowerPauseMenu(false);
+            keyboardInterface.StartCoroutine(keyboardInterface.LowerPauseMenu(false));
             break;
         case 2:
             HideSurePrompt();
@@ -106,7 +106,7 @@ public class PauseMenu : MonoBehaviour
                 {
                     if(hitObject.transform.gameObject == buttonResume)
                     {
-                        ((KeyboardInterface)keyboardInterface).LowerPauseMenu(false);
+                        keyboardInterface.StartCoroutine(keyboardInterface.LowerPauseMenu(false));
                     }
                     if(hitObject.transform.gameObject == buttonLoadLastSave)
                     {

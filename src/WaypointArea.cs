@@ -30,7 +30,7 @@ public class WaypointArea : MonoBehaviour {
 			if(! ((EnemyColliderScript)other.gameObject.GetComponent(typeof(EnemyColliderScript))).head){
 				// ... feed the new roomID, along with the Collider itself, back to the enemy so it can set
 				// a patrol collider based on the new room.
-				(enemyGeneralBehaviour as EnemyGeneralBehavior).SetWaypointArea(roomIndex, (Collider)GetComponent(typeof(Collider)));
+				(enemyGeneralBehaviour as EnemyGeneralBehaviour).SetWaypointArea(roomIndex, (Collider)GetComponent(typeof(Collider)));
 			}
 			
 		}
@@ -51,7 +51,7 @@ public class WaypointArea : MonoBehaviour {
 			
 			// ... if the body is a part of the body that the EnemyGeneralBehavior script is attached to ...
 			if(! ((EnemyColliderScript)other.gameObject.GetComponent(typeof(EnemyColliderScript))).head){
-				(enemyGeneralBehaviour as EnemyGeneralBehavior).ResetWaypointArea();
+				(enemyGeneralBehaviour as EnemyGeneralBehaviour).ResetWaypointArea();
 			}
 			
 		}

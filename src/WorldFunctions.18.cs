@@ -377,7 +377,7 @@ public partial class WorldFunctions : MonoBehaviour
 				}
 			}
 			doorInteraction.lDIndex = lockedDoorIndex;
-			doorInteraction.lockLevel = ((dynamic)floor.lockedDoors[lockedDoorIndex]).z;
+			doorInteraction.lockLevel = (int)((dynamic)floor.lockedDoors[lockedDoorIndex]).z;
 			// GetMapTilesAux reads these marks back: -3 for doorType 1 and -1 for any other door.
 			mapTilesAux[x, y] = -3;
 		}

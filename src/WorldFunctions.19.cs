@@ -79,11 +79,11 @@ public partial class WorldFunctions : MonoBehaviour
             {
                 floorType = (int)globalGameControls.fixedFloorType;
             }
-            if(globalGameControls.cheatFloorTypeFancyDungeon)
+            if(GlobalGameControls.cheatFloorTypeFancyDungeon)
             {
                 floorType = 1;
             }
-            else if(globalGameControls.cheatFloorTypeManagementDungeon)
+            else if(GlobalGameControls.cheatFloorTypeManagementDungeon)
             {
                 floorType = 2;
             }
@@ -137,7 +137,7 @@ public partial class WorldFunctions : MonoBehaviour
             floor.lockedDoors = new Array();
             // There is one spawn-rate entry per premade enemy type. The entries are filled only
             // when tiered spawning is on and otherwise keep their default values.
-            floor.nMESpawnRates = new Vector2[(int)enemyArrays.enemyTypesPremade.length];
+            floor.nMESpawnRates = new Vector2[(int)enemyArrays.enemyTypesPremade.Length];
             if(globalGameControls.tieredNMESpawn)
                 SetNMESpawnRates(floor, worldParameters, number);
             currentPowerWOIPosNeeded = new Array();

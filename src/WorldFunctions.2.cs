@@ -420,7 +420,7 @@ public partial class WorldFunctions : MonoBehaviour
     floorLoaded = false;
     yield return (StartCoroutine(LoadWorld(world)));
     // An old savegame that needs a new floor clears the flag and skips restoring playerPos.
-    if ((bool)gameControls.mustMakeNewFloorForOldSavegame) {gameControls.mustMakeNewFloorForOldSavegame = false;}
+    if (GlobalGameControls.mustMakeNewFloorForOldSavegame) {GlobalGameControls.mustMakeNewFloorForOldSavegame = false;}
     else        {SetPlayerPosition(playerPos);}
     floorLoaded = true;
   }
@@ -429,7 +429,7 @@ public partial class WorldFunctions : MonoBehaviour
     // The items are spawned by sending a message by name, so the receiver needs a method with
     // exactly that name.
     itemFunctions.SendMessage("SpawnAllWorldItems");
-    gameControls.inventory.PopulateShop();
+    GlobalGameControls.inventory.PopulateShop();
   }
   public virtual void ClearOutWorldEnemies()
   {

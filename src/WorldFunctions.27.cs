@@ -207,7 +207,7 @@ public partial class WorldFunctions : MonoBehaviour {
 			ClearWOIsFromCorridorTile (floor, floor.corridors [ind2], doorSquare2, secretEntrance.z);
 		}
 			
-		((dynamic)minimap).AddSecretEntranceIcon (secretEntrance.x, secretEntrance.y);
+		minimap.AddSecretEntranceIcon ((int)secretEntrance.x, (int)secretEntrance.y);
 		return true;
 	}
 

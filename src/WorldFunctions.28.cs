@@ -399,10 +399,10 @@ public partial class WorldFunctions : MonoBehaviour
 		{
 			dungeonProgress = Mathf.Clamp01((float)((float)floorNumber / ((dynamic)globalGameControls).evaluationMax));
 		}
-		dynamic enemyTypesPremade = ((dynamic)enemyArrays).enemyTypesPremade;
+		EnemyType[] enemyTypesPremade = enemyArrays.enemyTypesPremade;
 		float total = 0f;
 		int i;
-		for (i = 0; i < enemyTypesPremade.length; i++)
+		for (i = 0; i < enemyTypesPremade.Length; i++)
 		{
 			if (enemyTypesPremade[i].confinedToFloorType >= 0)
 			{
@@ -421,7 +421,7 @@ public partial class WorldFunctions : MonoBehaviour
 			}
 			total += floor.nMESpawnRates[i].y;
 		}
-		for (int k = 0; k < enemyTypesPremade.length; k++)
+		for (int k = 0; k < enemyTypesPremade.Length; k++)
 		{
 			floor.nMESpawnRates[k].y = floor.nMESpawnRates[k].y / total;
 		}

@@ -32,14 +32,14 @@ public partial class WorldFunctions : MonoBehaviour
 	public static World activeWorld;
 	[NonSerialized]
 	public static Floor activeFloor;
-	Component characterData;
+	CharacterData characterData;
 	WorldArrays worldArrays;
-	Component globalGameControls;
-	Component enemyFunctions;
-	Component enemyArrays;
-	Component itemFunctions;
-	Component minimap;
-	Component pathfinding;
+	GlobalGameControls globalGameControls;
+	EnemyFunctions enemyFunctions;
+	EnemyArrays enemyArrays;
+	ItemFunctions itemFunctions;
+	Minimap minimap;
+	Pathfinding pathfinding;
 	[NonSerialized]
 	public static int bossroomCollapseStage;
 	public SatanPathfinding satanPathfinding;
@@ -92,12 +92,12 @@ public partial class WorldFunctions : MonoBehaviour
 	
 	public virtual void Awake()
 	{
-		enemyFunctions = GetComponent(typeof(EnemyFunctions)); 
-		itemFunctions = GetComponent(typeof(ItemFunctions));
-		globalGameControls = GetComponent(typeof(GlobalGameControls));
-		characterData = GetComponent(typeof(CharacterData));
-		minimap = GetComponent(typeof(Minimap));
-		pathfinding = GetComponent(typeof(Pathfinding));
+		enemyFunctions = (EnemyFunctions)GetComponent(typeof(EnemyFunctions)); 
+		itemFunctions = (ItemFunctions)GetComponent(typeof(ItemFunctions));
+		globalGameControls = (GlobalGameControls)GetComponent(typeof(GlobalGameControls));
+		characterData = (CharacterData)GetComponent(typeof(CharacterData));
+		minimap = (Minimap)GetComponent(typeof(Minimap));
+		pathfinding = (Pathfinding)GetComponent(typeof(Pathfinding));
 	}
 	
 	

@@ -12,6 +12,4 @@ namespace UnityEngine
     public struct RaycastHit { }
     public class PhysicMaterial : Object { }
     public class Camera : Behaviour { }
-    public static class Input { }
-    public enum KeyCode { None = 0 }
 }

@@ -1,0 +1,151 @@
+// The game's two scenes, built in code as the engine would load them from the project's scene files:
+// scene 0 holds StartupLoad; scene 1 is the game scene. Each object carries the scripts that src/
+// finds on it; inspector references that the scene would hold are wired by the field's name (an
+// object of that name, or the one component of that type), and objects the scene would hold but
+// nothing else names are made here as plain objects named after the field.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+
+public static class Scenes
+{
+	public const int HUDLayer = 19;
+
+	public static void BuildStartup()
+	{
+		new GameObject("StartupLoad").AddComponent<StartupLoad>();
+	}
+
+	public static void BuildGame()
+	{
+		GameObject globalFunctions = Make("GlobalFunctions", null, typeof(GlobalGameControls), typeof(WorldFunctions),
+			typeof(CharacterData), typeof(Inventory), typeof(ItemFunctions), typeof(EnemyFunctions), typeof(Crafting),
+			typeof(SaveLoad), typeof(MessageText), typeof(InteractionRaycast), typeof(InteractionHandler), typeof(PopUpScroll),
+			typeof(Minimap), typeof(WaypointPathfinder), typeof(Cheever));
+		GlobalGameControls controls = globalFunctions.GetComponent<GlobalGameControls>();
+		controls.generateRandomWorld = true;
+
+		GameObject player = Make("Player", null, typeof(CharacterController), typeof(CharacterMotor), typeof(MouseLook));
+		player.tag = "Player";
+		GameObject mainCamera = Make("Main Camera", player.transform, typeof(Camera), typeof(AudioSource), typeof(AudioListener), typeof(MouseLook));
+		mainCamera.tag = "MainCamera";
+		mainCamera.transform.localPosition = new Vector3(0, 0.8f, 0);
+
+		GameObject hudCam = Make("HUDCam", null, typeof(Camera));
+		hudCam.GetComponent<Camera>().cullingMask = 1 << HUDLayer | 1 << 20;
+		hudCam.GetComponent<Camera>().depth = 2;
+		hudCam.transform.position = new Vector3(0, -1000, 0);
+		mainCamera.GetComponent<Camera>().cullingMask = ~(1 << HUDLayer | 1 << 20);
+
+		Make("HUD", hudCam.transform, typeof(KeyboardInterface), typeof(Hints));
+		Make("MainMenu", hudCam.transform, typeof(MainMenu));
+
+		Wire();
+		PlaceButtons(hudCam.transform);
+	}
+
+	// A new object with these components, under this parent.
+	public static GameObject Make(string name, Transform parent, params Type[] components)
+	{
+		var go = new GameObject(name);
+		if (parent != null)
+		{
+			go.transform.parent = parent;
+			go.layer = parent.gameObject.layer;
+			go.transform.localPosition = Vector3.zero;
+		}
+		foreach (Type type in components)
+		{
+			go.AddComponent(type);
+		}
+		return go;
+	}
+
+	static HashSet<string> assigned;
+
+	// Fills the inspector fields of every script in the scene that the code itself never sets.
+	public static void Wire()
+	{
+		assigned ??= new HashSet<string>(File.ReadAllLines(Path.Combine(AppContext.BaseDirectory, "AssignedFields.txt")));
+		var done = new HashSet<Component>();
+		bool more = true;
+		while (more)
+		{
+			more = false;
+			foreach (GameObject go in Engine.AllGameObjects.ToList())
+			{
+				foreach (MonoBehaviour script in go.GetComponents<MonoBehaviour>())
+				{
+					if (done.Add(script))
+					{
+						WireScript(script);
+						more = true;
+					}
+				}
+			}
+		}
+	}
+
+	static void WireScript(MonoBehaviour script)
+	{
+		Serialization.ApplyDefaults(script);
+		Engine.FillPlaceholders(script);
+		string typeName = script.GetType().Name;
+		foreach (FieldInfo field in Serialization.SerializedFields(script.GetType()))
+		{
+			Type type = field.FieldType;
+			bool reference = type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type);
+			if (!reference || (field.GetValue(script) as UnityEngine.Object) != null
+				|| assigned.Contains(typeName + "." + field.Name) || assigned.Contains("*." + field.Name))
+			{
+				continue;
+			}
+			GameObject target = FindByName(field.Name);
+			if (type == typeof(GameObject) || type == typeof(Transform))
+			{
+				target ??= Make(field.Name, script.transform);
+				field.SetValue(script, type == typeof(GameObject) ? target : target.transform);
+				continue;
+			}
+			Component component = target != null ? target.GetComponent(type) : null;
+			if (component == null)
+			{
+				UnityEngine.Object[] all = UnityEngine.Object.FindObjectsOfType(type);
+				component = all.Length == 1 ? (Component)all[0] : null;
+			}
+			if (component == null && !type.IsAbstract)
+			{
+				component = (target ?? Make(field.Name, script.transform)).AddComponent(type);
+			}
+			field.SetValue(script, component);
+		}
+	}
+
+	public static GameObject FindByName(string name)
+	{
+		return Engine.AllGameObjects.FirstOrDefault(go => string.Equals(go.name, name, StringComparison.OrdinalIgnoreCase));
+	}
+
+	// Buttons (objects the menus' rays look for on the HUD layers) get a collider and a place of their
+	// own in front of the HUD camera, so that a click on one finds that one.
+	static void PlaceButtons(Transform hudCam)
+	{
+		int index = 0;
+		foreach (GameObject go in Engine.AllGameObjects.ToList())
+		{
+			string name = go.name.ToLowerInvariant();
+			if (!(name.StartsWith("button") || name.StartsWith("bt") || name.Contains("btn")) || go.GetComponent<Collider>() != null)
+			{
+				continue;
+			}
+			go.layer = HUDLayer;
+			var collider = go.AddComponent<BoxCollider>();
+			collider.size = new Vector3(0.5f, 0.5f, 0.5f);
+			go.transform.position = hudCam.TransformPoint(new Vector3(-7.5f + index % 16, -4 + index / 16 * 0.8f, 10));
+			index++;
+		}
+	}
+}
