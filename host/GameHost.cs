@@ -16,6 +16,7 @@ public class GameHost
 	{
 		Output = output;
 		Engine.Reset();
+		Physics.Reset();
 		Engine.Log = line => Output.WriteLine(line);
 		string root = AppContext.BaseDirectory;
 		Directory.CreateDirectory(dataDir);
@@ -24,7 +25,7 @@ public class GameHost
 		Input.LoadSettings(Path.Combine(root, "ProjectSettings", "InputManager.json"));
 		Engine.SceneBuilders[0] = Scenes.BuildStartup;
 		Engine.SceneBuilders[1] = Scenes.BuildGame;
-		Scenes.BuildStartup();
+		Engine.LoadScene(0);
 	}
 
 	public bool Quit => Engine.Quit;

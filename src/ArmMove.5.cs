@@ -509,6 +509,11 @@ public partial class ArmMove : MonoBehaviour
         ((GlobalGameControls) globalGameControls).swingCharged = true;
     }
 
+    public virtual IEnumerator Charge()
+    {
+        return new hw(this).GetEnumerator();
+    }
+
     public virtual IEnumerator ChargeSuperlungeOrWhirlwind()
     {
         if (!charging && !((GlobalGameControls) globalGameControls).whirlwindCharged && !((GlobalGameControls) globalGameControls).superlungeCharged)

@@ -10,8 +10,27 @@ public partial class ArmMove : MonoBehaviour
 {
 	internal sealed partial class gp : GenericGenerator<WaitForSeconds>
 	{
+		internal ArmMove avm;
+
+		public gp(ArmMove armMove)
+		{
+			avm = armMove;
+		}
+
+		public override IEnumerator<WaitForSeconds> GetEnumerator()
+		{
+			return new gq(avm);
+		}
+
 		internal sealed partial class gq : GenericGeneratorEnumerator<WaitForSeconds>, IEnumerator
 		{
+			internal ArmMove avm;
+
+			public gq(ArmMove armMove)
+			{
+				avm = armMove;
+			}
+
 			public override bool MoveNext()
 			{
 				switch (_state)
@@ -834,22 +853,6 @@ public partial class ArmMove : MonoBehaviour
 				YieldDefault(1);
 				return false;
 			}
-		}
-	}
-
-	[Serializable]
-	internal sealed partial class hl : GenericGenerator<WaitForEndOfFrame>
-	{
-		internal ArmMove arm;
-
-		public hl(ArmMove armMove)
-		{
-			arm = armMove;
-		}
-
-		public override IEnumerator<WaitForEndOfFrame> GetEnumerator()
-		{
-			return new hm(arm);
 		}
 	}
 }

@@ -6,8 +6,31 @@ public partial class ArmMove : MonoBehaviour
 {
     internal sealed partial class hs : Boo.Lang.GenericGenerator<WaitForEndOfFrame>
     {
+        internal ArmMove armMove;
+
+        public hs(ArmMove self_) => armMove = self_;
+
+        public override System.Collections.Generic.IEnumerator<WaitForEndOfFrame> GetEnumerator() => new ht(armMove);
+
         internal sealed partial class ht : Boo.Lang.GenericGeneratorEnumerator<WaitForEndOfFrame>, System.Collections.IEnumerator
         {
+            internal int ayx;
+            internal bool ayy;
+            internal ArmAngles[] ayz;
+            internal AnimationCurve aza;
+            internal int azb;
+            internal string azc;
+            internal object azd;
+            internal bool aze;
+            internal float azf;
+            internal int azg;
+            internal float azh;
+            internal float azi;
+            internal float azj;
+            internal ArmMove azk;
+
+            public ht(ArmMove self_) => azk = self_;
+
             public override bool MoveNext()
             {
                 switch (_state)

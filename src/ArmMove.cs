@@ -63,23 +63,23 @@ public partial class ArmMove : global::UnityEngine.MonoBehaviour
 
 	public GameObject staminaBar;
 
-	private Component staminaGraphics;
+	private StaminaGraphics staminaGraphics;
 
 	public GameObject hUD;
 
 	public GameObject globalFunctions;
 
-	private Component globalGameControls;
+	private GlobalGameControls globalGameControls;
 
-	private Component characterData;
+	private CharacterData characterData;
 
-	private Component armSway;
+	private ArmSway armSway;
 
-	private Component cameraSway;
+	private CameraSway cameraSway;
 
-	private Component inventory;
+	private Inventory inventory;
 
-	public Component magicShooter;
+	public MagicShooter magicShooter;
 
 	public AudioClip[] soundsSwing;
 
@@ -95,7 +95,7 @@ public partial class ArmMove : global::UnityEngine.MonoBehaviour
 
 	public GameObject bloodSparks;
 
-	private Component keyboardInterface;
+	private KeyboardInterface keyboardInterface;
 
 	public Texture2D texCursorParry;
 
@@ -433,6 +433,14 @@ public partial class ArmMove : global::UnityEngine.MonoBehaviour
 	public int[] swingStartFrameH;
 
 	public GameObject stabExtraCollLong;
+
+	public GameObject sdShiv;
+
+	public GameObject otherArmInst;
+
+	private bool hurtingOthers;
+
+	private int currentAnimationIndex;
 
 	private bool doingXCT;
 

@@ -17,8 +17,29 @@ public partial class CharacterData : MonoBehaviour
 
 	internal sealed partial class ro : GenericGenerator<WaitForEndOfFrame>
 	{
+		internal CharacterData self;
+
+		public ro(CharacterData self_)
+		{
+			self = self_;
+		}
+
+		public override IEnumerator<WaitForEndOfFrame> GetEnumerator()
+		{
+			return new rp(self);
+		}
+
 		internal sealed partial class rp : GenericGeneratorEnumerator<WaitForEndOfFrame>, IEnumerator
 		{
+			internal float cag;
+
+			internal CharacterData cah;
+
+			public rp(CharacterData self_)
+			{
+				cah = self_;
+			}
+
 			public override bool MoveNext()
 			{
 				switch (_state)

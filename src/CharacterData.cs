@@ -23,6 +23,12 @@ public partial class CharacterData : MonoBehaviour
 	public PlayerDamageColliderScript pDCS;
 	private float[] xPBySecretTier = new float[] { 50f, 85f, 100f };
 	public PlayerRace[] races;
+	public GameObject disarmParticlesPrefab;
+	[NonSerialized]
+	public int DisarmParticlesCamCount;
+	[NonSerialized]
+	public int DisarmParticlesDropsCount;
+	public float headExplodeRate = 0.5f;
 	public Character activeCharacter;
 	public GUIText txtArm;
 	public GUIText txtDex;
@@ -581,5 +587,20 @@ public partial class CharacterData : MonoBehaviour
 		}
 		if (activeCharacter.hP<=0)
 			Die();
+	}
+
+	public virtual void DisarmParticles(Vector3 position)
+	{
+		DisarmParticlesCamCount++;
+		if (disarmParticlesPrefab)
+			Instantiate(disarmParticlesPrefab, position, Quaternion.identity);
+	}
+
+	public virtual void MaybeMakeHeadExplode(GameObject headObj)
+	{
+		if (!globalGameControls.headExploderPrefab || UnityEngine.Random.value >= headExplodeRate)
+			return;
+		Instantiate(globalGameControls.headExploderPrefab, headObj.transform.position, headObj.transform.rotation);
+		Destroy(headObj);
 	}
 }

@@ -24,7 +24,7 @@ public class EnemyColliderScript : MonoBehaviour
 
 	public int maxSpatters = 5;
 
-	public Component enemyGeneralBehaviour;
+	public EnemyGeneralBehaviour enemyGeneralBehaviour;
 
 	public GameObject enemyBaseObject;
 

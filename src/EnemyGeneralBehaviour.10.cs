@@ -670,6 +670,20 @@ public partial class EnemyGeneralBehaviour : UnityEngine.MonoBehaviour
             {
                 this.self = self_;
             }
+            
+            public override bool MoveNext ()
+            {
+                switch (this._state)
+                {
+                    case 1:
+                        return false;
+                    case 2:
+                        YieldDefault(1);
+                        return false;
+                    default:
+                        return Yield(2, new UnityEngine.WaitForSeconds(amount));
+                }
+            }
         }
     }
 }

@@ -10,8 +10,29 @@ public partial class EnemyGeneralBehaviour : MonoBehaviour
 {
 	internal sealed partial class DamageAndGroundFireLoopGenerator : GenericGenerator<WaitForSeconds>
 	{
+		internal EnemyGeneralBehaviour self_;
+
+		public DamageAndGroundFireLoopGenerator(EnemyGeneralBehaviour self_)
+		{
+			this.self_ = self_;
+		}
+
+		public override IEnumerator<WaitForSeconds> GetEnumerator()
+		{
+			return new DamageAndGroundFireLoopEnumerator(self_);
+		}
+
 		internal sealed partial class DamageAndGroundFireLoopEnumerator : GenericGeneratorEnumerator<WaitForSeconds>, IEnumerator
 		{
+			internal float ahp;
+
+			internal EnemyGeneralBehaviour ahq;
+
+			public DamageAndGroundFireLoopEnumerator(EnemyGeneralBehaviour self_)
+			{
+				ahq = self_;
+			}
+
 			public override bool MoveNext()
 			{
 				switch (_state)
@@ -833,6 +854,11 @@ public partial class EnemyGeneralBehaviour : MonoBehaviour
 		public PendingRoutineGenerator(EnemyGeneralBehaviour self_)
 		{
 			this.self_ = self_;
+		}
+
+		public override IEnumerator<WaitForSeconds> GetEnumerator()
+		{
+			yield break;
 		}
 	}
 }

@@ -9,6 +9,13 @@ public partial class EnemyGeneralBehaviour : MonoBehaviour
 {
     internal sealed partial class dp : Boo.Lang.GenericGenerator<WaitForSeconds>
     {
+        internal EnemyGeneralBehaviour aki;
+
+        public dp(EnemyGeneralBehaviour self_)
+        {
+            aki = self_;
+        }
+
         public override global::System.Collections.Generic.IEnumerator<WaitForSeconds> GetEnumerator()
         {
             return new UseObjectEnumerator(aki);

@@ -22,22 +22,22 @@ public partial class EnemyGeneralBehaviour : MonoBehaviour
     bool charging;
     GameObject player;
     GameObject armStructure;
-    Component armMove;
+    ArmMove armMove;
     GameObject globalFunctions;
     [NonSerialized]
-    public static Component characterData;
+    public static CharacterData characterData;
     public GameObject bloodSpatter;
     public int instanceID;
     public GameObject billboardStructure;
-    Component billboardCharacter;
+    BillboardCharacter billboardCharacter;
     public GameObject orcArmStructure;
     GameObject databases;
-    Component itemArrays;
-    Component enemyArrays;
-    Component worldFunctions;
+    ItemArrays itemArrays;
+    EnemyArrays enemyArrays;
+    WorldFunctions worldFunctions;
     JSPath jSPath;
-    Component anim;
-    Component messageText;
+    anim_character anim;
+    MessageText messageText;
     CharacterController characterController;
     public bool disengaged;
     public bool isOrc;
@@ -64,14 +64,14 @@ public partial class EnemyGeneralBehaviour : MonoBehaviour
     public GameObject[] colliderObjects;
     public GameObject[] weaponColliderObjects;
     public GameObject[] weaponColliderObjectsL;
-    Component orcCombatBehaviour;
+    OrcCombatBehaviour orcCombatBehaviour;
     SkullBehaviour skullBehaviour;
     public GameObject pointer;
-    Component keyboardInterface;
+    KeyboardInterface keyboardInterface;
     public GameObject hUD;
-    Component itemFunctions;
+    ItemFunctions itemFunctions;
     [NonSerialized]
-    public static Component globalGameControls;
+    public static GlobalGameControls globalGameControls;
     public RangedFX rangedFX;
     public AudioSource weaponAudioSource;
     public AudioSource vocalsAudioSource;
@@ -189,6 +189,13 @@ public partial class EnemyGeneralBehaviour : MonoBehaviour
     public float dieAnimTime;
     int attacksUntilSpellcast;
     Vector3 weaponDropPosition;
+    public GameObject weaponDrop;
+    public GameObject dmr;
+    public Transform leftHand;
+    public Transform rightHand;
+    public float dmTime = 0.5F;
+    int geometryLayerMask = 1<<14;
+    int playersNonPlayersLayerMask = 134300160;
 
     public bool isChallengeRoomNME;
     public int challengeRoomIndex;
@@ -273,7 +280,7 @@ public partial class EnemyGeneralBehaviour : MonoBehaviour
     float afterAttackIdleTime = 0.6F;
     bool doingAfterAttackIdle;
 
-    Component attackBoxScript;
+    SimpleMeleeAttackBoxScript attackBoxScript;
     int previousAnimFrame;
     public bool takingSimpleParry;
     Vector3 speedVector = Vector3.zero;

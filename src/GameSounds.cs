@@ -117,6 +117,7 @@ public class GameSounds
 
     public UnityEngine.AudioClip rageUp;
     public UnityEngine.AudioClip curseBroken;
+    public UnityEngine.AudioClip disarmed;
     public UnityEngine.AudioClip nmeDodge;
 
     /// <summary>

@@ -89,7 +89,7 @@ public class GlobalGameControls : MonoBehaviour{
 	[NonSerialized]
 	public static EnemyGeneralBehaviour bossEGB;
 	[NonSerialized]
-	public static Component armMove;
+	public static ArmMove armMove;
 	[NonSerialized]
 	public static MessageText messageText;
 	public BossHPBarScript bossHPBarScript;
@@ -173,6 +173,7 @@ public class GlobalGameControls : MonoBehaviour{
 	public Vector2[] sSMediumMouseDirections;
 	public Vector2[] sSMediumRightMouseDirections;
 	public Vector2[] sSMediumLeftMouseDirections;
+	public Vector2[] sSHookMouseDirections;
 	public Vector2 sSHeavyMouseDirection = new Vector2(0, -1);
 	public Vector2 sSHookMouseDirection = new Vector2(-1, 1);
 	public Vector2 whirlwindMouseDirection = new Vector2(-1, 0);
@@ -323,9 +324,15 @@ public class GlobalGameControls : MonoBehaviour{
 	public float blockBreakerRate = 0.2f;
 	public float blockBreakerRateNoParry = 0.2f;
 	public float chargerStunTime = 4;
+	public Vector2 nmeWeaponDropRangeMinMax;
+	public float nmeWeaponLaunchSpeed;
+	public float nmeWeaponLaunchSpeedMaxDist;
+	public Vector2 nmeWeaponLaunchSpeedMinMax;
+	public Quaternion itemTurn = Quaternion.identity;
 	public float chargerKnockback = 30;
 	public float chargerRoomRate = 0.4f;
 	public float chargerCorridorRate = 0.2f;
+	public float enclaverUsageRate = 0.3f;
 	public float exploderHPThreshold = 0.5f;
 	public float nMEExplosionRadius = 100;
 	public float spectralBladesRadius = 150;
@@ -481,7 +488,7 @@ public class GlobalGameControls : MonoBehaviour{
 	private int loadingDotsActive;
 	private float origFixedDeltaTime;
 	public float slowMoMulti = 0.05f;
-	private bool slowMo;
+	public bool slowMo;
 	private float hitSlowMoDuration = 1;
 	private float previousSensX = -1;
 	private float previousSensY = -1;

@@ -16,7 +16,7 @@ public class InteractionRaycast : MonoBehaviour
     public static RaycastHit itemRayHit;
     int itemMask = 32768;
     int layerMask = -150861824;
-    float range;
+    public float range;
     public GameObject dot;
     public GameObject staticDot;
     public GameObject gearDot;

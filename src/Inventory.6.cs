@@ -38,7 +38,7 @@ public partial class Inventory : MonoBehaviour
                 }
                 else
                 {
-                    if (slot == 6 && ((dynamic)armMove).sheathed == -2)
+                    if (slot == 6 && ArmMove.sheathed == -2)
                     {
                         ((dynamic)armMove).SetRangedReticuleActive(true);
                     }
@@ -66,6 +66,77 @@ public partial class Inventory : MonoBehaviour
         return new ScanForRequirementssc(this).GetEnumerator();
     }
 
+    [System.Serializable]
+    internal sealed class ScanForRequirementssc : Boo.Lang.GenericGenerator<WaitForEndOfFrame>
+    {
+        internal Inventory inv;
+
+        public ScanForRequirementssc(Inventory inventory)
+        {
+            inv = inventory;
+        }
+
+        public override System.Collections.Generic.IEnumerator<WaitForEndOfFrame> GetEnumerator()
+        {
+            return new Enumerator(inv);
+        }
+
+        [System.Serializable]
+        internal sealed class Enumerator : Boo.Lang.GenericGeneratorEnumerator<WaitForEndOfFrame>, System.Collections.IEnumerator
+        {
+            internal int num;
+
+            internal int arrayItemID;
+
+            internal Inventory inv;
+
+            public Enumerator(Inventory inventory)
+            {
+                inv = inventory;
+            }
+
+            public override bool MoveNext()
+            {
+                switch (_state)
+                {
+                case 1:
+                    return false;
+                case 2:
+                    return Yield(3, new WaitForEndOfFrame());
+                case 3:
+                    num = 0;
+                    while (num < equipmentSlots.Length)
+                    {
+                        if (equipmentSlots[num] > 0)
+                        {
+                            arrayItemID = inv.ArrayFindItem(arrays.inventoryItems, equipmentSlots[num]);
+                            if (arrayItemID >= 0 && !(bool)((dynamic)inv.characterData).MeetsRequirements(((dynamic)arrays.inventoryItems[arrayItemID]).item))
+                            {
+                                inv.ReAddToInventory(equipmentSlots[num], -1, -1);
+                                if (num == 3)
+                                {
+                                    inv.meleeWeaponSlotType = -10;
+                                    ((dynamic)inv.armMove).Sheathe();
+                                }
+                                else if (num == 6)
+                                {
+                                    UnityScript.Lang.UnityRuntimeServices.Invoke(inv.armMove, "HolsterWand", new object[0], typeof(MonoBehaviour));
+                                }
+                                num = 0;
+                            }
+                        }
+                        num++;
+                    }
+                    inv.UpdateCharacterImage();
+                    YieldDefault(1);
+                    return false;
+                default:
+                    return Yield(2, new WaitForEndOfFrame());
+                }
+            }
+        }
+    }
+
     public virtual void Unequip(int slot)
     {
         var num = default(int);
@@ -88,7 +159,7 @@ public partial class Inventory : MonoBehaviour
         {
             if (slot == 6)
             {
-                ((dynamic)armMove).HolsterWand();
+                UnityScript.Lang.UnityRuntimeServices.Invoke(armMove, "HolsterWand", new object[0], typeof(MonoBehaviour));
             }
         }
     }

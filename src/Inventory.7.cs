@@ -67,8 +67,8 @@ public partial class Inventory : MonoBehaviour
             spriteForearmHands.renderer.enabled = false;
         }
 
-        if (((dynamic) armMove).sheathed != 1) { // sheathed state - everything left as it is
-        if (((dynamic) armMove).sheathed >= -1 && ((dynamic) armMove).sheathed != 12) { // unsheathed/ready to fight state
+        if (ArmMove.sheathed != 1) { // sheathed state - everything left as it is
+        if (ArmMove.sheathed >= -1 && ArmMove.sheathed != 12) { // unsheathed/ready to fight state
             if (equipmentSlots[3] != 0) {
                 itemObjectID = ArrayFindItem(arrays.inventoryItems, equipmentSlots[3]);
                 bool madeFromComponents = ItemAtSlot(itemObjectID).freeCrafted;
@@ -213,7 +213,7 @@ public partial class Inventory : MonoBehaviour
             componentBase.SetActive(false);
         }
         
-        } else if (((dynamic) armMove).sheathed != 0 && ((dynamic) armMove).sheathed != -1) { // ranged/wand state
+        } else if (ArmMove.sheathed != 0 && ArmMove.sheathed != -1) { // ranged/wand state
             if (equipmentSlots[6] != 0) {
                 itemObjectID = ArrayFindItem(arrays.inventoryItems, equipmentSlots[6]);
 
@@ -301,24 +301,24 @@ public partial class Inventory : MonoBehaviour
 
                     if (shopGameObject.activeInHierarchy) {
                         SellItem(iD);
-                    } else if (((dynamic) armMove).sheathed != -3 && ((dynamic) arrays.inventoryItems[index]).position.z == -1) {
+                    } else if (ArmMove.sheathed != -3 && ((dynamic) arrays.inventoryItems[index]).position.z == -1) {
                         // return a decent slot number from the item type
                         int slot = FittingSlot(ItemAtSlot(index).type);
                         if (equipmentSlots[slot]!=0) {
                             SniperSwapEquip(iD, slot);
-                            if (((dynamic) armMove).sheathed==-1 && slot==3) UpdateCharacterImage(); 
+                            if (ArmMove.sheathed==-1 && slot==3) UpdateCharacterImage(); 
                             // call directly for melee if already in melee mode
                         } else {
 
                             // time it correctly with the 3D model swap over - but not when the inventory UI is open
-                            if (((dynamic) armMove).sheathed==-1 && slot==6 && !inventoryUI.activeInHierarchy) {
-                                ((dynamic) armMove).SheatheAndDraw();
-                                while (((dynamic) armMove).sheathed==0) yield return new WaitForFixedUpdate();
+                            if (ArmMove.sheathed==-1 && slot==6 && !inventoryUI.activeInHierarchy) {
+                                UnityScript.Lang.UnityRuntimeServices.Invoke(armMove, "SheatheAndDraw", new object[0], typeof(MonoBehaviour));
+                                while (ArmMove.sheathed==0) yield return new WaitForFixedUpdate();
                                 Equip(iD, slot);
 
-                            } else if (((dynamic) armMove).sheathed == -2 && slot==3 && !inventoryUI.activeInHierarchy) {
+                            } else if (ArmMove.sheathed == -2 && slot==3 && !inventoryUI.activeInHierarchy) {
                                 ((dynamic) armMove).HolsterAndUnsheathe();
-                                while (((dynamic) armMove).sheathed==12) yield return new WaitForFixedUpdate();
+                                while (ArmMove.sheathed==12) yield return new WaitForFixedUpdate();
                                 Equip(iD, slot);
                             } else {
                                 Equip(iD, slot);

@@ -6,14 +6,14 @@ public partial class Inventory : MonoBehaviour {
 	public virtual void SniperSwapEquip(int iD, int slot){
 		
 		
-		if (!RuntimeServices.ToBool(UnityRuntimeServices.Invoke(characterData, "MeetsRequirements", new System.Object[]{UnityRuntimeServices.GetProperty(UnityRuntimeServices.GetProperty(arrays.inventoryItems[ArrayFindItem(arrays.inventoryItems, iD)], "item"), "requirements")}, typeof(MonoBehaviour)))){
+		if (!RuntimeServices.ToBool(UnityRuntimeServices.Invoke(characterData, "MeetsRequirements", new System.Object[]{UnityRuntimeServices.GetProperty(arrays.inventoryItems[ArrayFindItem(arrays.inventoryItems, iD)], "item")}, typeof(MonoBehaviour)))){
 			UnityRuntimeServices.Invoke(messageText, "SpawnNoticeText", new System.Object[]{"REQUIREMENTS NOT MET.", 85}, typeof(MonoBehaviour));
 		}
 		else{
 			var heySnipingOverHere = 0;
 			heySnipingOverHere = ArrayFindItem(arrays.inventoryItems, iD);
-			var xStore = Boo.Lang.Runtime.RuntimeServices.UnboxInt32(UnityRuntimeServices.GetProperty(UnityRuntimeServices.GetProperty(UnityRuntimeServices.GetProperty(arrays.inventoryItems[heySnipingOverHere], "cursorPosition"), "position"), "x"));
-			var yStore = Boo.Lang.Runtime.RuntimeServices.UnboxInt32(UnityRuntimeServices.GetProperty(UnityRuntimeServices.GetProperty(UnityRuntimeServices.GetProperty(arrays.inventoryItems[heySnipingOverHere], "cursorPosition"), "position"), "y"));
+			var xStore = Boo.Lang.Runtime.RuntimeServices.UnboxInt32(UnityRuntimeServices.GetProperty(UnityRuntimeServices.GetProperty(arrays.inventoryItems[heySnipingOverHere], "position"), "x"));
+			var yStore = Boo.Lang.Runtime.RuntimeServices.UnboxInt32(UnityRuntimeServices.GetProperty(UnityRuntimeServices.GetProperty(arrays.inventoryItems[heySnipingOverHere], "position"), "y"));
 			var canHotSwap = false;
 			if (slot == 3){
 				var snipingOnCoolDown = 0;
@@ -72,7 +72,7 @@ public partial class Inventory : MonoBehaviour {
 		UnityRuntimeServices.Invoke(characterData, "UpdateCharsheet", new System.Object[0], typeof(MonoBehaviour));
 		
 		if (x >= 0){
-			StartCoroutine_Auto(WaitThenAddItem(iD, RemoveItem(iD), x, y));
+			StartCoroutine_Auto(MoveHotKey(iD, RemoveItem(iD), x, y));
 		}
 		else {
 			

@@ -542,4 +542,9 @@ public partial class Inventory : MonoBehaviour {
 		
 	}
 
+	public virtual System.Collections.IEnumerator WaitThenAddItem(int iD, Item item, int x, int y) {
+		yield return new WaitForEndOfFrame();
+		AddItem(item, x, y, true, iD, false);
+	}
+
 }

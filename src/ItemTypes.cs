@@ -5,5 +5,5 @@ public enum ItemTypes
 	AXEHEAD = 22,
 	MACEHEAD = 23,
 	SHAFT = 24,
-	POWDER = 26
+	POWDER = 15
 }

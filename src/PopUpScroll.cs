@@ -131,6 +131,29 @@ public partial class PopUpScroll : MonoBehaviour {
 			else
 				currentLineCharLimit = lineCharLimitFraktur;
 	}
+	public virtual string ParseString(string text) {
+		var output = string.Empty;
+		currentParsedStringLines = 0;
+		var paragraphs = text.Replace("\\n", "\n").Split('\n');
+		for(int p = 0; p < paragraphs.Length; p++) {
+			var line = string.Empty;
+			var words = paragraphs[p].Split(' ');
+			for(int w = 0; w < words.Length; w++) {
+				if(line.Length > 0 && line.Length + 1 + words[w].Length > currentLineCharLimit) {
+					output += line + "\n";
+					currentParsedStringLines++;
+					line = words[w];
+				}
+				else
+					line = line.Length > 0 ? line + " " + words[w] : words[w];
+			}
+			output += line;
+			currentParsedStringLines++;
+			if(p < paragraphs.Length - 1)
+				output += "\n";
+		}
+		return output;
+	}
 	public virtual void SetBackingType(int itemType, bool freeCrafted, int itemTier) {
 		var noSkillIcons = false;
 		switch(itemType) {

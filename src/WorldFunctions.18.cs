@@ -446,7 +446,7 @@ public partial class WorldFunctions : MonoBehaviour
 			int typeCount = worldArrays.floorTypes.Length;
 			// With depth bracket 0, the slider enabled and a height other than the default, only
 			// two types are used.
-			if (depthBracket == 0 && (bool)controls.dungeonDepthSliderEnabled && !(height == controls.defaultDungeonDepth))
+			if (depthBracket == 0 && GlobalGameControls.dungeonDepthSliderEnabled && !(height == controls.defaultDungeonDepth))
 			{
 				typeCount = 2;
 			}

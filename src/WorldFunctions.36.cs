@@ -155,16 +155,16 @@ public partial class WorldFunctions : MonoBehaviour
 			// example, p = 0.4 leaves about 60% of markers empty.
 			if (!(UnityEngine.Random.value >= room.detailType.wOsSmallProbability))
 			{
-				if (array.get_length() > 0)
+				if (UnityScript.Lang.Extensions.get_length(array) > 0)
 				{
 					if (!(UnityEngine.Random.value >= room.detailType.universalSmallProb))
 					{
-						index = UnityEngine.Random.Range(0, array.get_length());
+						index = UnityEngine.Random.Range(0, UnityScript.Lang.Extensions.get_length(array));
 						worldObject = array[index];
 					}
 					else
 					{
-						index = array3[UnityEngine.Random.Range(0, array3.get_length())];
+						index = array3[UnityEngine.Random.Range(0, UnityScript.Lang.Extensions.get_length(array3))];
 						worldObject = array[index];
 					}
 				}
@@ -172,7 +172,7 @@ public partial class WorldFunctions : MonoBehaviour
 				{
 					// When the list is empty, the floor's universal small objects are used, and
 					// index then refers to that list.
-					index = UnityEngine.Random.Range(0, floor.type.smallWOsUniversal.get_length());
+					index = UnityEngine.Random.Range(0, UnityScript.Lang.Extensions.get_length(floor.type.smallWOsUniversal));
 					worldObject = floor.type.smallWOsUniversal[index];
 				}
 				WorldObjectInstance worldObjectInstance;
@@ -200,7 +200,7 @@ public partial class WorldFunctions : MonoBehaviour
 				{
 					if (!(UnityEngine.Random.value >= 0.8f))
 					{
-						index = array2[UnityEngine.Random.Range(0, array2.get_length())];
+						index = array2[UnityEngine.Random.Range(0, UnityScript.Lang.Extensions.get_length(array2))];
 						worldObject = array[index];
 						worldObjectInstance = new WorldObjectInstance();
 						worldObjectInstance.sizeBracket = 0;
@@ -300,27 +300,27 @@ public partial class WorldFunctions : MonoBehaviour
 				wO = floor.type.shrines[index];
 				placeOnSidePlease = true;
 			}
-			else if (room.detailType.objectsMedium.get_length() > 0)
+			else if (UnityScript.Lang.Extensions.get_length(room.detailType.objectsMedium) > 0)
 			{
 				// For rooms with their own medium objects, universalMediumProb is the chance of
 				// using the floor's universal list instead. Universal objects go on their side,
 				// and room objects stand upright.
 				if (!(UnityEngine.Random.value >= room.detailType.universalMediumProb))
 				{
-					index = UnityEngine.Random.Range(0, floor.type.mediumWOsUniversal.get_length());
+					index = UnityEngine.Random.Range(0, UnityScript.Lang.Extensions.get_length(floor.type.mediumWOsUniversal));
 					wO = floor.type.mediumWOsUniversal[index];
 					placeOnSidePlease = true;
 				}
 				else
 				{
-					index = UnityEngine.Random.Range(0, room.detailType.objectsMedium.get_length());
+					index = UnityEngine.Random.Range(0, UnityScript.Lang.Extensions.get_length(room.detailType.objectsMedium));
 					wO = room.detailType.objectsMedium[index];
 					placeOnSidePlease = false;
 				}
 			}
 			else
 			{
-				index = UnityEngine.Random.Range(0, floor.type.mediumWOsUniversal.get_length());
+				index = UnityEngine.Random.Range(0, UnityScript.Lang.Extensions.get_length(floor.type.mediumWOsUniversal));
 				wO = floor.type.mediumWOsUniversal[index];
 				placeOnSidePlease = true;
 			}
@@ -749,7 +749,7 @@ public partial class WorldFunctions : MonoBehaviour
 		if (room.isGrateRoom)
 		{
 			num = 0;
-			while (num < room.detailType.gameplayVariants.get_length())
+			while (num < UnityScript.Lang.Extensions.get_length(room.detailType.gameplayVariants))
 			{
 				// A variant qualifies once floor.number is at least its entry in variantMinFloors.
 				// Grate rooms also exclude RangedAndSkulls, TurretsAndSkulls, MeleeAndSkulls and
@@ -787,7 +787,7 @@ public partial class WorldFunctions : MonoBehaviour
 		else
 		{
 			num = 0;
-			while (num < room.detailType.gameplayVariants.get_length())
+			while (num < UnityScript.Lang.Extensions.get_length(room.detailType.gameplayVariants))
 			{
 				if (RuntimeServices.ToBool(RuntimeServices.InvokeBinaryOperator("op_GreaterThanOrEqual", floor.number, RuntimeServices.GetSlice(globalGameControls, "variantMinFloors", new object[] { room.detailType.gameplayVariants[num] }))) && room.detailType.gameplayVariants[num] != Variant.Default)
 				{

@@ -15,6 +15,7 @@
 //   Engine.Quit                   set by Application.Quit.    Engine.AllGameObjects: live GameObjects in the scene.
 //   Engine.FrameTime              real seconds per frame (0.02); Time.deltaTime = FrameTime * Time.timeScale.
 //   Engine.ResourcesRoot          folder that Resources.Load reads (default: src/Resources found upward from here).
+//   Engine.PersistentDataPath     Application.persistentDataPath (PlayerPrefs.txt and the saves go there).
 //   Engine.FillPlaceholders(obj)  fills a component's empty asset fields with blank placeholders.
 //   Engine.Reset()                clears every object and all engine state (keeps SceneBuilders, PhysicsStep, Log,
 //                                 ResourcesRoot, FrameTime and Application.persistentDataPath).
@@ -80,6 +81,7 @@ namespace UnityEngine
         public static bool Quit;
         public static float FrameTime = 0.02f;
         public static string ResourcesRoot = Resources.DefaultRoot();
+        public static string PersistentDataPath { get => Application.persistentDataPath; set => Application.persistentDataPath = value; }
 
         public static IEnumerable<GameObject> AllGameObjects => LiveObjects().ToList();
         public static void FillPlaceholders(object component) => CoreCopy.FillPlaceholders(component);
@@ -301,9 +303,9 @@ namespace UnityEngine
 
             for (int pass = 0; pass < 10; pass++)
             {
-                var due = pendingDestroys.Where(d => d.at <= Time.now).ToList();
+                var due = pendingDestroys.Where(d => d.at <= Time.now + 1e-5).ToList();
                 if (due.Count == 0) break;
-                pendingDestroys.RemoveAll(d => d.at <= Time.now);
+                pendingDestroys.RemoveAll(d => d.at <= Time.now + 1e-5);
                 foreach (var d in due) DestroyNow(d.obj);
             }
 
@@ -353,6 +355,32 @@ namespace UnityEngine
             try { result = mi.Invoke(mb, BindingFlags.DoNotWrapExceptions, null, args, null); }
             catch (Exception e) { LogException(e); return; }
             if (result is IEnumerator routine) StartCoroutine(mb, routine, mi.Name);
+        }
+
+        // a type by full name or name in all loaded assemblies (components preferred), for GetComponent("Name")
+        static readonly Dictionary<string, Type> types = new Dictionary<string, Type>();
+        static int typesSeenAssemblies;
+        internal static Type FindType(string name)
+        {
+            if (string.IsNullOrEmpty(name)) return null;
+            var asms = AppDomain.CurrentDomain.GetAssemblies();
+            if (asms.Length != typesSeenAssemblies) { types.Clear(); typesSeenAssemblies = asms.Length; }
+            if (types.TryGetValue(name, out var found)) return found;
+            Type byName = null, component = null;
+            foreach (var a in asms)
+            {
+                Type[] ts;
+                try { ts = a.GetTypes(); }
+                catch (ReflectionTypeLoadException ex) { ts = ex.Types.Where(x => x != null).ToArray(); }
+                foreach (var x in ts)
+                {
+                    if (x.FullName == name) return types[name] = x;
+                    if (x.Name != name) continue;
+                    if (typeof(Component).IsAssignableFrom(x)) component ??= x;
+                    else byName ??= x;
+                }
+            }
+            return types[name] = component ?? byName;
         }
 
         internal static void LogException(Exception e) => Log("Exception: " + e);
@@ -462,7 +490,7 @@ namespace UnityEngine
                     case Wait.Fixed: go = phase == Wait.Fixed; break;
                     case Wait.EndOfFrame: go = phase == Wait.EndOfFrame; break;
                     case Wait.NextFrame: go = phase == Wait.NextFrame && c.parkedFrame < Time.frameCount; break;
-                    case Wait.Seconds: go = phase == Wait.NextFrame && c.parkedFrame < Time.frameCount && Time.now >= c.resumeAt - 1e-6; break;
+                    case Wait.Seconds: go = phase == Wait.NextFrame && c.parkedFrame < Time.frameCount && Time.now >= c.resumeAt - 1e-5; break;
                     case Wait.Async: go = phase == Wait.NextFrame && c.parkedFrame < Time.frameCount && c.op.isDone; break;
                     default: go = false; break;
                 }

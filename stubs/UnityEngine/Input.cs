@@ -42,9 +42,11 @@ namespace UnityEngine
 
         // ---- fed by the host ----
 
-        /// <summary>Reads the button/axis names and their keys from the game's input settings file.</summary>
+        /// <summary>Reads the button/axis names and their keys from the game's input settings file; nothing is held.</summary>
         public static void LoadSettings(string path)
         {
+            ResetInputAxes();
+            mousePos = default(Vector3);
             axes.Clear();
             using (JsonDocument doc = JsonDocument.Parse(File.ReadAllText(path)))
             {
@@ -97,13 +99,6 @@ namespace UnityEngine
             typed = string.Empty;
         }
 
-        /// <summary>Releases everything (a fresh start).</summary>
-        public static void Clear()
-        {
-            held.Clear();
-            EndFrame();
-        }
-
         // ---- read by the game ----
 
         public static Vector3 mousePosition { get { return mousePos; } }
@@ -141,6 +136,7 @@ namespace UnityEngine
             return value;
         }
 
+        /// <summary>Releases everything.</summary>
         public static void ResetInputAxes()
         {
             held.Clear();

@@ -251,6 +251,7 @@ namespace UnityEngine
         public Collider collider => GetComponent<Collider>();
         public Camera camera => GetComponent<Camera>();
         public GUIText guiText => GetComponent<GUIText>();
+        public Animation animation => GetComponent<Animation>();
     }
 
     public class Component : Object
@@ -299,6 +300,7 @@ namespace UnityEngine
         public Collider collider => GetComponent<Collider>();
         public Camera camera => GetComponent<Camera>();
         public GUIText guiText => GetComponent<GUIText>();
+        public Animation animation => GetComponent<Animation>();
     }
 
     public class Behaviour : Component
