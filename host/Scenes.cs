@@ -65,11 +65,14 @@ public static class Scenes
 	}
 
 	static HashSet<string> assigned;
+	static ILookup<string, string> fieldComponents;
 
 	// Fills the inspector fields of every script in the scene that the code itself never sets.
 	public static void Wire()
 	{
 		assigned ??= new HashSet<string>(File.ReadAllLines(Path.Combine(AppContext.BaseDirectory, "AssignedFields.txt")));
+		fieldComponents ??= File.ReadAllLines(Path.Combine(AppContext.BaseDirectory, "FieldComponents.txt"))
+			.Select(line => line.Split(' ')).ToLookup(pair => pair[0], pair => pair[1]);
 		var done = new HashSet<Component>();
 		bool more = true;
 		while (more)
@@ -107,6 +110,14 @@ public static class Scenes
 			if (type == typeof(GameObject) || type == typeof(Transform))
 			{
 				target ??= Make(field.Name, script.transform);
+				foreach (string name in fieldComponents[field.Name])
+				{
+					Type needed = Engine.FindType(name);
+					if (needed != null && target.GetComponent(needed) == null)
+					{
+						target.AddComponent(needed);
+					}
+				}
 				field.SetValue(script, type == typeof(GameObject) ? target : target.transform);
 				continue;
 			}

@@ -1,3 +1,19 @@
 public enum ArchitectureType
 {
+	Special,
+	Cellar,
+	TortureChamber,
+	CellBlock,
+	MiniMaze,
+	Library,
+	Study,
+	Arcade,
+	Chasms,
+	Cave,
+	MasterRoom,
+	SpikesRoom,
+	FallingCeiling,
+	CeremonialChamber,
+	AltarRoom,
+	ArtSecRoomDungeon
 }

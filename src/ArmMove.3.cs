@@ -205,7 +205,7 @@ public partial class ArmMove : MonoBehaviour{
 				}else{
 					superchargeSwing=false;
 				}
-				if(globalGameControls.swingCharged==true){
+				if(GlobalGameControls.swingCharged==true){
 					chargeSwing=true;
 				}else{
 					chargeSwing=false;
@@ -240,7 +240,7 @@ public partial class ArmMove : MonoBehaviour{
 					superchargeSwing=false;
 				}
 				if(chargeSwing){
-					globalGameControls.swingCharged=false;
+					GlobalGameControls.swingCharged=false;
 					chargeSwing=false;
 				}
 				swinging = false;
@@ -261,7 +261,7 @@ public partial class ArmMove : MonoBehaviour{
 				superchargeSwing=false;
 			}
 			if(chargeSwing){
-				globalGameControls.swingCharged=false;
+				GlobalGameControls.swingCharged=false;
 				chargeSwing=false;
 			}
 			swinging = false;
@@ -275,7 +275,7 @@ public partial class ArmMove : MonoBehaviour{
 					superchargeSwing=false;
 				}
 				if(chargeSwing){
-					globalGameControls.swingCharged=false;
+					GlobalGameControls.swingCharged=false;
 					chargeSwing=false;
 				}
 				swinging = false;
@@ -294,7 +294,7 @@ public partial class ArmMove : MonoBehaviour{
 	virtual public void SetTrailRenderersEnabled(bool status){
 		for (int i=0; i<points.Length; i++){
 			points[i].renderer.enabled = status;
-			if(globalGameControls.swingCharged==true || characterData.stamSupercharged==true){
+			if(GlobalGameControls.swingCharged==true || characterData.stamSupercharged==true){
 				if(characterData.stamSupercharged==true){
 					points[i].renderer.material.mainTexture=texRiposteTrail;
 				}else{
@@ -315,7 +315,7 @@ public partial class ArmMove : MonoBehaviour{
 			cursorGameObject.renderer.enabled=true;
 			switch(cursor){
 				case 1: //Targeting
-					if(globalGameControls.swingCharged==true){
+					if(GlobalGameControls.swingCharged==true){
 						cursorGameObject.renderer.material.mainTexture=texCursorTargetCharged;
 					}else{
 						cursorGameObject.renderer.material.mainTexture=texCursorTarget;
@@ -387,14 +387,14 @@ public partial class ArmMove : MonoBehaviour{
 			superchargeSwing=false;
 		}
 		if(chargeSwing){
-			globalGameControls.swingCharged=false;
+			GlobalGameControls.swingCharged=false;
 			chargeSwing=false;
 		}
 		if(globalGameControls.simpleAttacks==true){
 			cursorGameObject.SetActive(false);
 			whiteDotInMiddle.SetActive(true);
 			runningStaticAnim=false;
-			globalGameControls.noAttack=false;
+			GlobalGameControls.noAttack=false;
 		}
 		SetTrailRenderersEnabled(false);
 		cameraSway.StartShake();
@@ -473,7 +473,7 @@ public partial class ArmMove : MonoBehaviour{
 		yield return new WaitForEndOfFrame();
 		yield return StartCoroutine(MoveTo(endAngles, 1));
 
-		runningAnimation=false;
+		runningAnim=false;
 		PlayLungeSound();
 	}
 	virtual public IEnumerator runAnimationNoEnd(ArmAngles startAngles, ArmAngles[] animation, float runtime, AnimationCurve graph) {
@@ -496,7 +496,7 @@ public partial class ArmMove : MonoBehaviour{
 			t+=Time.deltaTime;
 		}
 		yield return new WaitForEndOfFrame();
-		runningAnimation=false;
+		runningAnim=false;
 	}
 	virtual public ArmAngles[] SmoothOutAnimation(ArmAngles[] animation, float smoothAmount) {
 		ArmAngles[] smoothedAnim=new ArmAngles[animation.Length];

@@ -358,13 +358,13 @@ public partial class ArmMove : MonoBehaviour {
 				takingParry = false;
 			}
 			StartSimpleParry();
-			waitingToBreakHint = characterData.activeCharacter.hintsSeen[9] == 0;
+			waitingToBreakHint = !characterData.activeCharacter.hintsSeen[9];
 			StartCoroutine(WaitThenBreakHintParry());
 			cursorGameObject.SetActive(true);
 			armSway.Reset();
 			armSway.ResetPosition();
 			setCursorPosition();
-		}else if(globalGameControls.inGameControls && !globalGameControls.noAttack){
+		}else if(GlobalGameControls.inGameControls && !GlobalGameControls.noAttack){
 			StartCoroutine(ChargeSwingAgainIfButtonDown());
 		}
 	}

@@ -14,12 +14,12 @@ public partial class ArmMove : MonoBehaviour
             ((ArmSway) armSway).Reset();
             whiteDotInMiddle.SetActive(true);
             cursorGameObject.renderer.enabled = false;
-            ((GlobalGameControls) globalGameControls).noAttack = true;
+            GlobalGameControls.noAttack = true;
             ((GlobalGameControls) globalGameControls).BreakHintSwing();
-            ((GlobalGameControls) globalGameControls).swingCharged = false;
-            ((GlobalGameControls) globalGameControls).mediumSwingCharged = false;
-            ((GlobalGameControls) globalGameControls).whirlwindCharged = false;
-            ((GlobalGameControls) globalGameControls).superlungeCharged = false;
+            GlobalGameControls.swingCharged = false;
+            GlobalGameControls.mediumSwingCharged = false;
+            GlobalGameControls.whirlwindCharged = false;
+            GlobalGameControls.superlungeCharged = false;
             dontBeDoingSimpleSwingAnymore = false;
             animator.ResetTrigger("ChargeHeavySwing");
             animator.ResetTrigger("ChargeBreak");
@@ -95,12 +95,12 @@ public partial class ArmMove : MonoBehaviour
             animator.SetBool("DontGoToReadyNow", true);
             while ((isInChargeAnimation || isInChargedState))
             {
-                if ((((GlobalGameControls) globalGameControls).swingCharged && notPushing) || (((GlobalGameControls) globalGameControls).whirlwindCharged && pushingBack) || (((GlobalGameControls) globalGameControls).superlungeCharged && pushingBack))
+                if ((GlobalGameControls.swingCharged && notPushing) || (GlobalGameControls.whirlwindCharged && pushingBack) || (GlobalGameControls.superlungeCharged && pushingBack))
                     animator.SetTrigger("ChargeHeavySwing");
                 if (Input.GetButton("Block"))
                 {
-                    ((GlobalGameControls) globalGameControls).mediumSwingCharged = false;
-                    ((GlobalGameControls) globalGameControls).swingCharged = false;
+                    GlobalGameControls.mediumSwingCharged = false;
+                    GlobalGameControls.swingCharged = false;
                     if (charging)
                     {
                         charging = false;
@@ -149,8 +149,8 @@ public partial class ArmMove : MonoBehaviour
                 StartCoroutine(StartLungeExtraColliderThing());
             else
                 StartCoroutine(DoExtraColliderThingForOthers());
-            if (isInChargedState && !((GlobalGameControls) globalGameControls).swingCharged)
-                ((GlobalGameControls) globalGameControls).mediumSwingCharged = true;
+            if (isInChargedState && !GlobalGameControls.swingCharged)
+                GlobalGameControls.mediumSwingCharged = true;
             whiteDotInMiddle.SetActive(false);
             bool wasRightSwing = false;
             float t;
@@ -211,7 +211,7 @@ public partial class ArmMove : MonoBehaviour
         ((ArmSway) armSway).Reset();
         whiteDotInMiddle.SetActive(true);
         cursorGameObject.renderer.enabled = false;
-        ((GlobalGameControls) globalGameControls).noAttack = true;
+        GlobalGameControls.noAttack = true;
         runningStaticAnim = true;
         targeting = true;
         simpleSwingInProgress = true;
@@ -272,7 +272,7 @@ public partial class ArmMove : MonoBehaviour
         {
             yield return new WaitForEndOfFrame();
             timeBeenCharging += Time.deltaTime;
-            if (stage == 1 && ((GlobalGameControls) globalGameControls).mediumSwingCharged)
+            if (stage == 1 && GlobalGameControls.mediumSwingCharged)
             {
                 stage = 2;
                 simpleSwingType = 2;
@@ -285,7 +285,7 @@ public partial class ArmMove : MonoBehaviour
                 pleaseChargeHeavySwing = 2;
                 StartCoroutine(Charge());
             }
-            if (stage == 2 && ((GlobalGameControls) globalGameControls).swingCharged)
+            if (stage == 2 && GlobalGameControls.swingCharged)
             {
                 stage = 3;
                 animation = animationSimpleHeavy;
@@ -298,8 +298,8 @@ public partial class ArmMove : MonoBehaviour
             if (Input.GetButton("Block"))
             {
                 breakAttack = true;
-                ((GlobalGameControls) globalGameControls).mediumSwingCharged = false;
-                ((GlobalGameControls) globalGameControls).swingCharged = false;
+                GlobalGameControls.mediumSwingCharged = false;
+                GlobalGameControls.swingCharged = false;
                 if (charging)
                 {
                     charging = false;
@@ -337,11 +337,11 @@ public partial class ArmMove : MonoBehaviour
                 superchargeSwing = true;
             else
                 superchargeSwing = false;
-            if (((GlobalGameControls) globalGameControls).swingCharged)
+            if (GlobalGameControls.swingCharged)
                 chargeSwing = true;
             else
                 chargeSwing = false;
-            if (((GlobalGameControls) globalGameControls).mediumSwingCharged)
+            if (GlobalGameControls.mediumSwingCharged)
                 mediumChargeSwing = true;
             else
                 mediumChargeSwing = false;
@@ -431,12 +431,12 @@ public partial class ArmMove : MonoBehaviour
         FlipWeaponBackToNormal();
         if (chargeSwing)
         {
-            ((GlobalGameControls) globalGameControls).swingCharged = false;
+            GlobalGameControls.swingCharged = false;
             chargeSwing = false;
         }
         if (mediumChargeSwing)
         {
-            ((GlobalGameControls) globalGameControls).mediumSwingCharged = false;
+            GlobalGameControls.mediumSwingCharged = false;
             mediumChargeSwing = false;
         }
         if (!doConnectionSwing && clickedWhileSwinging && (justDidRightSwing || justDidLeftSwing))
@@ -444,21 +444,21 @@ public partial class ArmMove : MonoBehaviour
             clickedWhileSwinging = false;
             doConnectionSwing = true;
             runningStaticAnim = false;
-            ((GlobalGameControls) globalGameControls).noAttack = false;
+            GlobalGameControls.noAttack = false;
         }
         else
         {
             if (justDidRightSwing || justDidLeftSwing)
             {
                 runningStaticAnim = false;
-                ((GlobalGameControls) globalGameControls).noAttack = false;
+                GlobalGameControls.noAttack = false;
             }
             clickedWhileSwinging = false;
             doConnectionSwing = false;
             if (!justDidRightSwing && !justDidLeftSwing)
             {
                 runningStaticAnim = false;
-                ((GlobalGameControls) globalGameControls).noAttack = false;
+                GlobalGameControls.noAttack = false;
             }
         }
         simpleSwingInProgress = false;
@@ -469,7 +469,7 @@ public partial class ArmMove : MonoBehaviour
         ((KeyboardInterface) keyboardInterface).EnableMouseLook();
         whiteDotInMiddle.SetActive(false);
         targeting = false;
-        ((GlobalGameControls) globalGameControls).noAttack = true;
+        GlobalGameControls.noAttack = true;
         parrying = true;
         simpleSwingInProgress = false;
         crossfading = false;
@@ -479,7 +479,7 @@ public partial class ArmMove : MonoBehaviour
 
     public virtual IEnumerator WaitThenBreakHintParry()
     {
-        if (!((GlobalGameControls) globalGameControls).showHints)
+        if (!GlobalGameControls.showHints)
             yield break;
         if (waitingToBreakHint)
             yield break;
@@ -490,13 +490,13 @@ public partial class ArmMove : MonoBehaviour
             yield return new WaitForEndOfFrame();
             t += Time.deltaTime;
         }
-        ((GlobalGameControls) globalGameControls).BreakHint(HintBreak.StartParry);
+        ((GlobalGameControls) globalGameControls).BreakHint((int)HintBreak.StartParry);
     }
 
     public virtual void StopSimpleParry()
     {
         parrying = false;
-        ((GlobalGameControls) globalGameControls).noAttack = false;
+        GlobalGameControls.noAttack = false;
         setCursorPosition();
         StartCoroutine(BackToReady());
         cursorGameObject.SetActive(false);
@@ -506,7 +506,7 @@ public partial class ArmMove : MonoBehaviour
 
     public virtual void SetHeavySwingCharged()
     {
-        ((GlobalGameControls) globalGameControls).swingCharged = true;
+        GlobalGameControls.swingCharged = true;
     }
 
     public virtual IEnumerator Charge()
@@ -516,7 +516,7 @@ public partial class ArmMove : MonoBehaviour
 
     public virtual IEnumerator ChargeSuperlungeOrWhirlwind()
     {
-        if (!charging && !((GlobalGameControls) globalGameControls).whirlwindCharged && !((GlobalGameControls) globalGameControls).superlungeCharged)
+        if (!charging && !GlobalGameControls.whirlwindCharged && !GlobalGameControls.superlungeCharged)
         {
             float t;
             t = default(float);
@@ -540,12 +540,12 @@ public partial class ArmMove : MonoBehaviour
                     if (!chargeBreak)
                     {
                         PlayChargeSwingSound();
-                        ((GlobalGameControls) globalGameControls).superlungeCharged = true;
+                        GlobalGameControls.superlungeCharged = true;
                         ((Inventory) inventory).SetFireParticlesActive(true);
                     }
                     else
                     {
-                        ((GlobalGameControls) globalGameControls).superlungeCharged = false;
+                        GlobalGameControls.superlungeCharged = false;
                         yield break;
                     }
                 }
@@ -568,12 +568,12 @@ public partial class ArmMove : MonoBehaviour
                     if (!chargeBreak)
                     {
                         PlayChargeSwingSound();
-                        ((GlobalGameControls) globalGameControls).whirlwindCharged = true;
+                        GlobalGameControls.whirlwindCharged = true;
                         ((Inventory) inventory).SetIceParticlesActive(true);
                     }
                     else
                     {
-                        ((GlobalGameControls) globalGameControls).whirlwindCharged = false;
+                        GlobalGameControls.whirlwindCharged = false;
                         yield break;
                     }
                 }
@@ -583,7 +583,7 @@ public partial class ArmMove : MonoBehaviour
 
     public virtual IEnumerator ChargeMedium()
     {
-        if (!((GlobalGameControls) globalGameControls).mediumSwingCharged)
+        if (!GlobalGameControls.mediumSwingCharged)
         {
             mediumChargeBreak = false;
             mediumCharging = true;
@@ -594,7 +594,7 @@ public partial class ArmMove : MonoBehaviour
                 t += Time.deltaTime;
             }
             if (!mediumChargeBreak)
-                ((GlobalGameControls) globalGameControls).mediumSwingCharged = true;
+                GlobalGameControls.mediumSwingCharged = true;
         }
     }
 

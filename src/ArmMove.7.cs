@@ -9,7 +9,7 @@ public partial class ArmMove : MonoBehaviour{
 	public virtual void PlayLungeSound()
 	{
 		// play vocal cords
-		AudioClip heavyBreathingClip = (characterData as CharacterData).activeCharacter.race.sounds.lunge[Random.Range(0, (characterData as CharacterData).activeCharacter.race.sounds.lunge.length)];
+		AudioClip heavyBreathingClip = (characterData as CharacterData).activeCharacter.race.sounds.lunge[Random.Range(0, (characterData as CharacterData).activeCharacter.race.sounds.lunge.Length)];
 		(keyboardInterface as KeyboardInterface).ResetHeavyBreathing();
 		vocalsAudioSource.loop = false;
 		vocalsAudioSource.Stop();
@@ -25,7 +25,7 @@ public partial class ArmMove : MonoBehaviour{
 	public virtual IEnumerator PlayWhirlwindSound()
 	{
 		yield return new WaitForSeconds(lungeSoundDelay);
-		AudioClip heavyBreathingClip = (characterData as CharacterData).activeCharacter.race.sounds.whirlwind[Random.Range(0, (characterData as CharacterData).activeCharacter.race.sounds.whirlwind.length)];
+		AudioClip heavyBreathingClip = (characterData as CharacterData).activeCharacter.race.sounds.whirlwind[Random.Range(0, (characterData as CharacterData).activeCharacter.race.sounds.whirlwind.Length)];
 		(keyboardInterface as KeyboardInterface).ResetHeavyBreathing();
 		vocalsAudioSource.loop = false;
 		vocalsAudioSource.Stop();
@@ -35,7 +35,7 @@ public partial class ArmMove : MonoBehaviour{
 	public virtual void PlayChargeSwingSound()
 	{
 		// play vocal cords
-		AudioClip heavyBreathingClip = (characterData as CharacterData).activeCharacter.race.sounds.chargeSwing[Random.Range(0, (characterData as CharacterData).activeCharacter.race.sounds.chargeSwing.length)];
+		AudioClip heavyBreathingClip = (characterData as CharacterData).activeCharacter.race.sounds.chargeSwing[Random.Range(0, (characterData as CharacterData).activeCharacter.race.sounds.chargeSwing.Length)];
 		(keyboardInterface as KeyboardInterface).ResetHeavyBreathing();
 		vocalsAudioSource.loop = false;
 		vocalsAudioSource.Stop();

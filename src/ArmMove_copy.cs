@@ -15,12 +15,12 @@ public partial class ArmMove : MonoBehaviour
             armSway.Reset();
             whiteDotInMiddle.SetActive(true);
             cursorGameObject.GetComponent<Renderer>().enabled = false;
-            globalGameControls.noAttack = true;
+            GlobalGameControls.noAttack = true;
             globalGameControls.BreakHintSwing();
-            globalGameControls.swingCharged = false;
-            globalGameControls.mediumSwingCharged = false;
-            globalGameControls.whirlwindCharged = false;
-            globalGameControls.superlungeCharged = false;
+            GlobalGameControls.swingCharged = false;
+            GlobalGameControls.mediumSwingCharged = false;
+            GlobalGameControls.whirlwindCharged = false;
+            GlobalGameControls.superlungeCharged = false;
             dontBeDoingSimpleSwingAnymore = false;
             animator.ResetTrigger("ChargeHeavySwing");
             animator.ResetTrigger("ChargeBreak");
@@ -88,12 +88,12 @@ public partial class ArmMove : MonoBehaviour
             animator.SetBool("DontGoToReadyNow", true);
             while ((isInChargeAnimation || isInChargedState))
             {
-                if ((globalGameControls.swingCharged && chargingAny) || (globalGameControls.whirlwindCharged && chargingBack) || (globalGameControls.superlungeCharged && chargingBack)) { animator.SetTrigger("ChargeHeavySwing"); }
+                if ((GlobalGameControls.swingCharged && chargingAny) || (GlobalGameControls.whirlwindCharged && chargingBack) || (GlobalGameControls.superlungeCharged && chargingBack)) { animator.SetTrigger("ChargeHeavySwing"); }
                 if (Input.GetButton("Block"))
                 {
                     cancelled = true;
-                    globalGameControls.mediumSwingCharged = false;
-                    globalGameControls.swingCharged = false;
+                    GlobalGameControls.mediumSwingCharged = false;
+                    GlobalGameControls.swingCharged = false;
                     if (charging)
                     {
                         charging = false;
@@ -133,7 +133,7 @@ public partial class ArmMove : MonoBehaviour
             targeting = false;
             if (ssstage == 203) { StartCoroutine(StartLungeExtraColliderThing()); }
             else { StartCoroutine(DoExtraColliderThingForOthers()); }
-            if (isInChargedState && !globalGameControls.swingCharged) { globalGameControls.mediumSwingCharged = true; }
+            if (isInChargedState && !GlobalGameControls.swingCharged) { GlobalGameControls.mediumSwingCharged = true; }
             whiteDotInMiddle.SetActive(false);
             bool switchedLastTime = false;
             float swingTime = 0;

@@ -583,7 +583,7 @@ public class CameraSway : MonoBehaviour
 	{
 		var rotations = Vector3.zero;
 		if(globalGameControls.simpleAttacks)
-			globalGameControls.noAttack = true;
+			GlobalGameControls.noAttack = true;
 		mouselook.enabled = false;
 		mouselook2.enabled = false;
 		var durationNow = 0f;
@@ -602,7 +602,7 @@ public class CameraSway : MonoBehaviour
 		mouselook.enabled = true;
 		mouselook2.enabled = true;
 		if(globalGameControls.simpleAttacks)
-			globalGameControls.noAttack = false;
+			GlobalGameControls.noAttack = false;
 	}
 	
 	public AnimationCurve boostCurveLungeHook;
@@ -675,8 +675,8 @@ public class CameraSway : MonoBehaviour
 				if(Input.GetButton("Run"))
 					baseSpeed = globalGameControls.runSpeed;
 			}
-			globalGameControls.noMove = true;
-			globalGameControls.noAttack = true;
+			GlobalGameControls.noMove = true;
+			GlobalGameControls.noAttack = true;
 			noLandBob = true;
 			var t = 0f;
 			while(t < duration)
@@ -691,8 +691,8 @@ public class CameraSway : MonoBehaviour
 			}
 			// noMove and noAttack are cleared here whatever they held before the boost.
 			StartCoroutine(NoLandBobForABit());
-			globalGameControls.noMove = false;
-			globalGameControls.noAttack = false;
+			GlobalGameControls.noMove = false;
+			GlobalGameControls.noAttack = false;
 			controller.stepOffset = origSO;
 		}
 	}
@@ -1116,7 +1116,7 @@ public class CameraSway : MonoBehaviour
 	/// </summary>
 	public virtual void FixedUpdate ()
 	{
-		if(!(sneaking || globalGameControls.noMove))
+		if(!(sneaking || GlobalGameControls.noMove))
 		{		
 			SideSway();
 			HeadBob();
@@ -1131,7 +1131,7 @@ public class CameraSway : MonoBehaviour
 	/// </summary>
 	public virtual void Update()
 	{
-		if(!(sneaking || globalGameControls.noMove))
+		if(!(sneaking || GlobalGameControls.noMove))
 		{	
 			HeadBob();
 		}
@@ -1155,7 +1155,7 @@ public class CameraSway : MonoBehaviour
 			}
 		}
 		//Parry Tilt
-		if((armMove.parrying && !globalGameControls.simpleParrying) || (armMove.targeting && !globalGameControls.simpleAttacks))
+		if((ArmMove.parrying && !globalGameControls.simpleParrying) || (ArmMove.targeting && !globalGameControls.simpleAttacks))
 		{
 			ParryTilt();
 			parryTilting = true;
@@ -1180,7 +1180,7 @@ public class CameraSway : MonoBehaviour
 				ParryTiltBack();
 			}
 		}
-		if(globalGameControls.inGameControls)
+		if(GlobalGameControls.inGameControls)
 			LandBob();
 	}
 	

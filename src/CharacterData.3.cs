@@ -120,7 +120,7 @@ public partial class CharacterData : MonoBehaviour
         output = 1;
         if (HasGoldenTongue())
         {
-            if (!globalGameControls.worldFunctions.activeFloor.goldenTongueUsed)
+            if (!WorldFunctions.activeFloor.goldenTongueUsed)
             {
                 return 0;
             }
@@ -426,7 +426,7 @@ public partial class CharacterData : MonoBehaviour
     {
         if (activeCharacter.stam < globalGameControls.maxStamina)
         {
-            if (armMove.parrying)
+            if (ArmMove.parrying)
             {
                 activeCharacter.stam += activeMeleeSpeed * GetParryStamPenalty() * Time.deltaTime;
                 staminaGraphics.SetRedActive(true);

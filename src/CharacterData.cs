@@ -143,7 +143,7 @@ public partial class CharacterData : MonoBehaviour
 	private bool doingThornsFX;
 	public PhysicMaterial bouncyMindBlastMat;
 	private float sackSmackCooldown;
-	private Component cooldownGraphics;
+	private CooldownGraphics cooldownGraphics;
 	public int inventorySlotsInUse;
 	private float lungeCooldown;
 	private float whirlwindCooldown;
@@ -167,13 +167,13 @@ public partial class CharacterData : MonoBehaviour
 	public GameObject screenFreezeGO;
 	public ScreenFreezeFX screenFreezeFX;
 	public GlobalGameControls globalGameControls;
-	private Component staminaGraphics;
-	private Component armMove;
-	private Component messageText;
-	private Component itemFunctions;
-	private Component magicShooter;
+	private StaminaGraphics staminaGraphics;
+	private ArmMove armMove;
+	private MessageText messageText;
+	private ItemFunctions itemFunctions;
+	private MagicShooter magicShooter;
 	public GameObject player;
-	private Component cameraSway;
+	private CameraSway cameraSway;
 	public GameObject charsheet;
 	public GameObject skillbook;
 	public GameObject globalFunctions;
@@ -181,11 +181,11 @@ public partial class CharacterData : MonoBehaviour
 	public GameObject staminaBar;
 	public GameObject cooldowns;
 	public GameObject combo;
-	private Component comboGraphics;
-	private Component skillArrays;
-	private Component inventory;
-	private Component keyboardInterface;
-	private Component popUpScroll;
+	private ComboGraphics comboGraphics;
+	private SkillArrays skillArrays;
+	private Inventory inventory;
+	private KeyboardInterface keyboardInterface;
+	private PopUpScroll popUpScroll;
 	public GameObject hUD;
 	public virtual void IncAggroedNMEs() => aggroedNMEs++;
 	public virtual void DecAggroedNMEs()

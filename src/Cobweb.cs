@@ -9,7 +9,7 @@ public class Cobweb : MonoBehaviour {
 		public int corridorIndex;
 		public int wOIIndex;
 
-	private Component armMove;
+	private ArmMove armMove;
 	private WorldFunctions worldFunctions;
 	private GlobalGameControls gGC;
 	public bool isInCorridor = false;
@@ -48,12 +48,12 @@ public class Cobweb : MonoBehaviour {
 		fakeCobwebPlaceObj.transform.parent = transform.parent;
 		if (notStartCobweb){
 			if (isInCorridor){
-				worldFunctions.activeFloor.corridors[corridorIndex].worldObjectInstances[wOIIndex].used = true;
-				worldFunctions.activeFloor.corridors[corridorIndex].worldObjectInstances[wOIIndex].gameObject = fakeCobwebPlaceObj;
+				WorldFunctions.activeFloor.corridors[corridorIndex].worldObjectInstances[wOIIndex].used = true;
+				WorldFunctions.activeFloor.corridors[corridorIndex].worldObjectInstances[wOIIndex].gameObject = fakeCobwebPlaceObj;
 			}
 			else{
-				worldFunctions.activeFloor.rooms[corridorIndex].worldObjectInstances[wOIIndex].used = true;
-				worldFunctions.activeFloor.rooms[corridorIndex].worldObjectInstances[wOIIndex].gameObject = fakeCobwebPlaceObj;
+				WorldFunctions.activeFloor.rooms[corridorIndex].worldObjectInstances[wOIIndex].used = true;
+				WorldFunctions.activeFloor.rooms[corridorIndex].worldObjectInstances[wOIIndex].gameObject = fakeCobwebPlaceObj;
 			}
 		}
 

@@ -1091,7 +1091,7 @@ int canCraft = CanCraft(false);
 
 public void CallNamePrompt() {
 
-globalGameControls.textInput = true;
+GlobalGameControls.textInput = true;
 
 
 namePromptText.SetActive(true);
@@ -1106,7 +1106,7 @@ namePrompt.SetActive(true);
 
 public void CancelNamePrompt() {
 
-globalGameControls.textInput = false;
+GlobalGameControls.textInput = false;
 
 
 namePromptText.SetActive(false);

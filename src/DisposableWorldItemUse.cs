@@ -45,9 +45,9 @@ public class DisposableWorldItemUse : MonoBehaviour {
  }
 
  public void  Update (){
-  if(globalGameControls.inGameControls){
-   hitObject = interactionRaycast.hitItem;
-   length = interactionRaycast.itemRayHit.distance;
+  if(GlobalGameControls.inGameControls){
+   hitObject = InteractionRaycast.hitItem;
+   length = InteractionRaycast.itemRayHit.distance;
    if(hitObject == (object)gameObject || hitObject == (object)gameObject.transform.parent.parent.gameObject)
     if(length <= range){
      counter2 = false;
@@ -74,7 +74,7 @@ public class DisposableWorldItemUse : MonoBehaviour {
  }
 
  public void  DoTheThing (){
-  globalGameControls.UnlockRace(raceIndexToUnlock);
+  globalGameControls.UnlockRace((RaceIndex)raceIndexToUnlock);
   Instantiate(particlesPrefab, transform.position,transform.rotation);
   Destroy(baseObject);
  }

@@ -549,9 +549,9 @@ public partial class EnemyGeneralBehaviour : MonoBehaviour
             {
                 orcCombatBehaviour.StopAllCoroutines();
             }
-            if (((keyboardInterface.lockOnTarget == colliderObjects[0].transform) 
-                        || ((keyboardInterface.lockOnTarget == colliderObjects[1].transform) 
-                            || (keyboardInterface.lockOnTarget == transform))))
+            if (((KeyboardInterface.lockOnTarget == colliderObjects[0].transform) 
+                        || ((KeyboardInterface.lockOnTarget == colliderObjects[1].transform) 
+                            || (KeyboardInterface.lockOnTarget == transform))))
             {
                 keyboardInterface.LockOff();
             }
@@ -662,9 +662,9 @@ public partial class EnemyGeneralBehaviour : MonoBehaviour
             {
                 orcCombatBehaviour.StopAllCoroutines();
             }
-            if (((keyboardInterface.lockOnTarget == colliderObjects[0].transform) 
-                        || ((keyboardInterface.lockOnTarget == colliderObjects[1].transform) 
-                            || (keyboardInterface.lockOnTarget == transform))))
+            if (((KeyboardInterface.lockOnTarget == colliderObjects[0].transform) 
+                        || ((KeyboardInterface.lockOnTarget == colliderObjects[1].transform) 
+                            || (KeyboardInterface.lockOnTarget == transform))))
             {
                 keyboardInterface.LockOff();
             }

@@ -29,7 +29,7 @@ public partial class EnemyGeneralBehaviour : MonoBehaviour {
 			instance.worldNMEMarker.eulerAngles = transform.eulerAngles;
 			instance.worldNMEMarker.dead = true;
 			instance.worldNMEMarker.headless = true;
-			if (RuntimeServices.ToBool(UnityRuntimeServices.GetProperty(instance, "weaponWielder")))
+			if (RuntimeServices.ToBool(UnityRuntimeServices.GetProperty(instance.enemyType, "weaponWielder")))
 				weaponDropPosition = weaponObjects[0].transform.position;
 
 			orcArmStructure.SetActive(false);

@@ -185,7 +185,7 @@ public partial class EnemyGeneralBehaviour : MonoBehaviour {
 	
 
 	public virtual void Attack () {
-		if (globalGameControls.mainMenuFunctions.restartingFromDeath) return;
+		if (GlobalGameControls.mainMenuFunctions.restartingFromDeath) return;
 		if (isMage) {
 			if (nextIsBlockBreaker) {
 				if (PlayerInSight()) attacksUntilSpellcast = GetAttacksUntilSpellcast();
@@ -502,7 +502,7 @@ public partial class EnemyGeneralBehaviour : MonoBehaviour {
 			float heightToDrop = weaponDropRange - distBeforeDrop;
 			landingSpot = dmSpot;
 			landingSpot.y = landingSpot.y - heightToDrop;
-			landingSpot.y = landingSpot.y + weaponDrop.offset;
+			landingSpot.y = landingSpot.y + (weaponDrop.GetComponent(typeof(WeaponDropScript))as WeaponDropScript).offset;
 			dmSpot.y = dmSpot.y + 0.2f;
 
 		} else {
@@ -566,7 +566,7 @@ public partial class EnemyGeneralBehaviour : MonoBehaviour {
 	}
 
 	public virtual void Arm(bool left, int itemID) {
-		instance.attackInterval = instance.enemyType.baseAttackInterval + globalGameControls.armMove.GetStandardSSRuntimeTotal(itemArrays.FindWorldItem(instance.weaponID).type);
+		instance.attackInterval = instance.enemyType.baseAttackInterval + GlobalGameControls.armMove.GetStandardSSRuntimeTotal(itemArrays.FindWorldItem(instance.weaponID).type);
 		if (left) armedLeft = true;
 		else armedRight = true;
 		SetWeapon();

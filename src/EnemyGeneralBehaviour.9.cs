@@ -302,12 +302,12 @@ public partial class EnemyGeneralBehaviour : MonoBehaviour {
 		if	(isBoss){
 			bossHPBarScript												=	globalGameControls.bossHPBarScript;
 			bossHPBarScript.enabled	=	true;
-			globalGameControls.bossEGB=	this;
+			GlobalGameControls.bossEGB=	this;
 			origRanges													=	new	Vector2(instance.enemyType.sightRange,instance.enemyType.earshotRange);
 			blind		=		true;	//	Kind of obsolete 
 			instance.enemyType.earshotRange	=	0.1f; //	so close !!! so close!
 			globalGameControls.ActivateBossRoomShadowBeam(sprite.transform.Find("beamAnchor"));
-			globalGameControls.bossIsDead = false;
+			GlobalGameControls.bossIsDead = false;
 		}
 		if	(!isBlob)	currentAttackInterval	=	instance.attackInterval*(UnityEngine.Random.Range((1-globalGameControls.attackIntervalVariance),(1+globalGameControls.attackIntervalVariance)));
 			else	currentAttackInterval	=	instance.attackInterval;

@@ -513,7 +513,7 @@ public partial class Inventory : MonoBehaviour {
 		 	if (item.freeCrafted==false ) itemObject.transform.Find("sprite").renderer.material.mainTexture=item.textures[0];
 
 		 	itemInstance.@object 											= itemObject;
-		 	if (toShop)		((WorldFunctions)worldFunctions).activeFloor.shopItems.Push(itemInstance);
+		 	if (toShop)		WorldFunctions.activeFloor.shopItems.Push(itemInstance);
 		 	else 			arrays.inventoryItems.Push(itemInstance);
 		 	
 		 	if (positionX >= 0 ) {

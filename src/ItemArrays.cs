@@ -213,7 +213,7 @@ public class ItemArrays : MonoBehaviour
 	
 	public Item FindWorldItem (int iD)
 	{
-		foreach(ItemInstance o in ((WorldFunctions)worldFunctions).activeFloor.worldItems)
+		foreach(ItemInstance o in WorldFunctions.activeFloor.worldItems)
 		{
 			if(o.iD==iD)
 			{
@@ -225,7 +225,7 @@ public class ItemArrays : MonoBehaviour
 	
 	public ItemInstance FindWorldItemInstance (int iD)
 	{
-		foreach(ItemInstance o in ((WorldFunctions)worldFunctions).activeFloor.worldItems)
+		foreach(ItemInstance o in WorldFunctions.activeFloor.worldItems)
 		{
 			if(o.iD==iD)
 			{

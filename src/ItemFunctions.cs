@@ -122,8 +122,8 @@ public class ItemFunctions : MonoBehaviour
 	public virtual void Start ()
 	{
 		if (!globalGameControls.generateRandomWorld) {
-			worldFunctions.activeFloor = new Floor();
-			worldFunctions.activeFloor.worldItems = new UnityScript.Lang.Array();
+			WorldFunctions.activeFloor = new Floor();
+			WorldFunctions.activeFloor.worldItems = new UnityScript.Lang.Array();
 			Spawn(new Vector3(0x46, 0x64, -20), Create (arrays.wandsPremadet3[0]));
 			Spawn(new Vector3(0, 0x64, -20), Create (arrays.wandsPremadet3[1]));
 			Spawn(new Vector3(-5, 0x64, -20), Create (arrays.wandsPremadet3[2]));
@@ -245,7 +245,7 @@ public class ItemFunctions : MonoBehaviour
 		itemInstance = new ItemInstance ();
 		itemInstance.item = item.Clone ();
 		itemInstance.iD = (int)characterData.activeCharacter.itemSpawnCount;
-		worldFunctions.activeFloor.worldItems.Push (itemInstance);
+		WorldFunctions.activeFloor.worldItems.Push (itemInstance);
 		return itemInstance.iD;
 	}
 
@@ -1063,7 +1063,7 @@ public class ItemFunctions : MonoBehaviour
 		}
 
 		if (itemInstance.item.manaCost > 0) {
-			float manaAdjust = 100 + (float)characterData.IntToMP (globalGameControls.GetScaledLevelFromChar () * 3.12f);
+			float manaAdjust = 100 + (float)characterData.IntToMP ((int)(globalGameControls.GetScaledLevelFromChar () * 3.12f));
 			itemInstance.item.manaCost = (int)((itemInstance.item.manaCost / 100f) * manaAdjust);
 		}
 		
@@ -1077,7 +1077,7 @@ public class ItemFunctions : MonoBehaviour
 			}
 		}
 
-		worldFunctions.activeFloor.worldItems.Push (itemInstance);
+		WorldFunctions.activeFloor.worldItems.Push (itemInstance);
 		currentPremadeIndex = -1;
 		return itemInstance.iD;
 	}
@@ -1398,7 +1398,7 @@ public class ItemFunctions : MonoBehaviour
 			itemInstance.item.level = characterData.activeCharacter.level + globalGameControls.itemlevelReqMinus;
 		}
 
-		worldFunctions.activeFloor.worldItems.Push (itemInstance);
+		WorldFunctions.activeFloor.worldItems.Push (itemInstance);
 
 		return itemInstance.iD;
 	}
@@ -1434,7 +1434,7 @@ public class ItemFunctions : MonoBehaviour
 
 		itemInstance.item.level = (int)characterData.activeCharacter.level;
 		
-		worldFunctions.activeFloor.worldItems.Push (itemInstance);
+		WorldFunctions.activeFloor.worldItems.Push (itemInstance);
 		
 		return itemInstance.iD;
 	}
@@ -1488,8 +1488,8 @@ public class ItemFunctions : MonoBehaviour
 	public virtual GameObject Spawn(Vector3 position, int iD)
 	{
 		int location;
-		location = ArrayFindItem (worldFunctions.activeFloor.worldItems, iD);
-		ItemInstance worldItem = (ItemInstance)worldFunctions.activeFloor.worldItems[location];
+		location = ArrayFindItem (WorldFunctions.activeFloor.worldItems, iD);
+		ItemInstance worldItem = (ItemInstance)WorldFunctions.activeFloor.worldItems[location];
 
 		worldItem.position = position;
 		GameObject go;
@@ -1607,8 +1607,8 @@ public class ItemFunctions : MonoBehaviour
 	}
 
 	public virtual void SpawnAllWorldItems (){
-		for (int i = 0; i < worldFunctions.activeFloor.worldItems.length; i++) {
-			ItemInstance worldItem = (ItemInstance)worldFunctions.activeFloor.worldItems[i];
+		for (int i = 0; i < WorldFunctions.activeFloor.worldItems.length; i++) {
+			ItemInstance worldItem = (ItemInstance)WorldFunctions.activeFloor.worldItems[i];
 			if (!worldItem.notActuallyInWorld) {
 				Spawn(worldItem.position, worldItem.iD);
 			}
@@ -1617,7 +1617,7 @@ public class ItemFunctions : MonoBehaviour
 
 	public virtual GameObject SpawnMoney (Vector3 position, int amount, int tier){
 		int id = Create (arrays.consumablesPremade [9+tier]);
-		((ItemInstance)worldFunctions.activeFloor.worldItems [(int) (worldFunctions.activeFloor.worldItems.length - 1)]).item.modifiers [0].change = amount;
+		((ItemInstance)WorldFunctions.activeFloor.worldItems [(int) (WorldFunctions.activeFloor.worldItems.length - 1)]).item.modifiers [0].change = amount;
 		return Spawn (position, id);
 	}
 
@@ -1767,7 +1767,7 @@ public class ItemFunctions : MonoBehaviour
 		GameObject spawnItem = null;
 		
 		for (i = 0; i < possiblePositions.length; i++) {
-			spawnItem = (GameObject)(GameObject.Instantiate(fillerPrefabsByFloorType[(int)worldFunctions.activeFloor.typeIndex].y[UnityEngine.Random.Range(0, fillerPrefabsByFloorType[(int)worldFunctions.activeFloor.typeIndex].y.Length)],(Vector3) possiblePositions[i],Quaternion.identity));
+			spawnItem = (GameObject)(GameObject.Instantiate(fillerPrefabsByFloorType[(int)WorldFunctions.activeFloor.typeIndex].y[UnityEngine.Random.Range(0, fillerPrefabsByFloorType[(int)WorldFunctions.activeFloor.typeIndex].y.Length)],(Vector3) possiblePositions[i],Quaternion.identity));
 			spawnItem.transform.parent = worldItems.transform;
 		}
 	}
@@ -1779,11 +1779,11 @@ public class ItemFunctions : MonoBehaviour
 	public virtual void AddJellymanFlaskToInv(int blueOrGreen){
 		int spawnIndex = Create(generalPremadeItems[4 + blueOrGreen].Clone());
 		
-		Item sItem = ((ItemInstance)worldFunctions.activeFloor.worldItems[worldFunctions.activeFloor.worldItems.length-1]).item;
+		Item sItem = ((ItemInstance)WorldFunctions.activeFloor.worldItems[WorldFunctions.activeFloor.worldItems.length-1]).item;
 
 		GlobalGameControls.inventory.AddItemAuto (sItem);
 
-		worldFunctions.activeFloor.worldItems.RemoveAt (worldFunctions.activeFloor.worldItems.length - 1);
+		WorldFunctions.activeFloor.worldItems.RemoveAt (WorldFunctions.activeFloor.worldItems.length - 1);
 	}
 
 	public virtual void SpawnRandomPotion (Vector3 position, Vector3 direction){
@@ -1813,7 +1813,7 @@ public class ItemFunctions : MonoBehaviour
 			itemInstance.item = arrays.consumablesPremade[23].Clone();
 			itemInstance.item.level = (int)characterData.activeCharacter.level;
 			
-			worldFunctions.activeFloor.worldItems.Push (itemInstance);
+			WorldFunctions.activeFloor.worldItems.Push (itemInstance);
 			
 			result = Spawn(position, itemInstance.iD);
 		}
@@ -1845,7 +1845,7 @@ public class ItemFunctions : MonoBehaviour
 			vD.x = vD.x + UnityEngine.Random.Range (-itemTossVariance / 2, itemTossVariance / 2);
 			vD.z = vD.z + UnityEngine.Random.Range (-itemTossVariance / 2, itemTossVariance / 2);
 
-			((GameObject)((ItemInstance)worldFunctions.activeFloor.worldItems[worldFunctions.activeFloor.worldItems.length-1 - i]).@object).rigidbody.AddForce(vD, ForceMode.Impulse);
+			((GameObject)((ItemInstance)WorldFunctions.activeFloor.worldItems[WorldFunctions.activeFloor.worldItems.length-1 - i]).@object).rigidbody.AddForce(vD, ForceMode.Impulse);
 		}
 	}
 
@@ -1915,7 +1915,7 @@ public class ItemFunctions : MonoBehaviour
 			vD.x = vD.x + UnityEngine.Random.Range (-itemTossVariance / 2, itemTossVariance / 2);
 			vD.z = vD.z + UnityEngine.Random.Range (-itemTossVariance / 2, itemTossVariance / 2);
 			
-			((GameObject)((ItemInstance)worldFunctions.activeFloor.worldItems[worldFunctions.activeFloor.worldItems.length-1 - i]).@object).rigidbody.AddForce(vD, ForceMode.Impulse);
+			((GameObject)((ItemInstance)WorldFunctions.activeFloor.worldItems[WorldFunctions.activeFloor.worldItems.length-1 - i]).@object).rigidbody.AddForce(vD, ForceMode.Impulse);
 		}
 	}
 
@@ -1957,8 +1957,8 @@ public class ItemFunctions : MonoBehaviour
 		}
 
 		float dungeonProgressEval;
-		if(worldFunctions.activeWorld.parameters.fixedHeight){
-			dungeonProgressEval = UnityBuiltins.parseFloat(characterData.activeCharacter.floor)/(UnityBuiltins.parseFloat(worldFunctions.activeWorld.parameters.height)-1);
+		if(WorldFunctions.activeWorld.parameters.fixedHeight){
+			dungeonProgressEval = UnityBuiltins.parseFloat(characterData.activeCharacter.floor)/(UnityBuiltins.parseFloat(WorldFunctions.activeWorld.parameters.height)-1);
 		} else {
 			dungeonProgressEval = Mathf.Clamp01(UnityBuiltins.parseFloat(characterData.activeCharacter.floor)/UnityBuiltins.parseFloat(globalGameControls.evaluationMax));
 		}

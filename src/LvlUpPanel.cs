@@ -10,7 +10,7 @@ public class LvlUpPanel : MonoBehaviour
     public GameObject globalFunctions;
     //character data script is stored here
     [NonSerialized]
-    public static Component characterData;
+    public static CharacterData characterData;
     //object clickable in-game
     public GameObject buttonStrPlus;
     //object clickable in-game

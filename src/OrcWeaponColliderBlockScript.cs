@@ -27,8 +27,8 @@ public virtual void  Start (){
 public virtual void DoExtraordinaryParry (Vector3 pos){
 	if(ArmMove.swinging && ((OrcCombatBehaviour)orcCombatBehaviour).parrying){
 		print(Time.time+" EXTRAORDINARY PARRY");
-		if(!armMove.takingParry){
-			armMove.takingParry = true;
+		if(!ArmMove.takingParry){
+			ArmMove.takingParry = true;
 			if(sparksGameObject) Destroy(sparksGameObject);
 			GameObject usedPrefab = sparks;
 			if(((EnemyGeneralBehaviour)enemyGeneralBehaviour).isZombie) usedPrefab = armMove.bloodSparks;
@@ -53,8 +53,8 @@ public virtual void  OnCollisionEnter (Collision  collision){
 	if(collision.gameObject.layer == 17/*WEAPONS*/){
 		var contactPoint = collision.contacts[0];
 		var pushPoint = contactPoint.point;
-		if(ArmMove.swinging && ((OrcCombatBehaviour)orcCombatBehaviour).parrying && !armMove.takingParry){
-			armMove.takingParry = true;
+		if(ArmMove.swinging && ((OrcCombatBehaviour)orcCombatBehaviour).parrying && !ArmMove.takingParry){
+			ArmMove.takingParry = true;
 			if(sparksGameObject) Destroy(sparksGameObject);
 			GameObject usedPrefab = sparks;
 			if(((EnemyGeneralBehaviour)enemyGeneralBehaviour).isZombie) usedPrefab = armMove.bloodSparks;
@@ -79,8 +79,8 @@ public virtual void  OnCollisionStay (Collision  collision){
 	if(collision.gameObject.layer == 17/*WEAPONS*/){
 		var contactPoint = collision.contacts[0];
 		var pushPoint = contactPoint.point;
-		if(ArmMove.swinging && ((OrcCombatBehaviour)orcCombatBehaviour).parrying && !armMove.takingParry){
-			armMove.takingParry = true;
+		if(ArmMove.swinging && ((OrcCombatBehaviour)orcCombatBehaviour).parrying && !ArmMove.takingParry){
+			ArmMove.takingParry = true;
 			if(sparksGameObject) Destroy(sparksGameObject);
 			GameObject usedPrefab = sparks;
 			if(((EnemyGeneralBehaviour)enemyGeneralBehaviour).isZombie) usedPrefab = armMove.bloodSparks;

@@ -5,8 +5,8 @@ public class OrcWeaponColliderScript : MonoBehaviour{
 
 public GameObject orcBaseObject;
 	
-public Component orcCombatBehaviour;
-public Component enemyGeneralBehaviour;
+public OrcCombatBehaviour orcCombatBehaviour;
+public EnemyGeneralBehaviour enemyGeneralBehaviour;
 
 public GameObject sparks;
 public GameObject armStructure;
@@ -39,7 +39,7 @@ public virtual void  DoCollision (Collision  collision){
 	if(collision.gameObject.layer == 17/*WEAPONS*/){
 		var contactPoint = collision.contacts[0];
 		var pushPoint = contactPoint.point;
-		if(armMove.parrying && ((OrcCombatBehaviour)orcCombatBehaviour).swinging){
+		if(ArmMove.parrying && ((OrcCombatBehaviour)orcCombatBehaviour).swinging){
 		if(!((OrcCombatBehaviour)orcCombatBehaviour).takingParry){
 			if(sparksGameObject) Destroy(sparksGameObject);
 			GameObject usedPrefab = sparks;

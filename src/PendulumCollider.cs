@@ -16,7 +16,7 @@ public class PendulumCollider : MonoBehaviour {
 		if (collision.gameObject.layer == 9){
 			Vector3 pushDir = transform.TransformDirection(-Vector3.forward);
 			pushDir.y = 0.3f;
-			characterData.StartPlayerPush(pushDir, 0.25f, pushSpeed);
+			StartCoroutine(characterData.StartPlayerPush(pushDir, 0.25f, pushSpeed));
 			characterData.TakeSpikeTrapDmg(transform.TransformDirection(-Vector3.forward));
 		}
 		if (collision.gameObject.layer == 16)

@@ -18,7 +18,7 @@ public class PhysicsObjectBehaviour : MonoBehaviour
 		if(collision.gameObject.layer == 13 && !rigidbody.isKinematic && rigidbody.useGravity && beingThrown)
 		{
 			EnemyGeneralBehaviour enemyGeneralBehaviour = (EnemyGeneralBehaviour)collision.gameObject.GetComponent(typeof(EnemyGeneralBehaviour));
-			characterData = (Component)enemyGeneralBehaviour.characterData;
+			characterData = (Component)EnemyGeneralBehaviour.characterData;
 			float force = rigidbody.velocity.magnitude * rigidbody.mass;
 			
 			DmgData dmgData = new DmgData();

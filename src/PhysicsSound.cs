@@ -49,15 +49,15 @@ public class PhysicsSound : MonoBehaviour
 				
 				if(materialType == 0)
 				{
-					audioSource.PlayOneShot(((GlobalGameControls)globalGameControls).sounds.woodThud[Random.Range(0, System.Convert.ToInt32(((GlobalGameControls)globalGameControls).sounds.woodThud.length))]);
+					audioSource.PlayOneShot(((GlobalGameControls)globalGameControls).sounds.woodThud[Random.Range(0, System.Convert.ToInt32(((GlobalGameControls)globalGameControls).sounds.woodThud.Length))]);
 				}
 				else if(materialType == 1)
 				{
-					audioSource.PlayOneShot(((GlobalGameControls)globalGameControls).sounds.stoneThud[Random.Range(0, System.Convert.ToInt32(((GlobalGameControls)globalGameControls).sounds.stoneThud.length))]);
+					audioSource.PlayOneShot(((GlobalGameControls)globalGameControls).sounds.stoneThud[Random.Range(0, System.Convert.ToInt32(((GlobalGameControls)globalGameControls).sounds.stoneThud.Length))]);
 				}
 				else if(materialType == 2)
 				{
-					audioSource.PlayOneShot(((GlobalGameControls)globalGameControls).sounds.metalThud[Random.Range(0, System.Convert.ToInt32(((GlobalGameControls)globalGameControls).sounds.metalThud.length))]);
+					audioSource.PlayOneShot(((GlobalGameControls)globalGameControls).sounds.metalThud[Random.Range(0, System.Convert.ToInt32(((GlobalGameControls)globalGameControls).sounds.metalThud.Length))]);
 				}
 			}
 		}

@@ -101,7 +101,7 @@ public class Pickupable : MonoBehaviour
 
 		// The hit counts if it is this object or its grandparent, so this object needs both a
 		// parent and a grandparent.
-		if (Boo.Lang.Runtime.RuntimeServices.EqualityOperator(hitObject, ((Component)this).gameObject) || Boo.Lang.Runtime.RuntimeServices.EqualityOperator(hitObject, ((Component)((Component)((Transform)((Component)this).gameObject.transform.parent.parent)).gameObject)))
+		if (Boo.Lang.Runtime.RuntimeServices.EqualityOperator(hitObject, ((Component)this).gameObject) || Boo.Lang.Runtime.RuntimeServices.EqualityOperator(hitObject, ((Component)((Transform)((Component)this).gameObject.transform.parent.parent)).gameObject))
 		{
 		// A distance exactly equal to range still counts as in reach.
 		if (!(length > range))

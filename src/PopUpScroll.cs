@@ -671,8 +671,8 @@ public partial class PopUpScroll : MonoBehaviour {
 				linesListOfSkills.Push(" ");
 				text4lines++;
 			}
-			if(inventory.mouseOnShopGrid) {
-				if(!globalGameControls.worldFunctions.activeFloor.goldenTongueUsed && characterData.HasGoldenTongue()) 
+			if(Inventory.mouseOnShopGrid) {
+				if(!WorldFunctions.activeFloor.goldenTongueUsed && characterData.HasGoldenTongue()) 
 					linesListOfSkills.Push("FREE");
 				else
 					linesListOfSkills.Push("Price " + inventory.GetWorth(item));

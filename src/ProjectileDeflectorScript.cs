@@ -25,19 +25,19 @@ public class ProjectileDeflectorScript : MonoBehaviour
 			var thrownBack = false  ;
 			if ((int)characterData.activeCharacter.skills[0].y[5] >= (int)globalGameControls.skillArrays.trees[0].skills[5].stages[1].minSkillLevel)
 			{
-				if ((bool)armMove.swinging && (Random.value < (float)globalGameControls.skillArrays.trees[0].skills[5].stages[1].GetValue( characterData.activeCharacter.skills[0].y[5] , 0 )))
+				if ((bool)ArmMove.swinging && (Random.value < (float)globalGameControls.skillArrays.trees[0].skills[5].stages[1].GetValue( characterData.activeCharacter.skills[0].y[5] , 0 )))
 				{
 					ThrowBack( other );
 					thrownBack = true;
 				}
-				if (((int)characterData.activeCharacter.skills[0].y[5] >= (int)globalGameControls.skillArrays.trees[0].skills[5].stages[2].minSkillLevel) && (bool)armMove.parrying && ((float)Random.value < (float)globalGameControls.skillArrays.trees[0].skills[5].stages[2].GetValue( characterData.activeCharacter.skills[0].y[5] , 0 )) && !(thrownBack == true))
+				if (((int)characterData.activeCharacter.skills[0].y[5] >= (int)globalGameControls.skillArrays.trees[0].skills[5].stages[2].minSkillLevel) && (bool)ArmMove.parrying && ((float)Random.value < (float)globalGameControls.skillArrays.trees[0].skills[5].stages[2].GetValue( characterData.activeCharacter.skills[0].y[5] , 0 )) && !(thrownBack == true))
 				{
 					ThrowBack( other );
 					thrownBack = true;
 				}
 			}
 			if (!(thrownBack == true))
-				if ((bool)armMove.swinging || (bool)armMove.parrying)
+				if ((bool)ArmMove.swinging || (bool)ArmMove.parrying)
 					DeflectToRandom( other  );
 			return true;
 		}

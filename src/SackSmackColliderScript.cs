@@ -22,7 +22,7 @@ public class SackSmackColliderScript : MonoBehaviour
 					alreadyHit = true;
 			if (!(alreadyHit == true))
 			{
-				enemy.enemyGeneralBehaviour.TakeSackSmack(collision.contacts[0].point);
+				enemy.enemyGeneralBehaviour.TakeSackSmack();
 				nmesHit.Push(enemy.enemyGeneralBehaviour.instance.iD);
 			}
 		}

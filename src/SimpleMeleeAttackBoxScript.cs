@@ -47,7 +47,7 @@ public virtual void  Collide (Collision  collision){
 	if(!unblockable){
 		for(int i = 0; i < hits.Length; i++){	
 			if(hits[i].transform.gameObject.layer == 17/*WEAPONS*/
-				&& armMove.parrying && !((EnemyGeneralBehaviour)enemyGeneralBehaviour).nextIsBlockBreaker
+				&& ArmMove.parrying && !((EnemyGeneralBehaviour)enemyGeneralBehaviour).nextIsBlockBreaker
 				&& !((EnemyGeneralBehaviour)enemyGeneralBehaviour).takingSimpleParry){
 				((EnemyGeneralBehaviour)enemyGeneralBehaviour).TakeSimpleParry();
 				armMove.startParryPushback();

@@ -123,7 +123,7 @@ public class anim_basic : MonoBehaviour {
 	}
 	
 	public virtual void  FixedUpdate (){
-		if(!GameObject.Find("GlobalFunctions").GetComponent<GlobalGameControls>().gamepaused){Run();}
+		if(!GlobalGameControls.gamePaused){Run();}
 	}
 	
 	public virtual void  Start (){

@@ -15,8 +15,8 @@ public class anim_character : MonoBehaviour {
 	public GameObject armStructure ;
 	public GameObject armStructure2 ;
 	public aniSetCharacter[] animationSets ;
-	private aniCharacter activeAnimation ;
-	private aniSetCharacter activeAnimationSet ;
+	public aniCharacter activeAnimation ;
+	public aniSetCharacter activeAnimationSet ;
 	public int currentFrame = 1 ;
 	private int activePosition ;
 	private string activePositionName = "front";
@@ -279,7 +279,7 @@ public class anim_character : MonoBehaviour {
 		}
 	}
 	public virtual void  Update (){
-		if(!globalGameControls.gamepaused){Run();}
+		if(!GlobalGameControls.gamePaused){Run();}
 	}
 	
 	public virtual void  Awake (){

@@ -95,7 +95,7 @@ public class anim_person : MonoBehaviour {
 	}
 	
 	public virtual void  FixedUpdate (){
-		if(!GameObject.Find("GlobalFunctions").GetComponent<GlobalGameControls>().gamepaused){Run();}
+		if(!GlobalGameControls.gamePaused){Run();}
 	}
 	
 	public virtual void  Start (){

@@ -360,7 +360,7 @@ namespace UnityEngine
         // a type by full name or name in all loaded assemblies (components preferred), for GetComponent("Name")
         static readonly Dictionary<string, Type> types = new Dictionary<string, Type>();
         static int typesSeenAssemblies;
-        internal static Type FindType(string name)
+        public static Type FindType(string name)
         {
             if (string.IsNullOrEmpty(name)) return null;
             var asms = AppDomain.CurrentDomain.GetAssemblies();

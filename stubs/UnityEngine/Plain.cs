@@ -197,7 +197,7 @@ namespace UnityEngine
         public void GetOutputData(float[] samples, int channel) { if (samples != null) Array.Clear(samples, 0, samples.Length); }
     }
 
-    public static class AudioListener
+    public class AudioListener : Behaviour
     {
         public static float volume { get; set; } = 1f;
     }

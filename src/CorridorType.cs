@@ -1,0 +1,5 @@
+// Codes of corridorSystemGrid.
+public enum CorridorType
+{
+	Empty = 0
+}

@@ -1,0 +1,6 @@
+public enum GridSpaceStatus
+{
+	PASABLE,
+	RESTRICTED,
+	IMPASABLE
+}

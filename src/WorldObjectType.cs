@@ -1,0 +1,6 @@
+public enum WorldObjectType
+{
+	Standard,
+	Shrine,
+	Trap
+}
