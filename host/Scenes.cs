@@ -44,6 +44,7 @@ public static class Scenes
 		Make("MainMenu", hudCam.transform, typeof(MainMenu));
 
 		Wire();
+		SceneData.Apply();
 		PlaceButtons(hudCam.transform);
 	}
 

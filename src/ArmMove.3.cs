@@ -217,7 +217,7 @@ public partial class ArmMove : MonoBehaviour{
 				}
 				sweepsThisSwing=0;
 				SetActiveWeaponCollider();
-				cameraSway.SlashBob();
+				StartCoroutine(cameraSway.SlashBob());
 				PlayAttackSound(false);
 				swinging = true;
 				runTimer = 0;

@@ -311,10 +311,10 @@ public partial class ArmMove : MonoBehaviour {
 			}else{
 				FlipWeaponBackToNormal();
 			}
-			cameraSway.SSJerkAll(1,ssstage);
+			StartCoroutine(cameraSway.SSJerkAll(1,ssstage));
 		}else{
 			if(ssstage == 202){ FlipWeaponToRight(); }else{ FlipWeaponBackToNormal(); }
-			cameraSway.SSJerkAll(1,ssstage);
+			StartCoroutine(cameraSway.SSJerkAll(1,ssstage));
 		}
 	}
 	

@@ -72,7 +72,7 @@ public partial class CharacterData : MonoBehaviour
 	public GameObject flashEffect;
 	private GameObject flashEffectGO;
 	private float manaRegenDelayCounter;
-	private int waypointArea = -1;
+	public int waypointArea = -1;
 	public Animator lvlUpGfxAnim;
 	private GameObject lvlUpGfxParticles;
 	public AudioSource uIAudio;

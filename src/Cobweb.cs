@@ -48,12 +48,12 @@ public class Cobweb : MonoBehaviour {
 		fakeCobwebPlaceObj.transform.parent = transform.parent;
 		if (notStartCobweb){
 			if (isInCorridor){
-				WorldFunctions.activeFloor.corridors[corridorIndex].worldObjectInstances[wOIIndex].used = true;
-				WorldFunctions.activeFloor.corridors[corridorIndex].worldObjectInstances[wOIIndex].gameObject = fakeCobwebPlaceObj;
+				((WorldObjectInstance)WorldFunctions.activeFloor.corridors[corridorIndex].worldObjectInstances[wOIIndex]).used = true;
+				((WorldObjectInstance)WorldFunctions.activeFloor.corridors[corridorIndex].worldObjectInstances[wOIIndex]).gameObject = fakeCobwebPlaceObj;
 			}
 			else{
-				WorldFunctions.activeFloor.rooms[corridorIndex].worldObjectInstances[wOIIndex].used = true;
-				WorldFunctions.activeFloor.rooms[corridorIndex].worldObjectInstances[wOIIndex].gameObject = fakeCobwebPlaceObj;
+				((WorldObjectInstance)WorldFunctions.activeFloor.rooms[corridorIndex].worldObjectInstances[wOIIndex]).used = true;
+				((WorldObjectInstance)WorldFunctions.activeFloor.rooms[corridorIndex].worldObjectInstances[wOIIndex]).gameObject = fakeCobwebPlaceObj;
 			}
 		}
 

@@ -45,14 +45,14 @@ public partial class DestructibleUniversal : MonoBehaviour
 	public virtual void Start ()
 	{
 		gGC = (GlobalGameControls)GameObject.Find ("GlobalFunctions").GetComponent (typeof(GlobalGameControls));
-		armMove = (Component)((dynamic)gGC).armMove;
+		armMove = GlobalGameControls.armMove;
 	}
 
 	public virtual void OnCollisionEnter (Collision collision)
 	{
 		if(collision.gameObject.layer==12||collision.gameObject.layer==21){return;}
 		if (collision.gameObject.layer == 17) {
-			if (((dynamic)armMove).swinging) {
+			if (ArmMove.swinging) {
 				TakeMeleeHitMaybe (collision);
 			}
 		}
@@ -62,7 +62,7 @@ public partial class DestructibleUniversal : MonoBehaviour
 	{
 		if(collision.gameObject.layer==12||collision.gameObject.layer==21){return;}
 		if (collision.gameObject.layer == 17) {
-			if (((dynamic)armMove).swinging) {
+			if (ArmMove.swinging) {
 				TakeMeleeHitMaybe (collision);
 			}
 		}
@@ -126,7 +126,7 @@ public partial class DestructibleUniversal : MonoBehaviour
 	{
 		tookAHitThisSwing = true;
 		float safetyTimer = 5;
-		while (((dynamic)armMove).swinging) {
+		while (ArmMove.swinging) {
 			yield return new WaitForEndOfFrame ();
 			safetyTimer -= Time.deltaTime;
 			if (safetyTimer <= 0) {

@@ -49,7 +49,7 @@ public partial class EnemyGeneralBehaviour : MonoBehaviour {
 			}
 		}
 		for (int j=0; j<nMEs.Count; j++) {
-			nMEs[j].StartAggroNoGroup();
+			StartCoroutine(nMEs[j].StartAggroNoGroup());
 		}
 		
 	}

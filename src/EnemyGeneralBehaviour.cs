@@ -22,7 +22,7 @@ public partial class EnemyGeneralBehaviour : MonoBehaviour
     bool charging;
     GameObject player;
     GameObject armStructure;
-    ArmMove armMove;
+    public ArmMove armMove;
     GameObject globalFunctions;
     [NonSerialized]
     public static CharacterData characterData;
@@ -100,7 +100,7 @@ public partial class EnemyGeneralBehaviour : MonoBehaviour
     AudioSource healSpellAudio;
     bool lookAtPlayer;
     public bool attacking;
-    bool parrying;
+    public bool parrying;
     public bool takingHit;
     float lavaHurtTimer = -1;
     float lavaHurtInterval = 0.3F;

@@ -5,4 +5,5 @@ using System;
 [Serializable]
 public class GPVariants
 {
+	public Variant[] v;
 }

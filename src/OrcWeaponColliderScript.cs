@@ -55,7 +55,7 @@ public virtual void  DoCollision (Collision  collision){
 				sparksGameObject.transform.localEulerAngles = sparksAngles;
 				}
 			sparksGameObject.transform.parent = transform.root;	
-			((OrcCombatBehaviour)orcCombatBehaviour).takeParry(pushPoint, left);	
+			StartCoroutine(((OrcCombatBehaviour)orcCombatBehaviour).takeParry(pushPoint, left));	
 			armMove.startParryPushback();
 		}
 		}

@@ -109,7 +109,7 @@ public class PlayerDamageColliderScript : MonoBehaviour
 			}
 			hitBaseDmg *= (float)((OrcWeaponColliderScript)collision.gameObject.GetComponent(typeof(OrcWeaponColliderScript))).enemyGeneralBehaviour.GetExtraDmgMulti();
 			characterData.TakeDmg(hitBaseDmg,critical,weaponType);
-			characterData.MaybeDoThornDamage(((OrcWeaponColliderScript)collision.gameObject.GetComponent(typeof(OrcWeaponColliderScript))).enemyGeneralBehaviour,hitBaseDmg);
+			StartCoroutine(characterData.MaybeDoThornDamage(((OrcWeaponColliderScript)collision.gameObject.GetComponent(typeof(OrcWeaponColliderScript))).enemyGeneralBehaviour,hitBaseDmg));
 			((OrcWeaponColliderScript)collision.gameObject.GetComponent(typeof(OrcWeaponColliderScript))).orcCombatBehaviour.hitThisSwing = true;
 		}
 	}

@@ -49,7 +49,7 @@ public virtual void  Collide (Collision  collision){
 			if(hits[i].transform.gameObject.layer == 17/*WEAPONS*/
 				&& ArmMove.parrying && !((EnemyGeneralBehaviour)enemyGeneralBehaviour).nextIsBlockBreaker
 				&& !((EnemyGeneralBehaviour)enemyGeneralBehaviour).takingSimpleParry){
-				((EnemyGeneralBehaviour)enemyGeneralBehaviour).TakeSimpleParry();
+				StartCoroutine(((EnemyGeneralBehaviour)enemyGeneralBehaviour).TakeSimpleParry());
 				armMove.startParryPushback();
 				parried = true;
 				}

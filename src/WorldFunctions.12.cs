@@ -12,6 +12,9 @@ using UnityEngine;
 
 public partial class WorldFunctions : MonoBehaviour {
 
+	// The floor grid's codes that the wall builder below tells apart (entrance tiles 5 and 7 as EntranceNear reads them).
+	enum OBJECTS { ROOM = 3, DOORWAY = 5, ARCHWAY = 7, STAIRS = 10, REWARD_ROOM = 10 }
+
 	//----------------------------------------------------------------
 	//----------------------------------------------------------------
 	public virtual void ConstructFallingCeiling(Floor floor, Room room) {
@@ -72,17 +75,17 @@ public partial class WorldFunctions : MonoBehaviour {
 				// The grid is read one and two cells outside the room on every side, so the room
 				// needs a margin of at least two cells inside floor.grid or an index error is
 				// thrown.
-				if ((floor.grid[x, room.originY-1] != (int)Object.OBJECTS.ARCHWAY &&
-					floor.grid[x, room.originY-1] != (int)Object.OBJECTS.DOORWAY &&
+				if ((floor.grid[x, room.originY-1] != (int)OBJECTS.ARCHWAY &&
+					floor.grid[x, room.originY-1] != (int)OBJECTS.DOORWAY &&
 					!IsSecretEntrance(floor, x, room.originY-1, i))
 						|| i != 0) {
 					vec = P(x, room.originY, i);
 					tempObj = (GameObject)Instantiate(room.detailType.columnPrefabHTile, vec, Quaternion.Euler(0, 270, 0));
 					tempObj.transform.parent = room.baseGO.transform;
 					
-				} else if (floor.grid[x, room.originY-2] == (int)Object.OBJECTS.ROOM ||
-					floor.grid[x, room.originY-2] == (int)Object.OBJECTS.STAIRS ||
-					floor.grid[x, room.originY-2] == (int)Object.OBJECTS.REWARD_ROOM)
+				} else if (floor.grid[x, room.originY-2] == (int)OBJECTS.ROOM ||
+					floor.grid[x, room.originY-2] == (int)OBJECTS.STAIRS ||
+					floor.grid[x, room.originY-2] == (int)OBJECTS.REWARD_ROOM)
 				{
 					// This branch is reached only at level 0 beside an opening, and only when the
 					// cell two steps out is a room, stairs or reward room. A locked door gets
@@ -100,17 +103,17 @@ public partial class WorldFunctions : MonoBehaviour {
 				}
 				
 				//NORTH
-				if ((floor.grid[x, room.originY+room.sizeY] != (int)Object.OBJECTS.ARCHWAY &&
-					floor.grid[x, room.originY+room.sizeY] != (int)Object.OBJECTS.DOORWAY &&
+				if ((floor.grid[x, room.originY+room.sizeY] != (int)OBJECTS.ARCHWAY &&
+					floor.grid[x, room.originY+room.sizeY] != (int)OBJECTS.DOORWAY &&
 					!IsSecretEntrance(floor, x, room.originY+room.sizeY, i))
 					|| i!= 0) {
 					vec = P(x, room.originY+room.sizeY-1, i);
 					tempObj = (GameObject)Instantiate(room.detailType.columnPrefabHTile, vec, Quaternion.Euler(0, 90, 0));
 					tempObj.transform.parent = room.baseGO.transform;
 					
-				} else if (floor.grid[x, room.originY+room.sizeY+1] == (int)Object.OBJECTS.ROOM ||
-					floor.grid[x, room.originY+room.sizeY+1] == (int)Object.OBJECTS.STAIRS ||
-					floor.grid[x, room.originY+room.sizeY+1] == (int)Object.OBJECTS.REWARD_ROOM )
+				} else if (floor.grid[x, room.originY+room.sizeY+1] == (int)OBJECTS.ROOM ||
+					floor.grid[x, room.originY+room.sizeY+1] == (int)OBJECTS.STAIRS ||
+					floor.grid[x, room.originY+room.sizeY+1] == (int)OBJECTS.REWARD_ROOM )
 				{
 					if (GetDoorTileIsLocked(floor, x, room.originY+room.sizeY) > 0)
 						obj = room.detailType.ceilingBox;
@@ -130,17 +133,17 @@ public partial class WorldFunctions : MonoBehaviour {
 			for (y = room.originY; y < room.originY+room.sizeY; y++) {
 				//WEST
 				if (
-					(floor.grid[room.originX-1, y] != (int)Object.OBJECTS.ARCHWAY &&
-					floor.grid[room.originX-1, y] != (int)Object.OBJECTS.DOORWAY &&
+					(floor.grid[room.originX-1, y] != (int)OBJECTS.ARCHWAY &&
+					floor.grid[room.originX-1, y] != (int)OBJECTS.DOORWAY &&
 					!IsSecretEntrance(floor, room.originX-1, y, i))
 					|| i != 0) {
 					vec = P(room.originX, y, i);
 					tempObj = (GameObject)Instantiate(room.detailType.columnPrefabHTile, vec, Quaternion.identity);
 					tempObj.transform.parent = room.baseGO.transform;
 				
-				} else if (floor.grid[room.originX-2, y] == (int)Object.OBJECTS.ROOM ||
-					floor.grid[room.originX-2, y] == (int)Object.OBJECTS.STAIRS ||
-					floor.grid[room.originX-2, y] == (int)Object.OBJECTS.REWARD_ROOM)
+				} else if (floor.grid[room.originX-2, y] == (int)OBJECTS.ROOM ||
+					floor.grid[room.originX-2, y] == (int)OBJECTS.STAIRS ||
+					floor.grid[room.originX-2, y] == (int)OBJECTS.REWARD_ROOM)
 				{
 					if (GetDoorTileIsLocked(floor, room.originX-1, y) > 0)
 						obj = room.detailType.ceilingBox;
@@ -153,16 +156,16 @@ public partial class WorldFunctions : MonoBehaviour {
 				}
 				
 				//EAST
-				if ((floor.grid[room.originX+room.sizeX, y] != (int)Object.OBJECTS.ARCHWAY &&
-					floor.grid[room.originX+room.sizeX, y] != (int)Object.OBJECTS.DOORWAY &&
+				if ((floor.grid[room.originX+room.sizeX, y] != (int)OBJECTS.ARCHWAY &&
+					floor.grid[room.originX+room.sizeX, y] != (int)OBJECTS.DOORWAY &&
 					!IsSecretEntrance(floor, room.originX+room.sizeX, y, i))
 					|| i != 0) {
 					vec = P(room.originX+room.sizeX-1, y, i);
 					tempObj = (GameObject)Instantiate(room.detailType.columnPrefabHTile, vec, Quaternion.Euler(0, 180, 0));
 					tempObj.transform.parent = room.baseGO.transform;
-				} else if (floor.grid[room.originX+room.sizeX+1, y] == (int)Object.OBJECTS.ROOM ||
-					floor.grid[room.originX+room.sizeX+1, y] == (int)Object.OBJECTS.STAIRS ||
-					floor.grid[room.originX+room.sizeX+1, y] == (int)Object.OBJECTS.REWARD_ROOM)
+				} else if (floor.grid[room.originX+room.sizeX+1, y] == (int)OBJECTS.ROOM ||
+					floor.grid[room.originX+room.sizeX+1, y] == (int)OBJECTS.STAIRS ||
+					floor.grid[room.originX+room.sizeX+1, y] == (int)OBJECTS.REWARD_ROOM)
 				{
 					
 					if (GetDoorTileIsLocked(floor, room.originX+room.sizeX, y) > 0)

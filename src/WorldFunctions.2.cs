@@ -274,9 +274,9 @@ public partial class WorldFunctions : MonoBehaviour
       Room containingRoom = activeFloor.rooms[activeFloor.indexGrid[(int)gridPos.x, (int)gridPos.y]];
       if (containingRoom.masterGrid!=null)
       {
-        // The masterGrid string is parsed and halved. With "4", boxSize 2 and origin y 0, the
+        // The masterGrid height is halved. With "4", boxSize 2 and origin y 0, the
         // result is (4/2)*2 - 1 = 3.
-        returnFloat = (float)((((float.Parse(containingRoom.masterGrid[(int)gridPos.x-containingRoom.originX, (int)gridPos.y-containingRoom.originY])/2)*gameControls.boxSize)+dungeonOrigin.position.y)-(gameControls.boxSize*0.5f));
+        returnFloat = (float)(((((float)containingRoom.masterGrid[(int)gridPos.x-containingRoom.originX, (int)gridPos.y-containingRoom.originY]/2)*gameControls.boxSize)+dungeonOrigin.position.y)-(gameControls.boxSize*0.5f));
       }
       else
       {
@@ -367,48 +367,37 @@ public partial class WorldFunctions : MonoBehaviour
   }
   public virtual IEnumerator FloorUp()
   {
-    yield return DeleteFloor();
-    Floor nFloor;
-    int nFloorNo = gameControls.floor+1;
+    floorLoaded = false;
+    int nFloorNo = GetActiveCharacterFloor()+1;
     // Past the stored floors it generates a new one: with 3 stored floors and floor 2, index 3 is
     // generated and pushed.
-    if (nFloorNo>activeWorld.storedFloors.length-1)
+    if (nFloorNo>activeWorld.floors.length-1)
     {
-      nFloor = (Floor)activeWorld.GenerateWorld(activeWorld.storedFloors.length);
-      activeWorld.storedFloors.Push(nFloor);
+      AddNewFloor();
     }
-    else {nFloor = (Floor)activeWorld.storedFloors[nFloorNo];}
-    yield return StartCoroutine(SaveAndLoadWorld(activeWorld, nFloor, 1));
-    SpawnAllEnemies(0);
-    if (activeFloor.rooms.Length>0) {yield return StartCoroutine(Placeholderramabobs.PreCalculateLineOfSightInFloor());}
-    // Counters change only after the load and line-of-sight passes have finished.
-    gameControls.floor++;
-    gameControls.floorsLostThisRun++;
-    gameControls.roomLOSCalcing = false;
-    activeFloor.calculated = true;
-    // Saves only when an autosave file already exists, so no file is ever created here.
-    if (File.Exists(Application.persistentDataPath + "/autosave.binary")){gameControls.SaveGame();}
+    // The loader clears the old floor's objects and enemies, builds this one and drops the floor
+    // left behind (only the last floor is kept in full); enemies come from their markers as the
+    // player nears them.
+    characterData.activeCharacter.floor++;
+    yield return StartCoroutine(LoadActiveFloor(true));
+    // Each new floor is saved as soon as it has loaded.
+    StartCoroutine(gameControls.saveLoad.SaveConsole());
   }
   public virtual IEnumerator FloorDown()
   {
-    yield return DeleteFloor();
-    Floor nFloor;
-    int nFloorNo = gameControls.floor-1;
+    int nFloorNo = GetActiveCharacterFloor()-1;
     // Below floor 0 the coroutine ends without loading anything or changing the floor number.
     if (nFloorNo<0) {yield break;}
-    nFloor = (Floor)activeWorld.storedFloors[nFloorNo];
-    yield return StartCoroutine(SaveAndLoadWorld(activeWorld, nFloor, -1));
-    SpawnAllEnemies(0);
-    if (activeFloor.rooms.Length>0)
+    floorLoaded = false;
+    // The floor above was dropped when the player left it, so it is generated anew.
+    if (activeWorld.floors[nFloorNo] == null)
     {
-      yield return StartCoroutine(Placeholderramabobs.PreCalculateLineOfSightInFloor());
+      GenerateNewFloor(activeWorld.parameters, nFloorNo, 0);
+      activeWorld.floors[nFloorNo] = generatedFloor;
     }
-    gameControls.floor--;
-    gameControls.roomLOSCalcing = false;
-    if (File.Exists(Application.persistentDataPath + "/autosave.binary"))
-    {
-      gameControls.SaveGame();
-    }
+    characterData.activeCharacter.floor--;
+    yield return StartCoroutine(LoadActiveFloor(false));
+    StartCoroutine(gameControls.saveLoad.SaveConsole());
   }
   public virtual IEnumerator LoadSavedWorld(World world, Vector3 playerPos)
   {

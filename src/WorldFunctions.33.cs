@@ -627,7 +627,7 @@ public partial class WorldFunctions : MonoBehaviour {
 		}
 		
 		if(room.detailType.architectureType != ArchitectureType.AltarRoom && room.detailType.architectureType != ArchitectureType.MasterRoom) {
-			newInt = globalGameControls.cockroachesPerRoomTileMax * room.sizeX * room.sizeY;
+			newInt = (int)(globalGameControls.cockroachesPerRoomTileMax * room.sizeX * room.sizeY);
 			// don't put them in every room
 			newInt = Random.Range(0, newInt);
 			for(newInt2 = 0; newInt2 < newInt; newInt2 ++) {

@@ -37,7 +37,7 @@ public partial class WorldFunctions : MonoBehaviour {
 			if (room.detailType.architectureType == ArchitectureType.SpikesRoom && room.sizeX + room.sizeY == 6)
 				return false;
 			else
-				if (room.detailType.architectureType == ArchitectureType.Library && room.auxArray[0][0] == 2) //hidden library should have normal amount of stuff
+				if (room.detailType.architectureType == ArchitectureType.Library && AuxValue(room, 0, 0) == 2) //hidden library should have normal amount of stuff
 					return false;
 			
 			else {
@@ -95,20 +95,20 @@ public partial class WorldFunctions : MonoBehaviour {
 			// Each listed pair in auxArray[0] holds an absolute tile x and y. A value above zero
 			// in the x slot counts as present, and subtracting the room origin turns the pair into
 			// a local index.
-			if (room.auxArray[0][21] > 0)
-				availableTiles[room.auxArray[0][21] - room.originX, room.auxArray[0][22] - room.originY] = true;
+			if (AuxValue(room, 0, 21) > 0)
+				availableTiles[AuxValue(room, 0, 21) - room.originX, AuxValue(room, 0, 22) - room.originY] = true;
 			
-			if (room.auxArray[0][7] > 0)
-				availableTiles[room.auxArray[0][7] - room.originX, room.auxArray[0][8] - room.originY] = true;
+			if (AuxValue(room, 0, 7) > 0)
+				availableTiles[AuxValue(room, 0, 7) - room.originX, AuxValue(room, 0, 8) - room.originY] = true;
 			
-			if (room.auxArray[0][12] > 0)
-				availableTiles[room.auxArray[0][12] - room.originX, room.auxArray[0][13] - room.originY] = true;
+			if (AuxValue(room, 0, 12) > 0)
+				availableTiles[AuxValue(room, 0, 12) - room.originX, AuxValue(room, 0, 13) - room.originY] = true;
 			
-			if (room.auxArray[0][15] > 0)
-				availableTiles[room.auxArray[0][15] - room.originX, room.auxArray[0][16] - room.originY] = true;
+			if (AuxValue(room, 0, 15) > 0)
+				availableTiles[AuxValue(room, 0, 15) - room.originX, AuxValue(room, 0, 16) - room.originY] = true;
 			
-			if (room.auxArray[0][4] > 0)
-				availableTiles[room.auxArray[0][4] - room.originX, room.auxArray[0][5] - room.originY] = true;
+			if (AuxValue(room, 0, 4) > 0)
+				availableTiles[AuxValue(room, 0, 4) - room.originX, AuxValue(room, 0, 5) - room.originY] = true;
 			
 			
 			
@@ -117,7 +117,7 @@ public partial class WorldFunctions : MonoBehaviour {
 			// every tile keeps value 0 and the whole floor forms one region.
 			int[,] maze = new int[room.sizeX,room.sizeY];
 			
-			if (room.auxArray[0][11] == 0) {
+			if (AuxValue(room, 0, 11) == 0) {
 				
 				// auxArray[0][0] selects one of five starting points: the four corners, or one
 				// tile in from the origin. It uses the same index in vectors2 for the step
@@ -126,19 +126,19 @@ public partial class WorldFunctions : MonoBehaviour {
 				Vector2[] vectors2 = new Vector2[]{new Vector2(1, 1), new Vector2(1, -1), new Vector2(-1, -1), new Vector2(-1, 1), new Vector2(1, 1)};
 			
 				// s and r are the x and y step signs, each +1 or -1.
-				s = (int)vectors2[room.auxArray[0][0]].x;
-				r = (int)vectors2[room.auxArray[0][0]].y;
+				s = (int)vectors2[AuxValue(room, 0, 0)].x;
+				r = (int)vectors2[AuxValue(room, 0, 0)].y;
 			
-				p = (int)vectors1[room.auxArray[0][0]].x;
+				p = (int)vectors1[AuxValue(room, 0, 0)].x;
 				
 				// Each loop stops when the coordinate equals start + step * length, using
 				// auxArray[0][1] as the x length and auxArray[0][2] as the y length. For example,
 				// start index 2 with lengths 2 and 3 marks x from originX+sizeX-1 down to
 				// originX+sizeX-2, and y from originY+sizeY-1 down to originY+sizeY-3. A length of
 				// 0 marks nothing.
-				while (p != vectors1[room.auxArray[0][0]].x + vectors2[room.auxArray[0][0]].x*room.auxArray[0][1]) {
-					q = (int)vectors1[room.auxArray[0][0]].y;
-					while (q != vectors1[room.auxArray[0][0]].y + vectors2[room.auxArray[0][0]].y*room.auxArray[0][2]) {
+				while (p != vectors1[AuxValue(room, 0, 0)].x + vectors2[AuxValue(room, 0, 0)].x*AuxValue(room, 0, 1)) {
+					q = (int)vectors1[AuxValue(room, 0, 0)].y;
+					while (q != vectors1[AuxValue(room, 0, 0)].y + vectors2[AuxValue(room, 0, 0)].y*AuxValue(room, 0, 2)) {
 						maze[p-room.originX, q-room.originY] = 1;
 						q += r;
 					}
@@ -171,13 +171,13 @@ public partial class WorldFunctions : MonoBehaviour {
 					
 					// A block is skipped when the tile stored at auxArray[0][21], auxArray[0][22]
 					// lies at (pq-1, qp), (pq-1, qp-1) or (pq, qp).
-					if ((pq-1) == room.auxArray[0][21]-room.originX && (qp)==room.auxArray[0][22]-room.originY)
+					if ((pq-1) == AuxValue(room, 0, 21)-room.originX && (qp)==AuxValue(room, 0, 22)-room.originY)
 						continue;
 					
-					if ((pq-1) == room.auxArray[0][21]-room.originX && (qp-1)==room.auxArray[0][22]-room.originY)
+					if ((pq-1) == AuxValue(room, 0, 21)-room.originX && (qp-1)==AuxValue(room, 0, 22)-room.originY)
 						continue;
 					
-					if ((pq) == room.auxArray[0][21]-room.originX && (qp)==room.auxArray[0][22]-room.originY)
+					if ((pq) == AuxValue(room, 0, 21)-room.originX && (qp)==AuxValue(room, 0, 22)-room.originY)
 						continue;
 				
 					tilesForDesks.Push(new Vector2(pq,qp));
@@ -324,17 +324,17 @@ public partial class WorldFunctions : MonoBehaviour {
 			
 			// The chest goes on the absolute tile stored at auxArray[0][15] and [0][16]. Those
 			// values are passed to P directly, without adding the room origin.
-			if(isTreasureRoom && room.auxArray[0][15] >= 0) {
+			if(isTreasureRoom && AuxValue(room, 0, 15) >= 0) {
 				
 				intAux = 0;
 				
 				chosenOne = floor.type.standardChest;
 				
-				position = P(room.auxArray[0][15], room.auxArray[0][16], 0);
+				position = P(AuxValue(room, 0, 15), AuxValue(room, 0, 16), 0);
 				
 				qq = Quaternion.Euler(0, UnityEngine.Random.Range(0,360), 0);
 				
-				AddWorldObjectInstance(room, position, qq, chosenOne, intAux, true, new Vector2(room.auxArray[0][15], room.auxArray[0][16]));
+				AddWorldObjectInstance(room, position, qq, chosenOne, intAux, true, new Vector2(AuxValue(room, 0, 15), AuxValue(room, 0, 16)));
 				
 
 			}
@@ -367,7 +367,7 @@ public partial class WorldFunctions : MonoBehaviour {
 				
 				UnityScript.Lang.Array tilesForDesks = new UnityScript.Lang.Array();
 				
-				if (room.auxArray[0][0] > 0) {
+				if (AuxValue(room, 0, 0) > 0) {
 					
 					cristinaYang = 2;
 					
@@ -481,7 +481,7 @@ public partial class WorldFunctions : MonoBehaviour {
 				
 				// Podiums are only added when auxArray[0][0] is 1. Their count is the room area
 				// times libraryPodiumsPerSquare, rounded; for example, a 4x4 room at 0.25 gives 4.
-				if(room.auxArray[0][0] == 1) {
+				if(AuxValue(room, 0, 0) == 1) {
 					
 					int nb = Mathf.RoundToInt((room.sizeX*room.sizeY) * globalGameControls.libraryPodiumsPerSquare);
 					
@@ -594,7 +594,7 @@ public partial class WorldFunctions : MonoBehaviour {
 			if(elevatedSpot) {
 				
 				// auxArray[2][3] equal to 4 selects fixed points instead of a random tile.
-				q = room.auxArray[2][3];
+				q = AuxValue(room, 2, 3);
 				
 				auxPosis = new Vector3[2];
 				

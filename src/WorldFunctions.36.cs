@@ -91,7 +91,7 @@ public partial class WorldFunctions : MonoBehaviour
 	/// when it is given, otherwise from the room detail type's small list. The index stored on each
 	/// instance is its index in that list, and the special-index checks below rely on it.
 	/// </summary>
-	public virtual void SetTable(Floor floor, Room room, WorldObjectInstance parentWOI, WorldObject[] cstmObjArr)
+	public virtual void SetTable(Floor floor, Room room, WorldObjectInstance parentWOI, WorldObject[] cstmObjArr = null)
 	{
 		WorldObject worldObject;
 		worldObject = null;

@@ -16,10 +16,59 @@ using UnityScript.Lang;
 
 public partial class WorldFunctions : MonoBehaviour
 {
+	[System.Serializable]
 	internal sealed partial class uz : GenericGenerator<YieldInstruction>
 	{
+		internal bool cnz;
+
+		internal WorldFunctions coa;
+
+		public uz(bool up, WorldFunctions self_)
+		{
+			cnz = up;
+			coa = self_;
+		}
+
+		public override IEnumerator<YieldInstruction> GetEnumerator()
+		{
+			return new va(cnz, coa);
+		}
+
+		[System.Serializable]
 		internal sealed partial class va : GenericGeneratorEnumerator<YieldInstruction>, IEnumerator
 		{
+			internal Floor cno;
+
+			internal Vector3 cnp;
+
+			internal int cnq;
+
+			internal int cnr;
+
+			internal int cns;
+
+			internal float cnt;
+
+			internal Vector3 cnu;
+
+			internal float cnv;
+
+			internal Vector3 cnw;
+
+			internal float cnx;
+
+			internal Vector3 cny;
+
+			internal bool cnz;
+
+			internal WorldFunctions coa;
+
+			public va(bool up, WorldFunctions self_)
+			{
+				cnz = up;
+				coa = self_;
+			}
+
 			/// <summary>
 			/// Each call runs the block for the current state, queues a yield that names the next
 			/// state, and returns true, until the final stage ends the sequence.
@@ -92,8 +141,8 @@ public partial class WorldFunctions : MonoBehaviour
 					global::UnityScript.Lang.UnityRuntimeServices.Invoke(coa.globalGameControls, "IncLoadingDots", new object[0], typeof(MonoBehaviour));
 					// The array holds one slot per room and is allocated before the loop that
 					// builds the rooms.
-					coa.skullReloadStationsByRoom = new GameObject[cno.rooms.get_length()];
-					for (cnq = 0; cnq < cno.rooms.get_length(); cnq++)
+					coa.skullReloadStationsByRoom = new GameObject[global::UnityScript.Lang.Extensions.get_length(cno.rooms)];
+					for (cnq = 0; cnq < global::UnityScript.Lang.Extensions.get_length(cno.rooms); cnq++)
 					{
 						coa.ConstructRoom(cno, cno.rooms[cnq]);
 					}
@@ -126,7 +175,7 @@ public partial class WorldFunctions : MonoBehaviour
 					break;
 				case 6:
 					global::UnityScript.Lang.UnityRuntimeServices.Invoke(coa.globalGameControls, "IncLoadingDots", new object[0], typeof(MonoBehaviour));
-					for (cnr = 0; cnr < cno.corridors.get_length(); cnr++)
+					for (cnr = 0; cnr < global::UnityScript.Lang.Extensions.get_length(cno.corridors); cnr++)
 					{
 						coa.ConstructCorridor(cno, cno.corridors[cnr]);
 					}

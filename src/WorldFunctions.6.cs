@@ -25,7 +25,7 @@ public partial class WorldFunctions : MonoBehaviour
             for (int i = 0; i < room.lightWOIs.length; i++)
             {
                 //First, extrapolate the position and rotation from the WorldObjectInstance data stored in the room for the light
-                pos = P((int)room.lightWOIs[i].position.x, (int)room.lightWOIs[i].position.y, 0);
+                pos = P((int)((WorldObjectInstance)room.lightWOIs[i]).position.x, (int)((WorldObjectInstance)room.lightWOIs[i]).position.y, 0);
 
                 if (room.detailType.architectureType == ArchitectureType.CellBlock)
                 {
@@ -33,7 +33,7 @@ public partial class WorldFunctions : MonoBehaviour
                     {
                         if (i > 1)
                         {
-                            room.lightWOIs[i].gameObject = new GameObject();
+                            ((WorldObjectInstance)room.lightWOIs[i]).gameObject = new GameObject();
 
                             break;
                         }
@@ -47,7 +47,7 @@ public partial class WorldFunctions : MonoBehaviour
                         {
                             if (i > 1)
                             {
-                                room.lightWOIs[i].gameObject = new GameObject();
+                                ((WorldObjectInstance)room.lightWOIs[i]).gameObject = new GameObject();
 
                                 break;
                             }
@@ -64,7 +64,7 @@ public partial class WorldFunctions : MonoBehaviour
                     }
                 }
                 else
-                    rot = room.lightWOIs[i].rotation;
+                    rot = ((WorldObjectInstance)room.lightWOIs[i]).rotation;
 
                 if (room.detailType.architectureType == ArchitectureType.SpikesRoom && room.sizeX + room.sizeY == 6)
                 {
@@ -78,45 +78,45 @@ public partial class WorldFunctions : MonoBehaviour
                 }
                 else if (room.detailType.architectureType == ArchitectureType.Study)
                 {
-                    if (room.auxArray[0][11] == 1 && room.auxArray[0][0] == room.lightWOIs[i].position.x && room.auxArray[0][1] == room.lightWOIs[i].position.y)
+                    if (AuxValue(room, 0, 11) == 1 && AuxValue(room, 0, 0) == ((WorldObjectInstance)room.lightWOIs[i]).position.x && AuxValue(room, 0, 1) == ((WorldObjectInstance)room.lightWOIs[i]).position.y)
                         pos.y = pos.y + 60;
 
                     pos.y = pos.y + 25;
                 }
 
-                room.lightWOIs[i].gameObject = (GameObject)Instantiate(room.lightWOIs[i].worldObject.prefab, pos, rot);
+                ((WorldObjectInstance)room.lightWOIs[i]).gameObject = (GameObject)Instantiate(((WorldObjectInstance)room.lightWOIs[i]).worldObject.prefab, pos, rot);
 
                 if (room.detailType.architectureType == ArchitectureType.MasterRoom)
                 {
                     float[] confinedRoomLightPosiDisplacement = { -25, -25, 0 };
-                    Vector3 lightPosition = room.lightWOIs[i].gameObject.transform.position;
+                    Vector3 lightPosition = ((WorldObjectInstance)room.lightWOIs[i]).gameObject.transform.position;
 
                     if (room.height > 2)
                     {
-                        if (UpperOpeningNear(floor, room, (int)room.lightWOIs[i].position.x, (int)room.lightWOIs[i].position.y))
+                        if (UpperOpeningNear(floor, room, (int)((WorldObjectInstance)room.lightWOIs[i]).position.x, (int)((WorldObjectInstance)room.lightWOIs[i]).position.y))
                             lightPosition.y = dungeonOrigin.position.y + (room.height - 1) * 100 + confinedRoomLightPosiDisplacement[floor.typeIndex];
                         else
-                            lightPosition.y = dungeonOrigin.position.y + Mathf.Max(100 + confinedRoomLightPosiDisplacement[floor.typeIndex], room.masterGrid[(int)(room.lightWOIs[i].position.x - room.originX), (int)(room.lightWOIs[i].position.y - room.originY)] * 50 + confinedRoomLightPosiDisplacement[floor.typeIndex]);
+                            lightPosition.y = dungeonOrigin.position.y + Mathf.Max(100 + confinedRoomLightPosiDisplacement[floor.typeIndex], room.masterGrid[(int)(((WorldObjectInstance)room.lightWOIs[i]).position.x - room.originX), (int)(((WorldObjectInstance)room.lightWOIs[i]).position.y - room.originY)] * 50 + confinedRoomLightPosiDisplacement[floor.typeIndex]);
                     }
                     else
                         lightPosition.y = dungeonOrigin.position.y + (room.height - 1) * 100 + confinedRoomLightPosiDisplacement[floor.typeIndex];
 
-                    room.lightWOIs[i].gameObject.transform.position = lightPosition;
+                    ((WorldObjectInstance)room.lightWOIs[i]).gameObject.transform.position = lightPosition;
                 }
 
-                room.lightWOIs[i].gameObject.transform.parent = worldLights.transform;
+                ((WorldObjectInstance)room.lightWOIs[i]).gameObject.transform.parent = worldLights.transform;
 
                 if (room.detailType.architectureType == ArchitectureType.Library)
                 {
-                    if (room.auxArray[0][0] == 2) //i.e. if it's east walled
+                    if (AuxValue(room, 0, 0) == 2) //i.e. if it's east walled
                     {
-                        if (room.auxArray[0][18] >= 0)
+                        if (AuxValue(room, 0, 18) >= 0)
                         {
                             newGO = new GameObject();
                             newGO.transform.parent = room.baseGO.transform;
                             newGO.transform.localPosition = Vector3.zero;
 
-                            switch (room.auxArray[0][18])
+                            switch (AuxValue(room, 0, 18))
                             {
                                 case 0:
                                     newGO.transform.rotation = Quaternion.Euler(0, 180, 0);
@@ -132,19 +132,19 @@ public partial class WorldFunctions : MonoBehaviour
                                     break;
                             }
 
-                            room.lightWOIs[i].gameObject.transform.parent = newGO.transform;
+                            ((WorldObjectInstance)room.lightWOIs[i]).gameObject.transform.parent = newGO.transform;
 
                             Vector3 auxVector3 = new Vector3(70.16306f, 39.89999f, 69.9091f);
 
-                            room.lightWOIs[i].gameObject.transform.localPosition = auxVector3;
+                            ((WorldObjectInstance)room.lightWOIs[i]).gameObject.transform.localPosition = auxVector3;
 
                             float auxFloat = 45.1493f;
 
-                            Vector3 lightEulerAngles = room.lightWOIs[i].gameObject.transform.localEulerAngles;
+                            Vector3 lightEulerAngles = ((WorldObjectInstance)room.lightWOIs[i]).gameObject.transform.localEulerAngles;
                             lightEulerAngles.y = auxFloat;
-                            room.lightWOIs[i].gameObject.transform.localEulerAngles = lightEulerAngles;
+                            ((WorldObjectInstance)room.lightWOIs[i]).gameObject.transform.localEulerAngles = lightEulerAngles;
 
-                            room.lightWOIs[i].gameObject.transform.parent = worldLights.transform;
+                            ((WorldObjectInstance)room.lightWOIs[i]).gameObject.transform.parent = worldLights.transform;
                             Destroy(newGO);
                         }
                         else
@@ -178,21 +178,21 @@ public partial class WorldFunctions : MonoBehaviour
 
                             pos.y = pos.y + 50;
 
-                            room.lightWOIs[i].gameObject.transform.position = pos;
-                            room.lightWOIs[i].gameObject.transform.rotation = rot;
+                            ((WorldObjectInstance)room.lightWOIs[i]).gameObject.transform.position = pos;
+                            ((WorldObjectInstance)room.lightWOIs[i]).gameObject.transform.rotation = rot;
                         }
                     }
                     else
                     {
-                        Vector3 raisedLightPosition = room.lightWOIs[i].gameObject.transform.position;
+                        Vector3 raisedLightPosition = ((WorldObjectInstance)room.lightWOIs[i]).gameObject.transform.position;
                         raisedLightPosition.y = raisedLightPosition.y + 70;
-                        room.lightWOIs[i].gameObject.transform.position = raisedLightPosition;
+                        ((WorldObjectInstance)room.lightWOIs[i]).gameObject.transform.position = raisedLightPosition;
                     }
                 }
 
                 //Add the functionality that causes the range of the lights to pseudorandomly oscillate ever so slightly
-                if ((PointToChild)room.lightWOIs[i].gameObject.GetComponent(typeof(PointToChild)))
-                    ((RangeSpazOut)((PointToChild)room.lightWOIs[i].gameObject.GetComponent(typeof(PointToChild))).thing.GetComponent(typeof(RangeSpazOut))).SetBaseRange(roomLightsBaseRange);
+                if ((PointToChild)((WorldObjectInstance)room.lightWOIs[i]).gameObject.GetComponent(typeof(PointToChild)))
+                    ((RangeSpazOut)((PointToChild)((WorldObjectInstance)room.lightWOIs[i]).gameObject.GetComponent(typeof(PointToChild))).thing.GetComponent(typeof(RangeSpazOut))).SetBaseRange(roomLightsBaseRange);
             }
         }
 
@@ -206,30 +206,30 @@ public partial class WorldFunctions : MonoBehaviour
             for (int i = 0; i < room.worldObjectInstances.length; i++)
             {
                 //First, extrapolate the position and rotation from the WorldObjectInstance data stored in the room for this WorldObject
-                pos = room.worldObjectInstances[i].position;
-                rot = room.worldObjectInstances[i].rotation;
+                pos = ((WorldObjectInstance)room.worldObjectInstances[i]).position;
+                rot = ((WorldObjectInstance)room.worldObjectInstances[i]).rotation;
 
                 //Second, make the actual WorldObject!
-                if (!room.worldObjectInstances[i].used)
+                if (!((WorldObjectInstance)room.worldObjectInstances[i]).used)
                 {
-                    newGO = (GameObject)Instantiate(room.worldObjectInstances[i].worldObject.prefab, pos, rot);
+                    newGO = (GameObject)Instantiate(((WorldObjectInstance)room.worldObjectInstances[i]).worldObject.prefab, pos, rot);
 
                     if ((PointToChild)newGO.GetComponent(typeof(PointToChild)) && (SecretSwitchBrazier)((PointToChild)newGO.GetComponent(typeof(PointToChild))).thing.GetComponent(typeof(SecretSwitchBrazier)))
-                        ((SecretSwitchBrazier)((PointToChild)newGO.GetComponent(typeof(PointToChild))).thing.GetComponent(typeof(SecretSwitchBrazier))).worldObjectInstance = room.worldObjectInstances[i];
+                        ((SecretSwitchBrazier)((PointToChild)newGO.GetComponent(typeof(PointToChild))).thing.GetComponent(typeof(SecretSwitchBrazier))).worldObjectInstance = (WorldObjectInstance)room.worldObjectInstances[i];
                 }
-                else if (room.worldObjectInstances[i].worldObject.emptyPrefab)
+                else if (((WorldObjectInstance)room.worldObjectInstances[i]).worldObject.emptyPrefab)
                 {
-                    newGO = (GameObject)Instantiate(room.worldObjectInstances[i].worldObject.emptyPrefab, pos, rot);
+                    newGO = (GameObject)Instantiate(((WorldObjectInstance)room.worldObjectInstances[i]).worldObject.emptyPrefab, pos, rot);
                 }
                 else
                     newGO = (GameObject)Instantiate(emptyGO, pos, rot);
 
-                room.worldObjectInstances[i].gameObject = newGO;
-                room.worldObjectInstances[i].gameObject.transform.parent = room.baseGO.transform;
-                room.worldObjectInstances[i].gameObject.name = room.worldObjectInstances[i].worldObject.name + "_" + i;
+                ((WorldObjectInstance)room.worldObjectInstances[i]).gameObject = newGO;
+                ((WorldObjectInstance)room.worldObjectInstances[i]).gameObject.transform.parent = room.baseGO.transform;
+                ((WorldObjectInstance)room.worldObjectInstances[i]).gameObject.name = ((WorldObjectInstance)room.worldObjectInstances[i]).worldObject.name + "_" + i;
 
 
-                if (room.worldObjectInstances[i].worldObject.oneTimeUse && !room.worldObjectInstances[i].used)
+                if (((WorldObjectInstance)room.worldObjectInstances[i]).worldObject.oneTimeUse && !((WorldObjectInstance)room.worldObjectInstances[i]).used)
                 {
                     if ((Cobweb)newGO.GetComponent(typeof(Cobweb)))
                     {
@@ -237,13 +237,13 @@ public partial class WorldFunctions : MonoBehaviour
                         ((Cobweb)newGO.GetComponent(typeof(Cobweb))).corridorIndex = room.arrayIndex;
                     }
                     else if ((WOIHolder)newGO.GetComponent(typeof(WOIHolder)))
-                        ((WOIHolder)newGO.GetComponent(typeof(WOIHolder))).wOI = room.worldObjectInstances[i];
+                        ((WOIHolder)newGO.GetComponent(typeof(WOIHolder))).wOI = (WorldObjectInstance)room.worldObjectInstances[i];
 
                     if (newGO.CompareTag("rldSttn"))
                     {
                         skullReloadStationsByRoom[room.arrayIndex] = newGO;
 
-                        if (room.worldObjectInstances[i].used)
+                        if (((WorldObjectInstance)room.worldObjectInstances[i]).used)
                             newGO.tag = "";
                     }
                 }
@@ -254,13 +254,13 @@ public partial class WorldFunctions : MonoBehaviour
                     ((ChestBaseScript)newGO.GetComponent(typeof(ChestBaseScript))).roomIndex = room.arrayIndex;
                 }
 
-                if (room.worldObjectInstances[i].worldObject.sizeBracket == 2 || room.worldObjectInstances[i].worldObject.sizeBracket == 1 || room.worldObjectInstances[i].worldObject.sizeBracket == 5)
+                if (((WorldObjectInstance)room.worldObjectInstances[i]).worldObject.sizeBracket == 2 || ((WorldObjectInstance)room.worldObjectInstances[i]).worldObject.sizeBracket == 1 || ((WorldObjectInstance)room.worldObjectInstances[i]).worldObject.sizeBracket == 5)
                 {
-                    MoveObjectUntilFree(room, newGO, spawnedWorldObjectInstances, room.worldObjectInstances[i].worldObject);
+                    MoveObjectUntilFree(room, newGO, spawnedWorldObjectInstances, ((WorldObjectInstance)room.worldObjectInstances[i]).worldObject);
 
-                    if (room.worldObjectInstances[i].worldObject.carrier) //Object carried by this object
+                    if (((WorldObjectInstance)room.worldObjectInstances[i]).worldObject.carrier) //Object carried by this object
                     {
-                        SpawnSubObjects(room.worldObjectInstances[i]);
+                        SpawnSubObjects((WorldObjectInstance)room.worldObjectInstances[i]);
                     }
                 }
             }
@@ -271,23 +271,23 @@ public partial class WorldFunctions : MonoBehaviour
         //Place the bounds of the living enemies and queue their markers for spawning
         for (int i = 0; i < room.worldNMEMarkers.length; i++)
         {
-            if (!room.worldNMEMarkers[i].dead)
+            if (!((WorldNMEMarker)room.worldNMEMarkers[i]).dead)
             {
-                pos = room.worldNMEMarkers[i].position;
-                rot = Quaternion.Euler(room.worldNMEMarkers[i].eulerAngles);
+                pos = ((WorldNMEMarker)room.worldNMEMarkers[i]).position;
+                rot = Quaternion.Euler(((WorldNMEMarker)room.worldNMEMarkers[i]).eulerAngles);
 
-                newGO = (GameObject)Instantiate(room.worldNMEMarkers[i].enemyType.boundsPrefab, pos, rot);
+                newGO = (GameObject)Instantiate(((WorldNMEMarker)room.worldNMEMarkers[i]).enemyType.boundsPrefab, pos, rot);
 
-                room.worldNMEMarkers[i].boundsObject = newGO;
-                room.worldNMEMarkers[i].position = newGO.transform.position;
-                newGO.transform.parent = room.worldNMEMarkers[i].enemyType.worldParent;
+                ((WorldNMEMarker)room.worldNMEMarkers[i]).boundsObject = newGO;
+                ((WorldNMEMarker)room.worldNMEMarkers[i]).position = newGO.transform.position;
+                newGO.transform.parent = ((WorldNMEMarker)room.worldNMEMarkers[i]).enemyType.worldParent;
 
                 unspawnedMarkers.Push(room.worldNMEMarkers[i]);
             }
         }
 
         for (int i = 0; i < room.worldNMEMarkers.length; i++)
-            Destroy(room.worldNMEMarkers[i].boundsObject);
+            Destroy(((WorldNMEMarker)room.worldNMEMarkers[i]).boundsObject);
 
 
 
@@ -402,9 +402,9 @@ public partial class WorldFunctions : MonoBehaviour
             case ArchitectureType.AltarRoom:
                 ConstructAltarRoom(floor, room);
 
-                Vector3 altarLightPosition = room.lightWOIs[0].gameObject.transform.position;
+                Vector3 altarLightPosition = ((WorldObjectInstance)room.lightWOIs[0]).gameObject.transform.position;
                 altarLightPosition.y = altarLightPosition.y + 100;
-                room.lightWOIs[0].gameObject.transform.position = altarLightPosition;
+                ((WorldObjectInstance)room.lightWOIs[0]).gameObject.transform.position = altarLightPosition;
 
                 break;
 
@@ -431,7 +431,7 @@ public partial class WorldFunctions : MonoBehaviour
 
         if (floor.typeIndex > 0)
         {
-            if (room.detailType.architectureType == ArchitectureType.Library && room.auxArray[0][0] > 0)
+            if (room.detailType.architectureType == ArchitectureType.Library && AuxValue(room, 0, 0) > 0)
                 secretPassageGO = floor.type.secretPassagePrefabs[10];
             else
                 secretPassageGO = floor.type.secretPassagePrefabs[11];

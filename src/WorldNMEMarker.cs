@@ -5,4 +5,22 @@ using System;
 [Serializable]
 public class WorldNMEMarker
 {
+	public int typeIndex;
+	public bool isRareMob;
+	public EnemyType enemyType;
+	public int mageType;
+	public Vector3 position;
+	public Vector3 eulerAngles;
+	public int keyHolder;
+	public bool born;
+	public bool dead;
+	public bool headless;
+	public bool spiked;
+	public bool consumed;
+	public int bloodPoolIndex;
+	public int nMEInstanceIndex;
+	[NonSerialized]
+	public EnemyInstance nMEInstance;
+	[NonSerialized]
+	public GameObject boundsObject;
 }
