@@ -43,7 +43,10 @@ public static class Scenes
 		Make("HUD", hudCam.transform, typeof(KeyboardInterface), typeof(Hints));
 		Make("MainMenu", hudCam.transform, typeof(MainMenu));
 
+		plain.Clear();
 		Wire();
+		// The room generator's test switch is off in the game scene: WorldFunctions calls it per room.
+		UnityEngine.Object.FindObjectOfType<MasterRoomGenerator>().doIt = false;
 		SceneData.Apply();
 		PlaceButtons(hudCam.transform);
 	}
@@ -101,25 +104,31 @@ public static class Scenes
 		foreach (FieldInfo field in Serialization.SerializedFields(script.GetType()))
 		{
 			Type type = field.FieldType;
-			bool reference = type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type);
+			int listLength = fieldComponents[field.Name].Where(c => c.StartsWith("#")).Select(c => int.Parse(c.Substring(1))).FirstOrDefault();
+			if (type.IsArray && IsReference(type.GetElementType()) && ((Array)field.GetValue(script)).Length == 0
+				&& listLength > 0 && !assigned.Contains(typeName + "." + field.Name))
+			{
+				// A list of scene objects that the code indexes: plain objects of the kind, as many as it reads.
+				Array objects = Array.CreateInstance(type.GetElementType(), listLength);
+				for (int i = 0; i < objects.Length; i++)
+				{
+					GameObject made = MakeFor(field.Name, field.Name + i, script.transform);
+					objects.SetValue(ComponentOrObject(made, type.GetElementType()), i);
+				}
+				field.SetValue(script, objects);
+				continue;
+			}
+			bool reference = IsReference(type);
 			if (!reference || (field.GetValue(script) as UnityEngine.Object) != null
-				|| assigned.Contains(typeName + "." + field.Name) || assigned.Contains("*." + field.Name))
+				|| assigned.Contains(typeName + "." + field.Name))
 			{
 				continue;
 			}
 			GameObject target = FindByName(field.Name);
 			if (type == typeof(GameObject) || type == typeof(Transform))
 			{
-				target ??= Make(field.Name, script.transform);
-				foreach (string name in fieldComponents[field.Name])
-				{
-					Type needed = Engine.FindType(name);
-					if (needed != null && target.GetComponent(needed) == null)
-					{
-						target.AddComponent(needed);
-					}
-				}
-				field.SetValue(script, type == typeof(GameObject) ? target : target.transform);
+				target ??= MakeFor(field.Name, field.Name, script.transform);
+				field.SetValue(script, ComponentOrObject(target, type));
 				continue;
 			}
 			Component component = target != null ? target.GetComponent(type) : null;
@@ -136,6 +145,39 @@ public static class Scenes
 		}
 	}
 
+	// The plain objects made for inspector fields (each carries a renderer and a collider, as scene art does).
+	static readonly HashSet<GameObject> plain = new HashSet<GameObject>();
+
+	static bool IsReference(Type type)
+	{
+		return type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type);
+	}
+
+	static object ComponentOrObject(GameObject go, Type type)
+	{
+		if (type == typeof(GameObject))
+		{
+			return go;
+		}
+		return go.GetComponent(type) ?? go.AddComponent(type);
+	}
+
+	// An object for the field of that name, with the components that the code gets from it.
+	static GameObject MakeFor(string field, string name, Transform parent)
+	{
+		GameObject made = Make(name, parent, typeof(Renderer), typeof(BoxCollider));
+		plain.Add(made);
+		foreach (string component in fieldComponents[field].Where(c => !c.StartsWith("#")))
+		{
+			Type needed = Engine.FindType(component);
+			if (needed != null && made.GetComponent(needed) == null)
+			{
+				made.AddComponent(needed);
+			}
+		}
+		return made;
+	}
+
 	public static GameObject FindByName(string name)
 	{
 		return Engine.AllGameObjects.FirstOrDefault(go => string.Equals(go.name, name, StringComparison.OrdinalIgnoreCase));
@@ -149,13 +191,12 @@ public static class Scenes
 		foreach (GameObject go in Engine.AllGameObjects.ToList())
 		{
 			string name = go.name.ToLowerInvariant();
-			if (!(name.StartsWith("button") || name.StartsWith("bt") || name.Contains("btn")) || go.GetComponent<Collider>() != null)
+			if (!(name.StartsWith("button") || name.StartsWith("bt") || name.Contains("btn")) || !plain.Contains(go))
 			{
 				continue;
 			}
 			go.layer = HUDLayer;
-			var collider = go.AddComponent<BoxCollider>();
-			collider.size = new Vector3(0.5f, 0.5f, 0.5f);
+			go.GetComponent<BoxCollider>().size = new Vector3(0.5f, 0.5f, 0.5f);
 			go.transform.position = hudCam.TransformPoint(new Vector3(-7.5f + index % 16, -4 + index / 16 * 0.8f, 10));
 			index++;
 		}

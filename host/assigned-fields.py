@@ -1,6 +1,6 @@
 #!/usr/bin/env python3
-# Writes host/AssignedFields.txt: "Class.field" for names a class's own files assign (bare), and "*.field" for
-# names assigned through a member access or SetProperty anywhere. The host leaves such fields as the code sets them.
+# Writes host/AssignedFields.txt: "Class.field" for the fields that a class's own files assign: the host leaves
+# those as the code sets them.
 import re, glob, os
 os.chdir(os.path.join(os.path.dirname(os.path.abspath(__file__)), '..', 'src'))
 out = set()
@@ -10,10 +10,6 @@ for f in glob.glob('*.cs'):
     cls = m.group(1) if m else None
     for name in re.findall(r'(?<![.\w])([A-Za-z_]\w*)\s*(?:\[[^\]]*\])?\s*=(?!=)', s):
         if cls: out.add(cls + '.' + name)
-    for name in re.findall(r'\.([A-Za-z_]\w*)\s*(?:\[[^\]]*\])?\s*=(?!=)', s):
-        out.add('*.' + name)
-    for name in re.findall(r'SetProperty\([^,()]+,\s*"([A-Za-z_]\w*)"', s):
-        out.add('*.' + name)
 decl = set()
 for f in glob.glob('*.cs'):
     s = open(f, encoding='utf-8-sig', errors='replace').read()
@@ -27,5 +23,13 @@ for f in glob.glob('*.cs'):
     for m in re.finditer(r'\b(\w+)\.(?:gameObject\.)?GetComponent(?:\(typeof\((\w+)\)\)|<(\w+)>|\("(\w+)"\))', s):
         uses.add(m.group(1) + ' ' + (m.group(2) or m.group(3) or m.group(4)))
 objects = set(re.findall(r'public\s+(?:GameObject|Transform)\s+(\w+)\s*[;=]', ''.join(open(f, encoding='utf-8-sig', errors='replace').read() for f in glob.glob('*.cs'))))
-open('../host/FieldComponents.txt', 'w').write('\n'.join(sorted(u for u in uses if u.split()[0] in objects)) + '\n')
+# "field #N": lists of scene objects that the code indexes with numbers up to N-1.
+lists = {}
+text = ''.join(open(f, encoding='utf-8-sig', errors='replace').read() for f in glob.glob('*.cs'))
+arrays = set(re.findall(r'public\s+(?:GameObject|Transform|[A-Z]\w*)\[\]\s+(\w+)\s*[;=]', text))
+for name, index in re.findall(r'\b(\w+)\[(\d+)\]', text):
+    if name in arrays:
+        lists[name] = max(lists.get(name, 0), int(index) + 1)
+lines = sorted(u for u in uses if u.split()[0] in objects) + sorted('%s #%d' % item for item in lists.items())
+open('../host/FieldComponents.txt', 'w').write('\n'.join(lines) + '\n')
 print(len(out))
