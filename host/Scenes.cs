@@ -28,7 +28,7 @@ public static class Scenes
 		GlobalGameControls controls = globalFunctions.GetComponent<GlobalGameControls>();
 		controls.generateRandomWorld = true;
 
-		GameObject player = Make("Player", null, typeof(CharacterController), typeof(CharacterMotor), typeof(MouseLook));
+		GameObject player = Make("Player", null, typeof(CharacterController), typeof(CharacterMotor), typeof(MouseLook), typeof(CameraSway));
 		player.tag = "Player";
 		GameObject mainCamera = Make("Main Camera", player.transform, typeof(Camera), typeof(AudioSource), typeof(AudioListener), typeof(MouseLook));
 		mainCamera.tag = "MainCamera";
@@ -49,6 +49,21 @@ public static class Scenes
 		UnityEngine.Object.FindObjectOfType<MasterRoomGenerator>().doIt = false;
 		SceneData.Apply();
 		PlaceButtons(hudCam.transform);
+		// The main menu's parts hang where they show and hide together.
+		MainMenu menu = UnityEngine.Object.FindObjectOfType<MainMenu>();
+		menu.pressAnyKeyText.transform.parent = menu.splashText.transform;
+		foreach (GameObject button in new[] { menu.buttonNewGame, menu.buttonLoadGame, menu.buttonOptions, menu.buttonQuitToDesktop })
+		{
+			button.transform.parent = menu.buttonsMenu.transform;
+		}
+		menu.buttonSurePromptYes.transform.parent = menu.surePrompt.transform;
+		menu.buttonSurePromptNo.transform.parent = menu.surePrompt.transform;
+		// The menus that the main menu raises stand hidden in the scene until then.
+		foreach (GameObject panel in new[] { menu.buttonsMenu, menu.buttonsMenuText, menu.surePrompt, menu.options, menu.optionsText,
+			menu.characterCreation, menu.characterCreationText, menu.loadGame, menu.loadGameText, menu.storyScreen })
+		{
+			panel.SetActive(false);
+		}
 	}
 
 	// A new object with these components, under this parent.
@@ -127,7 +142,7 @@ public static class Scenes
 			GameObject target = FindByName(field.Name);
 			if (type == typeof(GameObject) || type == typeof(Transform))
 			{
-				target ??= MakeFor(field.Name, field.Name, script.transform);
+				target ??= ObjectWithComponentOf(field.Name) ?? MakeFor(field.Name, field.Name, script.transform);
 				field.SetValue(script, ComponentOrObject(target, type));
 				continue;
 			}
@@ -176,6 +191,21 @@ public static class Scenes
 			}
 		}
 		return made;
+	}
+
+	// The scene's one object that carries a component the code gets from this field's object.
+	static GameObject ObjectWithComponentOf(string field)
+	{
+		foreach (string component in fieldComponents[field].Where(c => !c.StartsWith("#")))
+		{
+			Type type = Engine.FindType(component);
+			UnityEngine.Object[] all = type != null && typeof(MonoBehaviour).IsAssignableFrom(type) ? UnityEngine.Object.FindObjectsOfType(type) : new UnityEngine.Object[0];
+			if (all.Length == 1)
+			{
+				return ((Component)all[0]).gameObject;
+			}
+		}
+		return null;
 	}
 
 	public static GameObject FindByName(string name)

@@ -217,6 +217,7 @@ public partial class Inventory : MonoBehaviour {
 		popUpScroll					=globalFunctions.GetComponent(typeof(PopUpScroll));
 		characterData				=globalFunctions.GetComponent(typeof(CharacterData));
 		messageText					=globalFunctions.GetComponent(typeof(MessageText));
+		shopAudio					=shopGameObject.audio;
 				
 		// character image
 		UpdateCharacterImage();
