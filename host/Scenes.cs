@@ -37,14 +37,21 @@ public static class Scenes
 		GameObject hudCam = Make("HUDCam", null, typeof(Camera));
 		hudCam.GetComponent<Camera>().cullingMask = 1 << HUDLayer | 1 << 20;
 		hudCam.GetComponent<Camera>().depth = 2;
+		// the HUD is flat: the menus' sliders and drags read the mouse's HUD point through ScreenToWorldPoint
+		hudCam.GetComponent<Camera>().orthographic = true;
 		hudCam.transform.position = new Vector3(0, -1000, 0);
 		mainCamera.GetComponent<Camera>().cullingMask = ~(1 << HUDLayer | 1 << 20);
 
 		Make("HUD", hudCam.transform, typeof(KeyboardInterface), typeof(Hints));
-		Make("MainMenu", hudCam.transform, typeof(MainMenu));
+		GameObject mainMenu = Make("MainMenu", hudCam.transform, typeof(MainMenu));
+		Make("characterCreation", mainMenu.transform, typeof(CharacterCreation), typeof(TextArea));
+		Make("pauseMenu", hudCam.transform, typeof(PauseMenu));
 
 		plain.Clear();
 		Wire();
+		// The options have a back button of their own (the character creation's is named alike).
+		Options options = UnityEngine.Object.FindObjectOfType<Options>();
+		options.buttonBack = MakeFor("buttonBack", "buttonBack", options.transform);
 		// The room generator's test switch is off in the game scene: WorldFunctions calls it per room.
 		UnityEngine.Object.FindObjectOfType<MasterRoomGenerator>().doIt = false;
 		SceneData.Apply();
@@ -58,6 +65,32 @@ public static class Scenes
 		}
 		menu.buttonSurePromptYes.transform.parent = menu.surePrompt.transform;
 		menu.buttonSurePromptNo.transform.parent = menu.surePrompt.transform;
+		// The main menu's options go back to it; the pause menu's buttons, sure prompt and options are named as the
+		// main menu's (so wired to them) but are its own: copies, with their inner references.
+		PauseMenu pause = UnityEngine.Object.FindObjectOfType<PauseMenu>();
+		foreach (FieldInfo field in typeof(PauseMenu).GetFields())
+		{
+			if (field.GetValue(pause) is GameObject shared && shared.transform.IsChildOf(menu.transform) && shared.transform.parent != menu.surePrompt.transform)
+			{
+				GameObject copy = (GameObject)UnityEngine.Object.Instantiate(shared, pause.transform);
+				copy.name = shared.name;
+				copy.transform.position = shared.transform.position;
+				field.SetValue(pause, copy);
+			}
+		}
+		pause.buttonSurePromptYes = pause.surePrompt.transform.Find(menu.buttonSurePromptYes.name).gameObject;
+		pause.buttonSurePromptNo = pause.surePrompt.transform.Find(menu.buttonSurePromptNo.name).gameObject;
+		pause.gameObject.SetActive(false);
+		Options menuOptions = menu.options.GetComponent<Options>();
+		menuOptions.isMainMenu = true;
+		menuOptions.pauseMenu = menu.gameObject;
+		// The name field of the character creation is its text area: typing shows in the entered name.
+		CharacterCreation creation = menu.characterCreation.GetComponent<CharacterCreation>();
+		TextArea nameArea = menu.characterCreation.GetComponent<TextArea>();
+		nameArea.gUIText = creation.enteredNameText;
+		nameArea.areaCollider = creation.textAreaCollider.GetComponent<Collider>();
+		creation.textAreaCollider.layer = HUDLayer;
+		creation.textAreaCollider.transform.position = hudCam.transform.TransformPoint(new Vector3(0, 3, 10));
 		// The menus that the main menu raises stand hidden in the scene until then.
 		foreach (GameObject panel in new[] { menu.buttonsMenu, menu.buttonsMenuText, menu.surePrompt, menu.options, menu.optionsText,
 			menu.characterCreation, menu.characterCreationText, menu.loadGame, menu.loadGameText, menu.storyScreen })
@@ -160,7 +193,7 @@ public static class Scenes
 		}
 	}
 
-	// The plain objects made for inspector fields (each carries a renderer and a collider, as scene art does).
+	// The plain objects made for inspector fields (each carries a sprite, a collider and a text, as the scene's art and labels do).
 	static readonly HashSet<GameObject> plain = new HashSet<GameObject>();
 
 	static bool IsReference(Type type)
@@ -180,7 +213,7 @@ public static class Scenes
 	// An object for the field of that name, with the components that the code gets from it.
 	static GameObject MakeFor(string field, string name, Transform parent)
 	{
-		GameObject made = Make(name, parent, typeof(Renderer), typeof(BoxCollider));
+		GameObject made = Make(name, parent, typeof(SpriteRenderer), typeof(BoxCollider), typeof(GUIText));
 		plain.Add(made);
 		foreach (string component in fieldComponents[field].Where(c => !c.StartsWith("#")))
 		{
@@ -221,7 +254,7 @@ public static class Scenes
 		foreach (GameObject go in Engine.AllGameObjects.ToList())
 		{
 			string name = go.name.ToLowerInvariant();
-			if (!(name.StartsWith("button") || name.StartsWith("bt") || name.Contains("btn")) || !plain.Contains(go))
+			if (!(name.StartsWith("button") || name.StartsWith("bt") || name.Contains("btn") || name.StartsWith("checkbox") && !name.StartsWith("checkboxx")) || !plain.Contains(go))
 			{
 				continue;
 			}

@@ -1,0 +1,91 @@
+// Options from the main menu (sliders, boxes, Apply, Defaults, kept for the next start) and the main menu's Quit.
+using System;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class OptionsTests
+{
+	static GameHost ToMainMenu(string dataDir, out StringWriter log)
+	{
+		GameHost game = Start.Game(out log, dataDir);
+		game.Frames(120);
+		game.Run("key Space");
+		game.Frames(60);
+		return game;
+	}
+
+	// Drags a slider's knob with the mouse to the point of its track that stands for `amount` (0..1).
+	static void Drag(GameHost game, string knob, float amount)
+	{
+		Transform k = game.Find(knob).transform;
+		Camera hud = game.Find("HUDCam").GetComponent<Camera>();
+		Vector3 from = hud.WorldToScreenPoint(k.position);
+		Vector3 to = hud.WorldToScreenPoint(k.parent.TransformPoint(new Vector3(-80 * amount, 0, 0)));
+		game.Run($"mouse {from.x} {from.y}");
+		game.Run("hold mouse 0");
+		game.Run($"mouse {to.x} {to.y}");
+		game.Run("release mouse 0");
+	}
+
+	[Fact]
+	public void OptionsChangedAndAppliedAreKeptForTheNextStart()
+	{
+		string data = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
+		GameHost game = ToMainMenu(data, out StringWriter log);
+		game.Run("click buttonOptions");
+		Drag(game, "optionsSliderKnob2", 0.5f);
+		Drag(game, "optionsSliderKnob4", 0.5f);
+		game.Run("click checkboxHints");
+		game.Run("click buttonApply");
+		Assert.Contains("SETTINGS SAVED.", game.Screen());
+		// the "both" slider set look X and look Y together
+		Assert.Equal(105, PlayerPrefs.GetFloat("lookSensX"), 0);
+		Assert.Equal(105, PlayerPrefs.GetFloat("lookSensY"), 0);
+		Assert.Equal(50, PlayerPrefs.GetFloat("volMaster"), 0);
+		Assert.Equal(0, PlayerPrefs.GetInt("showHints"));
+		Assert.DoesNotContain("Exception", log.ToString());
+
+		game = ToMainMenu(data, out log);
+		Assert.Equal(0.5f * 0.8f, AudioListener.volume, 3);
+		Assert.False(GlobalGameControls.showHints);
+		game.Run("click buttonOptions");
+		// look X, look Y and both stand at the same value
+		Assert.Equal(3, game.Screen().Split('\n', StringSplitOptions.TrimEntries).Count(line => line == "105"));
+		Assert.Contains("50", game.Screen().Split('\n', StringSplitOptions.TrimEntries));
+		Assert.Null(game.Find("checkboxXHints"));
+		Assert.DoesNotContain("Exception", log.ToString());
+	}
+
+	[Fact]
+	public void DefaultsRestoresTheDefaultOptionsAndBackClosesThem()
+	{
+		GameHost game = ToMainMenu(null, out StringWriter log);
+		game.Run("click buttonOptions");
+		Drag(game, "optionsSliderKnob3", 1);
+		game.Run("click buttonApply");
+		Assert.Equal(100, PlayerPrefs.GetFloat("fOV"), 0);
+		game.Run("click buttonDefaults");
+		Assert.Equal(75, PlayerPrefs.GetFloat("fOV"), 0);
+		Assert.Equal(75, Camera.main.fieldOfView, 0);
+		Assert.Contains("75", game.Screen().Split('\n', StringSplitOptions.TrimEntries));
+		game.Run("click buttonBack");
+		Assert.Null(game.Find("buttonApply"));
+		Assert.NotNull(game.Find("buttonNewGame"));
+	}
+
+	[Fact]
+	public void QuitAsksFirstNoKeepsTheGameYesEndsIt()
+	{
+		GameHost game = ToMainMenu(null, out StringWriter log);
+		game.Run("click buttonQuitToDesktop");
+		Assert.Contains("Quit to desktop?", game.Screen());
+		Assert.True(game.Run("click buttonSurePromptNo"));
+		Assert.DoesNotContain("Quit to desktop?", game.Screen());
+		Assert.False(game.Quit);
+		game.Run("click buttonQuitToDesktop");
+		Assert.False(game.Run("click buttonSurePromptYes"));
+		Assert.True(game.Quit);
+	}
+}
