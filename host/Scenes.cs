@@ -30,8 +30,12 @@ public static class Scenes
 
 		GameObject player = Make("Player", null, typeof(CharacterController), typeof(CharacterMotor), typeof(MouseLook), typeof(CameraSway));
 		player.tag = "Player";
+		player.layer = 9; // the layer the traps, triggers and enemies test for the player
 		GameObject mainCamera = Make("Main Camera", player.transform, typeof(Camera), typeof(AudioSource), typeof(AudioListener), typeof(MouseLook));
 		mainCamera.tag = "MainCamera";
+		// The player turns about y, the camera tilts about x.
+		player.GetComponent<MouseLook>().axes = MouseLook.RotationAxes.MouseX;
+		mainCamera.GetComponent<MouseLook>().axes = MouseLook.RotationAxes.MouseY;
 		mainCamera.transform.localPosition = new Vector3(0, 0.8f, 0);
 
 		GameObject hudCam = Make("HUDCam", null, typeof(Camera));
