@@ -15,6 +15,7 @@ public class GameHost
 	public GameHost(string dataDir, TextWriter output)
 	{
 		Output = output;
+		ResetGameStatics();
 		Engine.Reset();
 		Physics.Reset();
 		Engine.Log = line => Output.WriteLine(line);
@@ -29,6 +30,33 @@ public class GameHost
 	}
 
 	public bool Quit => Engine.Quit;
+
+	static Dictionary<System.Reflection.FieldInfo, object> firstStatics;
+
+	// A new host is a new start of the program: the game's static fields go back to their values before the first start
+	// (arrays as copies of them).
+	static void ResetGameStatics()
+	{
+		const System.Reflection.BindingFlags all = System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.Public
+			| System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly;
+		if (firstStatics == null)
+		{
+			firstStatics = new Dictionary<System.Reflection.FieldInfo, object>();
+			foreach (Type type in typeof(GlobalGameControls).Assembly.GetTypes().Where(t => !t.ContainsGenericParameters))
+			{
+				System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(type.TypeHandle);
+				foreach (System.Reflection.FieldInfo field in type.GetFields(all).Where(f => !f.IsLiteral && !f.IsInitOnly))
+				{
+					firstStatics[field] = field.GetValue(null) is Array array ? array.Clone() : field.GetValue(null);
+				}
+			}
+			return;
+		}
+		foreach (KeyValuePair<System.Reflection.FieldInfo, object> first in firstStatics)
+		{
+			first.Key.SetValue(null, first.Value is Array array ? array.Clone() : first.Value);
+		}
+	}
 
 	public void Frames(int count)
 	{

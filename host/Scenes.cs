@@ -28,7 +28,8 @@ public static class Scenes
 		GlobalGameControls controls = globalFunctions.GetComponent<GlobalGameControls>();
 		controls.generateRandomWorld = true;
 
-		GameObject player = Make("Player", null, typeof(CharacterController), typeof(CharacterMotor), typeof(MouseLook), typeof(CameraSway));
+		GameObject player = Make("Player", null, typeof(CharacterController), typeof(CharacterMotor), typeof(MouseLook), typeof(CameraSway),
+			typeof(PlayerCollision));
 		player.tag = "Player";
 		player.layer = 9; // the layer the traps, triggers and enemies test for the player
 		GameObject mainCamera = Make("Main Camera", player.transform, typeof(Camera), typeof(AudioSource), typeof(AudioListener), typeof(MouseLook));
@@ -67,6 +68,11 @@ public static class Scenes
 		{
 			button.transform.parent = menu.buttonsMenu.transform;
 		}
+		// The story screen's buttons answer through their script on their base, which shows the continue button.
+		StoryScreenButtons storyButtons = menu.storyScreenButtonsBase.AddComponent<StoryScreenButtons>();
+		storyButtons.mainMenu = menu;
+		storyButtons.hUDCam = hudCam.GetComponent<Camera>();
+		menu.btnContinue.transform.parent = menu.storyScreenButtonsBase.transform;
 		menu.buttonSurePromptYes.transform.parent = menu.surePrompt.transform;
 		menu.buttonSurePromptNo.transform.parent = menu.surePrompt.transform;
 		// The main menu's options go back to it; the pause menu's buttons, sure prompt and options are named as the

@@ -518,12 +518,12 @@ public partial class EnemyGeneralBehaviour : MonoBehaviour
     /// <returns>The hit modifier.</returns>
     public virtual float StealthHitModifier()
     {
-        int stealthMulti = 1;
+        float stealthMulti = 1;
         if (RuntimeServices.ToBool(RuntimeServices.InvokeBinaryOperator("op_LessThanOrEqual", UnityRuntimeServices.GetProperty(UnityRuntimeServices.GetProperty(UnityRuntimeServices.GetProperty(UnityRuntimeServices.GetProperty(globalGameControls, "characterMotor"), "movement"), "velocity"), "sqrMagnitude"), (System.Single)0.1f)) || !UnityEngine.Input.GetButton("Run"))
         {
             if (instance.aggro < 10)
             {
-                stealthMulti = (System.Int32)UnityRuntimeServices.Invoke(characterData, "GetStealthHitMulti", new object[] { }, typeof(MonoBehaviour));
+                stealthMulti = (System.Single)UnityRuntimeServices.Invoke(characterData, "GetStealthHitMulti", new object[] { }, typeof(MonoBehaviour));
                 StartCoroutine_Auto(StartAggro());
                 Vector3 screenTextOrigin = GetScreenTextOrigin();
                 UnityRuntimeServices.Invoke(messageText, "SpawnRisingText", new object[] { new Vector2(screenTextOrigin.x, screenTextOrigin.y + UnityEngine.Screen.height * 0.08f), "SNEAK ATTACK", 1, false, 80 }, typeof(MonoBehaviour));

@@ -572,9 +572,9 @@ public partial class WorldFunctions : MonoBehaviour
 	/// <summary>
 	/// Steps along each side of the room two cells at a time. A candidate is the WorldSurface wall
 	/// cell just outside, where the cell beyond is a Room or Corridor with the room's dualGrid
-	/// value. Each candidate is Vector4(wallX, wallY, orientation, tile beyond). Sides at
-	/// originY-1, originY+sizeY, originX-1 and originX+sizeX are tagged South, North, East and
-	/// West.
+	/// value. Each candidate is Vector4(wallX, wallY, direction index, tile beyond). Sides at
+	/// originY-1, originY+sizeY, originX-1 and originX+sizeX are tagged South, North, West and
+	/// East, as the indices of DirectionIncs (orientation / 90).
 	/// </summary>
 	virtual public Array PossibleEntrances(Floor floor, Room room) // entranceSides[entranceXpoint, entranceYpoint, arrivalOrientation]
 	{
@@ -602,11 +602,11 @@ public partial class WorldFunctions : MonoBehaviour
 					if (!inOrF && dualGrid[i, room.originY - 2] == dualIndex)
 					{
 						entranceSidedIncluded.Push(floor.indexGrid[i, room.originY - 2]);
-						entrancePutAwayGrids.Push(new Vector4(i, room.originY - 1, (int)Orientation.South, floor.grid[i, room.originY - 2]));
+						entrancePutAwayGrids.Push(new Vector4(i, room.originY - 1, (int)Orientation.South / 90, floor.grid[i, room.originY - 2]));
 					}
 				}
 				else if (dualGrid[i, room.originY - 2] == dualIndex && floor.grid[i, room.originY - 2] == (int)TileType.Corridor)
-					entrancePutAwayGrids.Push(new Vector4(i, room.originY - 1, (int)Orientation.South, floor.grid[i, room.originY - 2]));
+					entrancePutAwayGrids.Push(new Vector4(i, room.originY - 1, (int)Orientation.South / 90, floor.grid[i, room.originY - 2]));
 			}
 			// The probe two cells beyond the far side must stay below the grid length.
 			if (floor.grid[i, room.originY + room.sizeY] == (int)TileType.WorldSurface && room.originY + room.sizeY + 1 < floor.grid.GetLength(1))
@@ -622,11 +622,11 @@ public partial class WorldFunctions : MonoBehaviour
 					if (!inOrF && dualGrid[i, room.originY + room.sizeY + 1] == dualIndex)
 					{
 						entranceSidedIncluded.Push(floor.indexGrid[i, room.originY + room.sizeY + 1]);
-						entrancePutAwayGrids.Push(new Vector4(i, room.originY + room.sizeY, (int)Orientation.North, floor.grid[i, room.originY + room.sizeY + 1]));
+						entrancePutAwayGrids.Push(new Vector4(i, room.originY + room.sizeY, (int)Orientation.North / 90, floor.grid[i, room.originY + room.sizeY + 1]));
 					}
 				}
 				else if (dualGrid[i, room.originY + room.sizeY + 1] == dualIndex && floor.grid[i, room.originY + room.sizeY + 1] == (int)TileType.Corridor)
-					entrancePutAwayGrids.Push(new Vector4(i, room.originY + room.sizeY, (int)Orientation.North, floor.grid[i, room.originY + room.sizeY + 1]));
+					entrancePutAwayGrids.Push(new Vector4(i, room.originY + room.sizeY, (int)Orientation.North / 90, floor.grid[i, room.originY + room.sizeY + 1]));
 			}
 		}
 		// Same tests for the west and east sides, stepping along y.
@@ -645,11 +645,11 @@ public partial class WorldFunctions : MonoBehaviour
 					if (!inOrF && dualGrid[room.originX - 2, i] == dualIndex)
 					{
 						entranceSidedIncluded.Push(floor.indexGrid[room.originX - 2, i]);
-						entrancePutAwayGrids.Push(new Vector4(room.originX - 1, i, (int)Orientation.East, floor.grid[room.originX - 2, i]));
+						entrancePutAwayGrids.Push(new Vector4(room.originX - 1, i, (int)Orientation.West / 90, floor.grid[room.originX - 2, i]));
 					}
 				}
 				else if (dualGrid[room.originX - 2, i] == dualIndex && floor.grid[room.originX - 2, i] == (int)TileType.Corridor)
-					entrancePutAwayGrids.Push(new Vector4(room.originX - 1, i, (int)Orientation.East, floor.grid[room.originX - 2, i]));
+					entrancePutAwayGrids.Push(new Vector4(room.originX - 1, i, (int)Orientation.West / 90, floor.grid[room.originX - 2, i]));
 			}
 			if (floor.grid[room.originX + room.sizeX, i] == (int)TileType.WorldSurface && room.originX + room.sizeX + 1 < floor.grid.GetLength(0))
 			{
@@ -664,11 +664,11 @@ public partial class WorldFunctions : MonoBehaviour
 					if (!inOrF && dualGrid[room.originX + room.sizeX + 1, i] == dualIndex)
 					{
 						entranceSidedIncluded.Push(floor.indexGrid[room.originX + room.sizeX + 1, i]);
-						entrancePutAwayGrids.Push(new Vector4(room.originX + room.sizeX, i, (int)Orientation.West, floor.grid[room.originX + room.sizeX + 1, i]));
+						entrancePutAwayGrids.Push(new Vector4(room.originX + room.sizeX, i, (int)Orientation.East / 90, floor.grid[room.originX + room.sizeX + 1, i]));
 					}
 				}
 				else if (dualGrid[room.originX + room.sizeX + 1, i] == dualIndex && floor.grid[room.originX + room.sizeX + 1, i] == (int)TileType.Corridor)
-					entrancePutAwayGrids.Push(new Vector4(room.originX + room.sizeX, i, (int)Orientation.West, floor.grid[room.originX + room.sizeX + 1, i]));
+					entrancePutAwayGrids.Push(new Vector4(room.originX + room.sizeX, i, (int)Orientation.East / 90, floor.grid[room.originX + room.sizeX + 1, i]));
 			}
 		}
 		// Can be empty, in which case GenerateEntrances adds no entrance for the room.

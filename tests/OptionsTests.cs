@@ -88,4 +88,39 @@ public class OptionsTests
 		Assert.False(game.Run("click buttonSurePromptYes"));
 		Assert.True(game.Quit);
 	}
+
+	// Hints show on the HUD in game; the game's new-game start raises the HUD (here raised as InitializeGame does).
+	[Fact]
+	public void AHintShowsAndIsClosedByItsBreakTypeByEscapeAndF12TurnsHintsOff()
+	{
+		GameHost game = ToMainMenu(null, out StringWriter log);
+		GlobalGameControls controls = GameObject.Find("GlobalFunctions").GetComponent<GlobalGameControls>();
+		controls.hUD.SetActive(true);
+		GameObject.Find("GlobalFunctions").GetComponent<CharacterData>().activeCharacter ??= new Character { hP = 100, hintsSeen = new bool[19] };
+		controls.AddHint(17);
+		game.Frames(2);
+		Assert.Contains("Press R to draw or sheathe your weapon, F for the wand.", game.Screen());
+		controls.BreakHint((int)HintBreak.SackSmack);
+		game.Frames(2);
+		Assert.True(GlobalGameControls.hintShowingNow);
+		controls.BreakHint((int)HintBreak.Unsheathe);
+		game.Frames(2);
+		Assert.False(GlobalGameControls.hintShowingNow);
+		Assert.DoesNotContain("Press R", game.Screen());
+
+		controls.AddHint(5);
+		game.Frames(2);
+		Assert.Contains("Hold the attack button", game.Screen());
+		game.Run("key Escape");
+		game.Frames(2);
+		Assert.DoesNotContain("Hold the attack button", game.Screen());
+
+		game.Run("key F12");
+		Assert.Contains("HINTS DISABLED.", game.Screen());
+		Assert.Equal(0, PlayerPrefs.GetInt("showHints"));
+		controls.AddHint(6);
+		game.Frames(2);
+		Assert.False(GlobalGameControls.hintShowingNow);
+		Assert.DoesNotContain("Exception", log.ToString());
+	}
 }

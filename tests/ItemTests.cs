@@ -1,0 +1,155 @@
+// Items: picking up, the bag, equipping against the requirements, potions, the hotbar and splitting a stack, with the
+// content database's items, on a character made through the new game's typed input.
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class ItemTests
+{
+	GameHost game;
+	StringWriter log;
+	Inventory inventory;
+	CharacterData characterData;
+	ItemArrays items;
+
+	int logStart;
+
+	// A new character "Hero" made and started as a user types it, in-game controls on.
+	void NewGame()
+	{
+		game = Start.Game(out log);
+		foreach (string line in new[] { "wait 120", "key Space", "wait 60", "click buttonNewGame", "wait 60", "click textAreaCollider",
+			"type Hero", "wait 5", "click buttonStart", "wait 100", "key Space", "wait 60" })
+		{
+			game.Run(line);
+		}
+		GameObject globalFunctions = GameObject.Find("GlobalFunctions");
+		inventory = globalFunctions.GetComponent<Inventory>();
+		characterData = globalFunctions.GetComponent<CharacterData>();
+		items = Object.FindObjectOfType<ItemArrays>();
+		GlobalGameControls.inGameControls = true;
+		logStart = log.ToString().Length;
+	}
+
+	// Nothing thrown since the new game had started (the first floor's making is another job's).
+	void NoExceptions()
+	{
+		string logged = log.ToString().Substring(logStart);
+		Assert.False(logged.Contains("Exception"), logged);
+	}
+
+	ItemInstance[] Bag() => items.inventoryItems.Cast<ItemInstance>().ToArray();
+
+	int Add(Item item)
+	{
+		Assert.True(inventory.AddItemAuto(item));
+		game.Frames(2);
+		return Bag().Last().iD;
+	}
+
+	void Use(int iD)
+	{
+		inventory.StartCoroutine(inventory.UseInventoryItem(iD));
+		game.Frames(3);
+	}
+
+	[Fact]
+	public void LookingAtAnItemAndInteractingPutsItInTheBagAndTakesItOffTheFloor()
+	{
+		NewGame();
+		WorldFunctions.activeFloor ??= new Floor { number = 1, worldItems = new UnityScript.Lang.Array() };
+		ItemFunctions itemFunctions = inventory.GetComponent<ItemFunctions>();
+		int iD = itemFunctions.Create(items.equipmentPremadet1[0]);
+		GameObject lying = itemFunctions.Spawn(Camera.main.transform.position + Camera.main.transform.forward * 2, iD);
+		lying.rigidbody.isKinematic = true;
+		game.Frames(3);
+		Assert.Contains("Helmet\nArmor +2", game.Screen());
+		game.Run("key Interact");
+		game.Frames(2);
+		Assert.DoesNotContain(WorldFunctions.activeFloor.worldItems.Cast<ItemInstance>(), i => i.iD == iD);
+		Assert.False(lying);
+		Assert.Equal("Helmet", Assert.Single(Bag()).item.name);
+		NoExceptions();
+	}
+
+	[Fact]
+	public void EquippingAWeaponChangesTheSheetButOneAboveTheCharactersRequirementsIsRefused()
+	{
+		NewGame();
+		// strength 9: above every race's start
+		int tooHeavy = Add(items.meleeWeaponsPremadet3[0]);
+		string bareHanded = characterData.txtMeleeDmg.text;
+		Use(tooHeavy);
+		Assert.Contains("REQUIREMENTS NOT MET.", game.Screen());
+		Assert.Equal(0, Inventory.equipmentSlots[3]);
+		Assert.Equal(bareHanded, characterData.txtMeleeDmg.text);
+		inventory.RemoveItem(tooHeavy);
+		int sword = Add(items.meleeWeaponsPremadet1[0]);
+		Use(sword);
+		Assert.Equal(sword, Inventory.equipmentSlots[3]);
+		Assert.Equal(1, inventory.meleeWeaponSlotType);
+		Assert.Equal(4f, characterData.activeCharacter.meleeDmgMin);
+		Assert.NotEqual(bareHanded, characterData.txtMeleeDmg.text);
+		NoExceptions();
+	}
+
+	[Fact]
+	public void AHealthPotionHealsUpToTheMaximumAndIsUsedUp()
+	{
+		NewGame();
+		Character hero = characterData.activeCharacter;
+		int potion = Add(items.consumablesPremade[0]);
+		Assert.Equal(potion, Add(items.consumablesPremade[0]));
+		Assert.Equal(2, Assert.Single(Bag()).item.charges);
+		hero.hP = 5;
+		Use(potion);
+		Assert.Equal(25f, hero.hP);
+		Assert.Equal(1, Assert.Single(Bag()).item.charges);
+		hero.hP = characterData.GetMaxHP() - 3;
+		Use(potion);
+		Assert.Equal(characterData.GetMaxHP(), hero.hP);
+		Assert.Empty(Bag());
+		NoExceptions();
+	}
+
+	[Fact]
+	public void AHotkeyPressedOverAnItemInTheBagDrinksItLater()
+	{
+		NewGame();
+		int potion = Add(items.consumablesPremade[0]);
+		KeyboardInterface keyboard = GameObject.Find("HUD").GetComponent<KeyboardInterface>();
+		keyboard.ActivateBoth();
+		game.Frames(30);
+		Vector3 square = inventory.hudCam.WorldToScreenPoint(GameObject.Find("square_0_0").transform.position);
+		game.Run("mouse " + square.x + " " + square.y);
+		game.Run("key Hotkey 1");
+		Assert.Equal(potion, Inventory.hotKeys[1]);
+		keyboard.DeactivateBoth();
+		characterData.activeCharacter.hP = 5;
+		game.Run("key Hotkey 1");
+		game.Frames(2);
+		Assert.Equal(25f, characterData.activeCharacter.hP);
+		Assert.Empty(Bag());
+		Assert.Equal(0, Inventory.hotKeys[1]);
+		NoExceptions();
+	}
+
+	[Fact]
+	public void ShiftClickingAStackSplitsItIntoTwoStacksThatAddUp()
+	{
+		NewGame();
+		Item stack = items.consumablesPremade[5].Clone();
+		stack.charges = 5;
+		Add(stack);
+		GameObject.Find("HUD").GetComponent<KeyboardInterface>().ActivateBoth();
+		game.Frames(30);
+		game.Run("hold left shift");
+		game.Click("square_0_0");
+		game.Run("release left shift");
+		game.Click("square_6_4");
+		Assert.Equal(new[] { (0f, 0f, 4), (6f, 4f, 1) }, Bag().Select(i => (i.position.x, i.position.y, i.item.charges)).OrderBy(s => s.x));
+		Assert.All(Bag(), i => Assert.Equal("Mana Potion", i.item.name));
+		NoExceptions();
+	}
+}
