@@ -1,0 +1,183 @@
+// Crafting at a smithy, the shop, levelling, the skill book and quests (issue 11), from a new game through the host.
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using UnityScript.Lang;
+using Xunit;
+
+public class ProgressTests
+{
+	// A new character named Hero, as a player makes one from the main menu.
+	static GameHost NewGame(out StringWriter log)
+	{
+		GameHost game = Start.Game(out log);
+		foreach (string line in new[] { "wait 120", "key Space", "wait 60", "click buttonNewGame", "wait 60", "click textAreaCollider",
+			"type Hero", "wait 5", "click buttonStart", "wait 100", "key Space", "wait 60" })
+		{
+			game.Run(line);
+		}
+		return game;
+	}
+
+	static T Get<T>() where T : Object => Object.FindObjectOfType<T>();
+
+	static Array Bag() => (Array)UnityRuntimeServices.GetProperty(UnityRuntimeServices.GetProperty(Get<Inventory>(), "arrays"), "inventoryItems");
+
+	static ItemInstance AddToBag(Item item)
+	{
+		Get<Inventory>().AddItemAuto(item);
+		return (ItemInstance)Bag()[Bag().length - 1];
+	}
+
+	[Fact]
+	public void CraftingALongbladeWithATypedNameGivesALongswordOfThatNameAndTakesThePart()
+	{
+		GameHost game = NewGame(out StringWriter log);
+		new GameObject("smithy").AddComponent<SmithyInteraction>().Interact();
+		game.Frames(30);
+		Item blade = (Item)Get<ItemFunctions>().templateItems[11].Clone();
+		blade.damageMin = 4;
+		blade.damageMax = 7;
+		Get<Crafting>().AddComponent(AddToBag(blade));
+		foreach (string line in new[] { "click craftButtonGreen", "click craftingNameField", "type Skewer", "click promptButtonOK" })
+		{
+			game.Run(line);
+		}
+		Item made = ((ItemInstance)Assert.Single(Bag())).item;
+		Assert.Equal("Skewer", made.name);
+		Assert.Equal(16, made.type);
+		Assert.True(made.freeCrafted);
+		Assert.Equal(11, Assert.Single(made.craftingMap).type);
+		Assert.Contains("ACH_CRAFTITEM_1_18", Get<Cheever>().unlocked);
+		Assert.False(GlobalGameControls.textInput);
+	}
+
+	[Fact]
+	public void BuyingCostsTheItemsWorthAndSellingPaysItsSalePrice()
+	{
+		GameHost game = NewGame(out StringWriter log);
+		Inventory inventory = Get<Inventory>();
+		Character hero = Get<CharacterData>().activeCharacter;
+		WorldFunctions.activeFloor ??= new Floor { worldItems = new Array(), shopItems = new Array() };
+		Get<KeyboardInterface>().ActivateShop();
+		game.Frames(30);
+		ItemInstance offer = (ItemInstance)WorldFunctions.activeFloor.shopItems[0];
+		int worth = inventory.GetWorth(offer.item);
+		hero.money = worth;
+		inventory.BuyItem(offer.iD, false);
+		Assert.Equal(0, hero.money);
+		ItemInstance bought = (ItemInstance)Bag()[Bag().length - 1];
+		Assert.Equal(offer.item.name, bought.item.name);
+
+		int price = inventory.GetSalePrice(bought.item);
+		inventory.SellItem(bought.iD);
+		Assert.Equal(price, hero.money);
+		Assert.Equal(0, Bag().length);
+
+		// an item that can't be sold stays in the bag and pays nothing
+		Item key = (Item)Get<ItemFunctions>().templateItems[25].Clone();
+		ItemInstance kept = AddToBag(key);
+		inventory.SellItem(kept.iD);
+		Assert.Equal(price, hero.money);
+		Assert.Equal(1, Bag().length);
+	}
+
+	[Fact]
+	public void EnoughXPRaisesTheLevelAndThePointsAndAPointSpentRaisesStrength()
+	{
+		GameHost game = NewGame(out StringWriter log);
+		CharacterData data = Get<CharacterData>();
+		Character hero = data.activeCharacter;
+		int strength = hero.baseStr;
+		data.AddXP(data.GetXPThreshold() - 1);
+		Assert.Equal(1, hero.level);
+		data.AddXP(1);
+		game.Frames(200);
+		Assert.Equal(2, hero.level);
+		Assert.Equal(0, hero.xP);
+		int points = hero.attributePoints;
+		Assert.True(points > 0);
+		Assert.Equal(1, hero.skillPoints);
+
+		Get<KeyboardInterface>().ActivateBoth();
+		game.Frames(30);
+		foreach (string line in new[] { "click buttonStrPlus", "click buttonStrPlus", "click buttonStrMinus", "click buttonConfirm" })
+		{
+			game.Run(line);
+		}
+		Assert.Equal(strength + 1, hero.baseStr);
+		Assert.Equal(points - 1, hero.attributePoints);
+	}
+
+	[Fact]
+	public void LearningASkillNeedsTheLevelAndAPoint()
+	{
+		GameHost game = NewGame(out StringWriter log);
+		CharacterData data = Get<CharacterData>();
+		Character hero = data.activeCharacter;
+		KeyboardInterface keys = Get<KeyboardInterface>();
+		void Learn(int skill)
+		{
+			keys.ActivateSkillbook();
+			SkillButtonHandler book = Get<SkillButtonHandler>();
+			game.Frames(30);
+			game.Run("click skillTreeTab0");
+			book.activeSkill = skill;
+			foreach (string line in new[] { "click buttonPlus", "click buttonConfirm" })
+			{
+				game.Run(line);
+			}
+			keys.DeactivateSkillbook();
+		}
+		int before = hero.skills[0].y[0];
+		Learn(0);
+		Assert.Equal(before, hero.skills[0].y[0]);
+
+		data.AddXP(data.GetXPThreshold());
+		game.Frames(200);
+		int blade4 = hero.skills[0].y[3];
+		Learn(3);
+		Assert.Contains("CHARACTER LEVEL 3 REQUIRED", game.Screen());
+		Assert.Equal(blade4, hero.skills[0].y[3]);
+		Assert.Equal(1, hero.skillPoints);
+
+		before = hero.skills[0].y[0];
+		Learn(0);
+		Assert.Equal(before + 1, hero.skills[0].y[0]);
+		Assert.Equal(0, hero.skillPoints);
+	}
+
+	[Fact]
+	public void ATakenQuestTriggeredToItsGoalPaysItsReward()
+	{
+		GameHost game = NewGame(out StringWriter log);
+		CharacterData data = Get<CharacterData>();
+		Character hero = data.activeCharacter;
+		WorldFunctions.activeFloor ??= new Floor { worldItems = new Array(), shopItems = new Array() };
+		hero.floor = 1;
+		// no floor is built yet: the world holds none for the quest's floor
+		while (hero.world.floors.length < 2)
+		{
+			hero.world.floors.Push(null);
+		}
+		Assert.True(data.AcquireQuest());
+		int quest = (int)hero.questIndexAndFloor.x - 1;
+		Assert.False(data.AcquireQuest());
+		Quest taken = data.quests[quest];
+		int level = hero.level, xp = hero.xP, money = hero.money, points = hero.attributePoints, skills = hero.skills.Sum(t => t.y.Sum());
+		int bag = Bag().length;
+		int steps = quest == 3 ? 1 : (int)taken.values[0] * (quest == 1 ? (int)taken.values[1] : 1);
+		for (int i = 0; i < steps; i++)
+		{
+			data.TriggerQuest(quest);
+		}
+		if (quest == 3)
+		{
+			data.SetChallengeWon();
+		}
+		game.Frames(10);
+		Assert.Equal(Vector2.zero, hero.questIndexAndFloor);
+		Assert.True(hero.level > level || hero.xP > xp);
+		Assert.True(hero.money > money || hero.attributePoints > points || hero.skills.Sum(t => t.y.Sum()) > skills || Bag().length > bag);
+	}
+}
