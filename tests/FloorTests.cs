@@ -1,0 +1,55 @@
+// Changing floors by the stairs, and the minimap charted as the player comes onto a floor, from a new game through the
+// host's typed input.
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class FloorTests
+{
+	// The player set before the stairs, looking at them, as after walking there.
+	static void StepBefore(GameHost game, UseStairs stairs)
+	{
+		GameObject player = GameObject.FindWithTag("Player");
+		Vector3 at = stairs.transform.position - stairs.transform.forward * 12;
+		at.y = player.transform.position.y;
+		player.transform.position = at;
+		Vector3 look = stairs.transform.position - at;
+		look.y = 0;
+		player.transform.rotation = Quaternion.LookRotation(look);
+		Camera.main.transform.localRotation = Quaternion.identity;
+		Camera.main.transform.position = new Vector3(Camera.main.transform.position.x, stairs.transform.position.y, Camera.main.transform.position.z);
+		game.Frames(3);
+	}
+
+	static int Charted()
+	{
+		return WorldFunctions.activeFloor.mapGrid.Cast<bool>().Count(b => b);
+	}
+
+	[Fact]
+	public void TheStairsUpLeadToTheNextFloorAndDownBackWithTheMapChartedOnArrival()
+	{
+		GameHost game = Start.Game(out StringWriter log);
+		foreach (string line in new[] { "wait 120", "key Space", "wait 60", "click buttonNewGame", "wait 60", "click textAreaCollider", "type Hero", "wait 5", "click buttonStart", "wait 100", "key Space", "wait 600" })
+		{
+			game.Run(line);
+		}
+		CharacterData characterData = GameObject.Find("GlobalFunctions").GetComponent<CharacterData>();
+		GlobalGameControls.inGameControls = true;
+		game.Frames(5);
+		Assert.Equal(0, characterData.activeCharacter.floor);
+		Assert.True(Charted() > 0);
+		foreach ((bool up, int floor) in new[] { (true, 1), (false, 0) })
+		{
+			StepBefore(game, Object.FindObjectsOfType<UseStairs>().First(s => s.up == up));
+			game.Run("key Interact");
+			game.Frames(600);
+			GlobalGameControls.inGameControls = true;
+			game.Frames(5);
+			Assert.Equal(floor, characterData.activeCharacter.floor);
+			Assert.Equal(floor, WorldFunctions.activeFloor.number);
+			Assert.True(Charted() > 0);
+		}
+	}
+}
