@@ -9,6 +9,8 @@
 //   EnemyColliderScript takes a hit from a layer-17 collision while ArmMove.swinging). The arm's animation would carry
 //   them through the swing; here they stand where the blade passes, within the enemies' attack range. As in the
 //   project's layer matrix, the weapons don't meet the Default layer (the enemies' CharacterControllers walk through).
+// - the light blood spatters (GlobalGameControls.bloodSpattersLight) get the two particle children a blow turns, the
+//   weapons in the hand (Inventory.spriteInHand*) their child "sprite" that shows the item.
 // - the arm's Animator object (upperArmStructure) carries ArmMoveAux, the receiver of the arm clips' animation events (the stand-in's
 //   Animator has no clips, so nothing calls it here; see the README).
 using UnityEngine;
@@ -56,6 +58,68 @@ public static partial class SceneData
 		animatorObject.SetActive(false);
 		animatorObject.AddComponent<ArmMoveAux>().armStructure = arm.gameObject;
 		animatorObject.SetActive(active);
+		// a light blow's blood spatter turns its two directional particle systems (EnemyColliderScript.DoTakeHit)
+		foreach (GameObject spatter in Get<GlobalGameControls>().bloodSpattersLight)
+		{
+			foreach (string name in new[] { "Directional1", "Directional2" })
+			{
+				new GameObject(name).AddComponent<ParticleSystem>().transform.parent = spatter.transform;
+			}
+		}
+		// a shot's muzzle flash is one of the flashes of its damage type (MagicShooter.Fire, rangedDmgTyp 0..5)
+		MagicShooter shooter = Get<MagicShooter>();
+		if (shooter.muzzleFlashPrefabs == null || shooter.muzzleFlashPrefabs.Length < 6)
+		{
+			shooter.muzzleFlashPrefabs = Many(6, i => new gameObjects { array = Prefabs("muzzleFlash" + i, 1) });
+		}
+		// the alternative reticule's two halves (MagicShooter.Start keeps their x, FixedUpdate spreads them)
+		if (shooter.crosshairAltGOs == null || shooter.crosshairAltGOs.Length == 0)
+		{
+			shooter.crosshairAltGOs = Many(2, i => new GameObject("crosshairAlt" + i));
+			foreach (GameObject half in shooter.crosshairAltGOs)
+			{
+				half.transform.parent = shooter.crosshairThingTop ? shooter.crosshairThingTop.transform.parent : null;
+			}
+		}
+		// the straight shots (MagicShooter.StraightShot: shotPrefabs[0] plain, [2] charged) fly as a rigidbody and hurt what they
+		// strike (ProjectilePayload); the other kinds' prefabs are plain
+		if (shooter.shotPrefabs == null || shooter.shotPrefabs.Length < 6)
+		{
+			shooter.shotPrefabs = Prefabs("shot", 6);
+			foreach (GameObject shot in new[] { shooter.shotPrefabs[0], shooter.shotPrefabs[2] })
+			{
+				shot.layer = WeaponsLayer;
+				shot.AddComponent<Rigidbody>().useGravity = false;
+				shot.AddComponent<SphereCollider>().radius = 1;
+				shot.AddComponent<ProjectileMover>();
+				shot.AddComponent<ProjectilePayload>();
+				shot.AddComponent<TrailRenderer>();
+				GameObject particles = new GameObject("Particle System");
+				particles.AddComponent<ParticleSystem>();
+				particles.transform.parent = shot.transform;
+			}
+		}
+		// the fireball (shotPrefabs[3]) flies as a rigidbody carrying its FireballPayload; each kind's loading particles
+		if (shooter.shotPrefabs[3].GetComponent<FireballPayload>() == null)
+		{
+			shooter.shotPrefabs[3].AddComponent<Rigidbody>().useGravity = false;
+			shooter.shotPrefabs[3].AddComponent<SphereCollider>().radius = 1;
+			shooter.shotPrefabs[3].AddComponent<FireballPayload>();
+		}
+		if (shooter.loadParticlePrefabs == null || shooter.loadParticlePrefabs.Length < 6)
+		{
+			shooter.loadParticlePrefabs = Prefabs("loadParticles", 6);
+		}
+		// the weapon in the hand shows its item's texture on its child "sprite" (Inventory.UpdateCharacterImage)
+		Inventory inventory = Get<Inventory>();
+		foreach (GameObject inHand in new[] { inventory.spriteInHandShortsword, inventory.spriteInHandLongsword, inventory.spriteInHandMace,
+			inventory.spriteInHandAxe, inventory.spriteInHandWand })
+		{
+			if (inHand.transform.Find("sprite") == null)
+			{
+				new GameObject("sprite").AddComponent<Renderer>().transform.parent = inHand.transform;
+			}
+		}
 		foreach (GameObject point in Get<GlobalGameControls>().weaponPoints)
 		{
 			point.transform.parent = camera;

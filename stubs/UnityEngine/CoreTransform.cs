@@ -17,6 +17,8 @@ namespace UnityEngine
         Quaternion localRot = Identity;
 
         public bool hasChanged { get; set; } = true;
+        /// <summary>Counts every change of any transform (the physics keeps collider boxes while it stays).</summary>
+        internal static int changes;
 
         // ---- hierarchy ----
         public Transform parent { get => parentTf; set => SetParent(value, true); }
@@ -37,6 +39,7 @@ namespace UnityEngine
                 localScl = p == null ? scl : InvScale(scl, p.lossyScale);
             }
             hasChanged = true;
+            changes++;
             if (gameObject != null) Engine.Refresh(gameObject);
         }
 
@@ -74,9 +77,9 @@ namespace UnityEngine
         }
 
         // ---- local values ----
-        public Vector3 localPosition { get => localPos; set { localPos = value; hasChanged = true; } }
-        public Quaternion localRotation { get => localRot; set { localRot = value; hasChanged = true; } }
-        public Vector3 localScale { get => localScl; set { localScl = value; hasChanged = true; } }
+        public Vector3 localPosition { get => localPos; set { localPos = value; hasChanged = true; changes++; } }
+        public Quaternion localRotation { get => localRot; set { localRot = value; hasChanged = true; changes++; } }
+        public Vector3 localScale { get => localScl; set { localScl = value; hasChanged = true; changes++; } }
         public Vector3 localEulerAngles { get => ToEuler(localRot); set => localRotation = Euler(value); }
 
         // ---- world values ----

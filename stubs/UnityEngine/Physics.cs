@@ -227,12 +227,24 @@ namespace UnityEngine
                 if (!bodies.TryGetValue(body[i], out List<Collider> own)) bodies[body[i]] = own = new List<Collider>();
                 own.Add(all[i]);
             }
+            List<Rigidbody> stepped = new List<Rigidbody>();
             foreach (GameObject go in Engine.AllGameObjects)
             {
                 if (!go.activeInHierarchy) continue;
                 foreach (Component c in go.components.ToArray())
                     if (c is Rigidbody rb && !rb.destroyed)
+                    {
+                        rb.CheckMoved();
+                        int version = Transform.changes;
                         rb.Integrate(dt, all, bodies.TryGetValue(rb, out List<Collider> own) ? own : new List<Collider>());
+                        stepped.Add(rb);
+                        if (Transform.changes == version) continue;
+                        // only this body's transform moved: the boxes of the colliders outside it stay right
+                        Transform moved = rb.transform;
+                        foreach (Collider col in all)
+                            if (col.boxVersion == version) col.boxVersion = Transform.changes;
+                        Forget(moved);
+                    }
             }
 
             // the pairs touching now
@@ -244,20 +256,26 @@ namespace UnityEngine
                 mover[i] = (body[i] != null && body[i].detectCollisions) || (all[i] is CharacterController cc && cc.detectCollisions);
             }
             Dictionary<(Collider, Collider), Contact> now = new Dictionary<(Collider, Collider), Contact>();
+            Dictionary<Rigidbody, int> contacts = new Dictionary<Rigidbody, int>();
             for (int i = 0; i < n; i++)
             {
                 if (!mover[i]) continue;
                 for (int j = 0; j < n; j++)
                 {
-                    if (j == i || (mover[j] && j < i)) continue;
+                    if (j == i || (mover[j] && j < i) || !Touch(min[i], max[i], min[j], max[j], ContactTolerance)) continue;
                     if (body[j] != null && !body[j].detectCollisions) continue;
                     if (body[i] != null && body[i] == body[j]) continue;
                     Collider a = all[i], b = all[j];
-                    if (a.gameObject == b.gameObject) continue;
-                    if (!Touch(min[i], max[i], min[j], max[j], ContactTolerance) || Ignored(a, b)) continue;
+                    if (a.gameObject == b.gameObject || Ignored(a, b)) continue;
                     now[(a, b)] = new Contact { a = a, b = b, trigger = a.isTrigger || b.isTrigger };
+                    if (a.isTrigger || b.isTrigger) continue;
+                    if (body[i] != null) { contacts.TryGetValue(body[i], out int k); contacts[body[i]] = unchecked(k + System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(b)); }
+                    if (body[j] != null) { contacts.TryGetValue(body[j], out int k); contacts[body[j]] = unchecked(k + System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(a)); }
                 }
             }
+            // a body whose contacts changed wakes
+            foreach (Rigidbody rb in stepped)
+                if (rb != null) rb.SetContacts(contacts.TryGetValue(rb, out int k) ? k : 0);
 
             Dictionary<(Collider, Collider), Contact> before = touching;
             touching = now;
@@ -274,6 +292,14 @@ namespace UnityEngine
                 if (a == null || b == null || !a.enabled || !b.enabled || !a.gameObject.activeInHierarchy || !b.gameObject.activeInHierarchy) continue;
                 Send(p.Value, "Exit");
             }
+        }
+
+        // The colliders on t and below it need their boxes anew.
+        static void Forget(Transform t)
+        {
+            foreach (Component c in t.gameObject.components)
+                if (c is Collider col) col.boxVersion = -1;
+            foreach (Transform child in t.children) Forget(child);
         }
 
         static void Send(Contact c, string phase)
@@ -354,9 +380,9 @@ namespace UnityEngine
             List<Vector3> smin = new List<Vector3>(), smax = new List<Vector3>();
             foreach (Collider c in colliders)
             {
-                if (c.isTrigger || (skip != null && skip(c))) continue;
+                if (c.isTrigger) continue;
                 c.WorldBox(out Vector3 cmin, out Vector3 cmax);
-                if (!Touch(reachMin, reachMax, cmin, cmax, 0f)) continue;
+                if (!Touch(reachMin, reachMax, cmin, cmax, 0f) || (skip != null && skip(c))) continue;
                 solid.Add(c); smin.Add(cmin); smax.Add(cmax);
             }
             // first out of what it already sinks into, by the shortest way (so a box a little into the floor stands on it)

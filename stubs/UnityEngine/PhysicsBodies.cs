@@ -52,8 +52,23 @@ namespace UnityEngine
             half = V(0.5f, 0.5f, 0.5f);
         }
 
+        // The world box, kept while no transform or shape changes (Transform.changes counts both).
+        [NonSerialized] internal int boxVersion = -1;
+        [NonSerialized] Vector3 boxMin, boxMax;
+
         /// <summary>The world axis-aligned box around the shape.</summary>
-        internal virtual void WorldBox(out Vector3 min, out Vector3 max)
+        internal void WorldBox(out Vector3 min, out Vector3 max)
+        {
+            if (boxVersion != Transform.changes)
+            {
+                ComputeBox(out boxMin, out boxMax);
+                boxVersion = Transform.changes;
+            }
+            min = boxMin;
+            max = boxMax;
+        }
+
+        internal virtual void ComputeBox(out Vector3 min, out Vector3 max)
         {
             LocalBox(out Vector3 c, out Vector3 h);
             World(transform, c, out Vector3 wc, out Quaternion r, out Vector3 s);
@@ -103,18 +118,21 @@ namespace UnityEngine
 
     public class BoxCollider : Collider
     {
-        public Vector3 center { get; set; }
-        public Vector3 size { get; set; } = V(1f, 1f, 1f);
+        Vector3 c0, s0 = V(1f, 1f, 1f);
+        public Vector3 center { get => c0; set { c0 = value; Transform.changes++; } }
+        public Vector3 size { get => s0; set { s0 = value; Transform.changes++; } }
         internal override void LocalBox(out Vector3 c, out Vector3 half) { c = center; half = Mul(size, 0.5f); }
     }
 
     public class SphereCollider : Collider
     {
-        public Vector3 center { get; set; }
-        public float radius { get; set; } = 0.5f;
+        Vector3 c0;
+        float r0 = 0.5f;
+        public Vector3 center { get => c0; set { c0 = value; Transform.changes++; } }
+        public float radius { get => r0; set { r0 = value; Transform.changes++; } }
 
         // A sphere stays round: its radius scaled by the largest axis of the scale.
-        internal override void WorldBox(out Vector3 min, out Vector3 max)
+        internal override void ComputeBox(out Vector3 min, out Vector3 max)
         {
             World(transform, center, out Vector3 wc, out _, out Vector3 s);
             s = Abs(s);
@@ -126,11 +144,14 @@ namespace UnityEngine
 
     public class CapsuleCollider : Collider
     {
-        public Vector3 center { get; set; }
-        public float radius { get; set; } = 0.5f;
-        public float height { get; set; } = 2f;
+        Vector3 c0;
+        float r0 = 0.5f, h0 = 2f;
+        int d0 = 1;
+        public Vector3 center { get => c0; set { c0 = value; Transform.changes++; } }
+        public float radius { get => r0; set { r0 = value; Transform.changes++; } }
+        public float height { get => h0; set { h0 = value; Transform.changes++; } }
         /// <summary>The capsule's axis: 0 x, 1 y, 2 z.</summary>
-        public int direction { get; set; } = 1;
+        public int direction { get => d0; set { d0 = value; Transform.changes++; } }
 
         internal override void LocalBox(out Vector3 c, out Vector3 half)
         {
@@ -145,9 +166,11 @@ namespace UnityEngine
 
     public class CharacterController : Collider
     {
-        public Vector3 center { get; set; }
-        public float radius { get; set; } = 0.5f;
-        public float height { get; set; } = 2f;
+        Vector3 c0;
+        float r0 = 0.5f, h0 = 2f;
+        public Vector3 center { get => c0; set { c0 = value; Transform.changes++; } }
+        public float radius { get => r0; set { r0 = value; Transform.changes++; } }
+        public float height { get => h0; set { h0 = value; Transform.changes++; } }
         public float slopeLimit { get; set; } = 45f;
         public float stepOffset { get; set; } = 0.3f;
         public bool detectCollisions { get; set; } = true;
@@ -157,7 +180,7 @@ namespace UnityEngine
         float fallSpeed;
 
         // Upright whatever the rotation, as in Unity: the radius scaled by the larger of x and z, the height by y.
-        internal override void WorldBox(out Vector3 min, out Vector3 max)
+        internal override void ComputeBox(out Vector3 min, out Vector3 max)
         {
             World(transform, center, out Vector3 wc, out _, out Vector3 s);
             s = Abs(s);
@@ -232,17 +255,30 @@ namespace UnityEngine
 
     public class Rigidbody : Component
     {
-        public Vector3 velocity { get; set; }
-        public Vector3 angularVelocity { get; set; }
-        public bool isKinematic { get; set; }
-        public bool useGravity { get; set; } = true;
-        public float mass { get; set; } = 1f;
-        public float drag { get; set; }
-        public bool detectCollisions { get; set; } = true;
-        public RigidbodyConstraints constraints { get; set; }
+        // Every writer wakes the body, as in Unity.
+        Vector3 vel, angVel;
+        bool kinematic, gravity = true, detect = true;
+        float m = 1f, dr;
+        RigidbodyConstraints cons;
+        public Vector3 velocity { get => vel; set { vel = value; sleeping = false; } }
+        public Vector3 angularVelocity { get => angVel; set { angVel = value; sleeping = false; } }
+        public bool isKinematic { get => kinematic; set { kinematic = value; sleeping = false; } }
+        public bool useGravity { get => gravity; set { gravity = value; sleeping = false; } }
+        public float mass { get => m; set { m = value; sleeping = false; } }
+        public float drag { get => dr; set { dr = value; sleeping = false; } }
+        public bool detectCollisions { get => detect; set { detect = value; sleeping = false; } }
+        public RigidbodyConstraints constraints { get => cons; set { cons = value; sleeping = false; } }
         const float angularDrag = 0.05f;
         Vector3 acceleration, angularAcceleration;
-        bool sleeping;
+        [NonSerialized] bool sleeping;
+        /// <summary>A body this slow (units a second, radians a second) for SleepSteps steps in a row falls asleep.</summary>
+        const float SleepSpeed = 0.01f;
+        const int SleepSteps = 10;
+        [NonSerialized] int restSteps;
+        /// <summary>The non-trigger colliders it touched in the last step (a sum of their hashes); a change wakes it.</summary>
+        [NonSerialized] internal int contactKey;
+        [NonSerialized] Vector3 sleepPosition;
+        [NonSerialized] Quaternion sleepRotation;
 
         public void AddForce(Vector3 force) => AddForce(force, ForceMode.Force);
         public void AddForce(Vector3 force, ForceMode mode)
@@ -302,10 +338,35 @@ namespace UnityEngine
             AddForce(Mul(dir, explosionForce * falloff), mode);
         }
 
-        public void MovePosition(Vector3 position) => transform.position = position;
-        public void MoveRotation(Quaternion rot) => transform.rotation = rot;
-        public void Sleep() { sleeping = true; velocity = Zero; angularVelocity = Zero; }
-        public void WakeUp() => sleeping = false;
+        public void MovePosition(Vector3 position) { transform.position = position; sleeping = false; }
+        public void MoveRotation(Quaternion rot) { transform.rotation = rot; sleeping = false; }
+        public void Sleep() { vel = angVel = Zero; FallAsleep(); }
+        public void WakeUp() { sleeping = false; restSteps = 0; }
+
+        void FallAsleep()
+        {
+            sleeping = true;
+            sleepPosition = transform.position;
+            sleepRotation = transform.rotation;
+        }
+
+        /// <summary>Before a step: a sleeping body whose transform was set since it fell asleep wakes.</summary>
+        internal void CheckMoved()
+        {
+            if (!sleeping) return;
+            Vector3 p = transform.position;
+            Quaternion r = transform.rotation;
+            if (p.x != sleepPosition.x || p.y != sleepPosition.y || p.z != sleepPosition.z
+                || r.x != sleepRotation.x || r.y != sleepRotation.y || r.z != sleepRotation.z || r.w != sleepRotation.w) WakeUp();
+        }
+
+        /// <summary>After a step: what it touches now; a change wakes it and restarts its count of steps at rest.</summary>
+        internal void SetContacts(int key)
+        {
+            if (key == contactKey) return;
+            contactKey = key;
+            WakeUp();
+        }
 
         public Vector3 ClosestPointOnBounds(Vector3 position)
         {
@@ -387,10 +448,16 @@ namespace UnityEngine
                 }
                 motion = moved;
             }
-            velocity = v;
-            angularVelocity = w;
+            vel = v;
+            angVel = w;
             if (!IsZero(motion)) transform.position = Add(transform.position, motion);
             if (!IsZero(w)) transform.rotation = Mul(AngleAxis(Length(w) * dt * 180f / (float)Math.PI, w), transform.rotation);
+            // at rest for a few steps: asleep, as in Unity
+            if (Dot(v, v) < SleepSpeed * SleepSpeed && Dot(w, w) < SleepSpeed * SleepSpeed)
+            {
+                if (++restSteps >= SleepSteps) { vel = angVel = Zero; FallAsleep(); }
+            }
+            else restSteps = 0;
         }
     }
 }

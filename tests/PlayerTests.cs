@@ -1,0 +1,152 @@
+// The player moves and fights on typed input: walking and running, sheathing and drawing, a sword blow and the
+// wands, against an orc of the database in front of him (CombatTests' new game). The arm's animation clips would call
+// ArmMoveAux's receivers (StartDoingSwing, StopDoingSwing); the stand-in's Animator has none, so the test calls them.
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class PlayerTests
+{
+	GameHost game;
+	StringWriter log;
+	WorldNMEMarker orc;
+	Transform player;
+	Character hero;
+	Inventory inventory;
+	ItemArrays items;
+
+	void NewGame()
+	{
+		orc = CombatTests.NewGameWithAnOrcAhead(out game, out log, 20);
+		player = game.Find("Player").transform;
+		hero = Object.FindObjectOfType<CharacterData>().activeCharacter;
+		inventory = Object.FindObjectOfType<Inventory>();
+		items = Object.FindObjectOfType<ItemArrays>();
+		start = player.position;
+	}
+
+	void Equip(Item item)
+	{
+		Assert.True(inventory.AddItemAuto(item));
+		game.Frames(2);
+		ItemInstance added = (ItemInstance)items.inventoryItems[items.inventoryItems.length - 1];
+		added.item.craftingMap ??= new CraftingMapItem[0]; // as the engine's loader gives a serialized array that the data leaves out
+		inventory.StartCoroutine(inventory.UseInventoryItem(added.iD));
+		game.Frames(3);
+	}
+
+	Vector3 start;
+
+	// The player back where the new game put him (an orc that walks into him lifts him on the stand-in's controllers), the orc
+	// the given distance in front of him.
+	void OrcAt(float distance)
+	{
+		player.position = start;
+		Vector3 at = player.position + player.forward * distance;
+		orc.nMEInstance.transform.position = new Vector3(at.x, orc.position.y, at.z);
+		game.Frames(2);
+	}
+
+	float Walk(string keys, int frames)
+	{
+		Vector3 from = player.position;
+		foreach (string key in keys.Split(','))
+		{
+			game.Run("hold " + key);
+		}
+		game.Frames(frames);
+		foreach (string key in keys.Split(','))
+		{
+			game.Run("release " + key);
+		}
+		return Vector3.Distance(new Vector3(from.x, 0, from.z), new Vector3(player.position.x, 0, player.position.z));
+	}
+
+	string State()
+	{
+		string exceptions = string.Join("\n", log.ToString().Split('\n').Where(l => l.Contains("Exception") || l.Contains("   at ")).Take(12));
+		return " sheathed " + ArmMove.sheathed + " slots " + Inventory.equipmentSlots[3] + "/" + Inventory.equipmentSlots[6] + " igc " + GlobalGameControls.inGameControls
+			+ " mp " + hero.mP + " orc " + orc.nMEInstance.hP + " at " + orc.nMEInstance.transform.position + " player " + player.position + " swinging " + ArmMove.swinging
+			+ " floor " + Object.FindObjectOfType<WorldFunctions>().floorLoaded + " hp " + hero.hP + " story " + MainMenu.storyScreenActive
+			+ "\n" + exceptions + "\n" + game.Screen() + string.Join("\n", log.ToString().Split('\n').TakeLast(30));
+	}
+
+	[Fact]
+	public void HoldingForwardWalksAndHoldingRunTooGoesFaster()
+	{
+		NewGame();
+		float walked = Walk("w", 8);
+		player.position = start;
+		float ran = Walk("left shift,w", 8);
+		Assert.True(walked > 1 && ran > walked * 1.2f, "walked " + walked + ", ran " + ran + State());
+	}
+
+	[Fact]
+	public void UnsheathingThenSheathingReturnsTheArmToItsStart()
+	{
+		NewGame();
+		Equip(items.meleeWeaponsPremadet1[0]);
+		int start = ArmMove.sheathed;
+		game.Run("key r");
+		game.Frames(60);
+		Assert.True(ArmMove.sheathed == -1, State());
+		game.Run("key r");
+		game.Frames(60);
+		Assert.Equal(start, ArmMove.sheathed);
+		Assert.DoesNotContain("Exception", log.ToString());
+	}
+
+	[Fact]
+	public void ASwordBlowLowersTheOrcsHPByTheMeleeDamageShown()
+	{
+		NewGame();
+		Equip(items.meleeWeaponsPremadet1[0]);
+		game.Run("key r");
+		game.Frames(60);
+		OrcAt(10);
+		ArmMoveAux aux = Object.FindObjectOfType<ArmMoveAux>();
+		float hp = orc.nMEInstance.hP;
+		game.Run("hold mouse 0");
+		game.Frames(5);
+		game.Run("release mouse 0");
+		aux.StartDoingSwing();
+		game.Frames(5);
+		aux.StopDoingSwing();
+		float dealt = hp - orc.nMEInstance.hP;
+		Assert.True(dealt > 0, "no damage" + State());
+		// the blow's damage jumps from the orc; an orc that hadn't noticed the player takes it times the sneak attack's multiplier
+		string screen = game.Screen();
+		float shown = dealt / (screen.Contains("SNEAK ATTACK") ? Object.FindObjectOfType<CharacterData>().GetStealthHitMulti() : 1);
+		Assert.True(screen.Contains(shown.ToString("#.0")), dealt + State());
+	}
+
+	// (The orc on the first floor sinks below the shot's line, so a shot's damage isn't read here: see the report.)
+	[Fact]
+	public void EachWandFiresAndCostsManaButNotWithoutMana()
+	{
+		NewGame();
+		foreach (Item wand in items.wandsPremadet1)
+		{
+			Equip(wand);
+			if (ArmMove.sheathed != -2)
+			{
+				game.Run("key f");
+				game.Frames(60);
+			}
+			OrcAt(10);
+			float mana = hero.mP;
+			game.Run("hold mouse 0");
+			game.Frames(5);
+			game.Run("release mouse 0");
+			game.Frames(80);
+			Assert.True(hero.mP < mana, wand.name + " cost no mana" + State());
+		}
+		hero.mP = 0;
+		game.Run("hold mouse 0");
+		game.Frames(5);
+		game.Run("release mouse 0");
+		Assert.Contains("NOT ENOUGH MANA.", game.Screen());
+		Assert.Equal(0, hero.mP);
+	}
+}
