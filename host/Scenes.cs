@@ -73,6 +73,11 @@ public static class Scenes
 		storyButtons.mainMenu = menu;
 		storyButtons.hUDCam = hudCam.GetComponent<Camera>();
 		menu.btnContinue.transform.parent = menu.storyScreenButtonsBase.transform;
+		// The main menu's button labels, as the scene's text shows them.
+		menu.buttonNewGame.GetComponent<GUIText>().text = "NEW GAME";
+		menu.buttonLoadGame.GetComponent<GUIText>().text = "LOAD GAME";
+		menu.buttonOptions.GetComponent<GUIText>().text = "OPTIONS";
+		menu.buttonQuitToDesktop.GetComponent<GUIText>().text = "QUIT";
 		menu.buttonSurePromptYes.transform.parent = menu.surePrompt.transform;
 		menu.buttonSurePromptNo.transform.parent = menu.surePrompt.transform;
 		// The main menu's options go back to it; the pause menu's buttons, sure prompt and options are named as the

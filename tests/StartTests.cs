@@ -15,6 +15,8 @@ public class StartTests
 		{
 			Assert.NotNull(game.Find(button));
 		}
+		Assert.Contains("NEW GAME", game.Screen());
+		Assert.DoesNotContain("PRESS ANY KEY", game.Screen());
 		Assert.DoesNotContain("Exception", log.ToString());
 	}
 }
