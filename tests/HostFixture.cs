@@ -9,8 +9,19 @@ public static class Start
 {
 	public static GameHost Game(out StringWriter log, string dataDir = null)
 	{
-		dataDir ??= Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
 		log = new StringWriter();
-		return new GameHost(dataDir, log);
+		return new GameHost(dataDir ?? NewDataDir(), log);
+	}
+
+	public static string NewDataDir() => Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
+
+	// From the start to the main menu: the splash, then a key.
+	public static GameHost ToMainMenu(string dataDir, out StringWriter log)
+	{
+		GameHost game = Game(out log, dataDir);
+		game.Frames(120);
+		game.Run("key Space");
+		game.Frames(60);
+		return game;
 	}
 }

@@ -7,15 +7,6 @@ using Xunit;
 
 public class OptionsTests
 {
-	static GameHost ToMainMenu(string dataDir, out StringWriter log)
-	{
-		GameHost game = Start.Game(out log, dataDir);
-		game.Frames(120);
-		game.Run("key Space");
-		game.Frames(60);
-		return game;
-	}
-
 	// Drags a slider's knob with the mouse to the point of its track that stands for `amount` (0..1).
 	static void Drag(GameHost game, string knob, float amount)
 	{
@@ -33,7 +24,7 @@ public class OptionsTests
 	public void OptionsChangedAndAppliedAreKeptForTheNextStart()
 	{
 		string data = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
-		GameHost game = ToMainMenu(data, out StringWriter log);
+		GameHost game = Start.ToMainMenu(data, out StringWriter log);
 		game.Run("click buttonOptions");
 		Drag(game, "optionsSliderKnob2", 0.5f);
 		Drag(game, "optionsSliderKnob4", 0.5f);
@@ -47,7 +38,7 @@ public class OptionsTests
 		Assert.Equal(0, PlayerPrefs.GetInt("showHints"));
 		Assert.DoesNotContain("Exception", log.ToString());
 
-		game = ToMainMenu(data, out log);
+		game = Start.ToMainMenu(data, out log);
 		Assert.Equal(0.5f * 0.8f, AudioListener.volume, 3);
 		Assert.False(GlobalGameControls.showHints);
 		game.Run("click buttonOptions");
@@ -61,7 +52,7 @@ public class OptionsTests
 	[Fact]
 	public void DefaultsRestoresTheDefaultOptionsAndBackClosesThem()
 	{
-		GameHost game = ToMainMenu(null, out StringWriter log);
+		GameHost game = Start.ToMainMenu(null, out StringWriter log);
 		game.Run("click buttonOptions");
 		Drag(game, "optionsSliderKnob3", 1);
 		game.Run("click buttonApply");
@@ -78,7 +69,7 @@ public class OptionsTests
 	[Fact]
 	public void QuitAsksFirstNoKeepsTheGameYesEndsIt()
 	{
-		GameHost game = ToMainMenu(null, out StringWriter log);
+		GameHost game = Start.ToMainMenu(null, out StringWriter log);
 		game.Run("click buttonQuitToDesktop");
 		Assert.Contains("Quit to desktop?", game.Screen());
 		Assert.True(game.Run("click buttonSurePromptNo"));
@@ -93,7 +84,7 @@ public class OptionsTests
 	[Fact]
 	public void AHintShowsAndIsClosedByItsBreakTypeByEscapeAndF12TurnsHintsOff()
 	{
-		GameHost game = ToMainMenu(null, out StringWriter log);
+		GameHost game = Start.ToMainMenu(null, out StringWriter log);
 		GlobalGameControls controls = GameObject.Find("GlobalFunctions").GetComponent<GlobalGameControls>();
 		controls.hUD.SetActive(true);
 		GameObject.Find("GlobalFunctions").GetComponent<CharacterData>().activeCharacter ??= new Character { hP = 100, hintsSeen = new bool[19] };

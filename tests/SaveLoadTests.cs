@@ -7,17 +7,6 @@ using Xunit;
 
 public class SaveLoadTests
 {
-	static GameHost ToMainMenu(string dataDir, out StringWriter log)
-	{
-		GameHost game = Start.Game(out log, dataDir);
-		game.Frames(120);
-		game.Run("key Space");
-		game.Frames(60);
-		return game;
-	}
-
-	static string NewDataDir() => Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
-
 	// A savegame of a character written by SaveLoad.SaveToFile, as a save console writes it (a world without floors).
 	static string Save(string name, int iD, bool permadeath = false, int completedEnding = 0)
 	{
@@ -46,8 +35,8 @@ public class SaveLoadTests
 	[Fact]
 	public void AGameSavedAtTheConsoleLoadsAfterARestartWithTheSameCharacterAndFloor()
 	{
-		string data = NewDataDir();
-		GameHost game = ToMainMenu(data, out StringWriter log);
+		string data = Start.NewDataDir();
+		GameHost game = Start.ToMainMenu(data, out StringWriter log);
 		foreach (string line in new[] { "click buttonNewGame", "wait 60", "click textAreaCollider", "type Hero", "wait 5",
 			"click buttonStart", "wait 100", "key Space", "wait 600", "click btnContinue", "wait 5", "key Space", "wait 20" })
 		{
@@ -65,7 +54,7 @@ public class SaveLoadTests
 		game.Frames(10);
 		Assert.Contains("GAME SAVED", game.Screen());
 
-		game = ToMainMenu(data, out log);
+		game = Start.ToMainMenu(data, out log);
 		game.Run("click buttonLoadGame");
 		Assert.Contains("Hero", game.Screen());
 		foreach (string line in new[] { "click slotLoad0", "wait 200", "key Space", "wait 600", "click btnContinue", "wait 5", "key Space", "wait 20" })
@@ -84,8 +73,8 @@ public class SaveLoadTests
 	[Fact]
 	public void TheLoadMenuListsTwoSavesAndDeletingOneLeavesOne()
 	{
-		string data = NewDataDir();
-		GameHost game = ToMainMenu(data, out StringWriter log);
+		string data = Start.NewDataDir();
+		GameHost game = Start.ToMainMenu(data, out StringWriter log);
 		Save("Anna", 1234);
 		string bert = Save("Bert", 5678);
 		game.Run("click buttonLoadGame");
@@ -105,8 +94,8 @@ public class SaveLoadTests
 	[Fact]
 	public void ASaveBelowTheLastCompatibleVersionIsRefused()
 	{
-		string data = NewDataDir();
-		GameHost game = ToMainMenu(data, out StringWriter log);
+		string data = Start.NewDataDir();
+		GameHost game = Start.ToMainMenu(data, out StringWriter log);
 		string file = Save("Anna", 1234);
 		GlobalGameControls gGC = UnityEngine.Object.FindObjectOfType<GlobalGameControls>();
 		ES2.Save(gGC.lastCompatibleVersion - 0.1f, file + "?tag=gameVersion");
@@ -127,8 +116,8 @@ public class SaveLoadTests
 	[Fact]
 	public void ANormalDeathOffersThePromptAPermadeathDeathRemovesThatCharactersSaves()
 	{
-		string data = NewDataDir();
-		GameHost game = ToMainMenu(data, out StringWriter log);
+		string data = Start.NewDataDir();
+		GameHost game = Start.ToMainMenu(data, out StringWriter log);
 		string anna = Save("Anna", 1234, permadeath: true);
 		string bert = Save("Bert", 5678);
 		CharacterData characterData = UnityEngine.Object.FindObjectOfType<CharacterData>();
@@ -153,7 +142,7 @@ public class SaveLoadTests
 	[Fact]
 	public void ASlotOfACharacterWhoFinishedOpensCharacterCreationAsAVeteran()
 	{
-		GameHost game = ToMainMenu(NewDataDir(), out StringWriter log);
+		GameHost game = Start.ToMainMenu(Start.NewDataDir(), out StringWriter log);
 		Save("Anna", 1234, completedEnding: 1);
 		game.Run("click buttonLoadGame");
 		game.Run("click slotLoad0");
