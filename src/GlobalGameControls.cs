@@ -1274,6 +1274,8 @@ public class GlobalGameControls : MonoBehaviour{
 		RuntimeServices.SetProperty(mainMenuFunctions, "restartingFromDeath", true);
 		yield return new WaitForSeconds(0.75f);
 		yield return StartCoroutine_Auto(FadeToBlackCutoff(1));
+		mainMenu.SetActive(true);
+		mainMenuFunctions.JustShowStoryScreen();
 		UnityScript.Lang.UnityRuntimeServices.Invoke(comboGraphics, "SetInvisible", new object[0], typeof(MonoBehaviour));
 		UnityScript.Lang.UnityRuntimeServices.Invoke(characterData, "TakeAwaySkillsAndStuffBecauseDeath", new object[]{
 		deathRestartMulti
@@ -1309,6 +1311,7 @@ public class GlobalGameControls : MonoBehaviour{
 			yield return new WaitForEndOfFrame();
 		}
 		UnityScript.Lang.UnityRuntimeServices.Invoke(worldFunctions, "FloorUp", new object[0], typeof(MonoBehaviour));
+		StartCoroutine_Auto(SetMainMenuInactiveWhenReady());
 	}
 
 

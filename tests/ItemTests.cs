@@ -28,6 +28,8 @@ public class ItemTests
 		inventory = globalFunctions.GetComponent<Inventory>();
 		characterData = globalFunctions.GetComponent<CharacterData>();
 		items = Object.FindObjectOfType<ItemArrays>();
+		// the racial skill is drawn at random; one (Sasquatch's second) makes potions heal more, so a fixed one is taken
+		characterData.activeCharacter.racialSkillIndex = 2;
 		GlobalGameControls.inGameControls = true;
 		logStart = log.ToString().Length;
 	}

@@ -139,6 +139,35 @@ public class SaveLoadTests
 		Assert.DoesNotContain("Exception", log.ToString());
 	}
 
+	// With restart from death set in the inspector, a death shows the death screen, rebuilds a first floor and lets the
+	// player be hurt again.
+	[Fact]
+	public void ARestartFromDeathBuildsAFirstFloorAndThePlayerCanBeHurtAgain()
+	{
+		GameHost game = Start.ToMainMenu(Start.NewDataDir(), out StringWriter log);
+		foreach (string line in new[] { "click buttonNewGame", "wait 60", "click textAreaCollider", "type Hero", "wait 5",
+			"click buttonStart", "wait 100", "key Space", "wait 600", "click btnContinue", "wait 5", "key Space", "wait 20" })
+		{
+			game.Run(line);
+		}
+		CharacterData characterData = UnityEngine.Object.FindObjectOfType<CharacterData>();
+		int seed = WorldFunctions.activeFloor.seed;
+		UnityEngine.Object.FindObjectOfType<GlobalGameControls>().doDeathRestart = true;
+		characterData.TakeDmg(10000, false, 0);
+		foreach (string line in new[] { "wait 200", "key Space", "wait 20", "click btnContinue", "wait 600", "click btnContinue", "wait 5", "key Space", "wait 20" })
+		{
+			game.Run(line);
+		}
+		Assert.False(GlobalGameControls.mainMenuFunctions.restartingFromDeath);
+		Assert.Equal(0, characterData.activeCharacter.floor);
+		Assert.Equal(0, WorldFunctions.activeFloor.number);
+		Assert.NotEqual(seed, WorldFunctions.activeFloor.seed);
+		float hP = characterData.activeCharacter.hP;
+		characterData.TakeDmg(3, false, 0);
+		Assert.True(characterData.activeCharacter.hP < hP);
+		Assert.DoesNotContain("Exception", log.ToString());
+	}
+
 	[Fact]
 	public void ASlotOfACharacterWhoFinishedOpensCharacterCreationAsAVeteran()
 	{
