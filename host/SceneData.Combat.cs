@@ -40,6 +40,9 @@ public static partial class SceneData
 		body.isTrigger = true;
 
 		Physics.IgnoreLayerCollision(WeaponsLayer, 0);
+		// an enemy's hit colliders (layer 16, bodies the enemy sets non-kinematic as it moves) pass through its own
+		// controller and the floor's boxes on the default layer
+		Physics.IgnoreLayerCollision(16, 0);
 		Transform camera = Camera.main.transform;
 		ArmMove arm = Get<ArmMove>();
 		foreach (GameObject blade in arm.weaponColliders)

@@ -76,6 +76,7 @@ public class PlayerTests
 	public void HoldingForwardWalksAndHoldingRunTooGoesFaster()
 	{
 		NewGame();
+		OrcAt(60); // out of the way
 		float walked = Walk("w", 8);
 		player.position = start;
 		float ran = Walk("left shift,w", 8);
