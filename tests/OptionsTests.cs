@@ -1,4 +1,5 @@
-// Options from the main menu (sliders, boxes, Apply, Defaults, kept for the next start) and the main menu's Quit.
+// Options from the main menu (sliders, boxes, Apply, Defaults, kept for the next start), the main menu's Quit, the pause
+// menu in game and hints.
 using System;
 using System.IO;
 using System.Linq;
@@ -78,6 +79,43 @@ public class OptionsTests
 		game.Run("click buttonQuitToDesktop");
 		Assert.False(game.Run("click buttonSurePromptYes"));
 		Assert.True(game.Quit);
+	}
+
+	// Escape in game raises the pause menu and Resume lowers it; Quit to menu, after its sure prompt, leaves the game.
+	[Fact]
+	public void EscapeRaisesThePauseMenuResumeLowersItAndQuitToMenuLeavesTheGame()
+	{
+		GameHost game = Start.ToMainMenu(null, out StringWriter log);
+		foreach (string line in new[] { "click buttonNewGame", "wait 60", "click textAreaCollider", "type Hero", "wait 5",
+			"click buttonStart", "wait 100", "key Space", "wait 600", "click btnContinue", "wait 5", "key Space", "wait 120" })
+		{
+			game.Run(line);
+		}
+		KeyboardInterface keys = UnityEngine.Object.FindObjectOfType<KeyboardInterface>();
+		if (GlobalGameControls.hintShowingNow)
+		{
+			game.Run("key Escape"); // Escape first closes the hint on screen
+		}
+		game.Run("key Escape");
+		game.Frames(60);
+		Assert.True(keys.pauseMenuRaised);
+		Assert.False(GlobalGameControls.inGameControls);
+		Assert.True(game.Run("click buttonResume"));
+		game.Frames(60);
+		Assert.False(keys.pauseMenuRaised);
+		Assert.True(GlobalGameControls.inGameControls);
+
+		game.Run("key Escape");
+		game.Frames(60);
+		Assert.True(game.Run("click buttonQuitToMenu"));
+		Assert.True(game.Run("click buttonSurePromptYes"));
+		game.Frames(120);
+		Assert.False(GlobalGameControls.inGameControls);
+		Assert.Null(game.Find("HUD"));
+		game.Run("key Space");
+		game.Frames(60);
+		Assert.NotNull(game.Find("buttonNewGame"));
+		Assert.DoesNotContain("Exception", log.ToString());
 	}
 
 	// Hints show on the HUD in game; the game's new-game start raises the HUD (here raised as InitializeGame does).
