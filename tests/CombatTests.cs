@@ -67,4 +67,23 @@ public class CombatTests
 		Assert.True(character.activeCharacter.xP > xp);
 		Assert.True(WorldFunctions.activeFloor.worldItems.length > items);
 	}
+
+	// An orc of the database that sees the player within its range aggroes, walks up to him and its blows lower his HP.
+	[Fact]
+	public void AnOrcThatSeesThePlayerAggroesWalksUpAndHitsHim()
+	{
+		WorldNMEMarker orc = NewGameWithAnOrcAhead(out GameHost game, out StringWriter log, 60);
+		Transform player = game.Find("Player").transform;
+		Character hero = Object.FindObjectOfType<CharacterData>().activeCharacter;
+		float hp = hero.hP;
+		game.Frames(60);
+		Assert.Equal(10, orc.nMEInstance.aggro);
+		for (int i = 0; i < 20 && hero.hP == hp; i++)
+		{
+			game.Frames(30);
+		}
+		Assert.True(Vector3.Distance(orc.nMEInstance.transform.position, player.position) < 30);
+		Assert.True(hero.hP < hp);
+		Assert.DoesNotContain("Exception", log.ToString());
+	}
 }
