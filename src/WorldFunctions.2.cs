@@ -199,7 +199,7 @@ public partial class WorldFunctions : MonoBehaviour
         iERL = 0;
         for (; iERL<room.comboPartners.length; iERL++)
         {
-          EnableRoomLights(activeFloor.rooms[iERL], false);
+          EnableRoomLights(activeFloor.rooms[(int)room.comboPartners[iERL]], false);
         }
       }
     }
@@ -220,7 +220,7 @@ public partial class WorldFunctions : MonoBehaviour
         iERL = 0;
         for (; iERL<room.comboPartners.length; iERL++)
         {
-          DisableRoomLights(activeFloor.rooms[iERL], false);
+          DisableRoomLights(activeFloor.rooms[(int)room.comboPartners[iERL]], false);
         }
       }
     }

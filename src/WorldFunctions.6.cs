@@ -282,6 +282,7 @@ public partial class WorldFunctions : MonoBehaviour
                 ((WorldNMEMarker)room.worldNMEMarkers[i]).position = newGO.transform.position;
                 newGO.transform.parent = ((WorldNMEMarker)room.worldNMEMarkers[i]).enemyType.worldParent;
 
+                ((WorldNMEMarker)room.worldNMEMarkers[i]).roomIndex = room.arrayIndex;
                 unspawnedMarkers.Push(room.worldNMEMarkers[i]);
             }
         }

@@ -19,6 +19,8 @@ public class WorldNMEMarker
 	public bool consumed;
 	public int bloodPoolIndex;
 	public int nMEInstanceIndex;
+	// the room it stands in, as it is queued for spawning (0 in corridors): its enemy comes only while the room is active
+	public int roomIndex;
 	[NonSerialized]
 	public EnemyInstance nMEInstance;
 	[NonSerialized]

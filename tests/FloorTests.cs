@@ -52,4 +52,26 @@ public class FloorTests
 			Assert.True(Charted() > 0);
 		}
 	}
+
+	// An enemy marker of a room that the player comes near (its lights on, the room active) becomes a live enemy.
+	[Fact]
+	public void AMarkerThePlayerComesNearBecomesALiveEnemy()
+	{
+		GameHost game = Start.Game(out StringWriter log);
+		foreach (string line in new[] { "wait 120", "key Space", "wait 60", "click buttonNewGame", "wait 60", "click textAreaCollider", "type Hero", "wait 5", "click buttonStart", "wait 100", "key Space", "wait 600", "click btnContinue", "wait 5", "key Space", "wait 5" })
+		{
+			game.Run(line);
+		}
+		Room room = WorldFunctions.activeFloor.rooms.Skip(1).First(r => r.worldNMEMarkers.length > 0);
+		WorldNMEMarker marker = (WorldNMEMarker)room.worldNMEMarkers[0];
+		Assert.Null(marker.nMEInstance);
+		Object.FindObjectOfType<WorldFunctions>().EnableRoomLights(room, true);
+		game.Find("Player").transform.position = marker.position + new Vector3(40, 7, 0);
+		game.Run("hold w");
+		game.Frames(30);
+		game.Run("release w");
+		Assert.NotNull(marker.nMEInstance);
+		Assert.True(marker.nMEInstance.gameObject.activeInHierarchy);
+		Assert.DoesNotContain("Exception", log.ToString());
+	}
 }
