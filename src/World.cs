@@ -9,6 +9,8 @@ public class World
 	public WorldParameters parameters;
 	// Floor per floor number; a floor that is not kept in full is null.
 	public UnityScript.Lang.Array floors;
+	// The seed of each floor by number, kept as the player leaves it, to build it again the same way on the way back.
+	public int[] floorSeeds = new int[0];
 
 	// A copy whose floors can be played without changing this world: what the play changes (grids,
 	// world objects, enemy markers and instances, items, flags) is copied, the inspector data
@@ -17,6 +19,7 @@ public class World
 	{
 		World copy = new World();
 		copy.parameters = parameters;
+		copy.floorSeeds = (int[])floorSeeds.Clone();
 		copy.floors = new UnityScript.Lang.Array();
 		if (floors != null)
 		{

@@ -378,6 +378,12 @@ public partial class WorldFunctions : MonoBehaviour
     // The loader clears the old floor's objects and enemies, builds this one and drops the floor
     // left behind (only the last floor is kept in full); enemies come from their markers as the
     // player nears them.
+    int left = GetActiveCharacterFloor();
+    if (left >= 0)
+    {
+      if (left >= activeWorld.floorSeeds.Length) System.Array.Resize(ref activeWorld.floorSeeds, left + 1);
+      activeWorld.floorSeeds[left] = ((Floor)activeWorld.floors[left]).seed;
+    }
     characterData.activeCharacter.floor++;
     yield return StartCoroutine(LoadActiveFloor(true));
     // Each new floor is saved as soon as it has loaded.
@@ -389,10 +395,10 @@ public partial class WorldFunctions : MonoBehaviour
     // Below floor 0 the coroutine ends without loading anything or changing the floor number.
     if (nFloorNo<0) {yield break;}
     floorLoaded = false;
-    // The floor above was dropped when the player left it, so it is generated anew.
+    // The floor above was dropped when the player left it, so it is built again from its seed.
     if (activeWorld.floors[nFloorNo] == null)
     {
-      GenerateNewFloor(activeWorld.parameters, nFloorNo, 0);
+      GenerateNewFloor(activeWorld.parameters, nFloorNo, nFloorNo < activeWorld.floorSeeds.Length ? activeWorld.floorSeeds[nFloorNo] : 0);
       activeWorld.floors[nFloorNo] = generatedFloor;
     }
     characterData.activeCharacter.floor--;

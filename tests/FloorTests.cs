@@ -40,6 +40,7 @@ public class FloorTests
 		game.Frames(5);
 		Assert.Equal(0, characterData.activeCharacter.floor);
 		Assert.True(Charted() > 0);
+		int seed = WorldFunctions.activeFloor.seed;
 		foreach ((bool up, int floor) in new[] { (true, 1), (false, 0) })
 		{
 			StepBefore(game, Object.FindObjectsOfType<UseStairs>().First(s => s.up == up));
@@ -51,6 +52,7 @@ public class FloorTests
 			Assert.Equal(floor, WorldFunctions.activeFloor.number);
 			Assert.True(Charted() > 0);
 		}
+		Assert.Equal(seed, WorldFunctions.activeFloor.seed); // the floor left behind is built again from its seed
 	}
 
 	// An enemy marker of a room that the player comes near (its lights on, the room active) becomes a live enemy.
