@@ -154,4 +154,26 @@ public class ItemTests
 		Assert.All(Bag(), i => Assert.Equal("Mana Potion", i.item.name));
 		NoExceptions();
 	}
+
+	// Food of the floor's world objects, looked at and interacted with, is eaten: HP comes back over some seconds and the
+	// food is marked used for the save.
+	[Fact]
+	public void FoodLookedAtAndInteractedWithIsEatenAndHealsOverTime()
+	{
+		NewGame();
+		Character hero = characterData.activeCharacter;
+		WorldObject bread = Object.FindObjectOfType<WorldArrays>().floorTypes[0].smallWOsUniversal.First(o => o.name == "bread");
+		GameObject food = (GameObject)Object.Instantiate(bread.prefab, Camera.main.transform.position + Camera.main.transform.forward * 5, Quaternion.identity);
+		WorldObjectInstance instance = new WorldObjectInstance();
+		food.GetComponent<WOIHolder>().wOI = instance; // as the floor's builder gives it
+		hero.hP = 10;
+		game.Frames(3);
+		game.Run("key Interact");
+		game.Frames(2);
+		Assert.False(food);
+		Assert.True(instance.used);
+		game.Frames(400);
+		Assert.True(hero.hP > 10);
+		NoExceptions();
+	}
 }
