@@ -180,4 +180,34 @@ public class ProgressTests
 		Assert.True(hero.level > level || hero.xP > xp);
 		Assert.True(hero.money > money || hero.attributePoints > points || hero.skills.Sum(t => t.y.Sum()) > skills || Bag().length > bag);
 	}
+
+	// A shrine of type 0 (of the floor type's shrines), put in a room of the built floor as the builder puts its world objects,
+	// fills the HP on Interact and leaves its used, empty self in the room's saved state.
+	[Fact]
+	public void AShrineOfType0FillsTheHPAndIsThenUsed()
+	{
+		GameHost game = NewGame(out StringWriter log);
+		for (int i = 0; i < 400 && !Get<WorldFunctions>().floorLoaded; i++)
+		{
+			game.Frames(1);
+		}
+		game.Run("click btnContinue");
+		game.Frames(5);
+		Room room = WorldFunctions.activeFloor.rooms.First(r => r.worldObjectInstances.length > 0);
+		WorldObjectInstance instance = (WorldObjectInstance)room.worldObjectInstances[0];
+		GameObject shrine = (GameObject)Object.Instantiate(Get<WorldArrays>().floorTypes[0].shrines[0].prefab,
+			Camera.main.transform.position + Camera.main.transform.forward * 6, Quaternion.identity);
+		ChestBaseScript place = shrine.GetComponent<ChestBaseScript>();
+		(place.roomIndex, place.wOIIndex) = (room.arrayIndex, 0);
+		CharacterData characterData = Get<CharacterData>();
+		characterData.activeCharacter.hP = 10;
+		game.Frames(3);
+		game.Run("key Interact");
+		game.Frames(3);
+		Assert.Equal(characterData.GetMaxHP(), characterData.activeCharacter.hP);
+		Assert.False(shrine);
+		Assert.True(instance.used);
+		Assert.Equal("shrineUsed(Clone)", instance.gameObject.name);
+		Assert.DoesNotContain("Exception", log.ToString());
+	}
 }
