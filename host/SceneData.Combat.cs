@@ -56,6 +56,10 @@ public static partial class SceneData
 			rigidbody.isKinematic = true;
 			rigidbody.useGravity = false;
 		}
+		// the sack is swung from before the player's eyes
+		Transform sack = Get<KeyboardInterface>().sackSmackTransform;
+		sack.parent = camera;
+		sack.localPosition = new Vector3(0, 0, 10);
 		GameObject animatorObject = arm.upperArmStructure;
 		bool active = animatorObject.activeSelf;
 		animatorObject.SetActive(false);

@@ -76,4 +76,27 @@ public class FloorTests
 		Assert.True(marker.nMEInstance.gameObject.activeInHierarchy);
 		Assert.DoesNotContain("Exception", log.ToString());
 	}
+
+	// The other two floor types (fixed as the inspector's fixedFloorType allows) are built around the player and walked on.
+	[Fact]
+	public void FloorsOfTheOtherTwoTypesAreBuiltAndWalkedOn()
+	{
+		foreach (int type in new[] { 1, 2 })
+		{
+			GameHost game = Start.Game(out StringWriter log);
+			foreach (string line in new[] { "wait 120", "key Space", "wait 60", "click buttonNewGame", "wait 60", "click textAreaCollider", "type Hero", "wait 5" })
+			{
+				game.Run(line);
+			}
+			Object.FindObjectOfType<GlobalGameControls>().fixedFloorType = type;
+			foreach (string line in new[] { "click buttonStart", "wait 100", "key Space", "wait 600", "click btnContinue", "wait 5", "key Space", "wait 60", "hold w", "wait 120", "release w" })
+			{
+				game.Run(line);
+			}
+			Assert.True(Object.FindObjectOfType<WorldFunctions>().floorLoaded);
+			Assert.Equal(type, WorldFunctions.activeFloor.typeIndex);
+			Assert.True(GameObject.FindWithTag("Player").GetComponent<CharacterController>().isGrounded);
+			Assert.DoesNotContain("Exception", log.ToString());
+		}
+	}
 }
