@@ -43,6 +43,14 @@ public static partial class SceneData
 		// an enemy's hit colliders (layer 16, bodies the enemy sets non-kinematic as it moves) pass through its own
 		// controller and the floor's boxes on the default layer
 		Physics.IgnoreLayerCollision(16, 0);
+		// the floor spikes' blades (layer 22 in the world database) meet only the player and the enemies' hit colliders
+		for (int layer = 0; layer < 32; layer++)
+		{
+			if (layer != PlayerLayer && layer != 16)
+			{
+				Physics.IgnoreLayerCollision(22, layer);
+			}
+		}
 		Transform camera = Camera.main.transform;
 		ArmMove arm = Get<ArmMove>();
 		foreach (GameObject blade in arm.weaponColliders)
@@ -60,6 +68,7 @@ public static partial class SceneData
 		Transform sack = Get<KeyboardInterface>().sackSmackTransform;
 		sack.parent = camera;
 		sack.localPosition = new Vector3(0, 0, 10);
+		UnityEngine.Object.DestroyImmediate(sack.GetComponent<Collider>()); // a point, not a body in the way
 		GameObject animatorObject = arm.upperArmStructure;
 		bool active = animatorObject.activeSelf;
 		animatorObject.SetActive(false);

@@ -96,7 +96,8 @@ public class FloorTests
 			Assert.True(Object.FindObjectOfType<WorldFunctions>().floorLoaded);
 			Assert.Equal(type, WorldFunctions.activeFloor.typeIndex);
 			Assert.True(GameObject.FindWithTag("Player").GetComponent<CharacterController>().isGrounded);
-			Assert.DoesNotContain("Exception", log.ToString());
+			string logged = log.ToString();
+			Assert.False(logged.Contains("Exception"), logged.Substring(System.Math.Max(0, logged.IndexOf("Exception"))));
 		}
 	}
 }
