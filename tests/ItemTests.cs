@@ -155,6 +155,26 @@ public class ItemTests
 		NoExceptions();
 	}
 
+	// An item picked up from the bag and let go where there is no bag square falls into the world, among the floor's items.
+	[Fact]
+	public void AnItemDraggedOutOfTheBagIsDroppedIntoTheWorld()
+	{
+		NewGame();
+		WorldFunctions.activeFloor ??= new Floor { number = 1, worldItems = new UnityScript.Lang.Array() };
+		Add(items.equipmentPremadet1[0]);
+		GameObject.Find("HUD").GetComponent<KeyboardInterface>().ActivateBoth();
+		game.Frames(30);
+		game.Click("square_0_0");
+		game.Run("mouse 1200 80");
+		game.Run("hold mouse 0");
+		game.Frames(2);
+		game.Run("release mouse 0");
+		game.Frames(5);
+		Assert.Empty(Bag());
+		Assert.Contains(WorldFunctions.activeFloor.worldItems.Cast<ItemInstance>(), i => i.item.name == "Helmet");
+		NoExceptions();
+	}
+
 	// Food of the floor's world objects, looked at and interacted with, is eaten: HP comes back over some seconds and the
 	// food is marked used for the save.
 	[Fact]
