@@ -175,6 +175,19 @@ public class ItemTests
 		NoExceptions();
 	}
 
+	// The Jellyman flask drunk turns the character into a Jellyman and unlocks that race.
+	[Fact]
+	public void TheJellymanFlaskTurnsTheCharacterIntoAJellymanAndUnlocksTheRace()
+	{
+		NewGame();
+		Use(Add(items.consumablesPremade.First(i => i.name == "Jellyman Flask")));
+		game.Frames(250);
+		Assert.Equal(3, characterData.activeCharacter.raceIndex);
+		Assert.Equal("Jellyman", characterData.activeCharacter.race.name);
+		Assert.Contains("YOU HAVE UNLOCKED A NEW CHARACTER: JELLYMAN", log.ToString() + game.Screen());
+		NoExceptions();
+	}
+
 	// Food of the floor's world objects, looked at and interacted with, is eaten: HP comes back over some seconds and the
 	// food is marked used for the save.
 	[Fact]
