@@ -59,11 +59,9 @@ public class FloorTests
 	[Fact]
 	public void AMarkerThePlayerComesNearBecomesALiveEnemy()
 	{
-		GameHost game = Start.Game(out StringWriter log);
-		foreach (string line in new[] { "wait 120", "key Space", "wait 60", "click buttonNewGame", "wait 60", "click textAreaCollider", "type Hero", "wait 5", "click buttonStart", "wait 100", "key Space", "wait 600", "click btnContinue", "wait 5", "key Space", "wait 5" })
-		{
-			game.Run(line);
-		}
+		GameHost game = Start.ToMainMenu(null, out StringWriter log);
+		Start.IntoFirstFloor(game);
+		game.Frames(5);
 		Room room = WorldFunctions.activeFloor.rooms.Skip(1).First(r => r.worldNMEMarkers.length > 0);
 		WorldNMEMarker marker = (WorldNMEMarker)room.worldNMEMarkers[0];
 		Assert.Null(marker.nMEInstance);

@@ -24,4 +24,14 @@ public static class Start
 		game.Frames(60);
 		return game;
 	}
+
+	// From the main menu, a new character "Hero" onto the first floor: the story screen, the floor's loading, Continue.
+	public static void IntoFirstFloor(GameHost game)
+	{
+		foreach (string line in new[] { "click buttonNewGame", "wait 60", "click textAreaCollider", "type Hero", "wait 5",
+			"click buttonStart", "wait 100", "key Space", "wait 600", "click btnContinue", "wait 5", "key Space" })
+		{
+			game.Run(line);
+		}
+	}
 }

@@ -86,11 +86,8 @@ public class OptionsTests
 	public void EscapeRaisesThePauseMenuResumeLowersItAndQuitToMenuLeavesTheGame()
 	{
 		GameHost game = Start.ToMainMenu(null, out StringWriter log);
-		foreach (string line in new[] { "click buttonNewGame", "wait 60", "click textAreaCollider", "type Hero", "wait 5",
-			"click buttonStart", "wait 100", "key Space", "wait 600", "click btnContinue", "wait 5", "key Space", "wait 120" })
-		{
-			game.Run(line);
-		}
+		Start.IntoFirstFloor(game);
+		game.Frames(120);
 		KeyboardInterface keys = UnityEngine.Object.FindObjectOfType<KeyboardInterface>();
 		if (GlobalGameControls.hintShowingNow)
 		{

@@ -37,11 +37,8 @@ public class SaveLoadTests
 	{
 		string data = Start.NewDataDir();
 		GameHost game = Start.ToMainMenu(data, out StringWriter log);
-		foreach (string line in new[] { "click buttonNewGame", "wait 60", "click textAreaCollider", "type Hero", "wait 5",
-			"click buttonStart", "wait 100", "key Space", "wait 600", "click btnContinue", "wait 5", "key Space", "wait 20" })
-		{
-			game.Run(line);
-		}
+		Start.IntoFirstFloor(game);
+		game.Frames(20);
 		Assert.Single(Directory.GetFiles(data, "Hero_*.sks"));
 		DoorInteractionStandard door = UnityEngine.Object.FindObjectsOfType<DoorInteractionStandard>().First(d => d.lockLevel == 0 && !d.dontSaveState);
 		door.Interact();
@@ -145,11 +142,8 @@ public class SaveLoadTests
 	public void ARestartFromDeathBuildsAFirstFloorAndThePlayerCanBeHurtAgain()
 	{
 		GameHost game = Start.ToMainMenu(Start.NewDataDir(), out StringWriter log);
-		foreach (string line in new[] { "click buttonNewGame", "wait 60", "click textAreaCollider", "type Hero", "wait 5",
-			"click buttonStart", "wait 100", "key Space", "wait 600", "click btnContinue", "wait 5", "key Space", "wait 20" })
-		{
-			game.Run(line);
-		}
+		Start.IntoFirstFloor(game);
+		game.Frames(20);
 		CharacterData characterData = UnityEngine.Object.FindObjectOfType<CharacterData>();
 		int seed = WorldFunctions.activeFloor.seed;
 		UnityEngine.Object.FindObjectOfType<GlobalGameControls>().doDeathRestart = true;
