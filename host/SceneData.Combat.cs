@@ -17,7 +17,7 @@ using UnityEngine;
 
 public static partial class SceneData
 {
-	const int PlayerLayer = 9, WeaponsLayer = 17;
+	const int PlayerLayer = 9, ShotsLayer = 12, WeaponsLayer = 17;
 
 	static void Combat()
 	{
@@ -40,9 +40,11 @@ public static partial class SceneData
 		body.isTrigger = true;
 
 		Physics.IgnoreLayerCollision(WeaponsLayer, 0);
+		Physics.IgnoreLayerCollision(WeaponsLayer, ShotsLayer); // the wand's shots (layer 12, as the world's objects take them) fly past the blade
 		// an enemy's hit colliders (layer 16, bodies the enemy sets non-kinematic as it moves) pass through its own
-		// controller and the floor's boxes on the default layer
+		// controller and the floor's boxes on the default layer, and each other
 		Physics.IgnoreLayerCollision(16, 0);
+		Physics.IgnoreLayerCollision(16, 16);
 		// the floor spikes' blades (layer 22 in the world database) meet only the player and the enemies' hit colliders
 		for (int layer = 0; layer < 32; layer++)
 		{
@@ -87,6 +89,7 @@ public static partial class SceneData
 		if (shooter.muzzleFlashPrefabs == null || shooter.muzzleFlashPrefabs.Length < 6)
 		{
 			shooter.muzzleFlashPrefabs = Many(6, i => new gameObjects { array = Prefabs("muzzleFlash" + i, 1) });
+			shooter.muzzleFlashPrefabs[2].array[0].AddComponent<ParticleSystem>(); // the charged shot's growing star (StartChargedShot)
 		}
 		// the alternative reticule's two halves (MagicShooter.Start keeps their x, FixedUpdate spreads them)
 		if (shooter.crosshairAltGOs == null || shooter.crosshairAltGOs.Length == 0)
@@ -97,17 +100,17 @@ public static partial class SceneData
 				half.transform.parent = shooter.crosshairThingTop ? shooter.crosshairThingTop.transform.parent : null;
 			}
 		}
-		// the straight shots (MagicShooter.StraightShot: shotPrefabs[0] plain, [2] charged) fly as a rigidbody and hurt what they
+		// the straight shots (MagicShooter.StraightShot: shotPrefabs[0] plain, [2] charged) and the icicles ([5]) fly as a rigidbody and hurt what they
 		// strike (ProjectilePayload); the other kinds' prefabs are plain
 		if (shooter.shotPrefabs == null || shooter.shotPrefabs.Length < 6)
 		{
 			shooter.shotPrefabs = Prefabs("shot", 6);
-			foreach (GameObject shot in new[] { shooter.shotPrefabs[0], shooter.shotPrefabs[2] })
+			foreach (GameObject shot in new[] { shooter.shotPrefabs[0], shooter.shotPrefabs[2], shooter.shotPrefabs[5] })
 			{
-				shot.layer = WeaponsLayer;
+				shot.layer = ShotsLayer;
 				shot.AddComponent<Rigidbody>().useGravity = false;
 				shot.AddComponent<SphereCollider>().radius = 1;
-				shot.AddComponent<ProjectileMover>();
+				shot.AddComponent<ProjectileMover>().movementVector = new Vector3(0, 0, 2000); // pushes it on towards the point aimed at
 				shot.AddComponent<ProjectilePayload>();
 				shot.AddComponent<TrailRenderer>();
 				GameObject particles = new GameObject("Particle System");
@@ -115,16 +118,58 @@ public static partial class SceneData
 				particles.transform.parent = shot.transform;
 			}
 		}
+		// the lightning bolt (shotPrefabs[4]) is a line bent through its "displacer"
+		if (shooter.shotPrefabs[4].GetComponent<LineRenderer>() == null)
+		{
+			shooter.shotPrefabs[4].AddComponent<LineRenderer>();
+			new GameObject("displacer").transform.parent = shooter.shotPrefabs[4].transform;
+		}
+		// a shot's decals and impacts on each material: a set a wand kind (rangedDmgTyp), the charged shot's one a charge stage
+		foreach (string set in new[] { "decalsStone", "decalsWood", "decalsBlackMarble", "decalsWhiteMarble", "impactsStone", "impactsWood" })
+		{
+			System.Reflection.FieldInfo field = typeof(MagicShooter).GetField(set);
+			if (((gameObjects[])field.GetValue(shooter) ?? new gameObjects[0]).Length < 6)
+			{
+				field.SetValue(shooter, Many(6, i => new gameObjects { array = Prefabs(set + i + "_", 3) }));
+			}
+		}
+		// the wand's shots leave from its tip, before the camera
+		shooter.wandMuzzle.parent = camera;
+		shooter.wandMuzzle.localPosition = new Vector3(1, -1, 4);
 		// the fireball (shotPrefabs[3]) flies as a rigidbody carrying its FireballPayload; each kind's loading particles
 		if (shooter.shotPrefabs[3].GetComponent<FireballPayload>() == null)
 		{
+			shooter.shotPrefabs[3].layer = ShotsLayer;
 			shooter.shotPrefabs[3].AddComponent<Rigidbody>().useGravity = false;
 			shooter.shotPrefabs[3].AddComponent<SphereCollider>().radius = 1;
 			shooter.shotPrefabs[3].AddComponent<FireballPayload>();
 		}
+		if (shooter.shotPrefabs[3].GetComponent<FireballPayload>().explosionPrefab == null)
+		{
+			GameObject explosion = Prefabs("fireballExplosion", 1)[0];
+			explosion.AddComponent<FireballExplosion>().explosionFXPrefab = Prefabs("fireballExplosionFX", 1)[0];
+			shooter.shotPrefabs[3].GetComponent<FireballPayload>().explosionPrefab = explosion;
+		}
+		// the kinetic blast (shotPrefabs[1], placed at the camera) is a trigger as long (its size.y, turned forward) as the blast's range
+		if (shooter.shotPrefabs[1].GetComponentInChildren<KineticBlaster>() == null)
+		{
+			GameObject blast = new GameObject("blast") { layer = ShotsLayer };
+			blast.transform.parent = shooter.shotPrefabs[1].transform;
+			float range = Get<GlobalGameControls>().kineticBlastBaseRange;
+			blast.transform.localPosition = new Vector3(0, 0, range / 2);
+			blast.transform.localRotation = Quaternion.Euler(90, 0, 0);
+			BoxCollider box = blast.AddComponent<BoxCollider>();
+			box.size = new Vector3(range / 2, range, range / 2);
+			box.isTrigger = true;
+			blast.AddComponent<KineticBlaster>();
+		}
 		if (shooter.loadParticlePrefabs == null || shooter.loadParticlePrefabs.Length < 6)
 		{
 			shooter.loadParticlePrefabs = Prefabs("loadParticles", 6);
+			foreach (GameObject particles in shooter.loadParticlePrefabs)
+			{
+				particles.AddComponent<ParticleSystem>();
+			}
 		}
 		// the weapon in the hand shows its item's texture on its child "sprite" (Inventory.UpdateCharacterImage)
 		Inventory inventory = Get<Inventory>();

@@ -122,11 +122,13 @@ public class PlayerTests
 		Assert.True(screen.Contains(shown.ToString("#.0")), dealt + State());
 	}
 
-	// (The orc on the first floor sinks below the shot's line, so a shot's damage isn't read here: see the report.)
+	// Each wand kind of the database (rangedDmgTyp 0 to 5: straight shot, kinetic blast, charged shot, fireball, lightning,
+	// icicles) fired at the orc in front of the player hurts it and costs mana.
 	[Fact]
-	public void EachWandFiresAndCostsManaButNotWithoutMana()
+	public void EachWandHurtsTheOrcAndCostsManaButNotWithoutMana()
 	{
 		NewGame();
+		float full = orc.nMEInstance.hP;
 		foreach (Item wand in items.wandsPremadet1)
 		{
 			Equip(wand);
@@ -136,18 +138,60 @@ public class PlayerTests
 				game.Frames(60);
 			}
 			OrcAt(10);
+			orc.nMEInstance.hP = full;
 			float mana = hero.mP;
 			game.Run("hold mouse 0");
 			game.Frames(5);
 			game.Run("release mouse 0");
 			game.Frames(80);
 			Assert.True(hero.mP < mana, wand.name + " cost no mana" + State());
+			Assert.True(orc.nMEInstance.hP < full, wand.name + " did no harm" + State());
 		}
+		Assert.Equal(6, items.wandsPremadet1.Select(wand => wand.damageType).Distinct().Count());
+		Assert.DoesNotContain("Exception", log.ToString());
 		hero.mP = 0;
 		game.Run("hold mouse 0");
 		game.Frames(5);
 		game.Run("release mouse 0");
 		Assert.Contains("NOT ENOUGH MANA.", game.Screen());
 		Assert.Equal(0, hero.mP);
+	}
+
+	// The sack smack (space) strikes the orc in front of the player, as hard as the skill (tree 0, skill 7) and the bag's load make it.
+	[Fact]
+	public void TheSackSmackHurtsTheOrcInFront()
+	{
+		NewGame();
+		hero.skills[0].y[7] = 1;
+		Assert.True(inventory.AddItemAuto(items.meleeWeaponsPremadet1[0])); // a bag with something in it
+		OrcAt(10);
+		float hp = orc.nMEInstance.hP;
+		game.Run("key space");
+		game.Frames(90);
+		Assert.True(orc.nMEInstance.hP < hp, "no harm" + State());
+		Assert.DoesNotContain("Exception", log.ToString());
+	}
+
+	// Holding Block with the sword drawn parries the orc's blows: the orc is turned and the player isn't hurt.
+	[Fact]
+	public void AParryTurnsTheOrcsBlow()
+	{
+		NewGame();
+		Equip(items.meleeWeaponsPremadet1[0]);
+		game.Run("key r");
+		game.Frames(60);
+		EnemyGeneralBehaviour enemy = orc.nMEInstance.gameObject.GetComponent<EnemyGeneralBehaviour>();
+		float hp = hero.hP;
+		game.Run("hold mouse 1");
+		bool parried = false;
+		for (int i = 0; i < 600 && !parried; i++)
+		{
+			game.Frames(1);
+			parried = enemy.takingSimpleParry;
+		}
+		game.Run("release mouse 1");
+		Assert.True(parried, "never parried" + State());
+		Assert.Equal(hp, hero.hP);
+		Assert.DoesNotContain("Exception", log.ToString());
 	}
 }

@@ -438,6 +438,10 @@ namespace UnityEngine
                 Transform self = transform;
                 Vector3 moved = Physics.MoveBox(min, max, motion, all,
                     c => own.Contains(c) || c.transform.IsChildOf(self) || own.Exists(o => Physics.Ignored(o, c)), out CollisionFlags flags, null);
+                // a frozen axis isn't pushed out of what it overlaps either
+                if ((f & RigidbodyConstraints.FreezePositionX) != 0) moved.x = 0f;
+                if ((f & RigidbodyConstraints.FreezePositionY) != 0) moved.y = 0f;
+                if ((f & RigidbodyConstraints.FreezePositionZ) != 0) moved.z = 0f;
                 for (int k = 0; k < 3; k++)
                     if (Math.Abs(Get(moved, k) - Get(motion, k)) > 1e-6f) Set(ref v, k, 0f);
                 if ((flags & CollisionFlags.Below) != 0)
