@@ -1,4 +1,4 @@
-// Crafting at a smithy, the shop, levelling, the skill book and quests (issue 11), from a new game through the host.
+// Crafting at a smithy, the shop, levelling, the skill book, quests, shrines and altars and the race unlocks (issue 11), from a new game through the host.
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -16,6 +16,19 @@ public class ProgressTests
 		{
 			game.Run(line);
 		}
+		return game;
+	}
+
+	// The same, once its first floor is built and the story screen's Continue clicked.
+	static GameHost NewGameOnItsFloor(out StringWriter log)
+	{
+		GameHost game = NewGame(out log);
+		for (int i = 0; i < 400 && !Get<WorldFunctions>().floorLoaded; i++)
+		{
+			game.Frames(1);
+		}
+		game.Run("click btnContinue");
+		game.Frames(5);
 		return game;
 	}
 
@@ -186,13 +199,7 @@ public class ProgressTests
 	[Fact]
 	public void AShrineOfType0FillsTheHPAndIsThenUsed()
 	{
-		GameHost game = NewGame(out StringWriter log);
-		for (int i = 0; i < 400 && !Get<WorldFunctions>().floorLoaded; i++)
-		{
-			game.Frames(1);
-		}
-		game.Run("click btnContinue");
-		game.Frames(5);
+		GameHost game = NewGameOnItsFloor(out StringWriter log);
 		Room room = WorldFunctions.activeFloor.rooms.First(r => r.worldObjectInstances.length > 0);
 		WorldObjectInstance instance = (WorldObjectInstance)room.worldObjectInstances[0];
 		GameObject shrine = (GameObject)Object.Instantiate(Get<WorldArrays>().floorTypes[0].shrines[0].prefab,
@@ -209,5 +216,78 @@ public class ProgressTests
 		Assert.True(instance.used);
 		Assert.Equal("shrineUsed(Clone)", instance.gameObject.name);
 		Assert.DoesNotContain("Exception", log.ToString());
+	}
+
+	// The altar of the floor type (its shrines[3], which the builder puts in an altar room) judges an item that falls on it:
+	// a tier-1 item is punished with damage, a tier-2 one rewarded with a potion, and the offered item is gone.
+	[Fact]
+	public void AnItemOnTheAltarIsJudgedPunishedOrRewarded()
+	{
+		GameHost game = NewGameOnItsFloor(out StringWriter log);
+		Vector3 at = Camera.main.transform.position + Camera.main.transform.forward * 20;
+		Object.Instantiate(Get<WorldArrays>().floorTypes[0].shrines[3].prefab, at, Quaternion.identity);
+		game.Frames(40);
+		ItemFunctions itemFunctions = Get<ItemFunctions>();
+		Character hero = Get<CharacterData>().activeCharacter;
+		float hp = hero.hP;
+		int offered = itemFunctions.CreateRandomSingle(1);
+		itemFunctions.Spawn(at + Vector3.up * 3, offered);
+		game.Frames(30);
+		Assert.True(hero.hP < hp, "not punished " + game.Screen());
+		Assert.DoesNotContain(WorldFunctions.activeFloor.worldItems.Cast<ItemInstance>(), i => i.iD == offered);
+		offered = itemFunctions.CreateRandomSingle(2);
+		int[] before = WorldFunctions.activeFloor.worldItems.Cast<ItemInstance>().Select(i => i.iD).Append(offered).ToArray();
+		itemFunctions.Spawn(at + Vector3.up * 3, offered);
+		game.Frames(30);
+		Assert.Contains("YOU ARE REWARDED FOR YOUR DEVOTION.", game.Screen());
+		ItemInstance reward = Assert.Single(WorldFunctions.activeFloor.worldItems.Cast<ItemInstance>(), i => !before.Contains(i.iD));
+		Assert.Contains("Potion", reward.item.name);
+		Assert.DoesNotContain("Exception", log.ToString());
+	}
+
+	// The blood altar (the floor type's shrines[13]) takes max HP for a skill and is then used; used, it takes the HP for
+	// nothing; when the price kills, the Demon race is unlocked.
+	[Fact]
+	public void TheBloodAltarTakesMaxHPForASkillAndUnlocksTheDemonWhenItKills()
+	{
+		GameHost game = NewGameOnItsFloor(out StringWriter log);
+		Room room = WorldFunctions.activeFloor.rooms.First(r => r.worldObjectInstances.length > 0);
+		WorldObjectInstance instance = (WorldObjectInstance)room.worldObjectInstances[0];
+		GameObject altar = (GameObject)Object.Instantiate(Get<WorldArrays>().floorTypes[0].shrines[13].prefab,
+			Camera.main.transform.position + Camera.main.transform.forward * 6, Quaternion.identity);
+		ChestBaseScript place = altar.GetComponent<ChestBaseScript>();
+		(place.roomIndex, place.wOIIndex) = (room.arrayIndex, 0);
+		Character hero = Get<CharacterData>().activeCharacter;
+		float penalty = hero.hPPenalty;
+		int skills = hero.skills.Sum(t => t.y.Sum());
+		game.Frames(3);
+		game.Run("key Interact");
+		game.Frames(3);
+		Assert.True(hero.hPPenalty > penalty);
+		Assert.True(hero.skills.Sum(t => t.y.Sum()) > skills);
+		Assert.True(instance.used);
+		skills = hero.skills.Sum(t => t.y.Sum());
+		hero.hP = 1;
+		game.Run("key Interact");
+		game.Frames(3);
+		Assert.Equal(skills, hero.skills.Sum(t => t.y.Sum()));
+		Assert.Contains("YOU HAVE UNLOCKED A NEW CHARACTER: DEMON", log.ToString() + game.Screen());
+		Assert.DoesNotContain("Exception", log.ToString());
+	}
+
+	// The paw the boss drops (GlobalGameControls.DropSasquatchPaw, as its death calls it), used, unlocks the Sasquatch race.
+	[Fact]
+	public void ThePawTheBossDropsUnlocksTheSasquatch()
+	{
+		GameHost game = NewGameOnItsFloor(out StringWriter log);
+		Get<GlobalGameControls>().DropSasquatchPaw(Camera.main.transform.position + Camera.main.transform.forward * 8);
+		game.Frames(60);
+		Transform paw = GameObject.Find("sasquatchPaw0(Clone)").transform;
+		Camera.main.transform.LookAt(paw);
+		game.Run("key Interact");
+		game.Frames(3);
+		Assert.Contains("YOU HAVE UNLOCKED A NEW CHARACTER: SASQUATCH", log.ToString() + game.Screen());
+		Assert.Contains("ACH_UNLOCK_SASQUATCH_1_22", Get<Cheever>().unlocked);
+		Assert.False(paw);
 	}
 }
