@@ -1,5 +1,5 @@
-// The player moves and fights on typed input: walking and running, sheathing and drawing, a sword blow and the
-// wands, against an orc of the database in front of him (CombatTests' new game). The arm's animation clips would call
+// The player moves and fights on typed input: walking and running, sheathing and drawing, a sword blow, the
+// wands, the sack smack and a parry, against an orc of the database in front of him (CombatTests' new game). The arm's animation clips would call
 // ArmMoveAux's receivers (StartDoingSwing, StopDoingSwing); the stand-in's Animator has none, so the test calls them.
 using System.IO;
 using System.Linq;
