@@ -125,14 +125,14 @@ public static partial class SceneData
 			new GameObject("displacer").transform.parent = shooter.shotPrefabs[4].transform;
 		}
 		// a shot's decals and impacts on each material: a set a wand kind (rangedDmgTyp), the charged shot's one a charge stage
-		foreach (string set in new[] { "decalsStone", "decalsWood", "decalsBlackMarble", "decalsWhiteMarble", "impactsStone", "impactsWood" })
-		{
-			System.Reflection.FieldInfo field = typeof(MagicShooter).GetField(set);
-			if (((gameObjects[])field.GetValue(shooter) ?? new gameObjects[0]).Length < 6)
-			{
-				field.SetValue(shooter, Many(6, i => new gameObjects { array = Prefabs(set + i + "_", 3) }));
-			}
-		}
+		gameObjects[] Sets(gameObjects[] sets, string name) =>
+			(sets?.Length ?? 0) < 6 ? Many(6, i => new gameObjects { array = Prefabs(name + i + "_", 3) }) : sets;
+		shooter.decalsStone = Sets(shooter.decalsStone, "decalsStone");
+		shooter.decalsWood = Sets(shooter.decalsWood, "decalsWood");
+		shooter.decalsBlackMarble = Sets(shooter.decalsBlackMarble, "decalsBlackMarble");
+		shooter.decalsWhiteMarble = Sets(shooter.decalsWhiteMarble, "decalsWhiteMarble");
+		shooter.impactsStone = Sets(shooter.impactsStone, "impactsStone");
+		shooter.impactsWood = Sets(shooter.impactsWood, "impactsWood");
 		// the wand's shots leave from its tip, before the camera
 		shooter.wandMuzzle.parent = camera;
 		shooter.wandMuzzle.localPosition = new Vector3(1, -1, 4);
@@ -142,13 +142,9 @@ public static partial class SceneData
 			shooter.shotPrefabs[3].layer = ShotsLayer;
 			shooter.shotPrefabs[3].AddComponent<Rigidbody>().useGravity = false;
 			shooter.shotPrefabs[3].AddComponent<SphereCollider>().radius = 1;
-			shooter.shotPrefabs[3].AddComponent<FireballPayload>();
-		}
-		if (shooter.shotPrefabs[3].GetComponent<FireballPayload>().explosionPrefab == null)
-		{
 			GameObject explosion = Prefabs("fireballExplosion", 1)[0];
 			explosion.AddComponent<FireballExplosion>().explosionFXPrefab = Prefabs("fireballExplosionFX", 1)[0];
-			shooter.shotPrefabs[3].GetComponent<FireballPayload>().explosionPrefab = explosion;
+			shooter.shotPrefabs[3].AddComponent<FireballPayload>().explosionPrefab = explosion;
 		}
 		// the kinetic blast (shotPrefabs[1], placed at the camera) is a trigger as long (its size.y, turned forward) as the blast's range
 		if (shooter.shotPrefabs[1].GetComponentInChildren<KineticBlaster>() == null)

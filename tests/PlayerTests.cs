@@ -36,6 +36,14 @@ public class PlayerTests
 		game.Frames(3);
 	}
 
+	// The database's first sword equipped and drawn (r).
+	void DrawTheSword()
+	{
+		Equip(items.meleeWeaponsPremadet1[0]);
+		game.Run("key r");
+		game.Frames(60);
+	}
+
 	Vector3 start;
 
 	// The player back where the new game put him (an orc that walks into him lifts him on the stand-in's controllers), the orc
@@ -102,9 +110,7 @@ public class PlayerTests
 	public void ASwordBlowLowersTheOrcsHPByTheMeleeDamageShown()
 	{
 		NewGame();
-		Equip(items.meleeWeaponsPremadet1[0]);
-		game.Run("key r");
-		game.Frames(60);
+		DrawTheSword();
 		OrcAt(10);
 		ArmMoveAux aux = Object.FindObjectOfType<ArmMoveAux>();
 		float hp = orc.nMEInstance.hP;
@@ -177,9 +183,7 @@ public class PlayerTests
 	public void AParryTurnsTheOrcsBlow()
 	{
 		NewGame();
-		Equip(items.meleeWeaponsPremadet1[0]);
-		game.Run("key r");
-		game.Frames(60);
+		DrawTheSword();
 		EnemyGeneralBehaviour enemy = orc.nMEInstance.gameObject.GetComponent<EnemyGeneralBehaviour>();
 		float hp = hero.hP;
 		game.Run("hold mouse 1");

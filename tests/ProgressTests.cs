@@ -32,6 +32,19 @@ public class ProgressTests
 		return game;
 	}
 
+	// The floor type's shrines[index] before the player, standing for the first world object of a room of the built floor
+	// (whose instance, saved with the floor, records its use), as the builder puts its world objects.
+	static GameObject PlaceBeforeThePlayer(int index, out WorldObjectInstance instance)
+	{
+		Room room = WorldFunctions.activeFloor.rooms.First(r => r.worldObjectInstances.length > 0);
+		instance = (WorldObjectInstance)room.worldObjectInstances[0];
+		GameObject placed = (GameObject)Object.Instantiate(Get<WorldArrays>().floorTypes[0].shrines[index].prefab,
+			Camera.main.transform.position + Camera.main.transform.forward * 6, Quaternion.identity);
+		ChestBaseScript place = placed.GetComponent<ChestBaseScript>();
+		(place.roomIndex, place.wOIIndex) = (room.arrayIndex, 0);
+		return placed;
+	}
+
 	static T Get<T>() where T : Object => Object.FindObjectOfType<T>();
 
 	static Array Bag() => (Array)UnityRuntimeServices.GetProperty(UnityRuntimeServices.GetProperty(Get<Inventory>(), "arrays"), "inventoryItems");
@@ -200,12 +213,7 @@ public class ProgressTests
 	public void AShrineOfType0FillsTheHPAndIsThenUsed()
 	{
 		GameHost game = NewGameOnItsFloor(out StringWriter log);
-		Room room = WorldFunctions.activeFloor.rooms.First(r => r.worldObjectInstances.length > 0);
-		WorldObjectInstance instance = (WorldObjectInstance)room.worldObjectInstances[0];
-		GameObject shrine = (GameObject)Object.Instantiate(Get<WorldArrays>().floorTypes[0].shrines[0].prefab,
-			Camera.main.transform.position + Camera.main.transform.forward * 6, Quaternion.identity);
-		ChestBaseScript place = shrine.GetComponent<ChestBaseScript>();
-		(place.roomIndex, place.wOIIndex) = (room.arrayIndex, 0);
+		GameObject shrine = PlaceBeforeThePlayer(0, out WorldObjectInstance instance);
 		CharacterData characterData = Get<CharacterData>();
 		characterData.activeCharacter.hP = 10;
 		game.Frames(3);
@@ -251,12 +259,7 @@ public class ProgressTests
 	public void TheBloodAltarTakesMaxHPForASkillAndUnlocksTheDemonWhenItKills()
 	{
 		GameHost game = NewGameOnItsFloor(out StringWriter log);
-		Room room = WorldFunctions.activeFloor.rooms.First(r => r.worldObjectInstances.length > 0);
-		WorldObjectInstance instance = (WorldObjectInstance)room.worldObjectInstances[0];
-		GameObject altar = (GameObject)Object.Instantiate(Get<WorldArrays>().floorTypes[0].shrines[13].prefab,
-			Camera.main.transform.position + Camera.main.transform.forward * 6, Quaternion.identity);
-		ChestBaseScript place = altar.GetComponent<ChestBaseScript>();
-		(place.roomIndex, place.wOIIndex) = (room.arrayIndex, 0);
+		PlaceBeforeThePlayer(13, out WorldObjectInstance instance);
 		Character hero = Get<CharacterData>().activeCharacter;
 		float penalty = hero.hPPenalty;
 		int skills = hero.skills.Sum(t => t.y.Sum());
