@@ -18,6 +18,8 @@ public class UseStairs : MonoBehaviour
 
     public virtual void Interact()
     {
+        // the floor change shows the loading screen and then the floor's notice (LoadingScreenOn had no caller)
+        ((GlobalGameControls)globalFunctions.GetComponent(typeof(GlobalGameControls))).LoadingScreenOn();
         if (up)
             UnityRuntimeServices.Invoke(worldFunctions, "FloorUp", new object[0], typeof(MonoBehaviour));
         else
