@@ -8,17 +8,35 @@ using Xunit;
 
 public class OptionsTests
 {
-	// Drags a slider's knob with the mouse to the point of its track that stands for `amount` (0..1).
+	// Drags a slider's knob with the mouse to the point `amount` (0..1) of the way from its track's left end to its right end
+	// on the screen.
 	static void Drag(GameHost game, string knob, float amount)
 	{
 		Transform k = game.Find(knob).transform;
 		Camera hud = game.Find("HUDCam").GetComponent<Camera>();
 		Vector3 from = hud.WorldToScreenPoint(k.position);
-		Vector3 to = hud.WorldToScreenPoint(k.parent.TransformPoint(new Vector3(-80 * amount, 0, 0)));
+		Vector3 a = hud.WorldToScreenPoint(k.parent.TransformPoint(Vector3.zero)), b = hud.WorldToScreenPoint(k.parent.TransformPoint(new Vector3(-80, 0, 0)));
+		Vector3 to = a.x < b.x ? Vector3.Lerp(a, b, amount) : Vector3.Lerp(b, a, amount);
 		game.Run($"mouse {from.x} {from.y}");
 		game.Run("hold mouse 0");
 		game.Run($"mouse {to.x} {to.y}");
 		game.Run("release mouse 0");
+	}
+
+	// Each slider's knob (look sensitivities, field of view, volumes) dragged to the right raises its value.
+	[Fact]
+	public void EachSliderDraggedToTheRightRaisesItsValue()
+	{
+		GameHost game = Start.ToMainMenu(null, out StringWriter log);
+		game.Run("click buttonOptions");
+		for (int i = 0; i < 7; i++)
+		{
+			GUIText value = game.Find("optionsSliderText" + i).GetComponent<GUIText>();
+			Drag(game, "optionsSliderKnob" + i, 0.25f);
+			float left = float.Parse(value.text);
+			Drag(game, "optionsSliderKnob" + i, 0.75f);
+			Assert.True(float.Parse(value.text) > left, "slider " + i);
+		}
 	}
 
 	[Fact]
