@@ -8,7 +8,7 @@ using Xunit;
 public class FloorTests
 {
 	// The player set before the stairs, facing them as after walking there, then looking down at them with the mouse.
-	static void StepBefore(GameHost game, UseStairs stairs)
+	internal static void StepBefore(GameHost game, UseStairs stairs)
 	{
 		GameObject player = GameObject.FindWithTag("Player");
 		Vector3 at = stairs.transform.position - stairs.transform.forward * 12;

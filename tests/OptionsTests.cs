@@ -167,4 +167,46 @@ public class OptionsTests
 		Assert.False(GlobalGameControls.hintShowingNow);
 		Assert.DoesNotContain("Exception", log.ToString());
 	}
+
+	// Walking out of the start cell passes its hint triggers (hint 1, the bag, which opening the bag ends; then hint 16, the
+	// sack smack); on the next floor, walking into the item hatch's hint trigger shows hint 18.
+	[Fact]
+	public void WalkingIntoTheStartCellsAndTheItemHatchsHintTriggersShowsTheirHints()
+	{
+		GameHost game = Start.ToMainMenu(null, out StringWriter log);
+		Start.IntoFirstFloor(game);
+		game.Frames(60);
+		game.Run("hold w");
+		game.Frames(30);
+		game.Run("release w");
+		Assert.Contains("Press I to open your bag and character sheet.", game.Screen());
+		game.Run("hold w");
+		game.Frames(60);
+		game.Run("release w");
+		game.Run("key i");
+		game.Frames(2);
+		Assert.Contains("Press Space to smack enemies with your sack.", game.Screen());
+		game.Run("key i");
+		game.Run("key Escape");
+
+		FloorTests.StepBefore(game, UnityEngine.Object.FindObjectsOfType<UseStairs>().First(s => s.up));
+		game.Run("key Interact");
+		game.Frames(2);
+		for (int i = 0; i < 60 && !GlobalGameControls.inGameControls; i++)
+		{
+			game.Frames(10);
+		}
+		Transform trigger = UnityEngine.Object.FindObjectsOfType<HintCollider>().First(h => h.hintIndex == 18).transform;
+		Minimap map = UnityEngine.Object.FindObjectOfType<Minimap>();
+		Vector3 cell = UnityEngine.Object.FindObjectOfType<WorldFunctions>().WorldToGrid(trigger.position);
+		Vector3 step = new[] { Vector3.forward, -Vector3.forward, Vector3.right, -Vector3.right }.First(d => map.Walkable((int)(cell.x + d.x), (int)(cell.y + d.z)));
+		Transform player = GameObject.FindWithTag("Player").transform;
+		player.position = trigger.position + step * 100 + Vector3.up * 8;
+		player.rotation = Quaternion.LookRotation(-step);
+		game.Run("hold w");
+		game.Frames(40);
+		game.Run("release w");
+		Assert.Contains("Items put into this hatch wait in your cell's chest when you start again.", game.Screen());
+		Assert.DoesNotContain("Exception", log.ToString());
+	}
 }
