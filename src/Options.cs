@@ -64,9 +64,10 @@ public class Options : MonoBehaviour
         }
         else
         {
-            SetSliderToAmount(0, (currentUserOptions.lookSensX - lookSensMin)  / (lookSensMax - lookSensMin));
-            SetSliderToAmount(1, (currentUserOptions.lookSensY - lookSensMin)  / (lookSensMax - lookSensMin));
+            // the "both" slider first: at 0 it sets look X and Y as one to the least, which (set last) undid their own values
             SetSliderToAmount(2,                          0F);
+            SetSliderToAmount(0, (GlobalGameControls.activeUserOptions.lookSensX - lookSensMin)  / (lookSensMax - lookSensMin));
+            SetSliderToAmount(1, (GlobalGameControls.activeUserOptions.lookSensY - lookSensMin)  / (lookSensMax - lookSensMin));
         }
         
         SetSliderToAmount(3, (currentUserOptions.fOV - fOVMin)  	 / (fOVMax - fOVMin));

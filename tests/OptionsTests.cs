@@ -46,13 +46,14 @@ public class OptionsTests
 		GameHost game = Start.ToMainMenu(data, out StringWriter log);
 		game.Run("click buttonOptions");
 		Drag(game, "optionsSliderKnob2", 0.5f);
+		Drag(game, "optionsSliderKnob1", 0.75f);
 		Drag(game, "optionsSliderKnob4", 0.5f);
 		game.Run("click checkboxHints");
 		game.Run("click buttonApply");
 		Assert.Contains("SETTINGS SAVED.", game.Screen());
-		// the "both" slider set look X and look Y together
+		// the "both" slider set look X and look Y together, then look Y its own
 		Assert.Equal(105, PlayerPrefs.GetFloat("lookSensX"), 0);
-		Assert.Equal(105, PlayerPrefs.GetFloat("lookSensY"), 0);
+		Assert.Equal(153, PlayerPrefs.GetFloat("lookSensY"), 0);
 		Assert.Equal(50, PlayerPrefs.GetFloat("volMaster"), 0);
 		Assert.Equal(0, PlayerPrefs.GetInt("showHints"));
 		Assert.DoesNotContain("Exception", log.ToString());
@@ -61,8 +62,9 @@ public class OptionsTests
 		Assert.Equal(0.5f * 0.8f, AudioListener.volume, 3);
 		Assert.False(GlobalGameControls.showHints);
 		game.Run("click buttonOptions");
-		// look X, look Y and both stand at the same value
-		Assert.Equal(3, game.Screen().Split('\n', StringSplitOptions.TrimEntries).Count(line => line == "105"));
+		// look X and look Y stand at their own values
+		Assert.Contains("105", game.Screen().Split('\n', StringSplitOptions.TrimEntries));
+		Assert.Contains("153", game.Screen().Split('\n', StringSplitOptions.TrimEntries));
 		Assert.Contains("50", game.Screen().Split('\n', StringSplitOptions.TrimEntries));
 		Assert.Null(game.Find("checkboxXHints"));
 		Assert.DoesNotContain("Exception", log.ToString());
