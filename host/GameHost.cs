@@ -24,6 +24,7 @@ public class GameHost
 		Engine.PersistentDataPath = Path.GetFullPath(dataDir);
 		Engine.ResourcesRoot = Path.Combine(root, "Resources");
 		Input.LoadSettings(Path.Combine(root, "ProjectSettings", "InputManager.json"));
+		Physics.LoadSettings(Path.Combine(root, "ProjectSettings", "DynamicsManager.json"));
 		Engine.SceneBuilders[0] = Scenes.BuildStartup;
 		Engine.SceneBuilders[1] = Scenes.BuildGame;
 		Engine.LoadScene(0);

@@ -34,6 +34,31 @@ public class ItemTests
 		logStart = log.ToString().Length;
 	}
 
+	// A new character "Hero" onto the first floor that the game generates, as NewGame's fields give it.
+	void NewGameOnTheFirstFloor()
+	{
+		game = Start.ToMainMenu(Start.NewDataDir(), out log);
+		Start.IntoFirstFloor(game);
+		inventory = Object.FindObjectOfType<Inventory>();
+		characterData = Object.FindObjectOfType<CharacterData>();
+		items = Object.FindObjectOfType<ItemArrays>();
+		logStart = log.ToString().Length;
+	}
+
+	// Turns the view onto the point with typed mouse moves (a move of 1 turns it 1.5 degrees).
+	void LookAt(Vector3 point)
+	{
+		for (int i = 0; i < 3; i++)
+		{
+			Transform camera = Camera.main.transform;
+			Vector3 to = point - camera.position;
+			float yaw = Mathf.DeltaAngle(camera.eulerAngles.y, System.MathF.Atan2(to.x, to.z) * 180 / System.MathF.PI);
+			float pitch = (System.MathF.Atan2(to.y, new Vector2(to.x, to.z).magnitude) - System.MathF.Asin(camera.forward.y)) * 180 / System.MathF.PI;
+			game.Run("look " + yaw / 1.5f + " " + pitch / 1.5f);
+		}
+		game.Frames(1);
+	}
+
 	// Nothing thrown since the new game had started (the first floor's making is another job's).
 	void NoExceptions()
 	{
@@ -155,14 +180,52 @@ public class ItemTests
 		NoExceptions();
 	}
 
-	// An item picked up from the bag and let go where there is no bag square falls into the world, among the floor's items.
+	// The start chest, opened in the cell by typed input (a step back, a look down at its lid, e), throws its items up: within
+	// 3 s they lie still on the cell's floor within reach, and each one looked at and interacted with goes into the bag.
+	[Fact]
+	public void TheStartChestsItemsComeToRestInTheCellAndArePickedUpIntoTheBag()
+	{
+		NewGameOnTheFirstFloor();
+		game.Run("hold s");
+		game.Frames(20);
+		game.Run("release s");
+		for (int i = 0; i < 40 && InteractionRaycast.hitObject?.name != "lid"; i++)
+		{
+			game.Run("look 0 -3");
+		}
+		ItemInstance[] before = WorldFunctions.activeFloor.worldItems.Cast<ItemInstance>().ToArray();
+		game.Run("key e");
+		game.Frames(150);
+		ItemInstance[] thrown = WorldFunctions.activeFloor.worldItems.Cast<ItemInstance>().Except(before).ToArray();
+		Assert.NotEmpty(thrown);
+		foreach (ItemInstance item in thrown)
+		{
+			Transform body = ((GameObject)item.@object).transform;
+			Assert.InRange(body.rigidbody.velocity.magnitude, 0f, 0.1f);
+			Assert.InRange(body.position.y, 100f, 110f);
+			Assert.InRange(Vector3.Distance(body.position, Camera.main.transform.position), 0f, 200f);
+		}
+		// an item in front of another is picked up first
+		for (int left = thrown.Length; left > 0; left--)
+		{
+			ItemInstance next = WorldFunctions.activeFloor.worldItems.Cast<ItemInstance>().First(i => thrown.Contains(i));
+			LookAt(((GameObject)next.@object).transform.position);
+			game.Run("key e");
+			Assert.Equal(left - 1, WorldFunctions.activeFloor.worldItems.Cast<ItemInstance>().Count(i => thrown.Contains(i)));
+		}
+		Assert.Equal(thrown.Select(i => i.item.name).OrderBy(n => n), Bag().Select(i => i.item.name).OrderBy(n => n));
+		NoExceptions();
+	}
+
+	// An item picked up from the bag and let go where there is no bag square falls into the world, among the floor's items: it
+	// comes to rest on the floor in front of the player, where it is picked up again.
 	[Fact]
 	public void AnItemDraggedOutOfTheBagIsDroppedIntoTheWorld()
 	{
-		NewGame();
-		WorldFunctions.activeFloor ??= new Floor { number = 1, worldItems = new UnityScript.Lang.Array() };
+		NewGameOnTheFirstFloor();
 		Add(items.equipmentPremadet1[0]);
-		GameObject.Find("HUD").GetComponent<KeyboardInterface>().ActivateBoth();
+		ItemInstance[] before = WorldFunctions.activeFloor.worldItems.Cast<ItemInstance>().ToArray();
+		game.Run("key i");
 		game.Frames(30);
 		game.Click("square_0_0");
 		game.Run("mouse 1200 80");
@@ -171,7 +234,16 @@ public class ItemTests
 		game.Run("release mouse 0");
 		game.Frames(5);
 		Assert.Empty(Bag());
-		Assert.Contains(WorldFunctions.activeFloor.worldItems.Cast<ItemInstance>(), i => i.item.name == "Helmet");
+		ItemInstance dropped = Assert.Single(WorldFunctions.activeFloor.worldItems.Cast<ItemInstance>().Except(before));
+		Assert.Equal("Helmet", dropped.item.name);
+		game.Run("key i");
+		game.Frames(100);
+		Transform body = ((GameObject)dropped.@object).transform;
+		Assert.InRange(body.rigidbody.velocity.magnitude, 0f, 0.1f);
+		Assert.True(Vector3.Dot(body.position - Camera.main.transform.position, Camera.main.transform.forward) > 0);
+		LookAt(body.position);
+		game.Run("key e");
+		Assert.Equal("Helmet", Assert.Single(Bag()).item.name);
 		NoExceptions();
 	}
 

@@ -118,9 +118,14 @@ public class PlayerTests
 		game.Frames(5);
 		game.Run("release mouse 0");
 		aux.StartDoingSwing();
-		game.Frames(5);
+		// the swing ends at the blow (an orc in the air, knocked back, falls onto the blade again)
+		float dealt = 0;
+		for (int i = 0; i < 5 && dealt == 0; i++)
+		{
+			game.Frames(1);
+			dealt = hp - orc.nMEInstance.hP;
+		}
 		aux.StopDoingSwing();
-		float dealt = hp - orc.nMEInstance.hP;
 		Assert.True(dealt > 0, "no damage" + State());
 		// the blow's damage jumps from the orc; an orc that hadn't noticed the player takes it times the sneak attack's multiplier
 		string screen = game.Screen();

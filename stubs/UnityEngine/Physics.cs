@@ -1,9 +1,11 @@
 // Stand-in for UnityEngine's physics queries and step (owner: physics), written from src/'s callers. Plain: every
 // collider counts as its world axis-aligned box (PhysicsBodies.cs); rays, overlaps and sweeps test those boxes; each
 // fixed step moves the rigidbodies simply and sends the trigger and collision messages of the pairs of boxes that
-// overlap or touch.
+// overlap or touch. Gravity comes from the game's physics settings file (src/ProjectSettings/DynamicsManager.json).
 using System;
 using System.Collections.Generic;
+using System.IO;
+using System.Text.Json;
 using static UnityEngine.CoreMath;
 using static UnityEngine.PhysicsMath;
 
@@ -64,7 +66,8 @@ namespace UnityEngine
         public const int DefaultRaycastLayers = -5;
         public const int AllLayers = -1;
 
-        public static Vector3 gravity = V(0f, -9.81f, 0f);
+        /// <summary>Set from the physics settings file (LoadSettings).</summary>
+        public static Vector3 gravity;
 
         static readonly HashSet<long> ignoredLayers = new HashSet<long>();
         static readonly HashSet<(Collider, Collider)> ignoredPairs = new HashSet<(Collider, Collider)>();
@@ -157,7 +160,16 @@ namespace UnityEngine
             ignoredLayers.Clear();
             ignoredPairs.Clear();
             touching.Clear();
-            gravity = V(0f, -9.81f, 0f);
+        }
+
+        /// <summary>Reads the gravity from the game's physics settings file.</summary>
+        public static void LoadSettings(string path)
+        {
+            using (JsonDocument doc = JsonDocument.Parse(File.ReadAllText(path)))
+            {
+                JsonElement g = doc.RootElement.GetProperty("gravity");
+                gravity = V(g.GetProperty("x").GetSingle(), g.GetProperty("y").GetSingle(), g.GetProperty("z").GetSingle());
+            }
         }
 
         // ---- the colliders in the world ----
