@@ -160,7 +160,9 @@ public partial class Inventory : MonoBehaviour
                 GameObject componentChild = null;
                 int componentCountCtr = 0;
 
-                foreach (CraftingMapItem craftingMapParent in ItemAtSlot(itemObjectID).craftingMap) {
+                // mended: only a crafted weapon has a crafting map (Item.Clone and SaveLoad make one for freeCrafted items
+                // alone); a plain weapon's is null, and walking it threw, so a plain weapon has no parts to walk
+                foreach (CraftingMapItem craftingMapParent in madeFromComponents ? ItemAtSlot(itemObjectID).craftingMap : new CraftingMapItem[0]) {
                     if (craftingMapParent.item.type != 11 && craftingMapParent.item.type != 20) { // not a specific stats weapon base
                         componentChild = (GameObject) Instantiate((UnityEngine.Object) arrays.inventoryItemPrefabs[(craftingMapParent.type)], componentHolder.transform.position, componentHolder.transform.rotation);
 

@@ -140,6 +140,8 @@ public class ItemTests
 		NoExceptions();
 	}
 
+	// A hotkey pressed over a potion in the bag binds it; pressed later, it drinks it, and the HP gain's rising message
+	// expires without a fault (the message lists, UnityScript Arrays, hold the nulls that a rising message pushes).
 	[Fact]
 	public void AHotkeyPressedOverAnItemInTheBagDrinksItLater()
 	{
@@ -159,6 +161,9 @@ public class ItemTests
 		Assert.Equal(25f, characterData.activeCharacter.hP);
 		Assert.Empty(Bag());
 		Assert.Equal(0, Inventory.hotKeys[1]);
+		Assert.Contains("+20", game.Screen());
+		game.Frames(110);
+		Assert.DoesNotContain("+20", game.Screen());
 		NoExceptions();
 	}
 

@@ -31,7 +31,6 @@ public class PlayerTests
 		Assert.True(inventory.AddItemAuto(item));
 		game.Frames(2);
 		ItemInstance added = (ItemInstance)items.inventoryItems[items.inventoryItems.length - 1];
-		added.item.craftingMap ??= new CraftingMapItem[0]; // as the engine's loader gives a serialized array that the data leaves out
 		inventory.StartCoroutine(inventory.UseInventoryItem(added.iD));
 		game.Frames(3);
 	}
@@ -91,6 +90,8 @@ public class PlayerTests
 		Assert.True(walked > 1 && ran > walked * 1.2f, "walked " + walked + ", ran " + ran + State());
 	}
 
+	// The database's sword as the game's items come (a copy without a crafting map, as the start chest gives it) drawn with r
+	// and sheathed again: the arm is back where it started, and nothing throws.
 	[Fact]
 	public void UnsheathingThenSheathingReturnsTheArmToItsStart()
 	{
@@ -181,6 +182,39 @@ public class PlayerTests
 		game.Frames(90);
 		Assert.True(orc.nMEInstance.hP < hp, "no harm" + State());
 		Assert.DoesNotContain("Exception", log.ToString());
+	}
+
+	// The sack smack (space) that meets an enemy in the frame it comes in from its marker (before its sprite's Start) throws
+	// nothing, and attacks and smacks go on after it (the first one's end clears noAttack; the next smack hurts).
+	[Fact]
+	public void ASackSmackAtAnEnemyJustComeInFromItsMarkerThrowsNothingAndSmackingGoesOn()
+	{
+		NewGame();
+		hero.skills[0].y[7] = 1;
+		Assert.True(inventory.AddItemAuto(items.meleeWeaponsPremadet1[0])); // a bag with something in it
+		OrcAt(60); // out of the way
+		var marker = new WorldNMEMarker { enemyType = orc.enemyType, position = player.position + player.forward * 10,
+			eulerAngles = Quaternion.LookRotation(-player.forward).eulerAngles, mageType = -1 };
+		game.Run("key space");
+		game.Frames(20);
+		// it comes in within a frame, after the updates, as the floor's markers do (not between frames, where its Start would run first)
+		inventory.StartCoroutine(ComeIn(marker));
+		game.Frames(60);
+		Assert.NotNull(marker.nMEInstance);
+		Assert.DoesNotContain("Exception", log.ToString());
+		Assert.False(GlobalGameControls.noAttack);
+		game.Frames(200); // the smack's cooldown (5 s)
+		float hp = marker.nMEInstance.hP;
+		game.Run("key space");
+		game.Frames(60);
+		Assert.True(marker.nMEInstance.hP < hp, "no harm" + State());
+		Assert.DoesNotContain("Exception", log.ToString());
+	}
+
+	static System.Collections.IEnumerator ComeIn(WorldNMEMarker marker)
+	{
+		yield return null;
+		Object.FindObjectOfType<EnemyFunctions>().CreateAndSpawn(marker);
 	}
 
 	// Holding Block with the sword drawn parries the orc's blows: the orc is turned and the player isn't hurt.

@@ -10,6 +10,9 @@ namespace UnityScript.Lang
     {
         public Array() { }
 
+        // UnityScript's Array holds nulls like any other value (CollectionBase refuses them by default).
+        protected override void OnValidate(object value) { }
+
         // Elements come back as object: the converted code casts them or uses them late-bound.
         public object this[int index]
         {
