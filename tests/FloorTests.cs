@@ -1,24 +1,25 @@
-// Changing floors by the stairs, and the minimap charted as the player comes onto a floor, from a new game through the
-// host's typed input.
+// Changing floors by the stairs, the minimap charted as the player comes onto a floor, and the floor's walls, doors and
+// secret entrance stopping the player, from a new game through the host's typed input.
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
 public class FloorTests
 {
-	// The player set before the stairs, looking at them, as after walking there.
-	static void StepBefore(GameHost game, UseStairs stairs)
+	// The player set before the stairs (or another thing of the floor), looking at it, as after walking there.
+	static void StepBefore(GameHost game, Transform thing)
 	{
 		GameObject player = GameObject.FindWithTag("Player");
-		Vector3 at = stairs.transform.position - stairs.transform.forward * 12;
+		Vector3 at = thing.position - thing.forward * 12;
 		at.y = player.transform.position.y;
 		player.transform.position = at;
-		Vector3 look = stairs.transform.position - at;
+		Vector3 look = thing.position - at;
 		look.y = 0;
 		player.transform.rotation = Quaternion.LookRotation(look);
 		Camera.main.transform.localRotation = Quaternion.identity;
-		Camera.main.transform.position = new Vector3(Camera.main.transform.position.x, stairs.transform.position.y, Camera.main.transform.position.z);
+		Camera.main.transform.position = new Vector3(Camera.main.transform.position.x, thing.position.y, Camera.main.transform.position.z);
 		game.Frames(3);
 	}
 
@@ -43,7 +44,7 @@ public class FloorTests
 		int seed = WorldFunctions.activeFloor.seed;
 		foreach ((bool up, int floor) in new[] { (true, 1), (false, 0) })
 		{
-			StepBefore(game, Object.FindObjectsOfType<UseStairs>().First(s => s.up == up));
+			StepBefore(game, Object.FindObjectsOfType<UseStairs>().First(s => s.up == up).transform);
 			game.Run("key Interact");
 			game.Frames(600);
 			GlobalGameControls.inGameControls = true;
@@ -97,5 +98,112 @@ public class FloorTests
 			string logged = log.ToString();
 			Assert.False(logged.Contains("Exception"), logged.Substring(System.Math.Max(0, logged.IndexOf("Exception"))));
 		}
+	}
+
+	// The player set at a point of the floor, a little over the ground, looking along a way, as after walking there.
+	static GameObject StandAt(GameHost game, Vector3 at, Vector3 way)
+	{
+		GameObject player = GameObject.FindWithTag("Player");
+		player.transform.position = at + Vector3.up * 10;
+		player.transform.rotation = Quaternion.LookRotation(new Vector3(way.x, 0, way.z));
+		Camera.main.transform.localRotation = Quaternion.identity;
+		game.Frames(3);
+		return player;
+	}
+
+	static void Walk(GameHost game, int frames)
+	{
+		game.Run("hold w");
+		game.Frames(frames);
+		game.Run("release w");
+	}
+
+	// Nothing solid on the way ahead of a point for that distance, as wide as the player, at his height.
+	static bool Clear(Vector3 from, Vector3 way, float distance)
+	{
+		Vector3 side = Vector3.Cross(Vector3.up, way) * 3;
+		return new[] { -1, 0, 1 }.All(k => Physics.RaycastAll(from + Vector3.up * 6 + side * k, way, distance).All(hit => hit.collider.isTrigger));
+	}
+
+	// No wall of the floor is walked through: walking at a wall box one level up (beside a raised corridor) and at the
+	// floor's outer wall, the player is stopped at each.
+	[Fact]
+	public void ThePlayerWalkingAtTheFloorsWallsIsStopped()
+	{
+		GameHost game = Start.ToMainMenu(null, out StringWriter log);
+		Start.IntoFirstFloor(game);
+		WorldFunctions world = Object.FindObjectOfType<WorldFunctions>();
+		Floor floor = WorldFunctions.activeFloor;
+		int[,] ground = (int[,])typeof(WorldFunctions).GetField("groundLevelGrid", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(world);
+		int width = floor.grid.GetLength(0), height = floor.grid.GetLength(1);
+		foreach (string wall in new[] { floor.type.wallBoxes[0].name, floor.type.outerWallPrefabs[0].name })
+		{
+			// the first such wall piece with a tile beside it that the player stands on at the wall's level, and his way to it clear
+			var ways = Object.FindObjectsOfType<Transform>().Where(t => t.name == wall + "(Clone)").SelectMany(t =>
+			{
+				int x = Mathf.RoundToInt((t.position.x - world.dungeonOrigin.position.x) / 100), y = Mathf.RoundToInt((t.position.z - world.dungeonOrigin.position.z) / 100);
+				int level = Mathf.RoundToInt((t.position.y - world.dungeonOrigin.position.y) / 100);
+				return new[] { (1, 0), (-1, 0), (0, 1), (0, -1) }
+					.Where(d => x + d.Item1 > 0 && y + d.Item2 > 0 && x + d.Item1 < width - 1 && y + d.Item2 < height - 1)
+					.Where(d => floor.grid[x + d.Item1, y + d.Item2] != 4 && floor.grid[x + d.Item1, y + d.Item2] != 0 && ground[x + d.Item1, y + d.Item2] == level)
+					.Select(d => (wall: world.P(x, y, level), from: world.P(x + d.Item1, y + d.Item2, level) - new Vector3(d.Item1, 0, d.Item2) * 30));
+			});
+			var way = ways.First(w => Clear(w.from, w.wall - w.from, 17));
+			GameObject player = StandAt(game, way.from, way.wall - way.from);
+			Walk(game, 40);
+			float toFace = Vector3.Dot(player.transform.position - way.wall, (way.from - way.wall).normalized) - 50;
+			Assert.InRange(toFace, 0, 5);
+		}
+		Assert.DoesNotContain("Exception", log.ToString());
+	}
+
+	// A shut door fills its doorway: walking at it off its middle the player is stopped. Opened (Interact), it turns
+	// aside about its hinge and he walks through it down its middle.
+	[Fact]
+	public void AShutDoorStopsThePlayerAndAnOpenedOneLetsHimThroughItsMiddle()
+	{
+		GameHost game = Start.ToMainMenu(null, out StringWriter log);
+		Start.IntoFirstFloor(game);
+		DoorInteractionStandard door = Object.FindObjectsOfType<DoorInteractionStandard>().First(d => d.lockLevel == 0 && WorldFunctions.activeFloor.grid[d.gridX, d.gridY] == 5);
+		Transform doorway = door.transform.parent;
+		Vector3 front = doorway.position + doorway.forward * 20;
+		GameObject player = StandAt(game, front - doorway.right * 40, -doorway.forward);
+		Walk(game, 40);
+		Assert.True(Vector3.Dot(player.transform.position - doorway.position, doorway.forward) > 0);
+		StandAt(game, front, -doorway.forward);
+		game.Run("key Interact");
+		game.Frames(30);
+		Walk(game, 40);
+		Assert.True(Vector3.Dot(player.transform.position - doorway.position, doorway.forward) < -20);
+		Assert.DoesNotContain("Exception", log.ToString());
+	}
+
+	// An unopened secret entrance stops the player walking at it, and no secret is found. Its secret switch, pressed,
+	// opens it, and he walks through it into the secret.
+	[Fact]
+	public void TheSecretEntranceStopsThePlayerUntilItsSwitchOpensIt()
+	{
+		GameHost game = Start.ToMainMenu(null, out StringWriter log);
+		Start.IntoFirstFloor(game);
+		CharacterData characterData = GameObject.Find("GlobalFunctions").GetComponent<CharacterData>();
+		Floor floor = WorldFunctions.activeFloor;
+		Transform entrance = Object.FindObjectOfType<SecretEntranceBaseScript>().transform;
+		int xp = characterData.activeCharacter.xP;
+		GameObject player = StandAt(game, entrance.position + entrance.forward * 15, -entrance.forward);
+		Walk(game, 20);
+		Assert.True(Vector3.Dot(player.transform.position - entrance.position, entrance.forward) > 0);
+		Assert.Equal(xp, characterData.activeCharacter.xP);
+		WorldObjectInstance secretSwitch = (WorldObjectInstance)floor.rooms[(int)floor.secretSwitch.x].worldObjectInstances[(int)floor.secretSwitch.y];
+		Transform button = secretSwitch.gameObject.transform.Find("button");
+		StandAt(game, button.position, button.forward);
+		StepBefore(game, button);
+		game.Run("key Interact");
+		game.Frames(60);
+		Assert.True(floor.secretEntranceOpen);
+		StandAt(game, entrance.position + entrance.forward * 15, -entrance.forward);
+		Walk(game, 40);
+		Assert.True(Vector3.Dot(player.transform.position - entrance.position, entrance.forward) < -10);
+		Assert.True(characterData.activeCharacter.xP > xp);
+		Assert.DoesNotContain("Exception", log.ToString());
 	}
 }

@@ -46,6 +46,11 @@ public class WorldObjectTests
 		game.Frames(40);
 		Assert.True(WorldFunctions.activeFloor.doorOpenGrid[2, 3]);
 		Assert.Equal(252f, script.transform.localEulerAngles.y, 2);
+		// the opened door's leaf stands aside of its doorway, turned about the hinge: the player turns to it
+		GameObject player = GameObject.FindWithTag("Player");
+		Vector3 leaf = script.door_collider.transform.position - player.transform.position;
+		player.transform.rotation = Quaternion.LookRotation(new Vector3(leaf.x, 0, leaf.z));
+		game.Frames(2);
 		game.Run("key Interact");
 		game.Frames(40);
 		Assert.False(WorldFunctions.activeFloor.doorOpenGrid[2, 3]);
