@@ -191,7 +191,7 @@ public class OptionsTests
 		game.Run("key i");
 		game.Run("key Escape");
 
-		FloorTests.StepBefore(game, UnityEngine.Object.FindObjectsOfType<UseStairs>().First(s => s.up));
+		FloorTests.StepBefore(game, UnityEngine.Object.FindObjectsOfType<UseStairs>().First(s => s.up).transform);
 		game.Run("key Interact");
 		game.Frames(2);
 		for (int i = 0; i < 60 && !GlobalGameControls.inGameControls; i++)
