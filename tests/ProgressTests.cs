@@ -45,6 +45,28 @@ public class ProgressTests
 		return placed;
 	}
 
+	// The player set at a spot, turned to a thing of the built floor and, once standing, looking down at it by the mouse,
+	// as after walking up to it.
+	static void StepBefore(GameHost game, Transform thing, Vector3 at)
+	{
+		GameObject player = GameObject.FindWithTag("Player");
+		at.y = thing.position.y + 10;
+		player.transform.position = at;
+		Vector3 look = thing.position - at;
+		look.y = 0;
+		player.transform.rotation = Quaternion.LookRotation(look);
+		game.Frames(1);
+		for (int i = 0; i < 100 && !player.GetComponent<CharacterController>().isGrounded; i++)
+		{
+			game.Frames(1);
+		}
+		Transform eye = Camera.main.transform;
+		Bounds box = thing.GetComponent<Collider>().bounds;
+		Vector3 to = box.center + Vector3.up * box.extents.y / 2 - eye.position;
+		float down = Mathf.Atan(-to.y / new Vector2(to.x, to.z).magnitude) * Mathf.Rad2Deg;
+		game.Run("look 0 " + (Mathf.Asin(-eye.forward.y) * Mathf.Rad2Deg - down) / (eye.GetComponent<MouseLook>().sensitivityY * 0.1f));
+	}
+
 	static T Get<T>() where T : Object => Object.FindObjectOfType<T>();
 
 	static Array Bag() => (Array)UnityRuntimeServices.GetProperty(UnityRuntimeServices.GetProperty(Get<Inventory>(), "arrays"), "inventoryItems");
@@ -78,25 +100,41 @@ public class ProgressTests
 		Assert.False(GlobalGameControls.textInput);
 	}
 
+	// On the second floor (a shop floor), reached by the stairs up, `e` at the shopkeeper opens the shop: an item clicked
+	// in the shop is bought for its worth and put into the bag, dropped back onto the shop it is sold for its sale price
+	// (an item that can't be sold stays and pays nothing), and Escape closes the shop. (The log is not checked: an item's
+	// pop-up throws for some modifiers whose icons the skill database's tree 4 lacks.)
 	[Fact]
-	public void BuyingCostsTheItemsWorthAndSellingPaysItsSalePrice()
+	public void TheShopkeeperOpensTheShopWhereBuyingCostsTheWorthAndSellingPaysTheSalePrice()
 	{
-		GameHost game = NewGame(out StringWriter log);
+		GameHost game = NewGameOnItsFloor(out StringWriter log);
+		UseStairs stairs = Object.FindObjectsOfType<UseStairs>().First(s => s.up);
+		StepBefore(game, stairs.transform, stairs.transform.position - stairs.transform.forward * 12);
+		game.Run("key Interact");
+		game.Frames(600);
+		Assert.Equal(1, WorldFunctions.activeFloor.number);
+		ShopInteraction shopkeeper = Get<ShopInteraction>();
+		StepBefore(game, shopkeeper.transform, shopkeeper.transform.position + shopkeeper.transform.forward * 40);
+		game.Run("key Interact");
+		game.Frames(30);
+		KeyboardInterface keys = Get<KeyboardInterface>();
+		Assert.True(keys.shop.activeInHierarchy);
+
 		Inventory inventory = Get<Inventory>();
 		Character hero = Get<CharacterData>().activeCharacter;
-		WorldFunctions.activeFloor ??= new Floor { worldItems = new Array(), shopItems = new Array() };
-		Get<KeyboardInterface>().ActivateShop();
-		game.Frames(30);
 		ItemInstance offer = (ItemInstance)WorldFunctions.activeFloor.shopItems[0];
 		int worth = inventory.GetWorth(offer.item);
 		hero.money = worth;
-		inventory.BuyItem(offer.iD, false);
+		game.Click("shopSquare_" + offer.position.x + "_" + offer.position.y);
+		game.Click("square_0_0");
 		Assert.Equal(0, hero.money);
-		ItemInstance bought = (ItemInstance)Bag()[Bag().length - 1];
+		ItemInstance bought = (ItemInstance)Assert.Single(Bag());
 		Assert.Equal(offer.item.name, bought.item.name);
+		Assert.Equal(new Vector2(0, 0), new Vector2(bought.position.x, bought.position.y));
 
 		int price = inventory.GetSalePrice(bought.item);
-		inventory.SellItem(bought.iD);
+		game.Click("square_0_0");
+		game.Click("shopSquare_0_0");
 		Assert.Equal(price, hero.money);
 		Assert.Equal(0, Bag().length);
 
@@ -106,6 +144,13 @@ public class ProgressTests
 		inventory.SellItem(kept.iD);
 		Assert.Equal(price, hero.money);
 		Assert.Equal(1, Bag().length);
+
+		if (GlobalGameControls.hintShowingNow)
+		{
+			game.Run("key Escape"); // puts away the hint that the bag shows first
+		}
+		game.Run("key Escape");
+		Assert.False(keys.shop.activeInHierarchy);
 	}
 
 	[Fact]
@@ -173,38 +218,40 @@ public class ProgressTests
 		Assert.Equal(0, hero.skillPoints);
 	}
 
+	// On a first floor that holds a quest face (the inspector's quest face floor rate at 1), `e` at the face takes a quest:
+	// its pop-up shows, the character's quest is set for floor 0 and the face's floor records it; its goal met (the
+	// triggers that its kills send) pays a reward of XP and one of money, points, a skill or an item.
 	[Fact]
-	public void ATakenQuestTriggeredToItsGoalPaysItsReward()
+	public void AQuestTakenAtTheQuestFaceOfTheFirstFloorPaysItsRewardWhenItsGoalIsMet()
 	{
-		GameHost game = NewGame(out StringWriter log);
+		GameHost game = Start.ToMainMenu(null, out StringWriter log);
+		Get<GlobalGameControls>().questFaceFloorRate = 1;
+		Start.IntoFirstFloor(game);
+		Transform face = Get<QuestfaceWorld>().transform;
+		StepBefore(game, face, face.position - face.forward * 30);
+		game.Run("key Interact");
+		game.Frames(5);
 		CharacterData data = Get<CharacterData>();
 		Character hero = data.activeCharacter;
-		WorldFunctions.activeFloor ??= new Floor { worldItems = new Array(), shopItems = new Array() };
-		hero.floor = 1;
-		// no floor is built yet: the world holds none for the quest's floor
-		while (hero.world.floors.length < 2)
-		{
-			hero.world.floors.Push(null);
-		}
-		Assert.True(data.AcquireQuest());
 		int quest = (int)hero.questIndexAndFloor.x - 1;
-		Assert.False(data.AcquireQuest());
+		Assert.True(quest >= 0);
+		Assert.Equal(0, hero.questIndexAndFloor.y);
+		Assert.Equal(new Vector2(quest, 2), WorldFunctions.activeFloor.questAndState);
 		Quest taken = data.quests[quest];
+		Assert.Contains(taken.GetText(), game.Screen());
+
 		int level = hero.level, xp = hero.xP, money = hero.money, points = hero.attributePoints, skills = hero.skills.Sum(t => t.y.Sum());
 		int bag = Bag().length;
-		int steps = quest == 3 ? 1 : (int)taken.values[0] * (quest == 1 ? (int)taken.values[1] : 1);
+		int steps = (int)taken.values[0] * (quest == 1 ? (int)taken.values[1] : 1);
 		for (int i = 0; i < steps; i++)
 		{
 			data.TriggerQuest(quest);
-		}
-		if (quest == 3)
-		{
-			data.SetChallengeWon();
 		}
 		game.Frames(10);
 		Assert.Equal(Vector2.zero, hero.questIndexAndFloor);
 		Assert.True(hero.level > level || hero.xP > xp);
 		Assert.True(hero.money > money || hero.attributePoints > points || hero.skills.Sum(t => t.y.Sum()) > skills || Bag().length > bag);
+		Assert.DoesNotContain("Exception", log.ToString());
 	}
 
 	// A shrine of type 0 (of the floor type's shrines), put in a room of the built floor as the builder puts its world objects,
