@@ -8,24 +8,29 @@ using Xunit;
 
 public class FloorTests
 {
-	// The player set before the stairs (or another thing of the floor), facing it as after walking there, then looking
-	// down at it with the mouse.
-	internal static void StepBefore(GameHost game, Transform thing)
+	// The player set at a point before the stairs (or another thing of the floor) and facing it, as after walking there, then
+	// looking down at it with the mouse.
+	internal static void StepBefore(GameHost game, Transform thing, Vector3 at)
 	{
 		GameObject player = GameObject.FindWithTag("Player");
-		Vector3 at = thing.position - thing.forward * 12;
-		at.y = player.transform.position.y;
+		at.y = thing.position.y + 10;
 		player.transform.position = at;
 		Vector3 look = thing.position - at;
 		look.y = 0;
 		player.transform.rotation = Quaternion.LookRotation(look);
-		game.Run("look 0 100");
 		game.Frames(1);
-		for (int i = 0; i < 12 && InteractionRaycast.hitObject != thing.gameObject; i++)
+		for (int i = 0; i < 100 && !player.GetComponent<CharacterController>().isGrounded; i++)
 		{
-			game.Run("look 0 -10");
+			game.Frames(1);
 		}
+		Transform eye = Camera.main.transform;
+		Bounds box = thing.GetComponent<Collider>().bounds;
+		Vector3 to = box.center + Vector3.up * box.extents.y / 2 - eye.position;
+		float down = Mathf.Atan(-to.y / new Vector2(to.x, to.z).magnitude) * Mathf.Rad2Deg;
+		game.Run("look 0 " + (Mathf.Asin(-eye.forward.y) * Mathf.Rad2Deg - down) / (eye.GetComponent<MouseLook>().sensitivityY * 0.1f));
 	}
+
+	internal static void StepBefore(GameHost game, Transform thing) => StepBefore(game, thing, thing.position - thing.forward * 12);
 
 	static int Charted()
 	{
@@ -236,7 +241,6 @@ public class FloorTests
 		Assert.Equal(xp, characterData.activeCharacter.xP);
 		WorldObjectInstance secretSwitch = (WorldObjectInstance)floor.rooms[(int)floor.secretSwitch.x].worldObjectInstances[(int)floor.secretSwitch.y];
 		Transform button = secretSwitch.gameObject.transform.Find("button");
-		StandAt(game, button.position, button.forward);
 		StepBefore(game, button);
 		game.Run("key Interact");
 		game.Frames(60);

@@ -45,28 +45,6 @@ public class ProgressTests
 		return placed;
 	}
 
-	// The player set at a spot, turned to a thing of the built floor and, once standing, looking down at it by the mouse,
-	// as after walking up to it.
-	static void StepBefore(GameHost game, Transform thing, Vector3 at)
-	{
-		GameObject player = GameObject.FindWithTag("Player");
-		at.y = thing.position.y + 10;
-		player.transform.position = at;
-		Vector3 look = thing.position - at;
-		look.y = 0;
-		player.transform.rotation = Quaternion.LookRotation(look);
-		game.Frames(1);
-		for (int i = 0; i < 100 && !player.GetComponent<CharacterController>().isGrounded; i++)
-		{
-			game.Frames(1);
-		}
-		Transform eye = Camera.main.transform;
-		Bounds box = thing.GetComponent<Collider>().bounds;
-		Vector3 to = box.center + Vector3.up * box.extents.y / 2 - eye.position;
-		float down = Mathf.Atan(-to.y / new Vector2(to.x, to.z).magnitude) * Mathf.Rad2Deg;
-		game.Run("look 0 " + (Mathf.Asin(-eye.forward.y) * Mathf.Rad2Deg - down) / (eye.GetComponent<MouseLook>().sensitivityY * 0.1f));
-	}
-
 	static T Get<T>() where T : Object => Object.FindObjectOfType<T>();
 
 	static Array Bag() => (Array)UnityRuntimeServices.GetProperty(UnityRuntimeServices.GetProperty(Get<Inventory>(), "arrays"), "inventoryItems");
@@ -109,12 +87,12 @@ public class ProgressTests
 	{
 		GameHost game = NewGameOnItsFloor(out StringWriter log);
 		UseStairs stairs = Object.FindObjectsOfType<UseStairs>().First(s => s.up);
-		StepBefore(game, stairs.transform, stairs.transform.position - stairs.transform.forward * 12);
+		FloorTests.StepBefore(game, stairs.transform);
 		game.Run("key Interact");
 		game.Frames(600);
 		Assert.Equal(1, WorldFunctions.activeFloor.number);
 		ShopInteraction shopkeeper = Get<ShopInteraction>();
-		StepBefore(game, shopkeeper.transform, shopkeeper.transform.position + shopkeeper.transform.forward * 40);
+		FloorTests.StepBefore(game, shopkeeper.transform, shopkeeper.transform.position + shopkeeper.transform.forward * 40);
 		game.Run("key Interact");
 		game.Frames(30);
 		KeyboardInterface keys = Get<KeyboardInterface>();
@@ -228,7 +206,7 @@ public class ProgressTests
 		Get<GlobalGameControls>().questFaceFloorRate = 1;
 		Start.IntoFirstFloor(game);
 		Transform face = Get<QuestfaceWorld>().transform;
-		StepBefore(game, face, face.position - face.forward * 30);
+		FloorTests.StepBefore(game, face, face.position - face.forward * 30);
 		game.Run("key Interact");
 		game.Frames(5);
 		CharacterData data = Get<CharacterData>();
