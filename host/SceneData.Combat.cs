@@ -11,13 +11,18 @@
 //   project's layer matrix, the weapons don't meet the Default layer (the enemies' CharacterControllers walk through).
 // - the light blood spatters (GlobalGameControls.bloodSpattersLight) get the two particle children a blow turns, the
 //   weapons in the hand (Inventory.spriteInHand*) their child "sprite" that shows the item.
+// - the enemies' shots (layer 21, NMEProjectilePayload) meet the player's projectile deflector on layer 26
+//   (ProjectileDeflectorScript, which turns them while he swings or parries and has the skill): a trigger before his body,
+//   where the enemies aim (EnemyGeneralBehaviour.Fire: 2 below his centre), under the line of sight that the camera's own
+//   rays take, and meeting nothing else.
+// - the boss's HP bar (GlobalGameControls.bossHPBarScript): its juice inside the bar, scaled to the boss's share of HP.
 // - the arm's Animator object (upperArmStructure) carries ArmMoveAux, the receiver of the arm clips' animation events (the stand-in's
 //   Animator has no clips, so nothing calls it here; see the README).
 using UnityEngine;
 
 public static partial class SceneData
 {
-	const int PlayerLayer = 9, ShotsLayer = 12, WeaponsLayer = 17;
+	const int PlayerLayer = 9, ShotsLayer = 12, WeaponsLayer = 17, EnemyShotsLayer = 21, DeflectorLayer = 26;
 
 	static void Combat()
 	{
@@ -54,6 +59,23 @@ public static partial class SceneData
 			}
 		}
 		Transform camera = Camera.main.transform;
+		GameObject deflector = new GameObject("projectileDeflector") { layer = DeflectorLayer };
+		deflector.transform.parent = camera;
+		deflector.transform.localPosition = new Vector3(0, -4, 5);
+		BoxCollider deflectorBox = deflector.AddComponent<BoxCollider>();
+		deflectorBox.size = new Vector3(10, 6, 2);
+		deflectorBox.isTrigger = true;
+		deflector.AddComponent<ProjectileDeflectorScript>().globalFunctions = GameObject.Find("GlobalFunctions");
+		for (int layer = 0; layer < 32; layer++)
+		{
+			if (layer != EnemyShotsLayer)
+			{
+				Physics.IgnoreLayerCollision(DeflectorLayer, layer);
+			}
+		}
+		BossHPBarScript bossBar = Get<GlobalGameControls>().bossHPBarScript;
+		bossBar.juiceHolder.parent = bossBar.bar;
+		bossBar.barScaleFull = 1;
 		ArmMove arm = Get<ArmMove>();
 		foreach (GameObject blade in arm.weaponColliders)
 		{

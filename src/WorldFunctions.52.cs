@@ -131,7 +131,8 @@ public partial class WorldFunctions : MonoBehaviour
 		marker.typeIndex = typeIndex;
 		marker.position = position;
 		marker.eulerAngles = eulerAngles;
-		marker.isRareMob = canBeRare && UnityEngine.Random.value < globalGameControls.rareMobRate;
+		// a boss (the boss room's marker) is never swapped for a rare mob: that lost the boss, its HP bar and its paw
+		marker.isRareMob = canBeRare && enemyArrays.enemyTypesPremade[typeIndex].bossType == 0 && UnityEngine.Random.value < globalGameControls.rareMobRate;
 		if (enemyType != null)
 		{
 			marker.enemyType = enemyType;

@@ -8,8 +8,8 @@ using Xunit;
 public class CombatTests
 {
 	// A new game as typed, on its first floor (a plain ground only while the new game builds none), with the first orc of
-	// the database spawned the given distance in front of the player, facing him.
-	internal static WorldNMEMarker NewGameWithAnOrcAhead(out GameHost game, out StringWriter log, float distance = 15)
+	// the database (or its enemy type of the given index) spawned the given distance in front of the player, facing him.
+	internal static WorldNMEMarker NewGameWithAnOrcAhead(out GameHost game, out StringWriter log, float distance = 15, int typeIndex = 0)
 	{
 		game = Start.Game(out log);
 		foreach (string command in new[] { "wait 120", "key Space", "wait 60", "click buttonNewGame", "wait 60", "click textAreaCollider",
@@ -40,7 +40,7 @@ public class CombatTests
 		GlobalGameControls controls = Object.FindObjectOfType<GlobalGameControls>();
 		controls.keyboardInterface.EnableMouseLook();
 		Vector3 ahead = player.position + player.forward * distance;
-		var marker = new WorldNMEMarker { enemyType = controls.enemyArrays.enemyTypesPremade[0], position = ahead,
+		var marker = new WorldNMEMarker { enemyType = controls.enemyArrays.enemyTypesPremade[typeIndex], position = ahead,
 			eulerAngles = Quaternion.LookRotation(-player.forward).eulerAngles, mageType = -1 };
 		Object.FindObjectOfType<EnemyFunctions>().CreateAndSpawn(marker);
 		game.Frames(5);

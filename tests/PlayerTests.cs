@@ -1,5 +1,6 @@
 // The player moves and fights on typed input: walking and running, sheathing and drawing, a sword blow, the
-// wands, the sack smack and a parry, against an orc of the database in front of him (CombatTests' new game). The arm's animation clips would call
+// wands, the sack smack and a parry, against an orc of the database in front of him (CombatTests' new game); a parry that
+// turns an archer's shot. The arm's animation clips would call
 // ArmMoveAux's receivers (StartDoingSwing, StopDoingSwing); the stand-in's Animator has none, so the test calls them.
 using System.IO;
 using System.Linq;
@@ -16,9 +17,9 @@ public class PlayerTests
 	Inventory inventory;
 	ItemArrays items;
 
-	void NewGame()
+	void NewGame(float distance = 20, int typeIndex = 0)
 	{
-		orc = CombatTests.NewGameWithAnOrcAhead(out game, out log, 20);
+		orc = CombatTests.NewGameWithAnOrcAhead(out game, out log, distance, typeIndex);
 		player = game.Find("Player").transform;
 		hero = Object.FindObjectOfType<CharacterData>().activeCharacter;
 		inventory = Object.FindObjectOfType<Inventory>();
@@ -195,6 +196,36 @@ public class PlayerTests
 		}
 		game.Run("release mouse 1");
 		Assert.True(parried, "never parried" + State());
+		Assert.Equal(hp, hero.hP);
+		Assert.DoesNotContain("Exception", log.ToString());
+	}
+
+	// The database's archer (13, a shooter) shoots at the player and its shots hurt him; holding Block with the sword drawn
+	// and the skill of deflecting (tree 0, skill 5), he turns them away unhurt.
+	[Fact]
+	public void AParryWithTheSkillTurnsAwayTheArchersShots()
+	{
+		NewGame(60, 13);
+		float hp = hero.hP;
+		for (int i = 0; i < 20 && hero.hP == hp; i++)
+		{
+			game.Frames(25);
+		}
+		Assert.True(hero.hP < hp, "not shot" + State());
+		hero.skills[0].y[5] = 1;
+		DrawTheSword();
+		game.Run("hold mouse 1");
+		hp = hero.hP;
+		NMEProjectilePayload turned = null;
+		for (int i = 0; i < 300 && turned == null; i++)
+		{
+			game.Frames(1);
+			turned = Object.FindObjectsOfType<NMEProjectilePayload>().FirstOrDefault(shot => shot.detour);
+		}
+		Assert.NotNull(turned);
+		Assert.True(Vector3.Dot(turned.rigidbody.velocity, turned.transform.position - player.position) > 0);
+		game.Frames(30);
+		game.Run("release mouse 1");
 		Assert.Equal(hp, hero.hP);
 		Assert.DoesNotContain("Exception", log.ToString());
 	}

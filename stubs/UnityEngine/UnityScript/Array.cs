@@ -22,6 +22,9 @@ namespace UnityScript.Lang
             get { return InnerList.Count; }
         }
 
+        // Null elements are kept and removed like any other (MessageText pushes nulls beside its rising texts).
+        protected override void OnValidate(object value) { }
+
         public void Push(object value)
         {
             InnerList.Add(value);
