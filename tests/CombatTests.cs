@@ -40,7 +40,7 @@ public class CombatTests
 		GlobalGameControls controls = Object.FindObjectOfType<GlobalGameControls>();
 		controls.keyboardInterface.EnableMouseLook();
 		Vector3 ahead = player.position + player.forward * distance;
-		var marker = new WorldNMEMarker { enemyType = controls.enemyArrays.enemyTypesPremade[typeIndex], position = ahead,
+		var marker = new WorldNMEMarker { enemyType = controls.enemyArrays.enemyTypesPremade[typeIndex], typeIndex = typeIndex, position = ahead,
 			eulerAngles = Quaternion.LookRotation(-player.forward).eulerAngles, mageType = -1 };
 		Object.FindObjectOfType<EnemyFunctions>().CreateAndSpawn(marker);
 		game.Frames(5);
