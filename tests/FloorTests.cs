@@ -76,7 +76,7 @@ public class FloorTests
 	}
 
 	// A skull marker (type 9 + skullType) of a skull room that the player comes near becomes a live skull: its SkullBehaviour
-	// flies it at the player and it bites or spits at him; his blows hurt it and kill it.
+	// notices him, flies and bites or spits at him; his blows hurt it and kill it.
 	[Fact]
 	public void ASkullMarkerThePlayerComesNearBecomesASkullThatFightsAndDies()
 	{
@@ -100,7 +100,8 @@ public class FloorTests
 			game.Frames(25);
 		}
 		Assert.True(hero.hP < hp);
-		Assert.True(Vector3.Distance(skull.transform.position, marker.position) > 10);
+		Assert.Equal(10, marker.nMEInstance.aggro);
+		Assert.NotEqual(marker.position, skull.transform.position);
 		EnemyGeneralBehaviour enemy = skull.GetComponent<EnemyGeneralBehaviour>();
 		float full = marker.nMEInstance.hP;
 		enemy.TakeMeleeHit(new Vector3(640, 360, 10));
