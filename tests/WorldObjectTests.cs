@@ -225,4 +225,54 @@ public class WorldObjectTests
 		Assert.Equal("Front", sprite.GetComponent<Renderer>().material.name);
 		Assert.DoesNotContain("Exception", log.ToString());
 	}
+
+	// A new game's first floor on which the builder placed the floor type's shrines[index] (new games until one has it).
+	static GameHost NewFloorWith(int index, out StringWriter log, out WorldObjectInstance[] placed)
+	{
+		for (int attempt = 0; ; attempt++)
+		{
+			GameHost game = Start.ToMainMenu(null, out log);
+			Start.IntoFirstFloor(game);
+			Floor floor = WorldFunctions.activeFloor;
+			placed = floor.rooms.SelectMany(r => r.worldObjectInstances.Cast<WorldObjectInstance>()).Where(w => w.worldObject == floor.type.shrines[index]).ToArray();
+			if (placed.Length > 0 || attempt == 9)
+			{
+				return game;
+			}
+		}
+	}
+
+	// On a floor whose exit is locked, the key holder (shrines[6]) leaves the silver key on the floor where it stood, as the
+	// other item spawners (shrines[4], [5], [10]) leave their items; the key looked at is taken with e, and the locked exit
+	// then opens with e, taking the key.
+	[Fact]
+	public void TheKeyHoldersSilverKeyTakenWithEOpensTheLockedExit()
+	{
+		GameHost game = NewFloorWith(6, out StringWriter log, out WorldObjectInstance[] holders);
+		Assert.True(WorldFunctions.activeFloor.exitLocked);
+		game.Frames(400);
+		Floor floor = WorldFunctions.activeFloor;
+		ItemInstance[] lying = floor.worldItems.Cast<ItemInstance>().ToArray();
+		foreach (WorldObjectInstance spawner in floor.rooms.SelectMany(r => r.worldObjectInstances.Cast<WorldObjectInstance>())
+			.Where(w => new[] { 4, 5, 6, 10 }.Any(i => w.worldObject == floor.type.shrines[i])))
+		{
+			Assert.True(spawner.used);
+			Assert.Contains(lying, i => new Vector2(i.position.x - spawner.position.x, i.position.z - spawner.position.z).magnitude < 5);
+		}
+		GameObject key = (GameObject)lying.Single(i => i.item.name == "Silver Key").@object;
+		Assert.InRange(key.transform.position.y, 100f, 110f);
+		FloorTests.StepBefore(game, key.transform);
+		game.Run("key e");
+		game.Frames(2);
+		Assert.False(key);
+		Assert.NotEqual(-1000, Object.FindObjectOfType<Inventory>().HasSilverKey());
+		DoorInteractionStandard exit = Object.FindObjectsOfType<DoorInteractionStandard>().Single(d => d.lockLevel == 2);
+		FloorTests.StepBefore(game, exit.door_collider.transform);
+		game.Run("key e");
+		game.Frames(60);
+		Assert.Equal(0, exit.lockLevel);
+		Assert.Equal(252f, exit.transform.localEulerAngles.y, 1);
+		Assert.DoesNotContain(Object.FindObjectOfType<ItemArrays>().inventoryItems.Cast<ItemInstance>(), i => i.item.name == "Silver Key");
+		Assert.DoesNotContain("Exception", log.ToString());
+	}
 }
