@@ -275,4 +275,66 @@ public class WorldObjectTests
 		Assert.DoesNotContain(Object.FindObjectOfType<ItemArrays>().inventoryItems.Cast<ItemInstance>(), i => i.item.name == "Silver Key");
 		Assert.DoesNotContain("Exception", log.ToString());
 	}
+
+	// The database's first sword equipped and drawn (r), as a new character gets it from the start chest.
+	static void DrawTheSword(GameHost game)
+	{
+		Inventory inventory = Object.FindObjectOfType<Inventory>();
+		ItemArrays items = Object.FindObjectOfType<ItemArrays>();
+		Assert.True(inventory.AddItemAuto(items.meleeWeaponsPremadet1[0]));
+		game.Frames(2);
+		inventory.StartCoroutine(inventory.UseInventoryItem(((ItemInstance)items.inventoryItems[items.inventoryItems.length - 1]).iD));
+		game.Frames(3);
+		game.Run("key r");
+		game.Frames(60);
+	}
+
+	// A blow of the drawn sword (mouse 0) while stepping in to what is before the player, and a step back (the arm's clip
+	// would carry the blade through the swing and call ArmMoveAux's receivers; the stand-in's Animator has none).
+	static void Strike(GameHost game)
+	{
+		ArmMoveAux aux = Object.FindObjectOfType<ArmMoveAux>();
+		game.Run("hold mouse 0");
+		game.Frames(5);
+		game.Run("release mouse 0");
+		aux.StartDoingSwing();
+		game.Run("hold w");
+		game.Frames(15);
+		game.Run("release w");
+		aux.StopDoingSwing();
+		game.Run("hold s");
+		game.Frames(15);
+		game.Run("release s");
+		game.Frames(15);
+	}
+
+	// In the secret room the carriers (shrines[16], [17]) hold tables and loot crates (shrines[14]) at their markers, standing
+	// on the room's floor; a loot crate struck with the sword breaks, is marked used and throws its loot.
+	[Fact]
+	public void TheSecretRoomsCarriersHoldTablesAndLootCratesWhichBreakUnderTheSwordAndThrowTheirLoot()
+	{
+		GameHost game = NewFloorWith(16, out StringWriter log, out WorldObjectInstance[] carriers);
+		Floor floor = WorldFunctions.activeFloor;
+		WorldObjectInstance[] held = floor.rooms.SelectMany(r => r.worldObjectInstances.Cast<WorldObjectInstance>())
+			.Where(w => w.worldObject == floor.type.shrines[16] || w.worldObject == floor.type.shrines[17]).SelectMany(w => w.subObjects.Cast<WorldObjectInstance>()).ToArray();
+		Assert.Contains(held, w => w.worldObject == floor.type.shrines[14]);
+		game.Frames(60);
+		foreach (WorldObjectInstance thing in held)
+		{
+			Assert.InRange(thing.gameObject.GetComponent<Collider>().bounds.min.y, 99f, 101f);
+		}
+		WorldObjectInstance crate = held.First(w => w.worldObject == floor.type.shrines[14]);
+		DrawTheSword(game);
+		int items = floor.worldItems.length;
+		for (int i = 0; i < 40 && crate.gameObject; i++)
+		{
+			Transform box = crate.gameObject.transform;
+			FloorTests.StepBefore(game, box, box.position + (box.position - carriers[0].position).normalized * 20);
+			Strike(game);
+		}
+		Assert.False(crate.gameObject);
+		Assert.True(crate.used);
+		Assert.True(floor.worldItems.length > items);
+		Assert.DoesNotContain("Exception", log.ToString());
+	}
 }
