@@ -243,7 +243,7 @@ public class WorldObjectTests
 	}
 
 	// On a floor whose exit is locked, the key holder (shrines[6]) leaves the silver key on the floor where it stood, as the
-	// other item spawners (shrines[4], [5], [10]) leave their items; the key looked at is taken with e, and the locked exit
+	// other item spawners (shrines[4], [5], the copper key's [7], [10]) leave theirs; the key looked at is taken with e, and the locked exit
 	// then opens with e, taking the key.
 	[Fact]
 	public void TheKeyHoldersSilverKeyTakenWithEOpensTheLockedExit()
@@ -254,7 +254,7 @@ public class WorldObjectTests
 		Floor floor = WorldFunctions.activeFloor;
 		ItemInstance[] lying = floor.worldItems.Cast<ItemInstance>().ToArray();
 		foreach (WorldObjectInstance spawner in floor.rooms.SelectMany(r => r.worldObjectInstances.Cast<WorldObjectInstance>())
-			.Where(w => new[] { 4, 5, 6, 10 }.Any(i => w.worldObject == floor.type.shrines[i])))
+			.Where(w => new[] { 4, 5, 6, 7, 10 }.Any(i => w.worldObject == floor.type.shrines[i])))
 		{
 			Assert.True(spawner.used);
 			Assert.Contains(lying, i => new Vector2(i.position.x - spawner.position.x, i.position.z - spawner.position.z).magnitude < 5);
@@ -335,6 +335,84 @@ public class WorldObjectTests
 		Assert.False(crate.gameObject);
 		Assert.True(crate.used);
 		Assert.True(floor.worldItems.length > items);
+		Assert.DoesNotContain("Exception", log.ToString());
+	}
+
+	// The floor type's shrines[index] (whose placing needs a deeper floor than a new game's first) put into the first floor
+	// as its builder puts world objects: an instance in a room, its object made from the prefab on the floor before the
+	// player and linked to the instance as the floor's loading links it.
+	static GameObject PutBeforeThePlayer(int index, float distance, out WorldObjectInstance wOI)
+	{
+		Floor floor = WorldFunctions.activeFloor;
+		Transform player = GameObject.FindWithTag("Player").transform;
+		Physics.Raycast(player.position + player.forward * distance, Vector3.down, out RaycastHit ground);
+		wOI = new WorldObjectInstance { worldObject = floor.type.shrines[index], worldObjectIndex = index, position = ground.point };
+		floor.rooms[0].worldObjectInstances.Push(wOI);
+		GameObject placed = (GameObject)Object.Instantiate(wOI.worldObject.prefab, ground.point, Quaternion.LookRotation(-player.forward));
+		placed.GetComponent<WOIHolder>().wOI = wOI;
+		return wOI.gameObject = placed;
+	}
+
+	// A reload station of the bomber skulls' rooms (shrines[8], [9]): its crystal struck with the sword breaks, the station is
+	// no more a reload station (its tag gone) and its instance is used.
+	[Fact]
+	public void AReloadStationsCrystalBreaksUnderTheSword()
+	{
+		GameHost game = Start.ToMainMenu(null, out StringWriter log);
+		Start.IntoFirstFloor(game);
+		DrawTheSword(game);
+		foreach (int index in new[] { 8, 9 })
+		{
+			GameObject station = PutBeforeThePlayer(index, 30, out WorldObjectInstance wOI);
+			Assert.Equal("rldSttn", station.tag);
+			Transform crystal = station.transform.Find("crystal");
+			for (int i = 0; i < 40 && crystal; i++)
+			{
+				FloorTests.StepBefore(game, crystal, station.transform.position + station.transform.forward * 20);
+				Strike(game);
+			}
+			Assert.False(crystal);
+			Assert.True(wOI.used);
+			Assert.Equal("", station.tag);
+		}
+		Assert.DoesNotContain("Exception", log.ToString());
+	}
+
+	// The still of floor type 2 (shrines[15]): e puts the blue and the green flask from the bag into it, the blue one is taken
+	// back with e and put in again, and a last e brews the Jellyman flask, which it leaves before itself.
+	[Fact]
+	public void TheStillTakesTheTwoFlasksAndBrewsTheJellymanFlask()
+	{
+		GameHost game = Start.ToMainMenu(null, out StringWriter log);
+		Start.IntoFirstFloor(game);
+		ItemFunctions itemFunctions = Object.FindObjectOfType<ItemFunctions>();
+		itemFunctions.AddJellymanFlaskToInv(1);
+		itemFunctions.AddJellymanFlaskToInv(2);
+		GameObject still = PutBeforeThePlayer(15, 25, out _);
+		Transform apparatus = still.transform.Find("still"), blue = still.transform.Find("blueFlask");
+		FloorTests.StepBefore(game, apparatus, still.transform.position + still.transform.forward * 14);
+		foreach (string flask in new[] { "blueFlask", "greenFlask" })
+		{
+			game.Run("key e");
+			game.Frames(2);
+			Assert.True(still.transform.Find(flask).gameObject.activeSelf);
+		}
+		Assert.Empty(Object.FindObjectOfType<ItemArrays>().inventoryItems);
+		FloorTests.StepBefore(game, blue, still.transform.position + still.transform.forward * 14);
+		game.Run("key e");
+		game.Frames(2);
+		Assert.False(blue.gameObject.activeSelf);
+		Assert.Single(Object.FindObjectOfType<ItemArrays>().inventoryItems);
+		FloorTests.StepBefore(game, apparatus, still.transform.position + still.transform.forward * 14);
+		game.Run("key e");
+		game.Frames(2);
+		Assert.True(blue.gameObject.activeSelf);
+		int items = WorldFunctions.activeFloor.worldItems.length;
+		game.Run("key e");
+		game.Frames(500);
+		ItemInstance brewed = (ItemInstance)WorldFunctions.activeFloor.worldItems[items];
+		Assert.Equal(Object.FindObjectOfType<ItemFunctions>().generalPremadeItems[7].name, brewed.item.name);
+		Assert.InRange(Vector3.Distance(((GameObject)brewed.@object).transform.position, still.transform.position), 0f, 20f);
 		Assert.DoesNotContain("Exception", log.ToString());
 	}
 }
