@@ -329,7 +329,7 @@ public class WorldObjectTests
 		for (int i = 0; i < 40 && crate.gameObject; i++)
 		{
 			Transform box = crate.gameObject.transform;
-			FloorTests.StepBefore(game, box, box.position + (box.position - carriers[0].position).normalized * 20);
+			FloorTests.StepBefore(game, box, box.position + (carriers[0].position - box.position).normalized * 20);
 			Strike(game);
 		}
 		Assert.False(crate.gameObject);
