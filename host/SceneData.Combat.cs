@@ -1,6 +1,7 @@
 // The inspector data of the game scene for fighting (see SceneData.cs):
 // - the player is on layer 9 (PLAYER): the enemies' sight rays (EnemyGeneralBehaviour.PlayerInSight, PlayerHasLOS) and
-//   their attack boxes (SimpleMeleeAttackBoxScript) look for layer 9; its CharacterController is of the enemies' size.
+//   their attack boxes (SimpleMeleeAttackBoxScript) look for layer 9; its CharacterController is of the enemies' size,
+//   climbing the steps of the floor's ramps (4 high) with a stepOffset of 5.
 // - the player's damage collider (GlobalGameControls.playerDamageColliderScript, CharacterData.pDCS) hangs on the
 //   player, on layer 9, a trigger of the player's size: attack boxes (OverlapSphere), projectiles (OnTriggerEnter)
 //   and explosions (raycasts) find PlayerDamageColliderScript there.
@@ -31,6 +32,7 @@ public static partial class SceneData
 		CharacterController controller = player.GetComponent<CharacterController>();
 		controller.radius = 3;
 		controller.height = 12;
+		controller.stepOffset = 5;
 		PlayerDamageColliderScript damage = Get<GlobalGameControls>().playerDamageColliderScript;
 		damage.transform.parent = player.transform;
 		damage.transform.localPosition = Vector3.zero;

@@ -1,6 +1,7 @@
 // Changing floors by the stairs, the minimap (charted as the player comes onto a floor, its keys, the player's marker),
-// the floor's walls, doors and secret entrance stopping the player, and the enemies that a floor's markers bring (a skull
-// of a skull room, the boss of the last floor's boss room), from a new game through the host's typed input.
+// the floor's walls, doors and secret entrance stopping the player, its ramps walked up and down, and the enemies that a
+// floor's markers bring (a skull of a skull room, the boss of the last floor's boss room), from a new game through the
+// host's typed input.
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -300,6 +301,30 @@ public class FloorTests
 			float toFace = Vector3.Dot(player.transform.position - way.wall, (way.from - way.wall).normalized) - 50;
 			Assert.InRange(toFace, 0, 5);
 		}
+		Assert.DoesNotContain("Exception", log.ToString());
+	}
+
+	// A ramp of the floor (its stairs piece, turned toward the raised corridor it leads to) is walked up to the level
+	// above and back down, the player on the ground all the way down.
+	[Fact]
+	public void ThePlayerWalksUpARampToTheLevelAboveAndBackDown()
+	{
+		GameHost game = Start.ToMainMenu(null, out StringWriter log);
+		Start.IntoFirstFloor(game);
+		Transform ramp = Object.FindObjectsOfType<Transform>().First(t => t.name == WorldFunctions.activeFloor.type.stairs.name + "(Clone)");
+		GameObject player = StandAt(game, ramp.position - ramp.forward * 90, ramp.forward);
+		Walk(game, 150);
+		Assert.True(Vector3.Dot(player.transform.position - ramp.position, ramp.forward) > 160);
+		Assert.InRange(player.transform.position.y - ramp.position.y, 105, 107);
+		game.Run("hold s");
+		for (int i = 0; i < 220; i++)
+		{
+			game.Frames(1);
+			Assert.True(player.GetComponent<CharacterController>().isGrounded);
+		}
+		game.Run("release s");
+		Assert.True(Vector3.Dot(player.transform.position - ramp.position, ramp.forward) < -60);
+		Assert.InRange(player.transform.position.y - ramp.position.y, 5, 7);
 		Assert.DoesNotContain("Exception", log.ToString());
 	}
 

@@ -1,7 +1,8 @@
 // Stand-in for Unity's standard-asset first-person motor (CharacterMotor, with the input script that
 // drove it). Written from its callers in src/: each frame it reads "Horizontal"/"Vertical", turns them
-// by the transform, moves the CharacterController at the movement speeds with gravity, and leaves
-// the local input direction in CameraSway.inputLocalDirection, where CameraSway and ArmSway read it.
+// by the transform, moves the CharacterController at the movement speeds with gravity, kept on the ground walking
+// down steps up to its stepOffset, and leaves the local input direction in CameraSway.inputLocalDirection, where
+// CameraSway and ArmSway read it.
 using UnityEngine;
 
 public class CharacterMotor : MonoBehaviour
@@ -51,7 +52,13 @@ public class CharacterMotor : MonoBehaviour
         fallSpeed = Mathf.Max(fallSpeed - movement.gravity * Time.deltaTime, -movement.maxFallSpeed);
         velocity.y = fallSpeed;
 
-        controller.Move(velocity * Time.deltaTime);
+        // On the ground it is pushed down as far as a step (or its move across, if longer), keeping it on the ground
+        // walking down steps; off the ground after all, it is lifted back.
+        Vector3 offset = velocity * Time.deltaTime;
+        float pushDown = grounded ? Mathf.Max(controller.stepOffset, new Vector3(offset.x, 0f, offset.z).magnitude) : 0f;
+        offset.y -= pushDown;
+        controller.Move(offset);
+        if (grounded && !controller.isGrounded) transform.position += Vector3.up * pushDown;
         grounded = controller.isGrounded;
         if (grounded && velocity.y < 0f) velocity.y = 0f;
         movement.velocity = velocity;
