@@ -225,4 +225,46 @@ public class WorldObjectTests
 		Assert.Equal("Front", sprite.GetComponent<Renderer>().material.name);
 		Assert.DoesNotContain("Exception", log.ToString());
 	}
+
+	// Bread lies on the tables of generated floors (carriers' small-object markers; new games until a floor has some):
+	// looked at, `e` eats it, marks its instance used and heals the player over some seconds.
+	[Fact]
+	public void BreadOnAGeneratedFloorsTableIsEatenWithE()
+	{
+		GameHost game = null;
+		StringWriter log = null;
+		Edible bread = null;
+		for (int i = 0; i < 12 && bread == null; i++)
+		{
+			game = Start.ToMainMenu(null, out log);
+			Start.IntoFirstFloor(game);
+			bread = Object.FindObjectOfType<Edible>();
+		}
+		WorldObjectInstance table = WorldFunctions.activeFloor.rooms.SelectMany(r => r.worldObjectInstances.Cast<WorldObjectInstance>())
+			.Single(w => w.subObjects.Cast<WorldObjectInstance>().Any(s => s.gameObject == bread.gameObject));
+		WorldObjectInstance eaten = table.subObjects.Cast<WorldObjectInstance>().Single(s => s.gameObject == bread.gameObject);
+		Bounds top = table.gameObject.GetComponent<Collider>().bounds;
+		Assert.Equal("table", table.worldObject.name);
+		Assert.Equal(top.max.y, bread.GetComponent<Collider>().bounds.min.y, 1);
+		Vector3 away = bread.transform.position - top.center;
+		away.y = 0;
+		FloorTests.StepBefore(game, bread.transform, bread.transform.position + away.normalized * 16);
+		CharacterData characterData = GameObject.Find("GlobalFunctions").GetComponent<CharacterData>();
+		characterData.activeCharacter.hP = characterData.GetMaxHP() / 2;
+		game.Frames(2);
+		game.Run("key e");
+		game.Frames(2);
+		Assert.True(bread == null);
+		Assert.True(eaten.used);
+		// what the food gives back over its seconds (the room's enemies may hit meanwhile)
+		float healed = 0;
+		for (int i = 0; i < 300; i++)
+		{
+			float hP = characterData.activeCharacter.hP;
+			game.Frames(1);
+			healed += Mathf.Max(characterData.activeCharacter.hP - hP, 0);
+		}
+		Assert.True(healed > 2);
+		Assert.DoesNotContain("Exception", log.ToString());
+	}
 }
