@@ -1117,15 +1117,15 @@ public partial class WorldFunctions : MonoBehaviour {
 									
 									r = UnityEngine.Random.Range(0, remainingFuseboxes.length);
 									
-									p = (int)((Vector3)remainingFuseboxes[r]).x;
+									p = (int)((Vector4)remainingFuseboxes[r]).x;
 									
-									l = (int)((Vector3)remainingFuseboxes[r]).y;
+									l = (int)((Vector4)remainingFuseboxes[r]).y;
 									
 									position = P(room.originX+p, room.originY+l, 0);
 									
 									position.y += room.masterGrid[p,l] * 50;
 									
-									AddWorldObjectInstance(room, position, Quaternion.Euler(0, ((Vector3)remainingFuseboxes[r]).z, 0), chosenOne, 10, true, new Vector2(room.originX+p, room.originY+l), trapLinks);
+									AddWorldObjectInstance(room, position, Quaternion.Euler(0, ((Vector4)remainingFuseboxes[r]).z, 0), chosenOne, 10, true, new Vector2(room.originX+p, room.originY+l), trapLinks);
 									
 									remainingFuseboxes.RemoveAt(r);
 									
@@ -1135,15 +1135,15 @@ public partial class WorldFunctions : MonoBehaviour {
 									
 										r = UnityEngine.Random.Range(0, remainingFuseboxes.length);
 									
-										p = (int)((Vector3)remainingFuseboxes[r]).x;
+										p = (int)((Vector4)remainingFuseboxes[r]).x;
 										
-										l = (int)((Vector3)remainingFuseboxes[r]).y;
+										l = (int)((Vector4)remainingFuseboxes[r]).y;
 									
 										position = P(room.originX+p, room.originY+l, 0);
 										
 										position.y += room.masterGrid[p,l] * 50;
 										
-										AddWorldObjectInstance(room, position, Quaternion.Euler(0, ((Vector3)remainingFuseboxes[r]).z, 0), chosenOne, 10, true, new Vector2(room.originX+p, room.originY+l), trapLinks);
+										AddWorldObjectInstance(room, position, Quaternion.Euler(0, ((Vector4)remainingFuseboxes[r]).z, 0), chosenOne, 10, true, new Vector2(room.originX+p, room.originY+l), trapLinks);
 										
 									}
 									
