@@ -124,14 +124,15 @@ public class FloorTests
 	}
 
 	// A skull marker (type 9 + skullType) of a skull room that the player comes near becomes a live skull: its SkullBehaviour
-	// notices him, flies and bites or spits at him; his blows hurt it and kill it.
+	// notices him, flies and bites or spits at him; his blows hurt it and kill it. The room is one the player sees into from
+	// its floor: not an upper arcade of 4 levels, whose skulls float over its catwalks, 300 above the floor.
 	[Fact]
 	public void ASkullMarkerThePlayerComesNearBecomesASkullThatFightsAndDies()
 	{
 		GameHost game = Start.ToMainMenu(null, out StringWriter log);
 		Start.IntoFirstFloor(game);
 		game.Frames(5);
-		Room room = WorldFunctions.activeFloor.rooms.First(r => r.worldNMEMarkers != null && r.worldNMEMarkers.Cast<WorldNMEMarker>().Any(m => m.typeIndex >= 9 && m.typeIndex <= 12));
+		Room room = WorldFunctions.activeFloor.rooms.First(r => r.height < 4 && r.worldNMEMarkers != null && r.worldNMEMarkers.Cast<WorldNMEMarker>().Any(m => m.typeIndex >= 9 && m.typeIndex <= 12));
 		WorldNMEMarker marker = room.worldNMEMarkers.Cast<WorldNMEMarker>().First(m => m.typeIndex >= 9 && m.typeIndex <= 12);
 		Object.FindObjectOfType<WorldFunctions>().EnableRoomLights(room, true);
 		Transform player = game.Find("Player").transform;
@@ -163,6 +164,22 @@ public class FloorTests
 		game.Frames(5);
 		Assert.True(marker.dead);
 		Assert.False(skull);
+		Assert.DoesNotContain("Exception", log.ToString());
+	}
+
+	// Each floor of a new game's world up to the last generates as the stairs up make it (AddNewFloor), with no exception:
+	// the type-1 floor below the type-2 floors too.
+	[Fact]
+	public void EachFloorOfANewWorldGeneratesAsTheStairsUpMakeIt()
+	{
+		GameHost game = Start.ToMainMenu(null, out StringWriter log);
+		Start.IntoFirstFloor(game);
+		WorldFunctions worldFunctions = Object.FindObjectOfType<WorldFunctions>();
+		while (WorldFunctions.activeWorld.floors.length < WorldFunctions.activeWorld.parameters.height)
+		{
+			worldFunctions.AddNewFloor();
+		}
+		Assert.Equal(1, ((Floor)WorldFunctions.activeWorld.floors[5]).typeIndex);
 		Assert.DoesNotContain("Exception", log.ToString());
 	}
 
