@@ -67,6 +67,7 @@ public class FloorTests
 			Assert.True(GlobalGameControls.inGameControls);
 			Assert.Equal(floor, characterData.activeCharacter.floor);
 			Assert.Equal(floor, WorldFunctions.activeFloor.number);
+			Assert.DoesNotContain("Exception", log.ToString());
 			Assert.True(Charted() > 0);
 		}
 		Assert.Equal(seed, WorldFunctions.activeFloor.seed); // the floor left behind is built again from its seed
@@ -167,24 +168,8 @@ public class FloorTests
 		Assert.DoesNotContain("Exception", log.ToString());
 	}
 
-	// Each floor of a new game's world up to the last generates as the stairs up make it (AddNewFloor), with no exception:
-	// the type-1 floor below the type-2 floors too.
-	[Fact]
-	public void EachFloorOfANewWorldGeneratesAsTheStairsUpMakeIt()
-	{
-		GameHost game = Start.ToMainMenu(null, out StringWriter log);
-		Start.IntoFirstFloor(game);
-		WorldFunctions worldFunctions = Object.FindObjectOfType<WorldFunctions>();
-		while (WorldFunctions.activeWorld.floors.length < WorldFunctions.activeWorld.parameters.height)
-		{
-			worldFunctions.AddNewFloor();
-		}
-		Assert.Equal(1, ((Floor)WorldFunctions.activeWorld.floors[5]).typeIndex);
-		Assert.DoesNotContain("Exception", log.ToString());
-	}
-
 	// The world of a new game (the scene's parameters: fixed height, floor type 2 at the top) ends in a boss room: the stairs
-	// up from the floor below the last lead to it. The boss of its marker (type 8) shows its HP bar while it fights, and
+	// up lead floor by floor to it. The boss of its marker (type 8) shows its HP bar while it fights, and
 	// killed it drops the paw.
 	[Fact]
 	public void TheStairsToTheLastFloorLeadToTheBossRoomWhoseBossFightsWithItsBarAndDropsThePaw()
@@ -195,18 +180,18 @@ public class FloorTests
 		CharacterData characterData = controls.GetComponent<CharacterData>();
 		WorldParameters world = WorldFunctions.activeWorld.parameters;
 		Assert.True(world.fixedHeight);
-		// the hero as after climbing to the floor below the last (the floors passed stand in by the first)
-		while (WorldFunctions.activeWorld.floors.length < world.height - 1)
-		{
-			WorldFunctions.activeWorld.floors.Push(WorldFunctions.activeFloor);
-		}
-		characterData.activeCharacter.floor = world.height - 2;
 		controls.rareMobRate = 0; // the boss's marker may come as a rare mob instead (rareMobRate): not this test's case
-		StepBefore(game, Object.FindObjectsOfType<UseStairs>().First(s => s.up).transform);
-		game.Run("key Interact");
-		game.Frames(600);
-		GlobalGameControls.inGameControls = true;
-		Assert.Equal(world.height - 1, WorldFunctions.activeFloor.number);
+		// the hero climbs the stairs up, floor by floor (each built as it is reached, the type-1 and type-2 floors too)
+		for (int floor = 1; floor < world.height; floor++)
+		{
+			characterData.activeCharacter.hP = characterData.GetMaxHP();
+			StepBefore(game, Object.FindObjectsOfType<UseStairs>().First(s => s.up).transform);
+			game.Run("key Interact");
+			game.Frames(600);
+			GlobalGameControls.inGameControls = true;
+			Assert.Equal(floor, WorldFunctions.activeFloor.number);
+			Assert.DoesNotContain("Exception", log.ToString());
+		}
 		Assert.Equal(2, WorldFunctions.activeFloor.typeIndex);
 		Room room = WorldFunctions.activeFloor.rooms[3];
 		WorldNMEMarker marker = (WorldNMEMarker)room.worldNMEMarkers[0];

@@ -13,11 +13,16 @@ namespace UnityScript.Lang
         // UnityScript's Array holds nulls like any other value (CollectionBase refuses them by default).
         protected override void OnValidate(object value) { }
 
-        // Elements come back as object: the converted code casts them or uses them late-bound.
+        // Elements come back as object: the converted code casts them or uses them late-bound. Setting past the end
+        // grows the array (with nulls between), as a script array does.
         public object this[int index]
         {
             get { return InnerList[index]; }
-            set { InnerList[index] = value; }
+            set
+            {
+                while (InnerList.Count <= index) InnerList.Add(null);
+                InnerList[index] = value;
+            }
         }
 
         public int length
