@@ -67,6 +67,7 @@ public class FloorTests
 			Assert.True(GlobalGameControls.inGameControls);
 			Assert.Equal(floor, characterData.activeCharacter.floor);
 			Assert.Equal(floor, WorldFunctions.activeFloor.number);
+			Assert.DoesNotContain("Exception", log.ToString());
 			Assert.True(Charted() > 0);
 		}
 		Assert.Equal(seed, WorldFunctions.activeFloor.seed); // the floor left behind is built again from its seed
@@ -124,14 +125,15 @@ public class FloorTests
 	}
 
 	// A skull marker (type 9 + skullType) of a skull room that the player comes near becomes a live skull: its SkullBehaviour
-	// notices him, flies and bites or spits at him; his blows hurt it and kill it.
+	// notices him, flies and bites or spits at him; his blows hurt it and kill it. The room is one the player sees into from
+	// its floor: not an upper arcade of 4 levels, whose skulls float over its catwalks, 300 above the floor.
 	[Fact]
 	public void ASkullMarkerThePlayerComesNearBecomesASkullThatFightsAndDies()
 	{
 		GameHost game = Start.ToMainMenu(null, out StringWriter log);
 		Start.IntoFirstFloor(game);
 		game.Frames(5);
-		Room room = WorldFunctions.activeFloor.rooms.First(r => r.worldNMEMarkers != null && r.worldNMEMarkers.Cast<WorldNMEMarker>().Any(m => m.typeIndex >= 9 && m.typeIndex <= 12));
+		Room room = WorldFunctions.activeFloor.rooms.First(r => r.height < 4 && r.worldNMEMarkers != null && r.worldNMEMarkers.Cast<WorldNMEMarker>().Any(m => m.typeIndex >= 9 && m.typeIndex <= 12));
 		WorldNMEMarker marker = room.worldNMEMarkers.Cast<WorldNMEMarker>().First(m => m.typeIndex >= 9 && m.typeIndex <= 12);
 		Object.FindObjectOfType<WorldFunctions>().EnableRoomLights(room, true);
 		Transform player = game.Find("Player").transform;
@@ -167,7 +169,7 @@ public class FloorTests
 	}
 
 	// The world of a new game (the scene's parameters: fixed height, floor type 2 at the top) ends in a boss room: the stairs
-	// up from the floor below the last lead to it. The boss of its marker (type 8) shows its HP bar while it fights, and
+	// up lead floor by floor to it. The boss of its marker (type 8) shows its HP bar while it fights, and
 	// killed it drops the paw.
 	[Fact]
 	public void TheStairsToTheLastFloorLeadToTheBossRoomWhoseBossFightsWithItsBarAndDropsThePaw()
@@ -178,18 +180,18 @@ public class FloorTests
 		CharacterData characterData = controls.GetComponent<CharacterData>();
 		WorldParameters world = WorldFunctions.activeWorld.parameters;
 		Assert.True(world.fixedHeight);
-		// the hero as after climbing to the floor below the last (the floors passed stand in by the first)
-		while (WorldFunctions.activeWorld.floors.length < world.height - 1)
-		{
-			WorldFunctions.activeWorld.floors.Push(WorldFunctions.activeFloor);
-		}
-		characterData.activeCharacter.floor = world.height - 2;
 		controls.rareMobRate = 0; // the boss's marker may come as a rare mob instead (rareMobRate): not this test's case
-		StepBefore(game, Object.FindObjectsOfType<UseStairs>().First(s => s.up).transform);
-		game.Run("key Interact");
-		game.Frames(600);
-		GlobalGameControls.inGameControls = true;
-		Assert.Equal(world.height - 1, WorldFunctions.activeFloor.number);
+		// the hero climbs the stairs up, floor by floor (each built as it is reached, the type-1 and type-2 floors too)
+		for (int floor = 1; floor < world.height; floor++)
+		{
+			characterData.activeCharacter.hP = characterData.GetMaxHP();
+			StepBefore(game, Object.FindObjectsOfType<UseStairs>().First(s => s.up).transform);
+			game.Run("key Interact");
+			game.Frames(600);
+			GlobalGameControls.inGameControls = true;
+			Assert.Equal(floor, WorldFunctions.activeFloor.number);
+			Assert.DoesNotContain("Exception", log.ToString());
+		}
 		Assert.Equal(2, WorldFunctions.activeFloor.typeIndex);
 		Room room = WorldFunctions.activeFloor.rooms[3];
 		WorldNMEMarker marker = (WorldNMEMarker)room.worldNMEMarkers[0];
