@@ -218,7 +218,7 @@ public class ItemTests
 			game.Run("key e");
 			Assert.Equal(left - 1, WorldFunctions.activeFloor.worldItems.Cast<ItemInstance>().Count(i => thrown.Contains(i)));
 		}
-		Assert.Equal(thrown.Select(i => i.item.name).OrderBy(n => n), Bag().Select(i => i.item.name).OrderBy(n => n));
+		Assert.Equal(thrown.Select(i => i.item.name).OrderBy(n => n), Bag().SelectMany(i => Enumerable.Repeat(i.item.name, i.item.charges)).OrderBy(n => n)); // like items stack
 		NoExceptions();
 	}
 
