@@ -222,6 +222,39 @@ public class ItemTests
 		NoExceptions();
 	}
 
+	// The start chest's items leave the scene with their floor when the player takes the stairs up, and lie in it once each
+	// again after the stairs back down, where they are taken with e.
+	[Fact]
+	public void TheItemsOfAFloorLeftByTheStairsLeaveTheSceneWithItAndComeBackOnceEach()
+	{
+		NewGameOnTheFirstFloor();
+		game.Run("hold s");
+		game.Frames(20);
+		game.Run("release s");
+		for (int i = 0; i < 40 && InteractionRaycast.hitObject?.name != "lid"; i++)
+		{
+			game.Run("look 0 -3");
+		}
+		game.Run("key e");
+		game.Frames(150);
+		Transform scene = Object.FindObjectOfType<ItemFunctions>().worldItems.transform;
+		foreach (bool up in new[] { true, false })
+		{
+			FloorTests.StepBefore(game, Object.FindObjectsOfType<UseStairs>().First(s => s.up == up).transform);
+			game.Run("key e");
+			game.Frames(700);
+			GameObject[] lying = WorldFunctions.activeFloor.worldItems.Cast<ItemInstance>().Where(i => !i.notActuallyInWorld).Select(i => (GameObject)i.@object).ToArray();
+			Assert.Equal(lying.OrderBy(o => o.name), scene.Cast<Transform>().Select(t => t.gameObject).OrderBy(o => o.name));
+		}
+		ItemInstance thrown = WorldFunctions.activeFloor.worldItems.Cast<ItemInstance>().First(i => i.item.name != "Silver Key");
+		Assert.Single(scene.Cast<Transform>(), t => t.name == ((GameObject)thrown.@object).name);
+		FloorTests.StepBefore(game, ((GameObject)thrown.@object).transform);
+		game.Run("key e");
+		game.Frames(2);
+		Assert.Contains(Bag(), i => i.item.name == thrown.item.name);
+		NoExceptions();
+	}
+
 	// An item picked up from the bag and let go where there is no bag square falls into the world, among the floor's items: it
 	// comes to rest on the floor in front of the player, where it is picked up again.
 	[Fact]
