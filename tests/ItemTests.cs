@@ -252,6 +252,43 @@ public class ItemTests
 		NoExceptions();
 	}
 
+	// A melee weapon that the game generates with Melee Life Steal, a special modifier and fire or ice damage (skill tree
+	// 4's hidden skills 5, 3 or 4, 0 or 1), lying on the floor and looked at, shows its pop-up with their lines and is taken
+	// with e; right-clicked in the bag it is worn (tree 4 counts its skills), and it is taken off again (clicked in its slot,
+	// then in the bag).
+	[Fact]
+	public void AnItemWithLifeStealASpecialModifierAndElementalDamageShowsItsPopUpIsTakenWornAndTakenOff()
+	{
+		NewGameOnTheFirstFloor();
+		ItemFunctions itemFunctions = inventory.GetComponent<ItemFunctions>();
+		Item Made(int iD) => WorldFunctions.activeFloor.worldItems.Cast<ItemInstance>().First(i => i.iD == iD).item;
+		int iD = Enumerable.Range(0, 5000).Select(_ => itemFunctions.CreateRandomized(1, 4))
+			.First(i => characterData.MeetsRequirements(Made(i)) && Made(i).modifiers.Any(m => m.attEnum == MoAtt.MeleeLifeSteal)
+				&& Made(i).specialModifiers.Any(m => m.x > 0) && Made(i).fireDamageMin + Made(i).iceDamageMin > 0);
+		GameObject lying = itemFunctions.Spawn(Camera.main.transform.position + Camera.main.transform.forward * 2, iD);
+		lying.rigidbody.isKinematic = true;
+		LookAt(lying.transform.position);
+		Assert.Matches(@"Melee Life\s+Steal \+[\s\S]*(Flamewalk|Starburst) -[\s\S]*(Fiery blows|Icy swings)\s+-", game.Screen());
+		game.Run("key e");
+		Assert.False(lying);
+		game.Run("key i");
+		game.Frames(30);
+		int[] hidden = characterData.activeCharacter.skills[4].y;
+		ItemInstance taken = Bag().Single();
+		string name = "square_" + taken.position.x + "_" + taken.position.y;
+		Vector3 square = inventory.hudCam.WorldToScreenPoint(GameObject.Find(name).transform.position);
+		game.Run("mouse " + square.x + " " + square.y);
+		game.Run("key mouse 1");
+		game.Frames(3);
+		Assert.Equal(taken.iD, Inventory.equipmentSlots[3]);
+		Assert.Equal(new[] { 1, 1, 1 }, new[] { hidden[0] + hidden[1], hidden[3] + hidden[4], hidden[5] });
+		game.Click("equipmentSlot_3");
+		game.Click("square_0_0");
+		Assert.Equal(0, Inventory.equipmentSlots[3]);
+		Assert.All(hidden, count => Assert.Equal(0, count));
+		NoExceptions();
+	}
+
 	// The Jellyman flask drunk turns the character into a Jellyman and unlocks that race.
 	[Fact]
 	public void TheJellymanFlaskTurnsTheCharacterIntoAJellymanAndUnlocksTheRace()
