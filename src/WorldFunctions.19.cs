@@ -155,6 +155,7 @@ public partial class WorldFunctions : MonoBehaviour
             currentSecretBookPositions = new Array();
             secretBookPosition = new Vector4(-1, -1, -1, -1);
             currentCodeScrollPosition = new Vector4(-1, -1, -1, -1);
+            currentQuestFacePosition = new Vector3(-1, -1, -1);
             // A boss floor needs floor type 2 and either the force flag or the last floor of a
             // fixed-height world. It builds its own layout and returns from the whole method, so
             // no retry is possible on that path.

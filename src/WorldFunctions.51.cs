@@ -123,6 +123,9 @@ public partial class WorldFunctions : MonoBehaviour
 						floorValue = RuntimeServices.Coerce(floorValue, typeof(Floor));
 					}
 					cno = (Floor)floorValue;
+					// The floor is built from the generator's grids and lists, so a floor kept from an
+					// earlier visit or a save has them made again from its seed.
+					if (cno != coa.generatedFloor) coa.GenerateNewFloor(activeWorld.parameters, cno.number, cno.seed);
 					coa.mapSpawnedThisFloor = false;
 					activeFloor = cno;
 					coa.ConstructFloorBoxesAndPits(cno);

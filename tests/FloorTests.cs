@@ -39,8 +39,18 @@ public class FloorTests
 		return WorldFunctions.activeFloor.mapGrid.Cast<bool>().Count(b => b);
 	}
 
+	// A floor as built: its grid, its ground levels and where its stairs stand.
+	static string Built()
+	{
+		object levels = typeof(WorldFunctions).GetField("groundLevelGrid", BindingFlags.Instance | BindingFlags.NonPublic)
+			.GetValue(Object.FindObjectOfType<WorldFunctions>());
+		return string.Join(",", WorldFunctions.activeFloor.grid.Cast<int>()) + " " + string.Join(",", ((int[,])levels).Cast<int>())
+			+ string.Concat(Object.FindObjectsOfType<UseStairs>().Select(s => " " + s.up + s.transform.position).OrderBy(s => s));
+	}
+
 	// The stairs up lead to the next floor and down back to the one left behind, each time behind the loading screen and
-	// then with the floor's notice (counted down from the dungeon's height of 10), the map charted on arrival.
+	// then with the floor's notice (counted down from the dungeon's height of 10), the map charted on arrival; a floor
+	// come back to is the floor that was left, and its stairs up lead on.
 	[Fact]
 	public void TheStairsUpLeadToTheNextFloorAndDownBackBehindTheLoadingScreenWithTheMapChartedOnArrival()
 	{
@@ -52,7 +62,8 @@ public class FloorTests
 		Assert.Equal(0, characterData.activeCharacter.floor);
 		Assert.True(Charted() > 0);
 		int seed = WorldFunctions.activeFloor.seed;
-		foreach ((bool up, int floor) in new[] { (true, 1), (false, 0) })
+		string[] built = { Built(), null };
+		foreach ((bool up, int floor) in new[] { (true, 1), (false, 0), (true, 1), (true, 2) })
 		{
 			StepBefore(game, Object.FindObjectsOfType<UseStairs>().First(s => s.up == up).transform);
 			game.Run("key Interact");
@@ -70,8 +81,15 @@ public class FloorTests
 			Assert.Equal(floor, WorldFunctions.activeFloor.number);
 			Assert.DoesNotContain("Exception", log.ToString());
 			Assert.True(Charted() > 0);
+			if (floor < 2)
+			{
+				Assert.Equal(built[floor] ??= Built(), Built());
+			}
+			if (floor == 0)
+			{
+				Assert.Equal(seed, WorldFunctions.activeFloor.seed); // the floor left behind is built again from its seed
+			}
 		}
-		Assert.Equal(seed, WorldFunctions.activeFloor.seed); // the floor left behind is built again from its seed
 	}
 
 	// The minimap, from the start: `m` hides and shows its tiles and the player's marker (on the HUD's layer), `=` and `-`
