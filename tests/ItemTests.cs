@@ -60,6 +60,18 @@ public class ItemTests
 	}
 
 	// Nothing thrown since the new game had started (the first floor's making is another job's).
+	// A step back in the cell, then a look down until the start chest's lid is what the player looks at.
+	void LookAtTheStartChestsLid()
+	{
+		game.Run("hold s");
+		game.Frames(20);
+		game.Run("release s");
+		for (int i = 0; i < 40 && InteractionRaycast.hitObject?.name != "lid"; i++)
+		{
+			game.Run("look 0 -3");
+		}
+	}
+
 	void NoExceptions()
 	{
 		string logged = log.ToString().Substring(logStart);
@@ -191,13 +203,7 @@ public class ItemTests
 	public void TheStartChestsItemsComeToRestInTheCellAndArePickedUpIntoTheBag()
 	{
 		NewGameOnTheFirstFloor();
-		game.Run("hold s");
-		game.Frames(20);
-		game.Run("release s");
-		for (int i = 0; i < 40 && InteractionRaycast.hitObject?.name != "lid"; i++)
-		{
-			game.Run("look 0 -3");
-		}
+		LookAtTheStartChestsLid();
 		ItemInstance[] before = WorldFunctions.activeFloor.worldItems.Cast<ItemInstance>().ToArray();
 		game.Run("key e");
 		game.Frames(150);
@@ -228,13 +234,7 @@ public class ItemTests
 	public void TheItemsOfAFloorLeftByTheStairsLeaveTheSceneWithItAndComeBackOnceEach()
 	{
 		NewGameOnTheFirstFloor();
-		game.Run("hold s");
-		game.Frames(20);
-		game.Run("release s");
-		for (int i = 0; i < 40 && InteractionRaycast.hitObject?.name != "lid"; i++)
-		{
-			game.Run("look 0 -3");
-		}
+		LookAtTheStartChestsLid();
 		game.Run("key e");
 		game.Frames(150);
 		Transform scene = Object.FindObjectOfType<ItemFunctions>().worldItems.transform;
