@@ -145,15 +145,18 @@ public class FloorTests
 
 	// A skull marker (type 9 + skullType) of a skull room that the player comes near becomes a live skull: its SkullBehaviour
 	// notices him, flies and bites or spits at him; his blows hurt it and kill it. The room is one the player sees into from
-	// its floor: not an upper arcade of 4 levels, whose skulls float over its catwalks, 300 above the floor.
+	// its floor: not an upper arcade of 4 levels, whose skulls float over its catwalks, 300 above the floor (new games
+	// until the first floor has such a room). The marker is not a rare mob's, which brings another enemy; the room's other
+	// enemies may hurt the player before the skull notices him.
 	[Fact]
 	public void ASkullMarkerThePlayerComesNearBecomesASkullThatFightsAndDies()
 	{
-		GameHost game = Start.ToMainMenu(null, out StringWriter log);
-		Start.IntoFirstFloor(game);
+		static bool Skull(WorldNMEMarker m) => m.typeIndex >= 9 && m.typeIndex <= 12 && !m.isRareMob;
+		static bool SkullRoom(Room r) => r.height < 4 && r.worldNMEMarkers != null && r.worldNMEMarkers.Cast<WorldNMEMarker>().Any(Skull);
+		GameHost game = Start.IntoAFirstFloorThatHolds(floor => floor.rooms.Any(SkullRoom), out StringWriter log);
 		game.Frames(5);
-		Room room = WorldFunctions.activeFloor.rooms.First(r => r.height < 4 && r.worldNMEMarkers != null && r.worldNMEMarkers.Cast<WorldNMEMarker>().Any(m => m.typeIndex >= 9 && m.typeIndex <= 12));
-		WorldNMEMarker marker = room.worldNMEMarkers.Cast<WorldNMEMarker>().First(m => m.typeIndex >= 9 && m.typeIndex <= 12);
+		Room room = WorldFunctions.activeFloor.rooms.First(SkullRoom);
+		WorldNMEMarker marker = room.worldNMEMarkers.Cast<WorldNMEMarker>().First(Skull);
 		Object.FindObjectOfType<WorldFunctions>().EnableRoomLights(room, true);
 		Transform player = game.Find("Player").transform;
 		player.position = new Vector3(marker.position.x + 40, player.position.y, marker.position.z);
@@ -164,7 +167,7 @@ public class FloorTests
 		Assert.True(skull.GetComponent<SkullBehaviour>().enabled);
 		Character hero = Object.FindObjectOfType<CharacterData>().activeCharacter;
 		float hp = hero.hP;
-		for (int i = 0; i < 40 && hero.hP == hp; i++)
+		for (int i = 0; i < 40 && (hero.hP == hp || marker.nMEInstance.aggro != 10); i++)
 		{
 			game.Frames(25);
 		}
@@ -369,13 +372,24 @@ public class FloorTests
 		Assert.DoesNotContain("Exception", log.ToString());
 	}
 
+	// The button of the floor's secret switch.
+	static Transform SwitchButton(Floor floor) =>
+		((WorldObjectInstance)floor.rooms[(int)floor.secretSwitch.x].worldObjectInstances[(int)floor.secretSwitch.y]).gameObject.transform.Find("button");
+
+	// Nothing solid between a thing and the eye of the player set before it by StepBefore (a table or a shrine may stand there).
+	static bool InSight(Transform thing)
+	{
+		Vector3 eye = thing.position - thing.forward * 12 + Vector3.up * 6, to = thing.GetComponent<Collider>().bounds.center - eye;
+		return Physics.RaycastAll(eye, to, to.magnitude + 1).Where(hit => !hit.collider.isTrigger).OrderBy(hit => hit.distance).First().transform == thing;
+	}
+
 	// An unopened secret entrance stops the player walking at it, and no secret is found. Its secret switch, pressed,
-	// opens it, and he walks through it into the secret.
+	// opens it, and he walks through it into the secret. (Some floors hold no secret entrance, or something of the switch's
+	// room stands before it: new games until a floor has an entrance and its switch in sight.)
 	[Fact]
 	public void TheSecretEntranceStopsThePlayerUntilItsSwitchOpensIt()
 	{
-		GameHost game = Start.ToMainMenu(null, out StringWriter log);
-		Start.IntoFirstFloor(game);
+		GameHost game = Start.IntoAFirstFloorThatHolds(floor => Object.FindObjectOfType<SecretEntranceBaseScript>() != null && InSight(SwitchButton(floor)), out StringWriter log);
 		CharacterData characterData = GameObject.Find("GlobalFunctions").GetComponent<CharacterData>();
 		Floor floor = WorldFunctions.activeFloor;
 		Transform entrance = Object.FindObjectOfType<SecretEntranceBaseScript>().transform;
@@ -384,9 +398,7 @@ public class FloorTests
 		Walk(game, 20);
 		Assert.True(Vector3.Dot(player.transform.position - entrance.position, entrance.forward) > 0);
 		Assert.Equal(xp, characterData.activeCharacter.xP);
-		WorldObjectInstance secretSwitch = (WorldObjectInstance)floor.rooms[(int)floor.secretSwitch.x].worldObjectInstances[(int)floor.secretSwitch.y];
-		Transform button = secretSwitch.gameObject.transform.Find("button");
-		StepBefore(game, button);
+		StepBefore(game, SwitchButton(floor));
 		game.Run("key Interact");
 		game.Frames(60);
 		Assert.True(floor.secretEntranceOpen);

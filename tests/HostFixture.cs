@@ -34,4 +34,18 @@ public static class Start
 			game.Run(line);
 		}
 	}
+
+	// New games onto the first floor until the floor holds what a test needs (a random floor may lack it), ten at most.
+	public static GameHost IntoAFirstFloorThatHolds(Func<Floor, bool> holds, out StringWriter log)
+	{
+		for (int attempt = 0; ; attempt++)
+		{
+			GameHost game = ToMainMenu(null, out log);
+			IntoFirstFloor(game);
+			if (holds(WorldFunctions.activeFloor) || attempt == 9)
+			{
+				return game;
+			}
+		}
+	}
 }

@@ -229,17 +229,11 @@ public class WorldObjectTests
 	// A new game's first floor on which the builder placed the floor type's shrines[index] (new games until one has it).
 	static GameHost NewFloorWith(int index, out StringWriter log, out WorldObjectInstance[] placed)
 	{
-		for (int attempt = 0; ; attempt++)
-		{
-			GameHost game = Start.ToMainMenu(null, out log);
-			Start.IntoFirstFloor(game);
-			Floor floor = WorldFunctions.activeFloor;
-			placed = floor.rooms.SelectMany(r => r.worldObjectInstances.Cast<WorldObjectInstance>()).Where(w => w.worldObject == floor.type.shrines[index]).ToArray();
-			if (placed.Length > 0 || attempt == 9)
-			{
-				return game;
-			}
-		}
+		WorldObjectInstance[] Placed(Floor floor) =>
+			floor.rooms.SelectMany(r => r.worldObjectInstances.Cast<WorldObjectInstance>()).Where(w => w.worldObject == floor.type.shrines[index]).ToArray();
+		GameHost game = Start.IntoAFirstFloorThatHolds(floor => Placed(floor).Length > 0, out log);
+		placed = Placed(WorldFunctions.activeFloor);
+		return game;
 	}
 
 	// On a floor whose exit is locked, the key holder (shrines[6]) leaves the silver key on the floor where it stood, as the
@@ -421,15 +415,8 @@ public class WorldObjectTests
 	[Fact]
 	public void BreadOnAGeneratedFloorsTableIsEatenWithE()
 	{
-		GameHost game = null;
-		StringWriter log = null;
-		Edible bread = null;
-		for (int i = 0; i < 12 && bread == null; i++)
-		{
-			game = Start.ToMainMenu(null, out log);
-			Start.IntoFirstFloor(game);
-			bread = Object.FindObjectOfType<Edible>();
-		}
+		GameHost game = Start.IntoAFirstFloorThatHolds(_ => Object.FindObjectOfType<Edible>() != null, out StringWriter log);
+		Edible bread = Object.FindObjectOfType<Edible>();
 		WorldObjectInstance table = WorldFunctions.activeFloor.rooms.SelectMany(r => r.worldObjectInstances.Cast<WorldObjectInstance>())
 			.Single(w => w.subObjects.Cast<WorldObjectInstance>().Any(s => s.gameObject == bread.gameObject));
 		WorldObjectInstance eaten = table.subObjects.Cast<WorldObjectInstance>().Single(s => s.gameObject == bread.gameObject);
