@@ -59,7 +59,6 @@ public class ItemTests
 		game.Frames(1);
 	}
 
-	// Nothing thrown since the new game had started (the first floor's making is another job's).
 	// A step back in the cell, then a look down until the start chest's lid is what the player looks at.
 	void LookAtTheStartChestsLid()
 	{
@@ -72,6 +71,7 @@ public class ItemTests
 		}
 	}
 
+	// Nothing thrown since the new game had started (the first floor's making is another job's).
 	void NoExceptions()
 	{
 		string logged = log.ToString().Substring(logStart);
