@@ -32,7 +32,10 @@ public class FloorTests
 		game.Run("look 0 " + (Mathf.Asin(-eye.forward.y) * Mathf.Rad2Deg - down) / (eye.GetComponent<MouseLook>().sensitivityY * 0.1f));
 	}
 
-	internal static void StepBefore(GameHost game, Transform thing) => StepBefore(game, thing, thing.position - thing.forward * 12);
+	// Where StepBefore sets the player before a thing when it is not told: 12 in front of it.
+	static Vector3 Before(Transform thing) => thing.position - thing.forward * 12;
+
+	internal static void StepBefore(GameHost game, Transform thing) => StepBefore(game, thing, Before(thing));
 
 	static int Charted()
 	{
@@ -379,7 +382,7 @@ public class FloorTests
 	// Nothing solid between a thing and the eye of the player set before it by StepBefore (a table or a shrine may stand there).
 	static bool InSight(Transform thing)
 	{
-		Vector3 eye = thing.position - thing.forward * 12 + Vector3.up * 6, to = thing.GetComponent<Collider>().bounds.center - eye;
+		Vector3 eye = Before(thing) + Vector3.up * 6, to = thing.GetComponent<Collider>().bounds.center - eye;
 		return Physics.RaycastAll(eye, to, to.magnitude + 1).Where(hit => !hit.collider.isTrigger).OrderBy(hit => hit.distance).First().transform == thing;
 	}
 
