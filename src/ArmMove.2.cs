@@ -19,6 +19,10 @@ public partial class ArmMove : MonoBehaviour
         speeds.hand = differences.hand / speed;
         speeds.weapon = differences.weapon / speed;
         ArmAngles stepAngles = new ArmAngles();
+        stepAngles.upperArm = startAngles.upperArm;
+        stepAngles.forearm = startAngles.forearm;
+        stepAngles.hand = startAngles.hand;
+        stepAngles.weapon = startAngles.weapon;
         moveToRunning = true;
         float smoothMultiplier = 0;
         float startDelta = Mathf.DeltaAngle(GetAngles().upperArm.x, angles.upperArm.x);
