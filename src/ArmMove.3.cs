@@ -527,6 +527,9 @@ public partial class ArmMove : MonoBehaviour{
 				if(indexAH+1 < animation.Length){
 					oldArm=animation[0];
 					nextArm=animation[indexAH+1];
+				}else{
+					oldArm=animation[0];
+					nextArm=animation[0];
 				}
 			}
 
