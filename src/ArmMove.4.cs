@@ -19,8 +19,8 @@ public partial class ArmMove : MonoBehaviour {
 	}
 	
 	public virtual float GetSSRuntimeMultiForComparison(){
-		return GetSSRuntimeSecondsTotal(inventory.meleeWeaponSlotType) 
-			/ GetSSRuntimeSecondsTotal(ItemType.longsword);
+		return GetStandardSSRuntimeTotal(inventory.meleeWeaponSlotType) 
+			/ GetStandardSSRuntimeTotal(ItemType.longsword);
 	}
 	
 	public virtual bool GetIsLightSwing(){
