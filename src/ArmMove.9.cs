@@ -262,8 +262,8 @@ public partial class ArmMove : MonoBehaviour
             {
                 azi = azk.animator.GetCurrentAnimatorStateInfo(0).normalizedTime % 1 * azk.animator.GetCurrentAnimatorStateInfo(0).length;
 
-                if (azj > (azk.GetSwingStartTime(ArmMove.simpleSwingType) / azi) - (Time.deltaTime * 0.5f) &&
-                    azj < (azk.GetSwingStartTime(ArmMove.simpleSwingType) / azi) + (Time.deltaTime * 0.5f))
+                if (azj > (azk.GetSwingStartTime(ArmMove.simpleSwingType) / azh) - (Time.deltaTime * 0.5f) &&
+                    azj < (azk.GetSwingStartTime(ArmMove.simpleSwingType) / azh) + (Time.deltaTime * 0.5f))
                 {
                     azk.sweepsThisSwing = 0;
                     ArmMove.swinging = true;
@@ -279,15 +279,15 @@ public partial class ArmMove : MonoBehaviour
                     else
                         azk.PlayAttackSound(false);
                 }
-                if (azj > (azk.GetSwingEndTime(ArmMove.simpleSwingType) / azi) - (Time.deltaTime * 0.5f) &&
-                    azj < (azk.GetSwingEndTime(ArmMove.simpleSwingType) / azi) + (Time.deltaTime * 0.5f))
+                if (azj > (azk.GetSwingEndTime(ArmMove.simpleSwingType) / azh) - (Time.deltaTime * 0.5f) &&
+                    azj < (azk.GetSwingEndTime(ArmMove.simpleSwingType) / azh) + (Time.deltaTime * 0.5f))
                 {
                     ArmMove.swinging = false;
                     azk.SetTrailRenderersEnabled(false);
                     azk.swingingFrameCounter = azk.swingingFrames + 1;
                 }
-                if (azj > (azi - (azk.GetSwingingForAbitInSeconds() / azi)) - (Time.deltaTime * 0.5f) &&
-                    azj < (azi - (azk.GetSwingingForAbitInSeconds() / azi)) + (Time.deltaTime * 0.5f))
+                if (azj > (azi - (azk.GetSwingingForAbitInSeconds() / azh)) - (Time.deltaTime * 0.5f) &&
+                    azj < (azi - (azk.GetSwingingForAbitInSeconds() / azh)) + (Time.deltaTime * 0.5f))
                 {
                     azk.doConnectionSwing = false;
                     azk.beenSwingingForABit = true;
