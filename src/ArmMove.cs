@@ -716,7 +716,7 @@ public partial class ArmMove : global::UnityEngine.MonoBehaviour
 		ArmAngles stepAngles = new ArmAngles();
 		moveToRunning = true;
 		int count = 0;
-		while ((float)count <= speed)
+		while ((float)count <= value)
 		{
 			if (!moveToRunning)
 			{
@@ -778,7 +778,7 @@ public partial class ArmMove : global::UnityEngine.MonoBehaviour
 		speeds.forearm = differences.forearm / speedActual;
 		speeds.hand = differences.hand / speedActual;
 		speeds.weapon = differences.weapon / speedActual;
-		ArmAngles stepAngles = new ArmAngles();
+		ArmAngles stepAngles = GetAngles();
 		moveToRunning = true;
 		int safety = 0;
 		while (GetAngles().upperArm.x != angles.upperArm.x && (moveToRunning && safety < 300))
