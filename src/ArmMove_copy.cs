@@ -237,10 +237,11 @@ public partial class ArmMove : MonoBehaviour
 
         else if (ssstageLocal == 300) { current = xRCStuffHeavySwing; }
 
-        else if (ssstageLocal == 400) { yield break; }
+        else if (ssstageLocal == 400) { doingXCT = false; yield break; }
 
         else if (ssstageLocal == 401)
         {
+            doingXCT = false;
             yield break;
         }
 
@@ -260,7 +261,7 @@ public partial class ArmMove : MonoBehaviour
             Vector3 end = Camera.main.transform.TransformPoint(current.endPos);
 
             // lunge stages are shifted forward
-            if (ssstage == 204 || ssstage == 203)
+            if (ssstageLocal == 204 || ssstageLocal == 203)
             {
                 start += Camera.main.transform.forward * 10;
                 end += Camera.main.transform.forward * 10;
@@ -290,7 +291,7 @@ public partial class ArmMove : MonoBehaviour
                     ((EnemyColliderScript)allHitsB[i].collider.gameObject.GetComponent(typeof(EnemyColliderScript))).DoTakeExtraRaycastHit(allHitsB[i].point, -offset);
 
             doingXCT = false;
-            ssstagePrev = ssstage;
+            ssstagePrev = ssstageLocal;
         }
     }
 }
