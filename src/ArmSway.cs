@@ -54,6 +54,7 @@ public class ArmSway : MonoBehaviour
 	public AnimationCurve shyAwayCurveZ;
 	public Vector3 shyAwayMaxRotations;
 	private float durationMultiplier;
+	private bool returningToNormal;
 
     public ArmSway() {
         multiplier = new Vector2(0.4f, 0.4f);
@@ -172,14 +173,21 @@ public class ArmSway : MonoBehaviour
     }
 
     public virtual IEnumerator ReturnToNormal() {
+        returningToNormal = true;
         Vector3 position = hands.transform.localPosition;
         while (Mathf.Abs(hands.transform.localPosition.x - handsOriginalPosition.x) > bobReturnThreshold && RuntimeServices.EqualityOperator(UnityRuntimeServices.GetProperty(UnityRuntimeServices.GetProperty(cameraSway, "inputLocalDirection"), "z"), 0)) {
+            position = hands.transform.localPosition;
             hands.transform.localPosition = Vector3.Slerp(position, handsOriginalPosition, bobReturnSpeed * Time.fixedDeltaTime);
             yield return new WaitForFixedUpdate();
         }
         ResetPosition();
         armBobCounter = 0;
         armBobCounter2 = 0;
+        returningToNormal = false;
+    }
+
+    private void OnDisable() {
+        returningToNormal = false;
     }
 
     public virtual void ArmBob() {
@@ -216,7 +224,7 @@ public class ArmSway : MonoBehaviour
                 vector5.x = num4 = num3;
                 Vector3 vector6 = vector5;
                 hands.transform.localPosition = vector6;
-            } else
+            } else if (!returningToNormal)
                 StartCoroutine(ReturnToNormal());
         }
     }
@@ -255,7 +263,7 @@ public class ArmSway : MonoBehaviour
                 vector5.x = num4 = num3;
                 Vector3 vector6 = vector5;
                 hands.transform.localPosition = vector6;
-            } else
+            } else if (!returningToNormal)
                 StartCoroutine(ReturnToNormal());
         }
     }
