@@ -69,6 +69,7 @@ public class WineBarrelDrainer : MonoBehaviour
 			{
 				((SelfDestructRemote)UnityScript.Lang.UnityRuntimeServices.Invoke(UnityScript.Lang.UnityRuntimeServices.GetProperty(((WineHole)holes[numHole]), "particles"), "GetComponent", new object[]{typeof(SelfDestructRemote)}, typeof(MonoBehaviour))).StartCountdown();
 				((System.Collections.CollectionBase)holes).RemoveAt(numHole);
+				numHole--;
 			}
 			}
 		}
