@@ -58,10 +58,10 @@ public class Billboard : MonoBehaviour
 		float distanceholder = 0;
 		
 		Vector3 localizedTarget = transform.InverseTransformPoint( Camera.main.transform.position );
-		distanceholder = Vector3.Distance(transform.localPosition, localizedTarget);
-		objectHolder.x = Mathf.Abs(transform.localPosition.x - localizedTarget.x);
-		objectHolder.y = Mathf.Abs(transform.localPosition.y - localizedTarget.y);
-		objectHolder.z = Mathf.Abs(transform.localPosition.z - localizedTarget.z);
+		distanceholder = Vector3.Distance(Vector3.zero, localizedTarget);
+		objectHolder.x = Mathf.Abs(localizedTarget.x);
+		objectHolder.y = Mathf.Abs(localizedTarget.y);
+		objectHolder.z = Mathf.Abs(localizedTarget.z);
 		
 		anglehold.y = 180/Mathf.PI*Mathf.Atan(objectHolder.x/objectHolder.z);
 		anglehold.x = 180/Mathf.PI*Mathf.Asin(objectHolder.y/distanceholder);
@@ -320,6 +320,11 @@ public class Billboard : MonoBehaviour
 		else if (pos==17) // backtopright
 		{
 			this.ani.SendMessage("SwitchSide", backtopright);
+			if (mirrorsides && rightside==false)
+			{
+				sprite.localScale = new Vector3(sprite.localScale.x * -1, sprite.localScale.y, sprite.localScale.z);
+				rightside = true;
+			}
 		} 
 		else if (pos==18) // backtopleft
 		{
@@ -419,25 +424,25 @@ public class Billboard : MonoBehaviour
 		if (lockX == true) 
 		{
 			int lockerX = 0;
-			Quaternion lockerXRot = sprite.rotation;
+			Vector3 lockerXRot = sprite.eulerAngles;
 			lockerXRot.x = lockerX;
-			sprite.rotation = lockerXRot;
+			sprite.eulerAngles = lockerXRot;
 		}
 
 		if (lockY == true) 
 		{
 			int lockerY = 0;
-			Quaternion lockerYRot = sprite.rotation;
+			Vector3 lockerYRot = sprite.eulerAngles;
 			lockerYRot.y = lockerY;
-			sprite.rotation = lockerYRot;
+			sprite.eulerAngles = lockerYRot;
 		}
 
 		if (lockZ == true) 
 		{
 			int lockerZ = 0;
-			Quaternion lockerZRot = sprite.rotation;
+			Vector3 lockerZRot = sprite.eulerAngles;
 			lockerZRot.z = lockerZ;
-			sprite.rotation = lockerZRot;
+			sprite.eulerAngles = lockerZRot;
 		}
 
 		position = this.Position();
@@ -446,7 +451,7 @@ public class Billboard : MonoBehaviour
 			this.Switcheroo(position);
 		}
 		
-		if(debug) print("position: "+pdebug);
+		if(debug) { pdebug = position.ToString(); print("position: "+pdebug); }
 		
 		prevposition = position;
 	}
