@@ -51,10 +51,10 @@ public class BillboardCharacter : MonoBehaviour
 		float hypo = 0;
 		Vector3 camerapos = new Vector3();
 		camerapos = transform.InverseTransformPoint(Camera.main.transform.position);
-		hypo = Vector3.Distance(transform.localPosition, camerapos);
-		vx.x = Mathf.Abs(transform.localPosition.x - camerapos.x);
-		vx.y = Mathf.Abs(transform.localPosition.y - camerapos.y);
-		vx.z = Mathf.Abs(transform.localPosition.z - camerapos.z);
+		hypo = Vector3.Distance(Vector3.zero, camerapos);
+		vx.x = Mathf.Abs(camerapos.x);
+		vx.y = Mathf.Abs(camerapos.y);
+		vx.z = Mathf.Abs(camerapos.z);
 		angles.y = 57.29578f * Mathf.Atan(vx.x / vx.z);
 		angles.x = 57.29578f * Mathf.Asin(vx.y / hypo);
 		return angles;
@@ -445,6 +445,15 @@ public class BillboardCharacter : MonoBehaviour
 			case 17:
 			{
 				UnityRuntimeServices.Invoke(ani, "SwitchSide", new object[] { backtopright }, typeof(MonoBehaviour));
+				if (mirrorsides && !(rightside))
+				{
+					float x;
+					x = sprite.localScale.x * -1;
+					Vector3 scale = sprite.localScale;
+					scale.x = x;
+					sprite.localScale = scale;
+					rightside = true;
+				}
 				break;
 			}
 			case 18:
@@ -492,6 +501,15 @@ public class BillboardCharacter : MonoBehaviour
 			case 21:
 			{
 				UnityRuntimeServices.Invoke(ani, "SwitchSide", new object[] { frontbottomright }, typeof(MonoBehaviour));
+				if (mirrorsides && !(rightside))
+				{
+					float x;
+					x = sprite.localScale.x * -1;
+					Vector3 scale = sprite.localScale;
+					scale.x = x;
+					sprite.localScale = scale;
+					rightside = true;
+				}
 				break;
 			}
 			case 22:
@@ -582,23 +600,23 @@ public class BillboardCharacter : MonoBehaviour
 		if (lockX)
 		{
 			var x = 0;
-			var rotation = sprite.rotation;
+			var rotation = sprite.eulerAngles;
 			rotation.x = x;
-			sprite.rotation = rotation;
+			sprite.eulerAngles = rotation;
 		}
 		if (lockY)
 		{
 			var y = 0;
-			var rotation = sprite.rotation;
+			var rotation = sprite.eulerAngles;
 			rotation.y = y;
-			sprite.rotation = rotation;
+			sprite.eulerAngles = rotation;
 		}
 		if (lockZ)
 		{
 			var z = 0;
-			var rotation = sprite.rotation;
+			var rotation = sprite.eulerAngles;
 			rotation.z = z;
-			sprite.rotation = rotation;
+			sprite.eulerAngles = rotation;
 		}
 		position = Position();
 		if (position != prevposition)
@@ -607,7 +625,7 @@ public class BillboardCharacter : MonoBehaviour
 		}
 		if (debug)
 		{
-			print("position: " + pdebug);
+			print("position: " + position);
 		}
 		prevposition = position;
 	}
