@@ -20,10 +20,10 @@ public class BillboardOutputAngle : MonoBehaviour
 		float hypo = 0;
 		Vector3 camerapos = new Vector3();
 		camerapos = transform.InverseTransformPoint(Camera.main.transform.position);
-		hypo = Vector3.Distance(transform.localPosition, camerapos);
-		vx.x = Mathf.Abs(transform.localPosition.x - camerapos.x);
-		vx.y = Mathf.Abs(transform.localPosition.y - camerapos.y);
-		vx.z = Mathf.Abs(transform.localPosition.z - camerapos.z);
+		hypo = Vector3.Distance(Vector3.zero, camerapos);
+		vx.x = Mathf.Abs(camerapos.x);
+		vx.y = Mathf.Abs(camerapos.y);
+		vx.z = Mathf.Abs(camerapos.z);
 		angles.y = 57.29578f * Mathf.Atan(vx.x / vx.z);
 		angles.x = 57.29578f * Mathf.Asin(vx.y / hypo);
 		return angles;
@@ -41,23 +41,23 @@ public class BillboardOutputAngle : MonoBehaviour
 		if (lockX)
 		{
 			var x = 0;
-			var rotation = sprite.rotation;
+			var rotation = sprite.eulerAngles;
 			rotation.x = x;
-			sprite.rotation = rotation;
+			sprite.eulerAngles = rotation;
 		}
 		if (lockY)
 		{
 			var y = 0;
-			var rotation = sprite.rotation;
+			var rotation = sprite.eulerAngles;
 			rotation.y = y;
-			sprite.rotation = rotation;
+			sprite.eulerAngles = rotation;
 		}
 		if (lockZ)
 		{
 			var z = 0;
-			var rotation = sprite.rotation;
+			var rotation = sprite.eulerAngles;
 			rotation.z = z;
-			sprite.rotation = rotation;
+			sprite.eulerAngles = rotation;
 		}
 		currentAngles = GetAngles();
 		anim.SetFloat("ang", currentAngles.y);
