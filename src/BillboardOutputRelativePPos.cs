@@ -26,28 +26,28 @@ public class BillboardOutputRelativePPos : MonoBehaviour
 		if (lockX)
 		{
 			var x = 0;
-			var rotation = sprite.rotation;
+			var rotation = sprite.eulerAngles;
 			rotation.x = x;
-			sprite.rotation = rotation;
+			sprite.eulerAngles = rotation;
 		}
 		if (lockY)
 		{
 			var y = 0;
-			var rotation = sprite.rotation;
+			var rotation = sprite.eulerAngles;
 			rotation.y = y;
-			sprite.rotation = rotation;
+			sprite.eulerAngles = rotation;
 		}
 		if (lockZ)
 		{
 			var z = 0;
-			var rotation = sprite.rotation;
+			var rotation = sprite.eulerAngles;
 			rotation.z = z;
-			sprite.rotation = rotation;
+			sprite.eulerAngles = rotation;
 		}
 		cameraRelPos = transform.InverseTransformPoint(Camera.main.transform.position).normalized;
 		cameraRelPos.x = Mathf.RoundToInt(cameraRelPos.x);
 		cameraRelPos.z = Mathf.RoundToInt(cameraRelPos.z);
-		if (cameraRelPos.x + cameraRelPos.z != 0)
+		if (cameraRelPos.x != 0 || cameraRelPos.z != 0)
 		{
 			anim.SetFloat("npX", cameraRelPos.x);
 			anim.SetFloat("npZ", cameraRelPos.z);
