@@ -239,10 +239,10 @@ public class BillboardUnanimated : MonoBehaviour
 		float num = default(float);
 		Vector3 vector2 = default(Vector3);
 		vector2 = base.transform.InverseTransformPoint(Camera.main.transform.position);
-		num = Vector3.Distance(base.transform.localPosition, vector2);
-		vector.x = Mathf.Abs(base.transform.localPosition.x - vector2.x);
-		vector.y = Mathf.Abs(base.transform.localPosition.y - vector2.y);
-		vector.z = Mathf.Abs(base.transform.localPosition.z - vector2.z);
+		num = Vector3.Distance(Vector3.zero, vector2);
+		vector.x = Mathf.Abs(vector2.x);
+		vector.y = Mathf.Abs(vector2.y);
+		vector.z = Mathf.Abs(vector2.z);
 		result.y = 57.29578f * Mathf.Atan(vector.x / vector.z);
 		result.x = 57.29578f * Mathf.Asin(vector.y / num);
 		return result;
@@ -523,6 +523,7 @@ public class BillboardUnanimated : MonoBehaviour
 		}
 		if (this.debug)
 		{
+			this.pdebug = this.position.ToString();
 			print(RuntimeServices.op_Addition("position: ", this.pdebug));
 		}
 		this.prevposition = this.position;
