@@ -242,10 +242,10 @@ public class BillboardUnanimatedUseSprite : MonoBehaviour
 		float num = default(float);
 		Vector3 vector2 = default(Vector3);
 		vector2 = this.sprite.transform.InverseTransformPoint(Camera.main.transform.position);
-		num = Vector3.Distance(this.sprite.transform.localPosition, vector2);
-		vector.x = Mathf.Abs(this.sprite.transform.localPosition.x - vector2.x);
-		vector.y = Mathf.Abs(this.sprite.transform.localPosition.y - vector2.y);
-		vector.z = Mathf.Abs(this.sprite.transform.localPosition.z - vector2.z);
+		num = Vector3.Distance(Vector3.zero, vector2);
+		vector.x = Mathf.Abs(vector2.x);
+		vector.y = Mathf.Abs(vector2.y);
+		vector.z = Mathf.Abs(vector2.z);
 		result.y = 57.29578f * Mathf.Atan(vector.x / vector.z);
 		result.x = 57.29578f * Mathf.Asin(vector.y / num);
 		return result;
@@ -258,10 +258,10 @@ public class BillboardUnanimatedUseSprite : MonoBehaviour
 		float num = default(float);
 		Vector3 vector2 = default(Vector3);
 		vector2 = base.transform.InverseTransformPoint(Camera.main.transform.position);
-		num = Vector3.Distance(base.transform.localPosition, vector2);
-		vector.x = Mathf.Abs(base.transform.localPosition.x - vector2.x);
-		vector.y = Mathf.Abs(base.transform.localPosition.y - vector2.y);
-		vector.z = Mathf.Abs(base.transform.localPosition.z - vector2.z);
+		num = Vector3.Distance(Vector3.zero, vector2);
+		vector.x = Mathf.Abs(vector2.x);
+		vector.y = Mathf.Abs(vector2.y);
+		vector.z = Mathf.Abs(vector2.z);
 		result.y = 57.29578f * Mathf.Atan(vector.x / vector.z);
 		result.x = 57.29578f * Mathf.Asin(vector.y / num);
 		return result;
@@ -552,6 +552,7 @@ public class BillboardUnanimatedUseSprite : MonoBehaviour
 		}
 		if (this.debug)
 		{
+			this.pdebug = this.position.ToString();
 			print(RuntimeServices.op_Addition("position: ", this.pdebug));
 		}
 		this.prevposition = this.position;
