@@ -262,7 +262,7 @@ public class CameraSway : MonoBehaviour
 	{
 		Vector3 differences = rotation-Camera.main.transform.localEulerAngles;
 		Vector2 mouseDirection = MouseDirection();
-		Vector3 speeds = new Vector3((mouseDirection.y/mouseDirection.magnitude)/speed, (mouseDirection.x/mouseDirection.magnitude)/-speed,0);
+		Vector3 speeds = new Vector3(mouseDirection.normalized.y/speed, mouseDirection.normalized.x/-speed,0);
 	
 		// Example: rotation magnitude 3 and speed 1 give steps = 9. The loop runs ten times: four
 		// pushes of -speeds, because i runs from -1 while below 9/3, then six returns of speeds/2,
@@ -408,8 +408,8 @@ public class CameraSway : MonoBehaviour
 		var mouseDirection = new Vector2(-Input.GetAxis("Mouse X"),Input.GetAxis("Mouse Y"));
 		var amountX = 0f;
 		var amountY = 0f;
-		amountX = mouseDirection.x/mouseDirection.magnitude;
-		amountY = mouseDirection.y/mouseDirection.magnitude;
+		amountX = mouseDirection.normalized.x;
+		amountY = mouseDirection.normalized.y;
 		var to = Quaternion.Euler(maxSlashBobAngle*amountY, maxSlashBobAngle*amountX,0);
 		var negativeTo = Quaternion.Euler(-maxSlashBobAngle*amountY, -maxSlashBobAngle*amountX,0);
 		Quaternion rotationRotator = new Quaternion();
@@ -452,7 +452,7 @@ public class CameraSway : MonoBehaviour
 		shakeTimer = 0;
 		while(shakeTimer < shakeTime)
 		{
-			if((shakeTarget-cameraRotator.transform.localPosition).sqrMagnitude <= shakeDeltaThreshold)
+			if((shakeTarget-cameraRotator.transform.localPosition).sqrMagnitude <= shakeDeltaThreshold*shakeStrength*shakeStrength)
 				shakeTarget = new Vector3(Random.Range(-shakeStrength,shakeStrength),Random.Range(-shakeStrength,shakeStrength),0);
 			else
 				cameraRotator.transform.localPosition = Vector3.Slerp(cameraRotator.transform.localPosition,shakeTarget,Time.deltaTime*shakeSpeed);
@@ -535,7 +535,7 @@ public class CameraSway : MonoBehaviour
 	{
 		var initialFOV = Camera.main.fieldOfView;
 		var rotations = Vector3.zero;
-		var initialSens = new Vector2(mouselook.sensitivityX, mouselook2.sensitivityY);
+		var initialSens = new Vector2(mouselook2.sensitivityX, mouselook.sensitivityY);
 		mouselook.sensitivityY = initialSens.y*lungeMouseSensMulti;
 		mouselook2.sensitivityX = initialSens.x*lungeMouseSensMulti;
 		
