@@ -4,6 +4,7 @@ using UnityEngine;
 
 public partial class CharacterData : MonoBehaviour
 {
+    private float invulBarStartDuration;
     public virtual void AddSpecialModifiers(Vector3[] sM, bool add)
     {
         float num = 1;
@@ -147,6 +148,7 @@ public partial class CharacterData : MonoBehaviour
         float startDuration = 0.0f;
         activeCharacter.invulnerable += duration;
         startDuration = activeCharacter.invulnerable;
+        invulBarStartDuration = startDuration;
         Vector3 barPos = invulBar.transform.localPosition;
         barPos.y = 0;
         invulBar.transform.localPosition = barPos;
@@ -170,7 +172,7 @@ public partial class CharacterData : MonoBehaviour
                 {
                     activeCharacter.invulnerable -= Time.deltaTime;
                     barPos = invulBar.transform.localPosition;
-                    barPos.y = barPos.y - (invulBarLength / (startDuration / Time.deltaTime));
+                    barPos.y = barPos.y - (invulBarLength / (invulBarStartDuration / Time.deltaTime));
                     invulBar.transform.localPosition = barPos;
                 }
                 yield return new WaitForEndOfFrame();
