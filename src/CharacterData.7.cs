@@ -161,11 +161,11 @@ public partial class CharacterData : MonoBehaviour {
 	
 	public virtual float GetCraftingDmgMulti()
 	{
-		int aMouMulti = 1;
+		float aMouMulti = 1;
 		
 		if (activeCharacter.skills[2].y[2] > 0)
 		{
-			aMouMulti = Mathf.RoundToInt (aMouMulti + ((SkillArrays)skillArrays).trees[2].skills[2].stages[0].GetValue (activeCharacter.skills[2].y[2], 0));
+			aMouMulti = aMouMulti + ((SkillArrays)skillArrays).trees[2].skills[2].stages[0].GetValue (activeCharacter.skills[2].y[2], 0);
 		}
 		
 		return aMouMulti;
