@@ -457,8 +457,9 @@ public partial class CharacterData : MonoBehaviour
 	public virtual void AwardAttributePoints()
 	{
 		int num = globalGameControls.baseQuestAttributePoints;
+		int pointsBefore = activeCharacter.attributePoints;
 		activeCharacter.attributePoints = (int)(activeCharacter.attributePoints + (float)num * 1.6f);
-		UnityRuntimeServices.Invoke(keyboardInterface, "ShowPopUp", new object[4] { 5, num.ToString(), Vector2.zero, true }, typeof(MonoBehaviour));
+		UnityRuntimeServices.Invoke(keyboardInterface, "ShowPopUp", new object[4] { 5, (activeCharacter.attributePoints - pointsBefore).ToString(), Vector2.zero, true }, typeof(MonoBehaviour));
 	}
 	public virtual void AwardSecretFoundXP(int secretTier)
 	{
