@@ -45,6 +45,7 @@ public class Cockroach : MonoBehaviour
 		animat.ResetTrigger ("Walk");
 		sFS.enabled = true;
 		sFS.StartFalling();
+		StopAllCoroutines();
 		this.enabled = false;
 	}
 	
