@@ -286,7 +286,7 @@ RemoveCraftingSpaceObject(craftingList[craftingListIndex] as CraftingComponent);
 
 craftingList.RemoveAt(craftingListIndex);
 
-if (craftingListReadHead + selectedSlot > craftingList.length) {
+if (craftingListReadHead > 0 && craftingListReadHead + selectedSlot >= craftingList.length) {
 
 	craftingListReadHead -= 1;
 	
@@ -892,7 +892,12 @@ int canCraft = CanCraft(false);
 
 		Item newItem = (itemFunctions.templateItems[canCraft].Clone()) as Item;
 		
-		newItem.specialModifiers = new Vector3[((CraftingComponent)craftingList[0]).itemInstance.item.specialModifiers.Length];
+		int sMLength = 0;
+		for (int i = 0; i < craftingList.length; i++) {
+			Vector3[] partSMs = ((CraftingComponent)craftingList[i]).itemInstance.item.specialModifiers;
+			if (partSMs != null && partSMs.Length > sMLength) {sMLength = partSMs.Length;}
+		}
+		newItem.specialModifiers = new Vector3[sMLength];
 		
 		
 		bool isUnique = true;
@@ -1190,6 +1195,8 @@ public void Update() {
 
 ray = hUDCam.ScreenPointToRay(Input.mousePosition);
 
+if (Input.GetMouseButtonDown(0)) {draggedTransform = null;}
+
 	if(Physics.Raycast(ray, out hit, 1000, layerMask)) {
 
 		
@@ -1299,7 +1306,7 @@ ray = hUDCam.ScreenPointToRay(Input.mousePosition);
 
 				}
 				
-				if (Input.GetMouseButton(0)) {
+				if (Input.GetMouseButton(0) && draggedTransform != null) {
 				
 				
 				Vector3 transformedMousePosition = craftingSpaceObjectsParent.transform.InverseTransformPoint(hUDCam.ScreenToWorldPoint(Input.mousePosition));
