@@ -17,6 +17,6 @@ public class CraftingNamePrompt : MonoBehaviour
 	{
 		GUI.skin = skin;
 		position = hUDCam.WorldToScreenPoint(textInset.position);
-		itemName = GUI.TextArea(new Rect(position.x, position.y, 300f, 100f), itemName, 60);
+		itemName = GUI.TextArea(new Rect(position.x, Screen.height - position.y, 300f, 100f), itemName, 60);
 	}
 }
