@@ -42,6 +42,8 @@ public partial class DestructibleUniversal : MonoBehaviour
 
 	private int currentStage = 0;
 
+	private bool isDestroyed = false;
+
 	public virtual void Start ()
 	{
 		gGC = (GlobalGameControls)GameObject.Find ("GlobalFunctions").GetComponent (typeof(GlobalGameControls));
@@ -93,6 +95,10 @@ public partial class DestructibleUniversal : MonoBehaviour
 
 	public virtual void GetDestroyed ()
 	{
+		if (isDestroyed) {
+			return;
+		}
+		isDestroyed = true;
 		if (otherScript) {
 			((dynamic)otherScript).DoTheThing ();
 		}
