@@ -52,15 +52,15 @@ public partial class DoorInteractionSimple : MonoBehaviour
 
 	public virtual IEnumerator Open ()
 	{
-		if (!dontSaveState) {
-			WorldFunctions.activeFloor.doorOpenGrid [gridX, gridY] = true;
-		}
 		if (lockLevel == 1) {
 			int copperKeyID = ((Inventory)globalFunctions.GetComponent (typeof(Inventory))).HasCopperKey ();
 			if (copperKeyID != -1000) {
 				((Inventory)globalFunctions.GetComponent (typeof(Inventory))).UseKey (copperKeyID);
 				((dynamic)WorldFunctions.activeFloor.lockedDoors [lDIndex]).z = 0;
 				open = true;
+				if (!dontSaveState) {
+					WorldFunctions.activeFloor.doorOpenGrid [gridX, gridY] = true;
+				}
 				lockLevel = 0;
 				timer = 0;
 				while (timer < openTime) {
@@ -82,6 +82,9 @@ public partial class DoorInteractionSimple : MonoBehaviour
 			((MessageText)globalFunctions.GetComponent (typeof(MessageText))).SpawnNoticeText ("THE DOOR IS JAMMED.", 100);
 		} else {
 			open = true;
+			if (!dontSaveState) {
+				WorldFunctions.activeFloor.doorOpenGrid [gridX, gridY] = true;
+			}
 			timer = 0;
 			while (timer < openTime) {
 				float angle = angleClosed + (angleOpen - angleClosed) * (timer / openTime);
