@@ -43,8 +43,6 @@ public class DoorInteractionStandard : UnityEngine.MonoBehaviour
 
     public virtual IEnumerator Open()
     {
-        if (!this.dontSaveState)
-            WorldFunctions.activeFloor.doorOpenGrid[this.gridX, this.gridY] = true;
         if (this.lockLevel == 2)
         {
             int silverKeyID = ((Inventory)this.globalFunctions.GetComponent(typeof(Inventory))).HasSilverKey();
@@ -54,6 +52,8 @@ public class DoorInteractionStandard : UnityEngine.MonoBehaviour
                 ((Inventory)this.globalFunctions.GetComponent(typeof(Inventory))).UseKey(silverKeyID);
                 RuntimeServices.SetProperty(WorldFunctions.activeFloor.lockedDoors[this.lDIndex], "z", 0);
                 this.open = true;
+                if (!this.dontSaveState)
+                    WorldFunctions.activeFloor.doorOpenGrid[this.gridX, this.gridY] = true;
                 this.lockLevel = 0;
                 this.timer = this.openTime;
                 while (this.timer > 0)
@@ -67,7 +67,7 @@ public class DoorInteractionStandard : UnityEngine.MonoBehaviour
                     this.timer -= UnityEngine.Time.deltaTime;
                 }
                 UnityEngine.Vector3 euler3 = this.transform.localEulerAngles;
-                euler3.y = this.angleOpen;
+                euler3.y = this.angleClosed + this.angleOpen;
                 this.transform.localEulerAngles = euler3;
             }
         }
@@ -80,6 +80,8 @@ public class DoorInteractionStandard : UnityEngine.MonoBehaviour
                 ((Inventory)this.globalFunctions.GetComponent(typeof(Inventory))).UseKey(copperKeyID);
                 RuntimeServices.SetProperty(WorldFunctions.activeFloor.lockedDoors[this.lDIndex], "z", 0);
                 this.open = true;
+                if (!this.dontSaveState)
+                    WorldFunctions.activeFloor.doorOpenGrid[this.gridX, this.gridY] = true;
                 this.lockLevel = 0;
                 this.timer = this.openTime;
                 while (this.timer > 0)
@@ -93,7 +95,7 @@ public class DoorInteractionStandard : UnityEngine.MonoBehaviour
                     this.timer -= UnityEngine.Time.deltaTime;
                 }
                 UnityEngine.Vector3 euler7 = this.transform.localEulerAngles;
-                euler7.y = this.angleOpen;
+                euler7.y = this.angleClosed + this.angleOpen;
                 this.transform.localEulerAngles = euler7;
             }
         }
@@ -105,6 +107,8 @@ public class DoorInteractionStandard : UnityEngine.MonoBehaviour
         {
             this.PlaySoundOpen();
             this.open = true;
+            if (!this.dontSaveState)
+                WorldFunctions.activeFloor.doorOpenGrid[this.gridX, this.gridY] = true;
             this.timer = this.openTime;
             while (this.timer > 0)
             {
@@ -117,7 +121,7 @@ public class DoorInteractionStandard : UnityEngine.MonoBehaviour
                 this.timer -= UnityEngine.Time.deltaTime;
             }
             UnityEngine.Vector3 euler11 = this.transform.localEulerAngles;
-            euler11.y = this.angleOpen;
+            euler11.y = this.angleClosed + this.angleOpen;
             this.transform.localEulerAngles = euler11;
         }
     }
