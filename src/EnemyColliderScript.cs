@@ -142,8 +142,14 @@ public class EnemyColliderScript : MonoBehaviour
 	public virtual void MakeSpatter(Vector3 point)
 	{
 		object mouseDirection = UnityRuntimeServices.Invoke(armMove, "GetSimpleSwingMouseDirection", new object[0], typeof(MonoBehaviour));
-		Vector3 normal = ((!RuntimeServices.EqualityOperator(UnityRuntimeServices.GetProperty(mouseDirection, "magnitude"), 0)) ? new Vector3((float)RuntimeServices.UnboxSingle(UnityRuntimeServices.GetProperty(RuntimeServices.InvokeBinaryOperator("op_Addition", point, RuntimeServices.InvokeBinaryOperator("op_Division", mouseDirection, UnityRuntimeServices.GetProperty(mouseDirection, "magnitude"))), "x")), (float)RuntimeServices.UnboxSingle(UnityRuntimeServices.GetProperty(RuntimeServices.InvokeBinaryOperator("op_Addition", point, RuntimeServices.InvokeBinaryOperator("op_Division", mouseDirection, UnityRuntimeServices.GetProperty(mouseDirection, "magnitude"))), "y")), point.z) : point);
+		Vector3 localPoint = Camera.main.transform.InverseTransformPoint(point);
+		Vector3 normal = ((!RuntimeServices.EqualityOperator(UnityRuntimeServices.GetProperty(mouseDirection, "magnitude"), 0)) ? new Vector3((float)RuntimeServices.UnboxSingle(UnityRuntimeServices.GetProperty(RuntimeServices.InvokeBinaryOperator("op_Addition", localPoint, RuntimeServices.InvokeBinaryOperator("op_Division", mouseDirection, UnityRuntimeServices.GetProperty(mouseDirection, "magnitude"))), "x")), (float)RuntimeServices.UnboxSingle(UnityRuntimeServices.GetProperty(RuntimeServices.InvokeBinaryOperator("op_Addition", localPoint, RuntimeServices.InvokeBinaryOperator("op_Division", mouseDirection, UnityRuntimeServices.GetProperty(mouseDirection, "magnitude"))), "y")), localPoint.z) : localPoint);
 		Quaternion rot = Quaternion.FromToRotation(Vector3.forward, normal);
+		if (spatters.length >= maxSpatters)
+		{
+			UnityEngine.Object.Destroy((UnityEngine.Object)RuntimeServices.Coerce(spatters[0], typeof(UnityEngine.Object)));
+			spatters.Shift();
+		}
 		spatters.Push(MakeSpatterSlash(point, rot));
 		GameObject gameObject = new GameObject();
 		Vector3 vector = Camera.main.transform.TransformPoint(normal);
