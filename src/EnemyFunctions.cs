@@ -308,7 +308,7 @@ public class EnemyFunctions : MonoBehaviour
 			{
 				obj = RuntimeServices.Coerce(obj, typeof(EnemyType));
 			}
-			enemyFunctions.Spawn(position, eulerAngles, enemyFunctions2.Create((EnemyType)obj, null), false);
+			enemyFunctions.Spawn(position, eulerAngles, enemyFunctions2.Create((EnemyType)obj, new WorldNMEMarker()), false);
 			UnityRuntimeServices.Update(enumerator, transform);
 		}
 		IEnumerator enumerator2 = UnityRuntimeServices.GetEnumerator(bloodmothMarkersParent);
@@ -329,7 +329,7 @@ public class EnemyFunctions : MonoBehaviour
 			{
 				obj2 = RuntimeServices.Coerce(obj2, typeof(EnemyType));
 			}
-			enemyFunctions3.Spawn(position2, eulerAngles2, enemyFunctions4.Create((EnemyType)obj2, null), false);
+			enemyFunctions3.Spawn(position2, eulerAngles2, enemyFunctions4.Create((EnemyType)obj2, new WorldNMEMarker()), false);
 			UnityRuntimeServices.Update(enumerator2, transform2);
 		}
 	}
