@@ -187,17 +187,18 @@ public partial class EnemyGeneralBehaviour : MonoBehaviour
 						dir.y = 0f;
 					}
 					self_.beingKnockedBackDirection = dir;
+					Vector3 moveDir = dir;
 					if (self_.charging)
 					{
-						dir += self_.currentMoveInDir * self_.instance.movementSpeed * self_.movementSpeedMulti * self_.immobilizationMultiplier;
+						moveDir += self_.currentMoveInDir * self_.instance.movementSpeed * self_.movementSpeedMulti * self_.immobilizationMultiplier;
 					}
 					if (self_.isSkull || self_.flying)
 					{
-						self_.characterController.Move(dir * self_.simpleMoveMultiLol);
+						self_.characterController.Move(moveDir * self_.simpleMoveMultiLol);
 					}
 					else
 					{
-						self_.characterController.SimpleMove(dir + self_.downwardForce + self_.GetNotGroundedExtraForceLol());
+						self_.characterController.SimpleMove(moveDir + self_.downwardForce + self_.GetNotGroundedExtraForceLol());
 					}
 					return Yield(2, new WaitForFixedUpdate());
 				}
