@@ -353,14 +353,14 @@ public partial class EnemyGeneralBehaviour : MonoBehaviour
         
         if (currentFreezeDuration <= 0)
         {
-            instance.movementSpeed *= (1 -  freezeAmount);
+            instance.movementSpeed = movementSpeedUnfrozen * (1 -  freezeAmount);
             instance.movementSpeed = instance.movementSpeed * GetMoveSpeedRageMulti();
             if (isOrc || isZombie)
             {
                 instance.attackTime *= (1 + freezeAmount);
             }
             instance.blockReaction *= (1 + freezeAmount);
-            instance.attackInterval *= (1 + freezeAmount);
+            instance.attackInterval = attackIntervalUnfrozen * (1 + freezeAmount);
             instance.attackInterval = instance.attackInterval * GetRageAttackIntervalMulti();
             
             if (useMechanim)
@@ -488,8 +488,10 @@ public partial class EnemyGeneralBehaviour : MonoBehaviour
         Vector3 direction = new Vector3();
         SetCollidersKinematic( true );
         direction = Camera.main.transform.TransformDirection( Vector3.forward ) * strength * 100f;
+        Vector3 knockDirection = direction;
         for (int i = 0; i < frames; i++)
         {
+            direction = knockDirection;
             if (!isSkull) direction.y = 0;
             beingKnockedBackDirection = direction;
             if (charging)
