@@ -289,7 +289,7 @@ public partial class EnemyGeneralBehaviour : MonoBehaviour {
 		
 		
 		if (SetWaypointPath(currentFinalDestination)) {
-			if ((transform.position - (Vector3)waypointPath[0]).sqrMagnitude < 400)
+			if (waypointPath.length > 1 && (transform.position - (Vector3)waypointPath[0]).sqrMagnitude < 400)
 				waypointPath.Shift();
 			MoveTo((Vector3)waypointPath[0]);
 		}
@@ -393,7 +393,7 @@ public virtual void ChartWayToPlayer() {
 			
 			
 			if (SetWaypointPath(player.transform.position)) {
-				if ((transform.position - (Vector3)waypointPath[0]).sqrMagnitude < 400)
+				if (waypointPath.length > 1 && (transform.position - (Vector3)waypointPath[0]).sqrMagnitude < 400)
 					waypointPath.Shift();
 				
 				lastKnownPlayerPosition = (Vector3)waypointPath[0];
@@ -427,7 +427,7 @@ public virtual void ChartWayToPlayer() {
 		}
 		
 		if (SetWaypointPath(wAExitPoint)) {
-			if (( transform.position - (Vector3)waypointPath[0]).sqrMagnitude < 400)
+			if (waypointPath.length > 1 && ( transform.position - (Vector3)waypointPath[0]).sqrMagnitude < 400)
 				waypointPath.Shift();
 			
 			lastKnownPlayerPosition = (Vector3)waypointPath[0];
@@ -468,7 +468,7 @@ public virtual void LookAt(Transform targetTransform) {
 		
 		
 		if (direction.sqrMagnitude != 0) {
-			transform.rotation.SetLookRotation(direction, Vector3.up);
+			transform.rotation = Quaternion.LookRotation(direction, Vector3.up);
 		} // otherwise he will catch fire and burn to the flipping ground
 	}
 	
