@@ -281,7 +281,7 @@ public partial class EnemyGeneralBehaviour : MonoBehaviour {
 			} else  {
 				int thisATKTime;
 				if (!isBlob) {
-					if (instance.enemyType.blockBreaker) {
+					if (instance.enemyType.blockBreaker && nextIsBlockBreaker) {
 						if (nextIsBlockBreaker) {
 							swingSloMo = true;
 							if (useMechanim) {
@@ -289,7 +289,7 @@ public partial class EnemyGeneralBehaviour : MonoBehaviour {
 								SetNotAttackingAfterSeconds(atkTime);
 								StartCoroutine(StartForceLookAtTimer(atkTime*0.5f));
 								
-								actualAnimParam = SpeedToLength( atkTime/animationAttackTime * GetAttackSpeedMulti() , animationAttackTime , 0.01f * animationAttackTime , 10 * animationAttackTime , 0.01f , 10);
+								actualAnimParam = SpeedToLength( atkTime/blockBreakerAnimationAttackTime * GetAttackSpeedMulti() , blockBreakerAnimationAttackTime , 0.01f * blockBreakerAnimationAttackTime , 10 * blockBreakerAnimationAttackTime , 0.01f , 10);
 			
 								
 			
@@ -489,7 +489,7 @@ public partial class EnemyGeneralBehaviour : MonoBehaviour {
 		Vector3 dmSpot = transform.position;
 		GameObject dmPfb;
 		Vector3 landingSpot;
-		if (armedLeft) {
+		if (left) {
 			dmSpot.x = dmSpot.x + leftHand.position.x - dmr.transform.position.x;
 		} else {
 			dmSpot.x = dmSpot.x + rightHand.position.x - dmr.transform.position.x;
@@ -506,7 +506,7 @@ public partial class EnemyGeneralBehaviour : MonoBehaviour {
 			dmSpot.y = dmSpot.y + 0.2f;
 
 		} else {
-			landingSpot = hit.point;
+			landingSpot = dmSpot - transform.up * weaponDropRange;
 			dmSpot.y += 0.2f;
 		}
 		GameObject weaponDropPrefab = Instantiate(weaponDrop, dmSpot, Quaternion.identity*globalGameControls.itemTurn) as GameObject;
