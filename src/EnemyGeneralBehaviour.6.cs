@@ -174,7 +174,7 @@ public partial class EnemyGeneralBehaviour : UnityEngine.MonoBehaviour
 			return false;
 		}
 		UnityEngine.GameObject foundObject = (UnityEngine.GameObject)null;
-		float dist = 0;
+		float dist = 9999999;
 		float par = 0;
 		int ix = 0;
 		while (ix < UnityScript.Lang.Extensions.get_length(objectsInSphere))
@@ -182,7 +182,7 @@ public partial class EnemyGeneralBehaviour : UnityEngine.MonoBehaviour
 			if ((bool)((PointToChild)((UnityEngine.Component)objectsInSphere[ix]).gameObject.GetComponent(typeof(PointToChild))) && (bool)((OpenChest)((PointToChild)((UnityEngine.Component)objectsInSphere[ix]).gameObject.GetComponent(typeof(PointToChild))).thing.GetComponent(typeof(OpenChest))))
 			{
 				par = (((UnityEngine.Collider)objectsInSphere[ix]).gameObject.transform.position - transform.position).sqrMagnitude;
-				if (!(par <= dist))
+				if (!(par >= dist))
 				{
 					dist = par;
 					foundObject = ((UnityEngine.Collider)objectsInSphere[ix]).gameObject;
@@ -754,7 +754,7 @@ public partial class EnemyGeneralBehaviour : UnityEngine.MonoBehaviour
 		{
 			return false;
 		}
-		if (UnityEngine.Vector3.Angle(((UnityEngine.CharacterController)player.GetComponent(typeof(UnityEngine.CharacterController))).velocity.normalized, transform.forward) <= 20)
+		if (UnityEngine.Vector3.Angle(((UnityEngine.CharacterController)player.GetComponent(typeof(UnityEngine.CharacterController))).velocity.normalized, transform.forward) > 20)
 		{
 			return false;
 		}
