@@ -421,6 +421,10 @@ public partial class EnemyGeneralBehaviour : MonoBehaviour
                 foundNew = true;
             }
         }
+        if (!foundNew)
+        {
+            temp += transform.position;
+        }
         return temp;
     }
 
