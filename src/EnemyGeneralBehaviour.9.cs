@@ -116,7 +116,7 @@ public partial class EnemyGeneralBehaviour : MonoBehaviour {
 					messageText.SpawnJumpingText(spawnPos	,	0.001f	,	hsDmg.ToString("#.0")	,	5	,	dmgData.crit[0],	200	);
 					break;
 				case	5:	//	Ice
-					iceDmgTakenThisFrame	+=	dmgData.dmg[0];
+					iceDmgTakenThisFrame	+=	hsDmg;
 					iceDmgCritThisFrame	=	dmgData.crit[0];
 					SpawnBloodSpatter(position,normal);	
 					if	(!tookIceDmgThisFrame	&&	(UnityEngine.Random.value	<	characterData.GetFreezeChance())	){
