@@ -12,6 +12,7 @@ public class FireballPayload : MonoBehaviour
 	public DmgData dmgData;
 	public float splashRadius;
 	private float timer;
+	private bool exploded;
 	public float lifetime;
 	public bool explodeOnImpact;
 	public GameObject explosionPrefab;
@@ -37,6 +38,11 @@ public class FireballPayload : MonoBehaviour
 	
 	public virtual void Explode()
 	{
+		if (exploded)
+		{
+			return;
+		}
+		exploded = true;
         GameObject explosionObject = (GameObject)UnityEngine.Object.Instantiate(this.explosionPrefab, base.transform.position, Quaternion.identity);
 		Component explosion = (FireballExplosion)explosionObject.GetComponent(typeof(FireballExplosion));
         {
