@@ -28,6 +28,7 @@ public class FirewalkFootstep : MonoBehaviour {
 		if (other.gameObject.layer != 9){
 			Component newEGB = ((EnemyColliderScript)other.gameObject.GetComponent(typeof(EnemyColliderScript))).enemyGeneralBehaviour;
 			newEGB.SendMessage("StartFirewalkHurt");
+			egbArray.Remove(newEGB);
 			egbArray.Push(newEGB);
 		}
 	}
@@ -48,7 +49,9 @@ public class FirewalkFootstep : MonoBehaviour {
 
 	public void StopHurtingNMEs (){
 		for (int i=0; i < egbArray.length; i++){
-			((Component)egbArray[i]).SendMessage("StopFirewalkHurt");
+			Component egb = (Component)egbArray[i];
+			if (egb != null)
+				egb.SendMessage("StopFirewalkHurt");
 		}
 	}
 
