@@ -662,7 +662,7 @@ public class GlobalGameControls : MonoBehaviour{
 
 
 	public virtual float GetCurveAt(float x) {
-		float playerCurve = GetCurveForPlayerLevel((int)x);
+		float playerCurve = !RuntimeServices.ToBool(RuntimeServices.InvokeBinaryOperator("op_GreaterThan", UnityScript.Lang.UnityRuntimeServices.GetProperty(UnityScript.Lang.UnityRuntimeServices.GetProperty(characterData, "activeCharacter"), "level"), evaluationMax)) ? (x + universalCurve.Evaluate(RuntimeServices.UnboxSingle(RuntimeServices.InvokeBinaryOperator("op_Division", UnityScript.Lang.UnityRuntimeServices.Invoke(typeof(UnityScript.Lang.UnityBuiltins), "parseFloat", new object[]{UnityScript.Lang.UnityRuntimeServices.GetProperty(UnityScript.Lang.UnityRuntimeServices.GetProperty(characterData, "activeCharacter"), "level")}, typeof(MonoBehaviour)), evaluationMax))) * universalMultiplier * x * UnityEngine.Mathf.Pow(evaluationMax, universalExponent)) : GetUniScaled(x);
 		float dungeonCurve = GetCurveForDungeonLevel(x);
 		return playerCurve * playerLevelImportance + dungeonCurve * (1 - playerLevelImportance);
 	}
