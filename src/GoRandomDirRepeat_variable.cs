@@ -16,7 +16,7 @@ public class GoRandomDirRepeat_variable : MonoBehaviour
 	void Start ()
 	{
 		GetComponent<Animator>().speed = speedMulti;
-		time *= speedMulti;
+		time /= speedMulti;
 		int randomAngle = Random.Range(0, 360);
 		Vector3 la = transform.localEulerAngles;
 		la.z = randomAngle;
