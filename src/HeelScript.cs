@@ -24,7 +24,7 @@ public class HeelScript : MonoBehaviour
 
     public virtual void Update()
     {
-        if (!Mathf.Approximately(charCont.velocity.x + charCont.velocity.z, 0f))
+        if (!Mathf.Approximately(new Vector2(charCont.velocity.x, charCont.velocity.z).magnitude, 0f))
         {
             direction = -charCont.velocity.normalized * charCont.radius;
             direction.y = 0;
