@@ -48,6 +48,10 @@ public class Hints : MonoBehaviour
 			}
 			StartCoroutine(StartTimer());
 		}
+		else
+		{
+			hintList.Clear();
+		}
 	}
 
 	public virtual void HideHint()
