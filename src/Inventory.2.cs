@@ -321,6 +321,7 @@ public partial class Inventory : MonoBehaviour {
 				}
 				else
 				{
+					if (item.charges <= 0)
 					foreach (Transform squareChild in shopSquares[(int)selectedItem.position.x].y[(int)selectedItem.position.y].transform) {
 						child = squareChild;
 						UnityEngine.Object.Destroy(child.gameObject);
