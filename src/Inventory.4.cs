@@ -303,6 +303,8 @@ public partial class Inventory : MonoBehaviour
 			{
 				ChargeAndDestroy(grid[x, y], draggedItem);
 
+				itemIndex = -1;
+
 				draggedItem = 0;
 			}
 			else
