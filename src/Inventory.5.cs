@@ -487,6 +487,7 @@ public partial class Inventory : MonoBehaviour
                     FlushGridBacking(1);
                     FlushGridBacking(2);
                     FlushGridBacking(14);
+                    prevHitObject = null;
                     if (Input.GetMouseButtonDown(0))
                     {
                         if (RuntimeServices.UnboxInt32(UnityRuntimeServices.GetProperty(UnityRuntimeServices.GetProperty(arrays.inventoryItems[draggedIndex], "item"), "charges")) > 1)
