@@ -42,8 +42,9 @@ public partial class Inventory : MonoBehaviour
                 else
                     spriteForearmChest.renderer.enabled = false;
             } else {
-                // and disable it if not
+                // and disable them if not
                 spriteUprArmChest.renderer.enabled = false;
+                spriteForearmChest.renderer.enabled = false;
             }
         } else {
             // but disable them in the first place if no chest equipped at all in slot 2
