@@ -76,7 +76,7 @@ public partial class Inventory : MonoBehaviour
 					{
 						UnityRuntimeServices.Invoke ( armMove , "HolsterWand" , new object[]{} , typeof ( MonoBehaviour ) );
 					}
-					num = 0;
+					num = - 1;
 				}
 			}
 			num ++;
