@@ -230,7 +230,7 @@ public partial class Inventory : MonoBehaviour {
 		int newArray = -1;
 		// works with only one item and the correct assigned pointer
 		
-		if (array.length == 1) newArray=0;
+		if (array.length == 1 && ((ItemInstance)array[0]).iD == iD) newArray=0;
 		else {
 			for (var i=0;i<=array.length-1;i++)  if (((ItemInstance)array[i]).iD == iD) {
 				newArray = i;
