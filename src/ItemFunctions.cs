@@ -1757,8 +1757,8 @@ public class ItemFunctions : MonoBehaviour
 		}
 		i = offset;
 		for (; i < potionAmount && possiblePositions.length > 0; i++) {
-			Spawn ((Vector3) possiblePositions[i], CreateRandomPotion (Mathf.Max(ltBracketTier,1)));
-			possiblePositions.RemoveAt(i);
+			Spawn ((Vector3) possiblePositions[0], CreateRandomPotion (Mathf.Max(ltBracketTier,1)));
+			possiblePositions.RemoveAt(0);
 
 		}
 		
@@ -2022,12 +2022,12 @@ public class ItemFunctions : MonoBehaviour
 		for (int i = 0; i < itemAmount; i++) {
 			ltBracketTier = GetBracketTier (bracket);
 			
-			if (i == 1) {
+			if (i == 0) {
 				itemTier = ltBracketTier;
 			} else {
 				itemTier = Mathf.RoundToInt (itemTier * lootClusterTierCurves [bracket].Evaluate (UnityBuiltins.parseFloat (i) / UnityBuiltins.parseFloat (itemAmount)));
 				
-				itemTier = Mathf.Clamp (ltBracketTier, 1, 5);
+				itemTier = Mathf.Clamp (itemTier, 1, 5);
 			}
 			
 			lootCluster.Push (Spawn (position, CreateRandomized (type, itemTier)));
