@@ -261,6 +261,10 @@ public class KeyboardInterface : MonoBehaviour
 
     private float heavyBreathingTimer;
 
+    private Hashtable jiggleOriginalScales = new Hashtable();
+
+    private Hashtable jiggleCounts = new Hashtable();
+
     public KeyboardInterface()
     {
         controllerGroundLevel = 106.5f;
@@ -436,7 +440,7 @@ public class KeyboardInterface : MonoBehaviour
             else if (popUpType == 5)
             {
                 this.questPopUpTexts[0].guiText.text = "Quest complete.";
-                textActual = RuntimeServices.op_Addition(UnityRuntimeServices.GetProperty(this.globalGameControls, "baseAttributePointsPerLevel").ToString(), " attribute points awarded.");
+                textActual = RuntimeServices.op_Addition(text, " attribute points awarded.");
             }
             this.questPopUpTexts[1].guiText.text = textActual.Replace("\\n", "\n");
             ((Component)this.questPopUpTexts[0].transform.parent).gameObject.SetActive(true);
@@ -464,7 +468,7 @@ public class KeyboardInterface : MonoBehaviour
 
     public virtual void ShowNextPopUp()
     {
-        object o = this.queuedPopUps.Pop();
+        object o = this.queuedPopUps.Shift();
         if (!(o is PopUpParams))
         {
             o = RuntimeServices.Coerce(o, typeof(PopUpParams));
@@ -895,6 +899,12 @@ public class KeyboardInterface : MonoBehaviour
     public virtual IEnumerator JiggleObject(GameObject gO)
     {
         Vector3 originalScale = gO.transform.localScale;
+        if (this.jiggleOriginalScales.ContainsKey(gO))
+        {
+            originalScale = (Vector3)this.jiggleOriginalScales[gO];
+        }
+        this.jiggleOriginalScales[gO] = originalScale;
+        this.jiggleCounts[gO] = (this.jiggleCounts.ContainsKey(gO) ? (int)this.jiggleCounts[gO] : 0) + 1;
         float timer = 0f;
         timer = 0f;
         while (timer < this.jiggleTime)
@@ -915,6 +925,12 @@ public class KeyboardInterface : MonoBehaviour
             timer += Time.deltaTime;
         }
         gO.transform.localScale = originalScale;
+        this.jiggleCounts[gO] = (int)this.jiggleCounts[gO] - 1;
+        if ((int)this.jiggleCounts[gO] <= 0)
+        {
+            this.jiggleCounts.Remove(gO);
+            this.jiggleOriginalScales.Remove(gO);
+        }
     }
 
     public virtual IEnumerator VerticalPopOut(GameObject gO)
@@ -1405,7 +1421,7 @@ public class KeyboardInterface : MonoBehaviour
                     RuntimeServices.SetProperty(this.globalGameControls, "lungeDmgActive", false);
                     lunged = true;
                 }
-                this.controller.SimpleMove(direction * this.lungeMoveBaseSpeed * this.lungeMoveCurve.Evaluate(duration / this.lungeDuration) * Time.deltaTime);
+                this.controller.SimpleMove(direction * this.lungeMoveBaseSpeed * this.lungeMoveCurve.Evaluate(duration / this.lungeDuration));
                 yield return new WaitForEndOfFrame();
             }
             RuntimeServices.SetProperty(this.globalGameControls, "noAttack", false);
