@@ -166,7 +166,7 @@ public class LoadGameMenu : MonoBehaviour
 				// now display victories
 				for (j = 0; j < (ES2.Load<int>((fileNames[readSlot] + "?tag=c.vL"))); ++j)
 				{
-					newBadge = ((GameObject)(Instantiate(badgePrefabs[Mathf.Clamp((ES2.Load<int>((fileNames[readSlot] + "?tag=c.vDB[" + j + "]"))) - 1, 0, badgePrefabs.Length)], badgeBaseTransforms[i].position + new Vector3(-badgeDisplacement * (j + 1), 0f, 0f), badgeBaseTransforms[i].rotation)));
+					newBadge = ((GameObject)(Instantiate(badgePrefabs[Mathf.Clamp((ES2.Load<int>((fileNames[readSlot] + "?tag=c.vDB[" + j + "]"))) - 1, 0, badgePrefabs.Length - 1)], badgeBaseTransforms[i].position + new Vector3(-badgeDisplacement * (j + 1), 0f, 0f), badgeBaseTransforms[i].rotation)));
 					newBadge.transform.parent = badgeBaseTransforms[i];
 				}
 				buttonRenderersBySlot[i].material.mainTexture = buttonTexByState[((int)(savegameStates[readSlot]))];
@@ -187,6 +187,7 @@ public class LoadGameMenu : MonoBehaviour
 		if (!ES2.Exists((fileName + "?tag=gameVersion")))
 		{
 			print((fileName + " not found or invalid."));
+			blockClicking = false;
 			yield break;
 		}
 		else if (ES2.Load<int>((fileName + "?tag=c.cEd")) > 0) // veteran
