@@ -486,6 +486,7 @@ public class MainMenu : MonoBehaviour
                 "depthBracket"));
         newCharData.storyProgress = RuntimeServices.UnboxInt32(UnityRuntimeServices.GetProperty(
             UnityRuntimeServices.GetProperty(characterData, "activeCharacter"), "storyProgress"));
+        startLoadingNow = false;
         StartCoroutine_Auto(ShowStoryScreen(newCharData, 1));
         while (!startLoadingNow)
             yield return new WaitForEndOfFrame();
