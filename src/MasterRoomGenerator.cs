@@ -93,6 +93,13 @@ public class MasterRoomGenerator : MonoBehaviour
         int rep = 0;
         for (rep = 0; rep < 200 && doThisTime != false; rep++)
         {
+            if (testMode)
+            {
+                foreach (Transform child in roomArchitecture)
+                {
+                    Destroy(child.gameObject);
+                }
+            }
             stairsGrid = ((int[,])System.Array.CreateInstance(typeof(int), new int[] { sizeX, sizeY }));
             grid = ((int[,])System.Array.CreateInstance(typeof(int), new int[] { sizeX, sizeY }));
             noise = new Vector2(UnityEngine.Random.Range(0, 99999), UnityEngine.Random.Range(0, 99999));
@@ -186,9 +193,9 @@ public class MasterRoomGenerator : MonoBehaviour
                                 startEnd.w = UnityEngine.Random.Range(sizeY - 2, sizeY);
                                 if (testMode == false)
                                 {
-                                    if (worldFunctions.EntSecEntOrUpEntHere(room.originX + x, room.originY - 1, 1, floor))
+                                    if (worldFunctions.EntSecEntOrUpEntHere(room.originX + x, room.originY - 1, 0, floor))
                                         startEnd.y = 1;
-                                    if (worldFunctions.EntSecEntOrUpEntHere(room.originX + x, room.originY + room.sizeY, 3, floor))
+                                    if (worldFunctions.EntSecEntOrUpEntHere(room.originX + x, room.originY + room.sizeY, 2, floor))
                                         startEnd.w = room.sizeY - 2;
                                 }
                                 possiblePitsLocs.Push(new Vector4(x, startEnd.y, x, startEnd.w));
@@ -305,6 +312,10 @@ public class MasterRoomGenerator : MonoBehaviour
             if (debug)
             {
                 markerColors = new UnityEngine.Color[currentArea + 1];
+                foreach (Transform child in transform)
+                {
+                    Destroy(child.gameObject);
+                }
                 for (int i = 0; i < markerColors.Length; i++)
                 {
                     markerColors[i] = new UnityEngine.Color(UnityEngine.Random.value, UnityEngine.Random.value, UnityEngine.Random.value, 1);
@@ -514,7 +525,7 @@ public class MasterRoomGenerator : MonoBehaviour
             else
                 doThisTime = false;
         }
-        if (rep >= 200)
+        if (doThisTime)
             return false;
         if (testMode)
         {
@@ -918,7 +929,7 @@ public class MasterRoomGenerator : MonoBehaviour
                     }
                 }
             }
-            if (x - 1 >= 0 && gridActual[x - 1, y] < lowerLevels)
+            if (x - 1 >= 0 && gridActual[x - 1, y] < compUse)
             {
                 marker = ((GameObject)(Instantiate(prefabSelect[4], worldOrigin + new Vector3(x, (lowerLevels / 2), y) * 100, Quaternion.Euler(0, 270, 0))));
                 marker.transform.parent = roomArchitecture;
