@@ -122,7 +122,15 @@ public class MessageText : MonoBehaviour
         notices.Push(((GameObject)(Object.Instantiate(noticePrefab, new Vector3(noticeTextPos.x, noticeTextPos.y, 0), Quaternion.identity))));
         RuntimeServices.SetProperty(((MonoBehaviour)(((GameObject)notices[notices.length - 1]).GetComponent(typeof(SelfDestruct)))), "framesToLive", framesToLive);
         Vector3 position = ((GameObject)notices[notices.length - 1]).transform.position;
-        position.y = position.y - (noticeTextSpacing * (notices.length - 1));
+        int j = notices.length - 2;
+        while (j >= 0 && !RuntimeServices.ToBool(notices[j]))
+        {
+            j--;
+        }
+        if (j >= 0)
+        {
+            position.y = ((GameObject)notices[j]).transform.position.y - noticeTextSpacing;
+        }
         ((GameObject)notices[notices.length - 1]).transform.position = position;
         ((GameObject)notices[notices.length - 1]).guiText.text = text;
         Vector3 scale = ((GameObject)notices[notices.length - 1]).transform.localScale;
@@ -189,6 +197,7 @@ public class MessageText : MonoBehaviour
                     textObjects.RemoveAt(i);
                     directions.RemoveAt(i);
                     textObjectsOriginalYs.RemoveAt(i);
+                    i--;
                 }
             }
         }
@@ -197,6 +206,7 @@ public class MessageText : MonoBehaviour
             if (RuntimeServices.EqualityOperator(notices[i], null))
             {
                 notices.RemoveAt(i);
+                i--;
             }
         }
     }
