@@ -461,6 +461,7 @@ public class Minimap : MonoBehaviour {
 		
 		//Wait until after the minimap is built
 		while(gOGrid == null){ yield return new WaitForEndOfFrame(); }
+		if(currentSilverKeyIcon) yield break;
 		
 		Vector3 p = worldFunctions.WorldToGrid(worldPos);
 		p.z = 0;
@@ -548,7 +549,7 @@ public class Minimap : MonoBehaviour {
 				}
 				roomsCharted[floor.indexGrid[x, y]] = true;
 			}
-		} else if (floor.grid[x,y] == 3 && !roomCharting && room.challengeRoomLevel == 1){
+		} else if (floor.grid[x,y] == 3 && !roomCharting && floor.rooms[floor.indexGrid[x, y]].challengeRoomLevel == 1){
 			worldFunctions.StartChallengeRoom(floor.indexGrid[x, y]);
 		}
 	}
