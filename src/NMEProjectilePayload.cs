@@ -9,6 +9,7 @@ public class NMEProjectilePayload : MonoBehaviour {
     public bool detour;
     public GameObject wakeGO;
     public SelfDestructTimed wakeSelfDestruct;
+    private bool hasHitPlayer;
     #pragma warning restore 414
 	public virtual void  OnTriggerStay ( Collider other  ){
 		DoEet(other);
@@ -19,8 +20,9 @@ public class NMEProjectilePayload : MonoBehaviour {
 	}
 	
 	public virtual void  DoEet ( Collider other  ){
-		if(other.gameObject.layer == 9)
+		if(other.gameObject.layer == 9 && !hasHitPlayer)
 		{
+			hasHitPlayer = true;
 			((CharacterData)GameObject.Find("GlobalFunctions").GetComponent(typeof(CharacterData))).TakeDmg(dmgData.dmg[0], dmgData.crit[0], dmgData.type[0]);
 			if(other.gameObject.GetComponent(typeof(PlayerDamageColliderScript)))
 			{
