@@ -72,7 +72,7 @@ public class OpenChest : MonoBehaviour
 			audioSource.PlayOneShot(((GlobalGameControls)globalGameControls).sounds.openChest[dungeonType]);
 			opened = true;
 			collider.isTrigger = true;
-			gameObject.tag = null;
+			gameObject.tag = "Untagged";
 			
 			if(!playerStartChest)
 			{
