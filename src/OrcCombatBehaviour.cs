@@ -990,7 +990,7 @@ public class OrcCombatBehaviour : MonoBehaviour
 
     public virtual void FollowPlayerMouse()
     {
-        if (RuntimeServices.ToBool(UnityRuntimeServices.GetProperty(UnityRuntimeServices.GetProperty(enemyGeneralBehaviour, "armMove"), "targeting")))
+        if (!moveToRunning && RuntimeServices.ToBool(UnityRuntimeServices.GetProperty(UnityRuntimeServices.GetProperty(enemyGeneralBehaviour, "armMove"), "targeting")))
         {
             mousedAngles = FindMousedAngles();
             StartCoroutine(MoveTo(mousedAngles, RuntimeServices.UnboxSingle(UnityRuntimeServices.GetProperty(UnityRuntimeServices.GetProperty(enemyGeneralBehaviour, "instance"), "blockReaction"))));
@@ -999,7 +999,7 @@ public class OrcCombatBehaviour : MonoBehaviour
 
     public virtual void FollowSimpleAttack()
     {
-        if (RuntimeServices.ToBool(UnityRuntimeServices.GetProperty(UnityRuntimeServices.GetProperty(enemyGeneralBehaviour, "armMove"), "targeting")) || RuntimeServices.ToBool(UnityRuntimeServices.GetProperty(UnityRuntimeServices.GetProperty(enemyGeneralBehaviour, "armMove"), "swinging")))
+        if (!moveToRunning && (RuntimeServices.ToBool(UnityRuntimeServices.GetProperty(UnityRuntimeServices.GetProperty(enemyGeneralBehaviour, "armMove"), "targeting")) || RuntimeServices.ToBool(UnityRuntimeServices.GetProperty(UnityRuntimeServices.GetProperty(enemyGeneralBehaviour, "armMove"), "swinging"))))
         {
             mousedAngles = FindSimpleAngles(RuntimeServices.UnboxInt32(UnityRuntimeServices.GetProperty(UnityRuntimeServices.GetProperty(enemyGeneralBehaviour, "armMove"), "ssstage")));
             StartCoroutine(MoveTo(mousedAngles, RuntimeServices.UnboxSingle(RuntimeServices.InvokeBinaryOperator("op_Multiply", UnityRuntimeServices.GetProperty(UnityRuntimeServices.GetProperty(UnityRuntimeServices.GetProperty(enemyGeneralBehaviour, "instance"), "enemyType"), "baseBlockReaction"), simpleFollowStepsMulti))));
@@ -1153,7 +1153,7 @@ public class OrcCombatBehaviour : MonoBehaviour
                 result = "parryLeft";
                 break;
             case 204:
-                currentParryPos = new Vector2(-1f, 0f);
+                currentParryPos = new Vector2(0f, -1f);
                 result = "parryBottom";
                 break;
             case 300:
