@@ -42,7 +42,10 @@ public class PhysicsObjectBehaviour : MonoBehaviour
 		{
 			if(collision.relativeVelocity.sqrMagnitude > minDmgForce * minDmgForce)
 			{
-				destructorScript.SendMessage("TakePhysicsHit", collision.relativeVelocity.sqrMagnitude);
+				if(destructorScript)
+				{
+					destructorScript.SendMessage("TakePhysicsHit", collision.relativeVelocity.sqrMagnitude);
+				}
 				if(destructibleUniversal)
 				{
 					destructibleUniversal.TakePhysicsHit(collision.relativeVelocity.sqrMagnitude);
