@@ -14,7 +14,7 @@ public class PhysicsObjectSuperLethal : MonoBehaviour
 		if(timer > lifetime)
 		{
 			((Behaviour)physicsObjectBehaviour).enabled = true;
-			childObj.tag = null;
+			childObj.tag = "Untagged";
 			Destroy(this);
 		}
 	}
