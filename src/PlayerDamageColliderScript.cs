@@ -77,6 +77,8 @@ public class PlayerDamageColliderScript : MonoBehaviour
 		if (((collision.gameObject.layer == 8) && (collision.gameObject.tag == "enemyWeapons")) && !((bool)((OrcWeaponColliderScript)collision.gameObject.GetComponent(typeof(OrcWeaponColliderScript))).orcCombatBehaviour.hitThisSwing) && !((bool)((OrcWeaponColliderScript)collision.gameObject.GetComponent(typeof(OrcWeaponColliderScript))).orcCombatBehaviour.parrying) && !((bool)((OrcWeaponColliderScript)collision.gameObject.GetComponent(typeof(OrcWeaponColliderScript))).orcCombatBehaviour.takingParry))
 		{
 			angle = Vector3.Angle( Vector3.up , new Vector3( Camera.main.transform.InverseTransformPoint( cp ).x , Camera.main.transform.InverseTransformPoint( cp ).y , 0.0f ) );
+			if (Camera.main.transform.InverseTransformPoint( cp ).x > 0)
+				angle = 360 - angle;
 			if ((angle < 45) || !(angle <= 315))
 				side = 1;
 			else if (!(angle >= 135) && !(angle < 45))
@@ -144,6 +146,8 @@ public class PlayerDamageColliderScript : MonoBehaviour
 	public virtual void  SimpleMeleeHitGFX ( Vector3 position  )
 	{
 		var angle = Vector3.Angle( Vector3.up , new Vector3( Camera.main.transform.InverseTransformPoint( position ).x , Camera.main.transform.InverseTransformPoint( position ).y , 0.0f ) );
+		if (Camera.main.transform.InverseTransformPoint( position ).x > 0)
+			angle = 360 - angle;
 		int side = default(int);
 		if ((angle < 45) || !(angle <= 315))
 			side = 1;
