@@ -279,7 +279,7 @@ public partial class PopUpScroll : MonoBehaviour {
 		var v = Vector2.zero;
 		float r = number - 2;
 		v.x = 0.125f * Mathf.RoundToInt(r % 8);
-		v.y = Mathf.Clamp(1 - 0.125f * Mathf.CeilToInt(r / 8f), 0, 0.875f);
+		v.y = Mathf.Clamp(1 - 0.125f * (Mathf.FloorToInt(r / 8f) + 1), 0, 0.875f);
 		return v;
 	}
 	public virtual void AddSkillIcon(int tree, int skill, int number) {
@@ -516,8 +516,9 @@ public partial class PopUpScroll : MonoBehaviour {
 				iconLinks.Push(-1);
 			else
 				iconLinks.Push(0);
+			plusString = " +";
 			if(item.modifiers[j].change < 0)
-				plusString = " -";
+				plusString = " ";
 		if(item.modifiers[j].attEnum == MoAtt.Str || item.modifiers[j].attEnum == MoAtt.Dex || item.modifiers[j].attEnum == MoAtt.Int
 			|| item.modifiers[j].attEnum == MoAtt.Money) {
 			linesListOfVisuals.Push(item.modifiers[j].attribute + plusString + item.modifiers[j].change.ToString("#"));
@@ -557,11 +558,12 @@ public partial class PopUpScroll : MonoBehaviour {
 			if(lineWasFlavorText != "jm") {
 				for(var k = 1; k < currentParsedStringLines; k++) {
 					linesListAboveRequirements.Unshift(string.Empty);
-					itemLineLinks.Push(-5);
+					itemLineLinks.Unshift(-5);
 				}
 				linesListAboveRequirements.Unshift(lineWasFlavorText);
-				itemLineLinks.Push(-5);
+				itemLineLinks.Unshift(-5);
 			}
+			iconLinks.Pop();
 		}
 		else
 			linesListOfVisuals.Push(item.modifiers[j].attribute + plusString + item.modifiers[j].change.ToString("#.0"));
