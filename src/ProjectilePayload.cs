@@ -59,7 +59,7 @@ public class ProjectilePayload : MonoBehaviour {
 				UnityRuntimeServices.Invoke(magicShooter, "SpawnDecal", new object[] {localSpacedContact, contact.normal, dmgData.type[0], 0, collision.transform}, typeof(MonoBehaviour));
 				object impactSet = RuntimeServices.GetSlice(magicShooter, "impactsStone", new object[] {dmgData.type[0]});
 				if(dmgData.type[0] != 2)
-					chosenImpact = Mathf.RoundToInt(UnityEngine.Random.Range(0, RuntimeServices.UnboxInt32(UnityRuntimeServices.GetProperty(UnityRuntimeServices.GetProperty(impactSet, "array"), "length")) - 1));
+					chosenImpact = Mathf.RoundToInt(UnityEngine.Random.Range(0, RuntimeServices.UnboxInt32(UnityRuntimeServices.GetProperty(UnityRuntimeServices.GetProperty(impactSet, "array"), "length"))));
 				else
 					chosenImpact = RuntimeServices.UnboxInt32(UnityRuntimeServices.GetProperty(magicShooter, "chargeStage"));
                 object impactToSpawn = RuntimeServices.GetSlice(impactSet, "array", new object[] {chosenImpact});
@@ -71,7 +71,7 @@ public class ProjectilePayload : MonoBehaviour {
 				UnityRuntimeServices.Invoke(magicShooter, "SpawnDecal", new object[] {localSpacedContact, contact.normal, dmgData.type[0], 2, collision.transform}, typeof(MonoBehaviour));
 				object impactSet = RuntimeServices.GetSlice(magicShooter, "impactsStone", new object[] {dmgData.type[0]});
 				if(dmgData.type[0] != 2)
-					chosenImpact = Mathf.RoundToInt(UnityEngine.Random.Range(0, RuntimeServices.UnboxInt32(UnityRuntimeServices.GetProperty(UnityRuntimeServices.GetProperty(impactSet, "array"), "length")) - 1));
+					chosenImpact = Mathf.RoundToInt(UnityEngine.Random.Range(0, RuntimeServices.UnboxInt32(UnityRuntimeServices.GetProperty(UnityRuntimeServices.GetProperty(impactSet, "array"), "length"))));
 				else
 					chosenImpact = RuntimeServices.UnboxInt32(UnityRuntimeServices.GetProperty(magicShooter, "chargeStage"));
                 object impactToSpawn = RuntimeServices.GetSlice(impactSet, "array", new object[] {chosenImpact});
@@ -83,7 +83,7 @@ public class ProjectilePayload : MonoBehaviour {
 				UnityRuntimeServices.Invoke(magicShooter, "SpawnDecal", new object[] {localSpacedContact, contact.normal, dmgData.type[0], 3, collision.transform}, typeof(MonoBehaviour));
 				object impactSet = RuntimeServices.GetSlice(magicShooter, "impactsStone", new object[] {dmgData.type[0]});
 				if(dmgData.type[0] != 2)
-					chosenImpact = Mathf.RoundToInt(UnityEngine.Random.Range(0, RuntimeServices.UnboxInt32(UnityRuntimeServices.GetProperty(UnityRuntimeServices.GetProperty(impactSet, "array"), "length")) - 1));
+					chosenImpact = Mathf.RoundToInt(UnityEngine.Random.Range(0, RuntimeServices.UnboxInt32(UnityRuntimeServices.GetProperty(UnityRuntimeServices.GetProperty(impactSet, "array"), "length"))));
 				else
 					chosenImpact = RuntimeServices.UnboxInt32(UnityRuntimeServices.GetProperty(magicShooter, "chargeStage"));
                 object impactToSpawn = RuntimeServices.GetSlice(impactSet, "array", new object[] {chosenImpact});
@@ -95,7 +95,7 @@ public class ProjectilePayload : MonoBehaviour {
 				UnityRuntimeServices.Invoke(magicShooter, "SpawnDecal", new object[] {localSpacedContact, contact.normal, dmgData.type[0], 1, collision.transform}, typeof(MonoBehaviour));
 				object impactSet = RuntimeServices.GetSlice(magicShooter, "impactsWood", new object[] {dmgData.type[0]});
 				if(dmgData.type[0] != 2)
-					chosenImpact = Mathf.RoundToInt(UnityEngine.Random.Range(0, RuntimeServices.UnboxInt32(UnityRuntimeServices.GetProperty(UnityRuntimeServices.GetProperty(impactSet, "array"), "length")) - 1));
+					chosenImpact = Mathf.RoundToInt(UnityEngine.Random.Range(0, RuntimeServices.UnboxInt32(UnityRuntimeServices.GetProperty(UnityRuntimeServices.GetProperty(impactSet, "array"), "length"))));
 				else
 					chosenImpact = RuntimeServices.UnboxInt32(UnityRuntimeServices.GetProperty(magicShooter, "chargeStage"));
                 object impactToSpawn = RuntimeServices.GetSlice(impactSet, "array", new object[] {chosenImpact});
