@@ -72,7 +72,7 @@ public class QuestfaceWorld : MonoBehaviour
 	case 4: clips = gGC.sounds.questFaceState4; break;
 	}
 	clip = clips[currentClipIndex];
-	currentClipIndex = (int)Mathf.Repeat(currentClipIndex + 1, clips.Length - 1);
+	currentClipIndex = (int)Mathf.Repeat(currentClipIndex + 1, clips.Length);
 	aS.Stop(); aS.loop = false; aS.clip = clip; aS.Play();
 	if(state != 1) { StartCoroutine(SwitchToRambling()); } //a one-time thing.
 	return clip.length;
