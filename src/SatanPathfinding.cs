@@ -126,7 +126,7 @@ public class SatanPathfinding : UnityEngine.MonoBehaviour
 			x += 1;
 		}
 		x2 = 1;
-		while (x2 < room.sizeY)
+		while (x2 < room.sizeY - 1)
 		{
 			x = 0;
 			finalWaypointPos = baseWaypointPos + new UnityEngine.Vector3(x * 100, 100, x2 * 100);
