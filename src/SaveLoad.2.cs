@@ -188,7 +188,7 @@ public class Character {
 		clonedCharacter.skillsGainedByLevel = new UnityScript.Lang.Array();
 		if(skillsGainedByLevel == null)skillsGainedByLevel = new UnityScript.Lang.Array();
 		for(int i = 0; i < skillsGainedByLevel.length; i++){
-			clonedCharacter.skillsGainedByLevel[i] = skillsGainedByLevel[i];
+			clonedCharacter.skillsGainedByLevel.Push(skillsGainedByLevel[i]);
 		}
 		
 		clonedCharacter.attributePoints = attributePoints;
