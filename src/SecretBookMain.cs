@@ -32,7 +32,7 @@ public class SecretBookMain : MonoBehaviour
 		{
 			entering = true;
 			PlaySoundClick();
-			codeEntered[currentIndex] = number; 
+			if(code.Length > 0) { codeEntered[currentIndex] = number; }
 			currentIndex++;
 			if(currentIndex == code.Length) //we've reached the end.  See if there's a match.
 			{
