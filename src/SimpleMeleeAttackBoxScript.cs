@@ -40,7 +40,7 @@ public virtual void  OnCollisionStay (Collision  collision){
 }
 
 public virtual void  Collide (Collision  collision){
-	float overlapSize = transform.TransformPoint(cc.radius, 0, 0).x;
+	float overlapSize = transform.TransformVector(cc.radius, 0, 0).magnitude;
 	
 	hits = Physics.OverlapSphere(transform.position, overlapSize, lm);
 	

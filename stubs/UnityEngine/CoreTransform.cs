@@ -113,6 +113,12 @@ namespace UnityEngine
             return InvScale(CoreMath.Rotate(Inverse(localRot), Sub(p, localPos)), localScl);
         }
         public Vector3 InverseTransformPoint(float x, float y, float z) => InverseTransformPoint(V(x, y, z));
+        public Vector3 TransformVector(Vector3 v)
+        {
+            var q = CoreMath.Rotate(localRot, Scale(localScl, v));
+            return parentTf == null ? q : parentTf.TransformVector(q);
+        }
+        public Vector3 TransformVector(float x, float y, float z) => TransformVector(V(x, y, z));
         public Vector3 TransformDirection(Vector3 d) => CoreMath.Rotate(rotation, d);
         public Vector3 TransformDirection(float x, float y, float z) => TransformDirection(V(x, y, z));
         public Vector3 InverseTransformDirection(Vector3 d) => CoreMath.Rotate(Inverse(rotation), d);
