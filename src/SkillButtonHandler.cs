@@ -313,7 +313,7 @@ public class SkillButtonHandler : MonoBehaviour
             }
         }
 
-        var rows = skillsAdded / skillsPerRow;
+        var rows = (skillsAdded + skillsPerRow - 1) / skillsPerRow;
         if (rows > rowsBeforeScrollable)
         {
             scrollbarBase.SetActive(true);
@@ -331,7 +331,7 @@ public class SkillButtonHandler : MonoBehaviour
         var vector2 = new Vector2();
         float index = number - 2;
         vector2.x = 0.125f * Mathf.RoundToInt(index % 8);
-        vector2.y = Mathf.Clamp(1f - 0.125f * Mathf.CeilToInt(index / 8f), 0f, 0.875f);
+        vector2.y = Mathf.Clamp(1f - 0.125f * (Mathf.FloorToInt(index / 8f) + 1), 0f, 0.875f);
         return vector2;
     }
 
