@@ -33,8 +33,8 @@ public class SkillStage
 		}
 		else
 		{
-			if (!(bool)infinite && (skillTempLevel > maxSkillLevel))
-				skillTempLevel = maxSkillLevel;
+			if (!(bool)infinite && (skillTempLevel > (maxSkillLevel - minSkillLevel) + 1))
+				skillTempLevel = (maxSkillLevel - minSkillLevel) + 1;
 			float value = default(float);
 			float returnValue = baseValues[valueNumber] * skillTempLevel;
 			var _switch4 = incType;
