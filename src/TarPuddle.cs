@@ -24,7 +24,10 @@ public class TarPuddle : MonoBehaviour {
 		if (other.gameObject.layer == 9)
 			UnityRuntimeServices.Invoke (globalGameControls, "StartPlayerTarSlow", new object[0], typeof(MonoBehaviour));
 		else {
-			var data = ((EnemyColliderScript)(other.gameObject.GetComponent(typeof(EnemyColliderScript)))).enemyGeneralBehaviour;
+			var enemyCollider = (EnemyColliderScript)(other.gameObject.GetComponent(typeof(EnemyColliderScript)));
+			if (enemyCollider == null)
+				return;
+			var data = enemyCollider.enemyGeneralBehaviour;
 			UnityRuntimeServices.Invoke (data, "StartTarSlow", new object[0], typeof(MonoBehaviour));
 		}
 	}
@@ -38,7 +41,10 @@ public class TarPuddle : MonoBehaviour {
 		if (other.gameObject.layer == 9)
 			UnityRuntimeServices.Invoke (globalGameControls, "StopPlayerTarSlow", new object[0], typeof(MonoBehaviour));
 		else {
-			var data = ((EnemyColliderScript)(other.gameObject.GetComponent(typeof(EnemyColliderScript)))).enemyGeneralBehaviour;
+			var enemyCollider = (EnemyColliderScript)(other.gameObject.GetComponent(typeof(EnemyColliderScript)));
+			if (enemyCollider == null)
+				return;
+			var data = enemyCollider.enemyGeneralBehaviour;
 			UnityRuntimeServices.Invoke (data, "StopTarSlow", new object[0], typeof(MonoBehaviour));
 		}
 	}}
