@@ -116,8 +116,6 @@ public class TextArea : MonoBehaviour
                         lines--;
 
                         lastSpaces[lines - 1] = inputString.LastIndexOf(" "[0]);
-
-                        lineChars[lines - 1] -= 1;
                     }
 
                     if (inputString.Length > 0 && lineChars[lines - 1] != 0) {
