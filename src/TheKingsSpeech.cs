@@ -154,6 +154,7 @@ public class TheKingsSpeech : MonoBehaviour
 		}
 		if (interrupt)
 		{
+			sayingOpening = false;
 			StartCoroutine(SayInterrupted());
 			yield break;
 		}
