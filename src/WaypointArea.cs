@@ -21,7 +21,7 @@ public class WaypointArea : MonoBehaviour {
 			(globalGameControls as GlobalGameControls).characterData.SetWaypointArea(roomIndex);
 		}
 		// If an enemy body has entered the area ...
-		else
+		else if (other.gameObject.GetComponent(typeof(EnemyColliderScript)) != null)
 		{
             Component enemyGeneralBehaviour = ((EnemyColliderScript)other.gameObject.GetComponent(typeof(EnemyColliderScript))).
 				enemyGeneralBehaviour;
@@ -44,7 +44,7 @@ public class WaypointArea : MonoBehaviour {
 			(globalGameControls as GlobalGameControls).characterData.SetWaypointArea(-1);
 		}
 		// If an enemy body has  left the area ...
-		else
+		else if (other.gameObject.GetComponent(typeof(EnemyColliderScript)) != null)
 		{
             Component enemyGeneralBehaviour = ((EnemyColliderScript)other.gameObject.GetComponent(typeof(EnemyColliderScript))).
 				enemyGeneralBehaviour;
