@@ -27,7 +27,7 @@ public class WineCupSpiller : MonoBehaviour
 		if (((Component)this).rigidbody.angularVelocity.sqrMagnitude > angularVelocityThreshold || !(Vector3.Angle(Vector3.up, ((Component)this).transform.TransformDirection(Vector3.up)) <= angleThreshold))
 		{
 			splash = ((GameObject)UnityEngine.Object.Instantiate(splashPrefab, topTransform.position, Quaternion.identity));
-			splash.transform.localEulerAngles = ((Component)this).transform.TransformDirection(Vector3.up);
+			splash.transform.up = ((Component)this).transform.TransformDirection(Vector3.up);
 			empty = ((GameObject)UnityEngine.Object.Instantiate(emptyPrefab, ((Component)this).transform.position, ((Component)this).transform.rotation));
 			empty.transform.parent = ((Transform)((Component)this).transform);
 			UnityEngine.Object.Destroy(billboardStructure);

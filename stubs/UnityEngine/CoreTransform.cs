@@ -98,7 +98,7 @@ namespace UnityEngine
 
         public Vector3 forward => CoreMath.Rotate(rotation, Forward);
         public Vector3 right => CoreMath.Rotate(rotation, Right);
-        public Vector3 up => CoreMath.Rotate(rotation, Up);
+        public Vector3 up { get => CoreMath.Rotate(rotation, Up); set => rotation = Quaternion.FromToRotation(Up, value); }
 
         // ---- conversions ----
         public Vector3 TransformPoint(Vector3 p)
