@@ -21,7 +21,7 @@ public class WineCupSpillerModelVersion : MonoBehaviour
 		if (((Component)this).rigidbody.angularVelocity.sqrMagnitude > angularVelocityThreshold || !(Vector3.Angle(Vector3.up, ((Component)this).transform.TransformDirection(Vector3.up)) <= angleThreshold))
 		{
 			splash = ((GameObject)UnityEngine.Object.Instantiate(splashPrefab, liquidSurface.transform.position, Quaternion.identity));
-			splash.transform.localEulerAngles = ((Component)this).transform.TransformDirection(Vector3.up);
+			splash.transform.rotation = Quaternion.FromToRotation(Vector3.up, ((Component)this).transform.TransformDirection(Vector3.up));
 			UnityEngine.Object.Destroy(liquidSurface);
 			if ((((Component)this).gameObject.CompareTag("use")))
 			{
