@@ -208,7 +208,7 @@ public partial class WorldFunctions : MonoBehaviour
 						}
 						else
 						{
-							if (mazeTile.x != tileX || mazeTile.y + 1 != tileY)
+							if (mazeTile.x != tileX || mazeTile.y - 1 != tileY)
 							{
 								room.miniMaze[tileX - room.originX, Mathf.Clamp(tileY - room.originY, 0, room.sizeY - 2)] = false;
 								auxMazeGrid[tileX - room.originX, Mathf.Clamp(tileY - room.originY, 0, room.sizeY - 2)] = true;
