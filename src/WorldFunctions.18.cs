@@ -452,7 +452,7 @@ public partial class WorldFunctions : MonoBehaviour
 			}
 			// Integer band size: height 9 with 3 types gives 3, so floor 4 maps to 1, and floor 9
 			// or deeper takes the last type.
-			typeIndex = ((floorNumber >= height) ? (typeCount - 1) : Mathf.FloorToInt(floorNumber / (referenceHeight / typeCount)));
+			typeIndex = ((floorNumber >= referenceHeight) ? (typeCount - 1) : Mathf.FloorToInt(floorNumber / Mathf.Max(1, referenceHeight / typeCount)));
 		}
 		else
 		{
