@@ -68,7 +68,7 @@ public partial class WorldFunctions : MonoBehaviour
             if(seed==0)
                 floor.seed = (int)System.DateTime.Now.Ticks;
             else
-                floor.seed = seed;
+                floor.seed = seed + attempt;
             UnityEngine.Random.seed = floor.seed;
             print("Random.seed before generating = "+UnityEngine.Random.seed);
             // Precedence of the floor type: the depth-based FloorTypeIndex result, replaced by
@@ -175,7 +175,6 @@ public partial class WorldFunctions : MonoBehaviour
             // The altar chance applies only on floors at or above altarMinFloor; below that the
             // conditional yields false even when the roll succeeds.
             floor.isAltarFloor = UnityEngine.Random.value<globalGameControls.altarFloorRate ? floor.number>=globalGameControls.altarMinFloor :false;
-            floor.isAltarFloor = true;
             floor.altarSet = false;
             currentIsQuestFaceFloor = UnityEngine.Random.value<globalGameControls.questFaceFloorRate;
             // The room count is the mean floor side divided by the mean room side. Example: a 40
