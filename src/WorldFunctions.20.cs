@@ -47,9 +47,10 @@ addEnvFeaturesGrid[((int)(currentQuestFacePosition.x)), ((int)(currentQuestFaceP
                 continue;
             }
             array = new UnityScript.Lang.Array();
+            flagArray = new bool[4];
             i = room.originX;
             while (i < (room.originX + room.sizeX)) {
-                if ((room.originY + room.sizeY + 1) <= floor.grid.GetLength(1) && !flagArray[0]) {
+                if ((room.originY + room.sizeY + 1) < floor.grid.GetLength(1) && !flagArray[0]) {
                     j = room.originY + room.sizeY + 1;
                     if (floor.grid[i, j] == 3) {
                         num = floor.indexGrid[i, j];
@@ -87,7 +88,7 @@ addEnvFeaturesGrid[((int)(currentQuestFacePosition.x)), ((int)(currentQuestFaceP
             }
             j = room.originY;
             while (j < (room.originY + room.sizeY)) {
-                if ((room.originX + room.sizeX + 1) <= floor.grid.GetLength(0) && !flagArray[1]) {
+                if ((room.originX + room.sizeX + 1) < floor.grid.GetLength(0) && !flagArray[1]) {
                     i = room.originX + room.sizeX + 1;
                     if (floor.grid[i, j] == 3) {
                         num = floor.indexGrid[i, j];
@@ -113,7 +114,7 @@ addEnvFeaturesGrid[((int)(currentQuestFacePosition.x)), ((int)(currentQuestFaceP
                             if ((room.sizeX + room.sizeY) + room2.sizeX + room2.sizeY == 12) num3 = 2; else num3 = 3;
                             for (num2 = 0; num2 < (room.sizeY + room.originY - j); ++num2) {
                                 if (floor.grid[i, j + num2] != 3) {
-                                    if (num2 >= (num3 - 1)) array.Push(new UnityEngine.Vector4(i + 1, j, 1, num));
+                                    if (num2 >= (num3 - 1)) array.Push(new UnityEngine.Vector4(i + 1, j, 0, num));
                                     flagArray[3] = true;
                                     break;
                                 }
@@ -158,7 +159,7 @@ vector = (UnityEngine.Vector4)array[UnityEngine.Random.Range(0, array.length)];
         int j;
         j = default(int);
         for (num = 1; num < floor.grid.GetLength(0); ++num) {
-            for (j = 1; j < floor.grid.GetLength(0); ++j) {
+            for (j = 1; j < floor.grid.GetLength(1); ++j) {
                 if (floor.grid[num, j] != 2 && floor.grid[num, j] != 6) {
                     continue;
                 }
@@ -430,7 +431,7 @@ AddWorldObjectInstance(room, P(((int)(vector.x)), ((int)(vector.y)), 0), UnityEn
     }
     public virtual void MakeMagicMossesForCorridorTile(Floor floor, int startX, int startY) {
         var vectorArray = new UnityEngine.Vector2[]{new UnityEngine.Vector2(0, 1),new UnityEngine.Vector2(1, 0),new UnityEngine.Vector2(0, -1),new UnityEngine.Vector2(-1, 0)};
-        UnityEngine.Vector2[] vectorArray2 = new UnityEngine.Vector2[]{new UnityEngine.Vector2(-1, 0),new UnityEngine.Vector2(0, 1),new UnityEngine.Vector2(0, 1),new UnityEngine.Vector2(0, -1)};
+        UnityEngine.Vector2[] vectorArray2 = new UnityEngine.Vector2[]{new UnityEngine.Vector2(-1, 0),new UnityEngine.Vector2(0, 1),new UnityEngine.Vector2(1, 0),new UnityEngine.Vector2(0, -1)};
         int[] numArray = new int[]{270, 0, 90, 180};
         int num;
         num = default(int);
