@@ -697,7 +697,7 @@ public partial class WorldFunctions : MonoBehaviour
 				{
 					print((("Enclaver: Cordoning off " + roomsVisited) + " rooms and associated CorridorSystems."));
 					primeSecretEntrancePositions = new Array();
-					// Covers the entrances of every room whose w is 2. The corridor index comes
+					// Covers the entrances of every marked room whose w is 2. The corridor index comes
 					// from indexGrid one step out in the entrance's direction, and only corridors
 					// whose system was not marked are cut off.
 					for (int ri/* : int*/ = 0; (ri < floor.rooms.Length); ri++)
@@ -706,7 +706,7 @@ public partial class WorldFunctions : MonoBehaviour
 						{
 							Vector4 entrance/* : Vector4*/ = (Vector4) floor.rooms[ri].entrances[ei];
 							incsIndex = (int) entrance.w;
-							if ((incsIndex == 2))
+							if (((incsIndex == 2) && enclaverRoomSystemsVisited[floor.rooms[ri].systemIndex]))
 							{
 								incs = DirectionIncs((int) entrance.z);
 								int ci/* : int*/ = floor.indexGrid[(int) (entrance.x + incs[0]), (int) (entrance.y + incs[1])];
@@ -760,7 +760,7 @@ public partial class WorldFunctions : MonoBehaviour
 			unvisited = EnclaverGetUnvisitedCorridorsForSystem(floor, room.systemIndex);
 			for (i = 0; (i < unvisited.Length); i++)
 			{
-				EnclaverMarkSystemRecursively(floor, null, floor.corridors[unvisited[i]], startedAtStairsUp, currentDepth);
+				EnclaverMarkSystemRecursively(floor, null, floor.corridors[unvisited[i]], startedAtStairsUp, newDepth);
 			}
 		}
 		else if ((corridor != null))
