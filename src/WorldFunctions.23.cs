@@ -247,8 +247,9 @@ public partial class WorldFunctions : MonoBehaviour
 		int previousRecursion = -1;
 		int surroundingCorridors;
 		int hit = 0;
-		for(int recursion = 0; recursion < 1000 && previousRecursion != previousCountedCTiles; previousRecursion = previousCountedCTiles, recursion++)
+		for(int recursion = 0; recursion < 1000 && previousRecursion != previousCountedCTiles; recursion++)
 		{
+			previousRecursion = previousCountedCTiles;
 			hit = 0;
 			for(int x = 0; x < testGrid.GetLength(0); x++)
 			{
