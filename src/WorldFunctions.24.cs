@@ -375,7 +375,7 @@ public partial class WorldFunctions : MonoBehaviour  {
 			}
 			else
 			{
-				rTile = new Vector2(UnityEngine.Random.Range(roomWithChestless.originX,roomWithChestless.originX+roomWithChestless.sizeX-1), UnityEngine.Random.Range(roomWithChestless.originY,roomWithChestless.originY+roomWithChestless.sizeY-1));
+				rTile = new Vector2(UnityEngine.Random.Range(roomWithChestless.originX,roomWithChestless.originX+roomWithChestless.sizeX), UnityEngine.Random.Range(roomWithChestless.originY,roomWithChestless.originY+roomWithChestless.sizeY));
 				ClearWOIsFromRoomTile(roomWithChestless, rTile, false);
 			}
 			var position = this.P(((int)rTile.x),((int)rTile.y),0);
@@ -397,6 +397,7 @@ public partial class WorldFunctions : MonoBehaviour  {
 				if (global::Boo.Lang.Runtime.RuntimeServices.ToBool(global::Boo.Lang.Runtime.RuntimeServices.InvokeBinaryOperator("op_LessThan", global::Boo.Lang.Runtime.RuntimeServices.InvokeBinaryOperator("op_Subtraction", global::UnityScript.Lang.UnityRuntimeServices.GetProperty(global::UnityScript.Lang.UnityRuntimeServices.GetProperty(room.worldObjectInstances[i],"gridPos"),"x"), room.originX), 0)) || global::Boo.Lang.Runtime.RuntimeServices.ToBool(global::Boo.Lang.Runtime.RuntimeServices.InvokeBinaryOperator("op_LessThan", global::Boo.Lang.Runtime.RuntimeServices.InvokeBinaryOperator("op_Subtraction", global::UnityScript.Lang.UnityRuntimeServices.GetProperty(global::UnityScript.Lang.UnityRuntimeServices.GetProperty(room.worldObjectInstances[i],"gridPos"),"y"), room.originY), 0)))
 				{
 					print (global::Boo.Lang.Runtime.RuntimeServices.InvokeBinaryOperator("op_Addition", "worldObject.name = ", global::UnityScript.Lang.UnityRuntimeServices.GetProperty(global::UnityScript.Lang.UnityRuntimeServices.GetProperty(room.worldObjectInstances[i],"worldObject"),"name")));
+					continue;
 				}
 				occupiedTiles[global::Boo.Lang.Runtime.RuntimeServices.UnboxInt32(global::Boo.Lang.Runtime.RuntimeServices.InvokeBinaryOperator("op_Subtraction", global::UnityScript.Lang.UnityRuntimeServices.GetProperty(global::UnityScript.Lang.UnityRuntimeServices.GetProperty(room.worldObjectInstances[i],"gridPos"),"x"), room.originX)),global::Boo.Lang.Runtime.RuntimeServices.UnboxInt32(global::Boo.Lang.Runtime.RuntimeServices.InvokeBinaryOperator("op_Subtraction", global::UnityScript.Lang.UnityRuntimeServices.GetProperty(global::UnityScript.Lang.UnityRuntimeServices.GetProperty(room.worldObjectInstances[i],"gridPos"),"y"), room.originY))]=true;
 			}
