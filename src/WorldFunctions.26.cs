@@ -364,7 +364,7 @@ public partial class WorldFunctions : MonoBehaviour {
 			
 			wo = floor.type.traps[3];
 			
-			if(Mathf.Approximately(pos.z, secretEntrance.z) && Mathf.Approximately(pos.x, secretEntrance.x) && Mathf.Approximately(pos.y, secretEntrance.y)) {
+			if(Mathf.Approximately(pos.z, secretEntrance.z)) {
 				if (secretEntrance.x == pos.x && secretEntrance.y == pos.y + 1) {
 					pos.z = GetOtherOrientation(floor, (int)pos.x, (int)pos.y, 0);
 				} else if (secretEntrance.x == pos.x + 1 && secretEntrance.y == pos.y) {
