@@ -38,8 +38,8 @@ public partial class WorldFunctions : MonoBehaviour {
 
 		floor.secretEntrance = secretEntrance;
 
-		if (ind2 >= 0 && ind2 < floor.rooms.Length) {
-			if (floor.rooms[ind2].detailType.architectureType == ArchitectureType.Cave) {
+		if (ind2 >= 0 && (floor.grid [(int)doorSquare2.x, (int)doorSquare2.y] != 3 || ind2 < floor.rooms.Length)) {
+			if (floor.grid [(int)doorSquare2.x, (int)doorSquare2.y] == 3 && floor.rooms[ind2].detailType.architectureType == ArchitectureType.Cave) {
 				print ("secretEntrance opens into cave.");
 				if (doorSquare2.x - floor.rooms [ind2].originX < floor.rooms [ind2].miniMaze.GetLength (0) &&
 					doorSquare2.x - floor.rooms [ind2].originX >= 0 &&
@@ -314,6 +314,7 @@ public partial class WorldFunctions : MonoBehaviour {
 				// do not annex IO, Obs or Scv rooms.
 			} else if (room.targetWalkerThrough && room.type != RoomType.Special && room.detailType.architectureType != ArchitectureType.FallingCeiling) {
 				isCaveRoom = false;
+				isClearCave = false;
 				if (room.detailType.architectureType == ArchitectureType.Cave) isCaveRoom = true;
 
 				for (var x = room.originX; x < room.originX + room.sizeX; x += 2) {
