@@ -556,7 +556,7 @@ public partial class WorldFunctions : MonoBehaviour
 		Corridor neighbour = null;
 		for (int i = 1; i < worldParameters.floorSizeX - 1; i++)
 		{
-			for (int j = 1; j < worldParameters.floorSizeX - 1; j++)
+			for (int j = 1; j < worldParameters.floorSizeY - 1; j++)
 			{
 				if (floor.grid[i,j] != 6)
 				{
