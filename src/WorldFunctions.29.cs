@@ -258,10 +258,11 @@ public partial class WorldFunctions : MonoBehaviour
 		int[] indices = null;
 		int currentAmountOfWalkers = -1;
 		int edges =  new int();
-		// currentAmountOfWalkers starts at -1, so the first sweep runs. The increment then copies
-		// amountOfWalkers into it before the condition compares the two, so the body runs once.
-		for (int k = 0; k < 10000 && currentAmountOfWalkers != amountOfWalkers; currentAmountOfWalkers = amountOfWalkers, k ++)
+		// currentAmountOfWalkers starts at -1, so the first sweep runs. Each sweep records the
+		// count it started with, so sweeping stops once a sweep removes nothing.
+		for (int k = 0; k < 10000 && currentAmountOfWalkers != amountOfWalkers; k ++)
 		{
+			currentAmountOfWalkers = amountOfWalkers;
 			int deadEndsFoundInCycle = 0;
 			for (int i = 0; i < floor.grid.GetLength(0); i ++)
 			{
@@ -321,7 +322,7 @@ public partial class WorldFunctions : MonoBehaviour
 		// walk possible further areas
 		if (incs.length > 0)
 		{
-			for (int i = 1; i < incs.length; i ++)
+			for (int i = 0; i < incs.length; i ++)
 			{
 				// Steps are doubled to jump over the connector onto the next odd pivot. The step
 				// is passed as lastIncs so the next call can drop the way back.
