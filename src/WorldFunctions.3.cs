@@ -210,7 +210,7 @@ public partial class WorldFunctions : UnityEngine.MonoBehaviour
 			GenerateNewFloor(activeWorld.parameters, GetActiveCharacterFloor(), 0);
 			// The result is read from generatedFloor after the call and replaces the saved floor
 			// in the same slot.
-			activeWorld.floors[GetActiveCharacterFloor()] = generatedFloor;
+			activeWorld.floors[UnityEngine.Mathf.Max(GetActiveCharacterFloor(), 0)] = generatedFloor;
 			// Waits one frame so objects created or destroyed by generation settle before loading
 			// starts.
 			yield return new UnityEngine.WaitForEndOfFrame();
