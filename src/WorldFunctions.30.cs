@@ -433,15 +433,18 @@ public partial class WorldFunctions : MonoBehaviour
                 {
                     if (floor.grid[x, y] == 2 && corridorSystemGrid[x, y] == systemIndex)
                     {
+                        if (tileCount == 0)
+                        {
+                            result[i].originX = x;
+                            result[i].originY = y;
+                        }
+                        result[i].endX = x;
+                        result[i].endY = y;
                         floor.indexGrid[x, y] = i;
                         tileCount++;
                     }
                 }
             }
-            result[i].originX = x;
-            result[i].originY = y;
-            result[i].endX = x;
-            result[i].endY = y;
             result[i].length = tileCount;
             walked = 0;
             // Each attempt rescans for this system's last cell still equal to 2, which is the
@@ -629,7 +632,7 @@ public partial class WorldFunctions : MonoBehaviour
         int lightOrientation = 0;
         int lightSpacing = RuntimeServices.UnboxInt32(UnityRuntimeServices.GetProperty(globalGameControls, "corridorLightSpacing"));
         walk = WalkerDirections(floor, x, y, 0, 0);
-        if (walk.Length == 1)
+        if (walk.Length > 0)
         {
             incX = walk[0];
             incY = walk[1];
