@@ -129,15 +129,15 @@ public partial class WorldFunctions : MonoBehaviour
 		}
 
 		// Each attempt rejects the origin when its own tile is non-zero, when any tile from
-		// origin+1 to origin+size-1 on both axes is non-zero, or when that range reaches
+		// origin to origin+size-1 on both axes is non-zero, or when that range reaches
 		// floorSize-1 or beyond.
 		for (int i = 0; i <= maxOriginRetries; i++){
 			overlaps = false;
 			if (floor.grid[tileCoords[0], tileCoords[1]] != 0){
 				overlaps = true;
 			}
-			for (int x = tileCoords[0] + 1; (x < tileCoords[0] + randomSizeX && !overlaps); x++){
-				for (int y = tileCoords[1] + 1; ( y < tileCoords[1] + randomSizeY && !overlaps); y++){
+			for (int x = tileCoords[0]; (x < tileCoords[0] + randomSizeX && !overlaps); x++){
+				for (int y = tileCoords[1]; ( y < tileCoords[1] + randomSizeY && !overlaps); y++){
 					if (x < worldParameters.floorSizeX - 1 && y < worldParameters.floorSizeY - 1){
 						if (floor.grid[x, y] != 0){
 							overlaps = true;
@@ -221,14 +221,14 @@ public partial class WorldFunctions : MonoBehaviour
 					// Vertical pairing needs both column inequalities and one rectangle ending
 					// exactly one row before the other starts. Example: match (5,1,3,3) and other
 					// (7,5,3,3) give 5 <= 9, 7 <= 7 and 1+3+1 = 5, so they pair across row 4.
-					if ((matchOrigin.x <= otherOrigin.x + otherOrigin.z - 1) && (matchOrigin.x + matchOrigin.z - 1 <= otherOrigin.x)) {
+					if ((matchOrigin.x <= otherOrigin.x + otherOrigin.z - 1) && (otherOrigin.x <= matchOrigin.x + matchOrigin.z - 1)) {
 						if (matchOrigin.y == otherOrigin.y + otherOrigin.w + 1 || matchOrigin.y + matchOrigin.w + 1 == otherOrigin.y) {
 							hasMatch = true;
 						}
 					}
 					// The same test with the axes swapped pairs candidates separated by one
 					// column.
-					if ((matchOrigin.y <= otherOrigin.y + otherOrigin.w - 1) && (matchOrigin.y + matchOrigin.w - 1 <= otherOrigin.y)) {
+					if ((matchOrigin.y <= otherOrigin.y + otherOrigin.w - 1) && (otherOrigin.y <= matchOrigin.y + matchOrigin.w - 1)) {
 						if (matchOrigin.x == otherOrigin.x + otherOrigin.z + 1 || matchOrigin.x + matchOrigin.z + 1 == otherOrigin.x) {
 							hasMatch = true;
 						}
