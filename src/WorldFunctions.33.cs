@@ -465,6 +465,8 @@ public partial class WorldFunctions : MonoBehaviour {
 			newRot = Quaternion.Euler(0, ((Vector3)eligibleWallPositions[newInt1]).z, 0);
 			newV2NonSense = OrientationIncsVector2( (int)(((Vector3)eligibleWallPositions[newInt1]).z) % 360);	
 			addEnvFeaturesGrid[(int)(room.originX + newI0 + newV2NonSense.x), (int)(room.originY + newI1 + newV2NonSense.y)] = -1;
+			objectGrid[newI0, newI1] = 100;
+			eligibleWallPositions.RemoveAt(newInt1);
 			}
 			else {
 				newV4 = (Vector4)fuseboxPositions.Pop();
@@ -481,8 +483,6 @@ public partial class WorldFunctions : MonoBehaviour {
 									new Vector2(room.originX + newI0, room.originY + newI1),
 									ccannonMarkerDesc
 							);
-			objectGrid[newI0, newI1] = 100;
-			eligibleWallPositions.RemoveAt(newInt1);
 		}
 		}
 		}
@@ -598,7 +598,7 @@ public partial class WorldFunctions : MonoBehaviour {
 		newInt = Random.Range(1, Mathf.RoundToInt(1 + room.sizeX * room.sizeY * 0.11111f));
 		for (newInt2 = 0; newInt2 < newInt; newInt2++) {
 			if(Random.value < globalGameControls.barrelStandRate) {
-				for(newInt3 = 0; newInt3 < 100; newInt3++) {
+				for(newInt3 = 0; newInt3 < 100 && eligiblePositions.length > 0; newInt3++) {
 					newInt1 = Random.Range(0, eligiblePositions.length);
 					newI0 = (int)((Vector3)eligiblePositions[newInt1]).x;
 					newI1 = (int)((Vector3)eligiblePositions[newInt1]).y;
@@ -607,6 +607,8 @@ public partial class WorldFunctions : MonoBehaviour {
 					else
 						eligiblePositions.RemoveAt(newInt1);
 				}
+				if(newInt3 >= 100 || eligiblePositions.length == 0)
+					continue;
 				newPos = P(	room.originX + newI0,
 						 	room.originY + newI1,
 						 	0);
@@ -655,7 +657,7 @@ public partial class WorldFunctions : MonoBehaviour {
 									new Vector2(room.originX + 1, room.originY + 1),
 									null
 							);
-			objectGrid[newI0, newI1] = 4;
+			objectGrid[1, 1] = 4;
 			
 			((WorldObjectInstance)room.lightWOIs[0]).position.x = 1 + room.originX;
 			((WorldObjectInstance)room.lightWOIs[0]).position.y = 2 + room.originY;
@@ -692,12 +694,12 @@ public partial class WorldFunctions : MonoBehaviour {
 				newInt1 = Mathf.RoundToInt(Random.Range(0, eligiblePositions.length));
 				newI0 = (int)((Vector3)eligiblePositions[newInt1]).x;
 				newI1 = (int)((Vector3)eligiblePositions[newInt1]).y;
-				if(room.masterGrid != null)
-						newPos.y = newPos.y + 100f*(room.masterGrid[newI0, newI1]/2f);
 				if(((Vector3)eligiblePositions[newInt1]).z >= 0)
 					newRot = Quaternion.Euler(0, ((Vector3)eligiblePositions[newInt1]).z - 180, 0);
 				else newRot = GetAltarRotation(floor, room.originX + newI0, room.originY + newI1);
 				newPos = P(room.originX + newI0, room.originY + newI1, 0);
+				if(room.masterGrid != null)
+						newPos.y = newPos.y + 100f*(room.masterGrid[newI0, newI1]/2f);
 				newInt = 3;
 				if(floor.number >= globalGameControls.bloodAltarMinFloor && Random.value < globalGameControls.bloodAltarRate)
 					newInt = 13;
@@ -794,6 +796,7 @@ public partial class WorldFunctions : MonoBehaviour {
 				if(Random.value < room.detailType.universalLargeProb) {
 					newInt2 = Random.Range(0, floor.type.largeWOsUniversal.Length);
 					newWO = floor.type.largeWOsUniversal[newInt2];
+					thisIsEnclosure = true;
 					}
 				else {
 					newInt2 = Random.Range(0, room.detailType.objectsLarge.Length);
@@ -1048,8 +1051,8 @@ public partial class WorldFunctions : MonoBehaviour {
 			upperPositions.Clear();
 		upperPositions = EligibleUpperPositions(floor, room, true);
 		
-		if(upperPositions.length > 0)
-			amountOfEnemies = (int)(amountOfEnemies * (float)(1 + upperPositions.length/eligiblePositions.length));
+		if(upperPositions.length > 0 && eligiblePositions.length > 0)
+			amountOfEnemies = (int)(amountOfEnemies * (float)(1 + (float)upperPositions.length/eligiblePositions.length));
 		
 		newV3 = new Vector3();
 		
