@@ -18,7 +18,7 @@ public partial class WorldFunctions : MonoBehaviour
             {
                 if (room.extraGrid[x, y].x == 1 || room.extraGrid[x, y].x == 2)
                 {
-                    if (primeRE.x != x && primeRE.y != y)
+                    if (primeRE.x != x || primeRE.y != y)
                         pieces.Push(P(room.originX + x, room.originY + y, (int)room.extraGrid[x, y].x) + Vector3.up * 23.2f);
                 }
                 y = y + 1;
