@@ -196,7 +196,7 @@ public partial class WorldFunctions : MonoBehaviour
 				parentWOI.subObjects.Push(worldObjectInstance);
 				// 80% chance to stack a second object, drawn from indices 4 to 8, on the same
 				// marker 15 units up.
-				if (index == num)
+				if (index == num && UnityScript.Lang.Extensions.get_length(array) > 0)
 				{
 					if (!(UnityEngine.Random.value >= 0.8f))
 					{
