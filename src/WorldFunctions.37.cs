@@ -401,6 +401,7 @@ public partial class WorldFunctions : MonoBehaviour {
 			for (mageType = 0; mageType < sinp; mageType++) {
 				i = Random.Range (0,poses.length);
 				Vector3 posePos = (Vector3)poses[i];
+				poses.RemoveAt (i);
 				newPos = P ((int)(room.originX+posePos.x),(int)(room.originY+posePos.y),(int)posePos.z);
 				AddNMEMarker (room, newPos, Vector3.zero, true,null,type,posePos.z);
 			}
@@ -478,6 +479,7 @@ public partial class WorldFunctions : MonoBehaviour {
 					finalNMEType = GetRandomNMETypeForRoom (room,aT);
 					i = Random.Range (0,extraPossibleThingAtFloor.length);
 					Vector3 upperPos = (Vector3)extraPossibleThingAtFloor[i];
+					extraPossibleThingAtFloor.RemoveAt (i);
 					pE3 = P ((int)(room.originX + upperPos.x),(int)(room.originY + upperPos.y),1);
 					vara2 = Random.Range (0,360);
 					AddNMEMarker (room, pE3, new Vector3(0,vara2,0),true,null,finalNMEType,(1.0f));
