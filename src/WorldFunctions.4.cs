@@ -93,6 +93,9 @@ public partial class WorldFunctions : MonoBehaviour
 			} else if (activeFloor.typeIndex == 2) {
 				mRenderer = magicMossMotherRendererMM;
 				mPrefab = magicMossPrefabMM;
+			} else {
+				mRenderer = magicMossMotherRenderer;
+				mPrefab = magicMossPrefab;
 			}
 			magicMossReferenceMPBs[k] = new MaterialPropertyBlock();
 			// The block is first filled from the chosen mother renderer, so the per-moss textures
