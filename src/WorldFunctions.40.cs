@@ -506,9 +506,9 @@ public partial class WorldFunctions : UnityEngine.MonoBehaviour
             libraryData[11] = (object) (pass.w - 1f);
             this.currentSecretEntranceZ = 1;
             if (System.Convert.ToSingle(libraryData[11]) == 1)
-              floor.secretEntrance = new UnityEngine.Vector3(overpassEntrance.x, overpassEntrance.y, UnityEngine.Mathf.Repeat(overpass.w + 180f, 360f));
+              floor.secretEntrance = new UnityEngine.Vector3(pass.x - (float)auxInc[0], pass.y - (float)auxInc[1], UnityEngine.Mathf.Repeat(System.Convert.ToSingle(libraryData[7]) + 180f, 360f));
             else
-              floor.secretEntrance = new UnityEngine.Vector3(overpassEntrance.x, overpassEntrance.y, overpass.w);
+              floor.secretEntrance = new UnityEngine.Vector3(pass.x - (float)auxInc[0], pass.y - (float)auxInc[1], System.Convert.ToSingle(libraryData[7]));
           }
           if ((double)this.currentQuestFacePosition.x == (double)pass.x && (double)this.currentQuestFacePosition.y == (double)pass.y)
             this.RotateQuestFaceIfNeedBe(floor, (System.Convert.ToInt32(libraryData[7]) + 180) % 360);
