@@ -53,8 +53,8 @@ public partial class WorldFunctions : MonoBehaviour
     
     // The x run is capped by temp and the y run by temp2. The pushed Vector3 holds (corner index,
     // x extent, y extent).
-    if (distance2 == room.sizeX) distance2=Mathf.Min(temp,distance2);
-    if (distance == room.sizeY) distance=Mathf.Min(temp2,distance);
+    if (distance == room.sizeY) distance2=Mathf.Min(temp,distance2);
+    if (distance2 == room.sizeX) distance=Mathf.Min(temp2,distance);
     innerRoomPlacement.Push(new Vector3(0,distance2,distance));
     }
     // Corner 1 is (originX, originY+sizeY-1), so the y walks go downward. It otherwise mirrors
@@ -74,8 +74,8 @@ public partial class WorldFunctions : MonoBehaviour
     {j=room.originY; temp=0; i=room.originX;
      while (!(EntranceNear(i,j,floor)) && i < room.originX + room.sizeX) {temp+=1; i+=1;}
     }     
-    if (distance2 == room.sizeX) distance2=Mathf.Min(temp,distance2);
-      if (distance == room.sizeY) distance=Mathf.Min(temp2,distance);
+    if (distance == room.sizeY) distance2=Mathf.Min(temp,distance2);
+      if (distance2 == room.sizeX) distance=Mathf.Min(temp2,distance);
       innerRoomPlacement.Push(new Vector3(1,distance2,distance));
     }
     // Corner 2 is the far corner, and both walks go in the negative direction.
@@ -94,8 +94,8 @@ public partial class WorldFunctions : MonoBehaviour
     {j=room.originY; temp=0; i=room.originX+room.sizeX-1;
      while (!(EntranceNear(i,j,floor)) && i >= room.originX) {temp+=1; i-=1;}
     }     
-    if (distance2 == room.sizeX) distance2=Mathf.Min(temp,distance2);
-      if (distance == room.sizeY) distance=Mathf.Min(temp2,distance);
+    if (distance == room.sizeY) distance2=Mathf.Min(temp,distance2);
+      if (distance2 == room.sizeX) distance=Mathf.Min(temp2,distance);
       innerRoomPlacement.Push(new Vector3(2,distance2,distance));
     }
     // Corner 3 is (originX+sizeX-1, originY), walking +y and -x.
@@ -114,8 +114,8 @@ public partial class WorldFunctions : MonoBehaviour
     {j=room.originY+ room.sizeY-1; temp=0; i=room.originX+room.sizeX-1;
  while (!(EntranceNear(i,j,floor)) && i >= room.originX) {temp+=1; i-=1;}
     }     
-    if (distance2 == room.sizeX) distance2=Mathf.Min(temp,distance2);
-      if (distance == room.sizeY) distance=Mathf.Min(temp2,distance);
+    if (distance == room.sizeY) distance2=Mathf.Min(temp,distance2);
+      if (distance2 == room.sizeX) distance=Mathf.Min(temp2,distance);
       innerRoomPlacement.Push(new Vector3(3,distance2,distance));
     }
     // For example, a 5x5 or 4x6 room adds the middle option, index 4, with a 3x3 bound. Its final
@@ -164,15 +164,15 @@ for (j=0;j<innerRoomPlacement.length;j++)
 else
     {
         
-    // Roofs are drawn at random up to possibleRoofs.length times, with repeats allowed, until one
-    // is within 4 cells of the chosen start.
+    // Roofs are tried in turn from a random start, each at most once, until one is within 4
+    // cells of the chosen start.
     bestplacement= (Vector3)possibleplacementAux[Random.Range(0,possibleplacementAux.length)];
-    possiblewithroof=false;
+    possiblewithroof=false; k=Random.Range(0,possibleRoofs.length);
     for (i=0;i<possibleRoofs.length && !(possiblewithroof);i++)
     {
-        // PlacementRoof keeps the last drawn roof, and its .z >= 0 later decides whether SetRoof
+        // PlacementRoof keeps the last tried roof, and its .z >= 0 later decides whether SetRoof
         // and roof mode are used.
-        l=Random.Range(0,possibleRoofs.length);PlacementRoof=(Vector4)possibleRoofs[l];
+        l=(k+i)%possibleRoofs.length;PlacementRoof=(Vector4)possibleRoofs[l];
         
     if (PlacementRoof.x==0) 
         {if (Mathf.Abs(Inits[(int)bestplacement.x].x-PlacementRoof.z)<4) 
