@@ -230,7 +230,7 @@ public partial class WorldFunctions : MonoBehaviour
             for (var c = 0; c < 100; c++)
             {
                 index = Random.Range(0, candidates.length);
-                if ((((Vector3)candidates[index]).x != safetyPoint.x) && (((Vector3)candidates[index]).y != safetyPoint.y))
+                if ((((Vector3)candidates[index]).x != safetyPoint.x) || (((Vector3)candidates[index]).y != safetyPoint.y))
                     break;
             }
             result = (Vector3)candidates[index];
@@ -322,9 +322,7 @@ public partial class WorldFunctions : MonoBehaviour
         for (x = room.originX + 1; x < room.originX + room.sizeX - 1; x += 2)
         {
             y = room.originY + room.sizeY + 1;
-            if (y >= floor.grid.GetLength(1))
-                continue;
-            if (RoofEntryPossible(floor, x, y, 0, 1, eWT, tWT))
+            if (y < floor.grid.GetLength(1) && RoofEntryPossible(floor, x, y, 0, 1, eWT, tWT))
                 array.Push(new Vector4(0, 1, x, floor.indexGrid[x, y]));
 
             y = room.originY - 2;
@@ -337,9 +335,7 @@ public partial class WorldFunctions : MonoBehaviour
         for (y = room.originY + 1; y < room.originY + room.sizeY - 1; y += 2)
         {
             x = room.originX + room.sizeX + 1;
-            if (x >= floor.grid.GetLength(0))
-                continue;
-            if (RoofEntryPossible(floor, x, y, 1, 0, eWT, tWT))
+            if (x < floor.grid.GetLength(0) && RoofEntryPossible(floor, x, y, 1, 0, eWT, tWT))
                 array.Push(new Vector4(1, 0, y, floor.indexGrid[x, y]));
 
             x = room.originX - 2;
