@@ -181,8 +181,8 @@ public partial class WorldFunctions : MonoBehaviour {
 					currentTile = (int)catwalk[(int)head.x, (int)head.y].x;
 					
 					//look for a new direction to go in, break if we don't find one
-					dir = this.GetCatwalkDirection(catwalk, (int)source.x, (int)source.y, room.sizeX, room.sizeY);
-					// -1 means no empty tile two steps from source remains, which ends this crawl.
+					dir = this.GetCatwalkDirection(catwalk, (int)head.x, (int)head.y, room.sizeX, room.sizeY);
+					// -1 means no empty tile two steps from head remains, which ends this crawl.
 					if(dir < 0)
 						break;
 					crawlDir = dirs[dir];
