@@ -615,7 +615,7 @@ public partial class WorldFunctions : MonoBehaviour
 		positions.Push(new Vector4(position.x, position.y, position.z, 270f));
 		position = P(room.originX + room.sizeX - 1, room.originY + Mathf.FloorToInt(room.sizeY / 2), 1);
 		position.z = RuntimeServices.UnboxSingle(RuntimeServices.InvokeBinaryOperator("op_Addition", position.z, RuntimeServices.InvokeBinaryOperator("op_Multiply", UnityRuntimeServices.GetProperty(globalGameControls, "boxSize"), 0.5f)));
-		positions.Push(new Vector4(position.x, position.y, position.z, 270f));
+		positions.Push(new Vector4(position.x, position.y, position.z, 90f));
 		int index = default(int);
 		// With an amount of 4 or more, removeCount is 0 or less and all four stay. With an amount
 		// of 2, two random entries go. With 0 or less, the list ends empty because of the length
