@@ -710,7 +710,7 @@ public virtual Vector2 CreateCellBlock(Floor floor, Room room, int[,] objectGrid
 					}
 				} else {
 					if(!EntranceNear(x, n + 1, floor)) {//up
-						if(room.extraGrid[x - room.originX, n -1 - room.originY].x <= 0) {
+						if(room.extraGrid[x - room.originX, n +1 - room.originY].x <= 0) {
 							if(Random.value < barsPercentage) {
 								room.extraGrid[x - room.originX, n - room.originY] = new Vector2(1, 1);
 								room.extraGrid[x - room.originX, n +1 - room.originY] = new Vector2(2, -1);
@@ -736,7 +736,7 @@ public virtual Vector2 CreateCellBlock(Floor floor, Room room, int[,] objectGrid
 					}
 				} else {
 					if(!EntranceNear(x, n + 1, floor)) {//up
-						if(room.extraGrid[x - room.originX, n -1 - room.originY].x <= 0) {
+						if(room.extraGrid[x - room.originX, n +1 - room.originY].x <= 0) {
 							if(Random.value < barsPercentage) {
 								room.extraGrid[x - room.originX, n - room.originY] = new Vector2(1, 1);
 								room.extraGrid[x - room.originX, n +1 - room.originY] = new Vector2(2, -1);
