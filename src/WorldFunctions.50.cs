@@ -68,7 +68,7 @@ numCaves = UnityEngine.Mathf.Clamp(numCaves, 2, 4);
 }
 UnityScript.Lang.Array sides = new UnityScript.Lang.Array();
 i = 0;
-for (; i <= numCaves && i < sidesCount; i++) {
+for (; i < numCaves && i < sidesCount; i++) {
 currentSideNr = Boo.Lang.Runtime.RuntimeServices.UnboxInt32(aSides.Shift());
 if (currentSideNr == 0){
 sides.Push(new UnityEngine.Vector4(1, -1, 0, room.sizeY - 1));
@@ -288,9 +288,9 @@ return result;
 }
 public virtual int RotateObjectUntilFree(UnityScript.Lang.Array boundsObjects, UnityEngine.GameObject currentBO, Room room){
 bool isFree = default(bool);
-int orientation = UnityEngine.Mathf.RoundToInt((float)UnityEngine.Random.Range(-1, 1));
+int orientation = UnityEngine.Random.Range(0, 2) * 2 - 1;
 int i = 0;
-while (!isFree && i <= 360 / this.objectBCrotationStep) {
+while (!isFree && UnityEngine.Mathf.Abs(i) <= 360 / this.objectBCrotationStep) {
 isFree = true;
 for (int j = 0; j < boundsObjects.length; j++) if (currentBO.collider.bounds.Intersects((UnityEngine.Bounds)UnityScript.Lang.UnityRuntimeServices.GetProperty(UnityScript.Lang.UnityRuntimeServices.GetProperty(boundsObjects[j], "collider"), "bounds"))) isFree = false;
 if (!isFree){
