@@ -108,6 +108,7 @@ public partial class WorldFunctions : MonoBehaviour
 	Vector3 previousPlayerPosition = Vector3.zero;
 	float previousPlayerEulerY;
 	float spawnCullingTickCounter = 0.4f;
+	Vector3 previousSpawnPlayerPosition = Vector3.zero;
 	
 	public virtual void Initialize()
 	{
@@ -256,10 +257,10 @@ public partial class WorldFunctions : MonoBehaviour
 			
 			if (RuntimeServices.ToBool(RuntimeServices.InvokeBinaryOperator("op_GreaterThan", spawnCullingTickCounter, UnityRuntimeServices.GetProperty(globalGameControls, "spawnCullingInterval"))))
 			{
-				if (playerTransform.position != previousPlayerPosition)
+				if (playerTransform.position != previousSpawnPlayerPosition)
 				{
 					if (unspawnedMarkers.length > 0) SelectivelyDoNMEMarkers();
-					previousPlayerPosition = playerTransform.position;
+					previousSpawnPlayerPosition = playerTransform.position;
 				}
 			}
 			else
@@ -306,6 +307,7 @@ public partial class WorldFunctions : MonoBehaviour
 						else UnityRuntimeServices.Invoke(enemyFunctions, "SpawnCorpse", new object[] { unspawnedMarkers[q] }, typeof(MonoBehaviour));
 				else UnityRuntimeServices.Invoke(enemyFunctions, "CreateAndSpawn", new object[] { unspawnedMarkers[q] }, typeof(MonoBehaviour));
 				((CollectionBase)unspawnedMarkers).RemoveAt(q);
+				q--;
 			}
 			else if (sqrLightDistance < Mathf.Pow(RuntimeServices.UnboxSingle(UnityRuntimeServices.GetProperty(globalGameControls, "nmeSpawnDistance")), 2) && Physics.Raycast((Vector3)UnityRuntimeServices.GetProperty(unspawnedMarkers[q], "position"),(Vector3)UnityRuntimeServices.GetProperty(RuntimeServices.InvokeBinaryOperator("op_Subtraction", playerTransform.position, UnityRuntimeServices.GetProperty(unspawnedMarkers[q], "position")), "normalized"), out lightRayHit, RuntimeServices.UnboxSingle(UnityRuntimeServices.GetProperty(globalGameControls, "nmeSpawnDistance")), lightRayLayerMask) && lightRayHit.transform.gameObject.layer == 9)
 			{
@@ -314,6 +316,7 @@ public partial class WorldFunctions : MonoBehaviour
 						else UnityRuntimeServices.Invoke(enemyFunctions, "SpawnCorpse", new object[] { unspawnedMarkers[q] }, typeof(MonoBehaviour));
 				else UnityRuntimeServices.Invoke(enemyFunctions, "CreateAndSpawn", new object[] { unspawnedMarkers[q] }, typeof(MonoBehaviour));
 				((CollectionBase)unspawnedMarkers).RemoveAt(q);
+				q--;
 			}
 		}
 	}
