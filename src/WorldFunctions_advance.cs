@@ -464,7 +464,7 @@ public partial class WorldFunctions : MonoBehaviour
 			position.x = position.x + (float)originX;
 			position.y = position.y + (float)originY;
 			orientation = UnityBuiltins.parseFloat((int)floor.type.lightWorldObjects[room.detailType.lightType].orientation);
-			rotation = Quaternion.FromToRotation(Vector3.zero, new Vector3(0f, room.detailType.fixedLightYRotations[i] - orientation, 0f));
+			rotation = Quaternion.Euler(new Vector3(0f, room.detailType.fixedLightYRotations[i] - orientation, 0f));
 			AddLightWOI(room, position, rotation, floor.type.lightWorldObjects[room.detailType.lightType], room.detailType.lightType);
 		}
 		return room;
@@ -528,7 +528,7 @@ public partial class WorldFunctions : MonoBehaviour
 			{
 				angle = 270;
 				position.x = floor.rooms[roomIndex].originX;
-				position.y = floor.rooms[roomIndex].originY + spacing * i;
+				position.y = floor.rooms[roomIndex].originY + Mathf.Min(spacing * i, floor.rooms[roomIndex].sizeY - 1);
 			}
 			else if (i * spacing <= floor.rooms[roomIndex].sizeY + floor.rooms[roomIndex].sizeX)
 			{
@@ -603,7 +603,7 @@ public partial class WorldFunctions : MonoBehaviour
 				occupied = false;
 				for (int j = 0; j < room.lightWOIs.length; j++)
 				{
-					if (RuntimeServices.EqualityOperator(RuntimeServices.InvokeBinaryOperator("op_Addition", UnityRuntimeServices.GetProperty(UnityRuntimeServices.GetProperty(room.lightWOIs[j], "position"), "x"), room.originX), position.x) && RuntimeServices.EqualityOperator(UnityRuntimeServices.GetProperty(UnityRuntimeServices.GetProperty(room.lightWOIs[j], "position"), "y"), position.y + (float)room.originY))
+					if (RuntimeServices.EqualityOperator(RuntimeServices.InvokeBinaryOperator("op_Subtraction", UnityRuntimeServices.GetProperty(UnityRuntimeServices.GetProperty(room.lightWOIs[j], "position"), "x"), room.originX), position.x) && RuntimeServices.EqualityOperator(UnityRuntimeServices.GetProperty(UnityRuntimeServices.GetProperty(room.lightWOIs[j], "position"), "y"), position.y + (float)room.originY))
 					{
 						occupied = true;
 					}
