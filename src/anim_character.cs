@@ -48,7 +48,7 @@ public class anim_character : MonoBehaviour {
 					found = true;
 					activePosition = i;
 					activePositionName = animation;
-					if(armStructure){
+					if(armStructure && activeAnimation.armPositions.Length >= currentFrame){
 						armStructure.transform.localPosition = activeAnimation.armPositions[currentFrame-1];
 						armStructure.transform.localEulerAngles = activeAnimation.armRotations[currentFrame-1];
 						if(armStructure2){
@@ -199,6 +199,7 @@ public class anim_character : MonoBehaviour {
 	}
 	
 	public virtual void  SetPlayOneShot ( string target , string returnto  ){
+		setReturnTo = returnto;
 		GoToAndPlay(1);
 		SwitchSet(target);
 		setPlayingOneShot = true;
@@ -206,6 +207,7 @@ public class anim_character : MonoBehaviour {
 	}
 	
 	public virtual void  SetSwitchOneShot ( string target , string returnto  ){
+		setReturnTo = returnto;
 		Play();
 		SwitchSet(target);
 		setPlayingOneShot = true;
