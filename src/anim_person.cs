@@ -5,16 +5,16 @@ using Random = UnityEngine.Random;
 [System.Serializable]
 public class anim_person : MonoBehaviour {
 	public static int framesPerRow = 6;
-	public static bool playing ;
-	public static float frametime ;
-	public static float animationframetime;
-	public static int framecounter = 1;
-	public static int nextframe;
+	public bool playing ;
+	public float frametime ;
+	public float animationframetime;
+	public int framecounter = 1;
+	public int nextframe;
 	
 	public ani[] animations ;
-	public static ani activeAnimation ;
-	public static int currentFrame = 1 ;
-	public static bool found ;
+	public ani activeAnimation ;
+	public int currentFrame = 1 ;
+	public bool found ;
 
 	public virtual void  Switch ( string animation  ){
 		if(activeAnimation.name != animation){
