@@ -20,7 +20,7 @@ public class candleExtinguisher : MonoBehaviour
             Vector3.Angle(Vector3.up, transform.TransformDirection(Vector3.up)) > angleThreshold)
         {
             GameObject splashInst = (GameObject)Instantiate(splashPrefab, topTransform.position, Quaternion.identity);
-            splashInst.transform.localEulerAngles = transform.TransformDirection(Vector3.up);
+            splashInst.transform.rotation = Quaternion.FromToRotation(Vector3.up, transform.TransformDirection(Vector3.up));
             GameObject swapInstance = (GameObject)Instantiate(swapPrefab, transform.position, transform.rotation);
             swapInstance.transform.parent = transform.parent;
             if (wOIHolder)
