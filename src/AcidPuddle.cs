@@ -62,6 +62,7 @@ public class AcidPuddle : MonoBehaviour
 			}
 			if (temporary)
 			{
+				egbArray.Remove(enemyGeneralBehaviour);
 				egbArray.Push(enemyGeneralBehaviour);
 			}
 		}
