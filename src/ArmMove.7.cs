@@ -74,7 +74,7 @@ public partial class ArmMove : MonoBehaviour{
 
 		ArmAngles workingAngles = new ArmAngles();
 		moveToRunning = true;
-		for (int i = 0; i <= speed; i++) {
+		for (int i = 0; i <= speedUsed; i++) {
 			if (moveToRunning) {
 				if ((!(runningStaticAnim)) || (!((globalGameControls as GlobalGameControls).slowMo)))
 				{
@@ -144,7 +144,7 @@ public partial class ArmMove : MonoBehaviour{
 		anglesSpeed.weapon = anglesDifference.weapon / speed;
 		float moveToSpeed = 0;
 		float startAngle = Mathf.DeltaAngle(GetAngles().upperArm.x, angles.upperArm.x);
-		ArmAngles workingAngles = new ArmAngles();
+		ArmAngles workingAngles = GetAngles();
 		moveToRunning = true;
 		int i = 0;
 		while (GetAngles().upperArm.x != angles.upperArm.x && moveToRunning && i < 500)
