@@ -368,7 +368,7 @@ public partial class ArmMove : MonoBehaviour
             while (t < animator.GetCurrentAnimatorStateInfo(0).normalizedTime % 1 * animator.GetCurrentAnimatorStateInfo(0).length)
             {
                 playbackTime = animator.GetCurrentAnimatorStateInfo(0).normalizedTime % 1 * animator.GetCurrentAnimatorStateInfo(0).length;
-                if (!((t <= GetSwingStartTime(simpleSwingType) / playbackTime - Time.deltaTime * 0.5f) || (t >= GetSwingStartTime(simpleSwingType) / playbackTime + Time.deltaTime * 0.5f)))
+                if (!((t <= GetSwingStartTime(simpleSwingType) / runtimeActual - Time.deltaTime * 0.5f) || (t >= GetSwingStartTime(simpleSwingType) / runtimeActual + Time.deltaTime * 0.5f)))
                 {
                     sweepsThisSwing = 0;
                     swinging = true;
@@ -383,13 +383,13 @@ public partial class ArmMove : MonoBehaviour
                     else
                         PlayAttackSound(false);
                 }
-                if (!((t <= GetSwingEndTime(simpleSwingType) / playbackTime - Time.deltaTime * 0.5f) || (t >= GetSwingEndTime(simpleSwingType) / playbackTime + Time.deltaTime * 0.5f)))
+                if (!((t <= GetSwingEndTime(simpleSwingType) / runtimeActual - Time.deltaTime * 0.5f) || (t >= GetSwingEndTime(simpleSwingType) / runtimeActual + Time.deltaTime * 0.5f)))
                 {
                     swinging = false;
                     SetTrailRenderersEnabled(false);
                     swingingFrameCounter = swingingFrames + 1;
                 }
-                if (!((t <= playbackTime - GetSwingingForAbitInSeconds() / playbackTime - Time.deltaTime * 0.5f) || (t >= playbackTime - GetSwingingForAbitInSeconds() / playbackTime + Time.deltaTime * 0.5f)))
+                if (!((t <= playbackTime - GetSwingingForAbitInSeconds() / runtimeActual - Time.deltaTime * 0.5f) || (t >= playbackTime - GetSwingingForAbitInSeconds() / runtimeActual + Time.deltaTime * 0.5f)))
                 {
                     doConnectionSwing = false;
                     beenSwingingForABit = true;
