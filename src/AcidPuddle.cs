@@ -44,7 +44,7 @@ public class AcidPuddle : MonoBehaviour
 				standingInsidePool = true;
 			}
 		}
-		else
+		else if (other.gameObject.GetComponent(typeof(EnemyColliderScript)) != null)
 		{
 			Component enemyGeneralBehaviour = ((EnemyColliderScript)other.gameObject.GetComponent(typeof(EnemyColliderScript))).enemyGeneralBehaviour;
 			object aggro = UnityRuntimeServices.GetProperty(UnityRuntimeServices.GetProperty(enemyGeneralBehaviour, "instance"), "aggro");
@@ -74,6 +74,10 @@ public class AcidPuddle : MonoBehaviour
 		{
 			UnityRuntimeServices.Invoke(characterData, "StopPlayerAcidHurt", new object[0], typeof(MonoBehaviour));
 			standingInsidePool = false;
+			return;
+		}
+		if (other.gameObject.GetComponent(typeof(EnemyColliderScript)) == null)
+		{
 			return;
 		}
 		Component enemyGeneralBehaviour = ((EnemyColliderScript)other.gameObject.GetComponent(typeof(EnemyColliderScript))).enemyGeneralBehaviour;
