@@ -117,7 +117,7 @@ public partial class WorldFunctions : MonoBehaviour
 					// The floor index is read from the character through late-bound property
 					// lookups, and the value is coerced if the array holds something other than a
 					// Floor.
-					object floorValue = activeWorld.floors[RuntimeServices.UnboxInt32(global::UnityScript.Lang.UnityRuntimeServices.GetProperty(global::UnityScript.Lang.UnityRuntimeServices.GetProperty(coa.characterData, "activeCharacter"), "floor"))];
+					object floorValue = activeWorld.floors[Mathf.Max(RuntimeServices.UnboxInt32(global::UnityScript.Lang.UnityRuntimeServices.GetProperty(global::UnityScript.Lang.UnityRuntimeServices.GetProperty(coa.characterData, "activeCharacter"), "floor")), 0)];
 					if (!(floorValue is Floor))
 					{
 						floorValue = RuntimeServices.Coerce(floorValue, typeof(Floor));
