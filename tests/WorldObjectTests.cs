@@ -86,6 +86,22 @@ public class WorldObjectTests
 		Assert.DoesNotContain("Exception", log.ToString());
 	}
 
+	[Fact]
+	public void ALockedDoorTriedWithoutAKeyIsNotRecordedOpenForTheSave()
+	{
+		GameHost game = InGame(out StringWriter log, out FloorType type);
+		DoorInteractionStandard script = Place(type.doorPrefabs[0], 20).GetComponentInChildren<DoorInteractionStandard>();
+		script.gridX = 2;
+		script.gridY = 3;
+		script.lockLevel = 1;
+		game.Frames(2);
+		game.Run("key Interact");
+		game.Frames(40);
+		Assert.Contains("COPPER KEY REQUIRED", game.Screen());
+		Assert.False(WorldFunctions.activeFloor.doorOpenGrid[2, 3]);
+		Assert.DoesNotContain("Exception", log.ToString());
+	}
+
 	// The floor's room 0 holding one world-object instance, as the chest's, switch's and barrel's scripts mark it used.
 	static WorldObjectInstance OneInstanceRoom()
 	{
