@@ -8,27 +8,27 @@ using UnityScript.Lang;
 
 public partial class ArmMove : MonoBehaviour
 {
-	internal sealed partial class gp : GenericGenerator<WaitForSeconds>
+	internal sealed partial class UnsheatheGenerator : GenericGenerator<WaitForSeconds>
 	{
-		internal ArmMove avm;
+		internal ArmMove arm;
 
-		public gp(ArmMove armMove)
+		public UnsheatheGenerator(ArmMove armMove)
 		{
-			avm = armMove;
+			arm = armMove;
 		}
 
 		public override IEnumerator<WaitForSeconds> GetEnumerator()
 		{
-			return new gq(avm);
+			return new Enumerator(arm);
 		}
 
-		internal sealed partial class gq : GenericGeneratorEnumerator<WaitForSeconds>, IEnumerator
+		internal sealed partial class Enumerator : GenericGeneratorEnumerator<WaitForSeconds>, IEnumerator
 		{
-			internal ArmMove avm;
+			internal ArmMove arm;
 
-			public gq(ArmMove armMove)
+			public Enumerator(ArmMove armMove)
 			{
-				avm = armMove;
+				arm = armMove;
 			}
 
 			public override bool MoveNext()
@@ -36,65 +36,65 @@ public partial class ArmMove : MonoBehaviour
 				switch (_state)
 				{
 				case 0:
-					if (avm.sheathing || avm.unsheathing)
+					if (arm.sheathing || arm.unsheathing)
 					{
 						return false;
 					}
-					avm.unsheathing = true;
+					arm.unsheathing = true;
 					sheathed = 0;
 					targeting = false;
-					avm.SetTrailRenderersEnabled(false);
-					if (RuntimeServices.ToBool(UnityRuntimeServices.GetProperty(avm.globalGameControls, "simpleAttacks")))
+					arm.SetTrailRenderersEnabled(false);
+					if (RuntimeServices.ToBool(UnityRuntimeServices.GetProperty(arm.globalGameControls, "simpleAttacks")))
 					{
-						UnityRuntimeServices.Invoke(avm.globalGameControls, "AddHint", new object[1] { 8 }, typeof(MonoBehaviour));
+						UnityRuntimeServices.Invoke(arm.globalGameControls, "AddHint", new object[1] { 8 }, typeof(MonoBehaviour));
 					}
 					else
 					{
-						UnityRuntimeServices.Invoke(avm.globalGameControls, "AddHint", new object[1] { 5 }, typeof(MonoBehaviour));
+						UnityRuntimeServices.Invoke(arm.globalGameControls, "AddHint", new object[1] { 5 }, typeof(MonoBehaviour));
 					}
-					if (RuntimeServices.ToBool(UnityRuntimeServices.GetProperty(avm.globalGameControls, "simpleParrying")))
+					if (RuntimeServices.ToBool(UnityRuntimeServices.GetProperty(arm.globalGameControls, "simpleParrying")))
 					{
-						UnityRuntimeServices.Invoke(avm.globalGameControls, "AddHint", new object[1] { 9 }, typeof(MonoBehaviour));
+						UnityRuntimeServices.Invoke(arm.globalGameControls, "AddHint", new object[1] { 9 }, typeof(MonoBehaviour));
 					}
 					else
 					{
-						UnityRuntimeServices.Invoke(avm.globalGameControls, "AddHint", new object[1] { 6 }, typeof(MonoBehaviour));
+						UnityRuntimeServices.Invoke(arm.globalGameControls, "AddHint", new object[1] { 6 }, typeof(MonoBehaviour));
 					}
-					if (!RuntimeServices.ToBool(UnityRuntimeServices.GetProperty(avm.globalGameControls, "simpleAttacks")))
+					if (!RuntimeServices.ToBool(UnityRuntimeServices.GetProperty(arm.globalGameControls, "simpleAttacks")))
 					{
-						UnityRuntimeServices.Invoke(avm.globalGameControls, "AddHint", new object[1] { 7 }, typeof(MonoBehaviour));
+						UnityRuntimeServices.Invoke(arm.globalGameControls, "AddHint", new object[1] { 7 }, typeof(MonoBehaviour));
 					}
-					UnityRuntimeServices.Invoke(avm.globalGameControls, "AddHint", new object[1] { 17 }, typeof(MonoBehaviour));
-					avm.SetRangedReticuleActive(false);
-					avm.dotReticule.SetActive(true);
-					avm.upperArmStructure.SetActive(true);
-					avm.weaponStructure.SetActive(true);
-					avm.wandStructure.SetActive(false);
-					UnityRuntimeServices.Invoke(avm.inventory, "UpdateCharacterImage", new object[0], typeof(MonoBehaviour));
-					avm.SetAngles(avm.anglesMeleeSheathed);
-					avm.SetAnimatorActive(true);
-					avm.animator.ResetTrigger("Sheathe");
-					avm.animator.ResetTrigger("StartChargeMace");
-					avm.animator.ResetTrigger("StartChargeAxe");
-					avm.animator.ResetTrigger("StartChargeLongsword");
-					avm.animator.SetBool("DontGoToReadyNow", false);
-					avm.animator.SetBool("LetGoOfButton", false);
+					UnityRuntimeServices.Invoke(arm.globalGameControls, "AddHint", new object[1] { 17 }, typeof(MonoBehaviour));
+					arm.SetRangedReticuleActive(false);
+					arm.dotReticule.SetActive(true);
+					arm.upperArmStructure.SetActive(true);
+					arm.weaponStructure.SetActive(true);
+					arm.wandStructure.SetActive(false);
+					UnityRuntimeServices.Invoke(arm.inventory, "UpdateCharacterImage", new object[0], typeof(MonoBehaviour));
+					arm.SetAngles(arm.anglesMeleeSheathed);
+					arm.SetAnimatorActive(true);
+					arm.animator.ResetTrigger("Sheathe");
+					arm.animator.ResetTrigger("StartChargeMace");
+					arm.animator.ResetTrigger("StartChargeAxe");
+					arm.animator.ResetTrigger("StartChargeLongsword");
+					arm.animator.SetBool("DontGoToReadyNow", false);
+					arm.animator.SetBool("LetGoOfButton", false);
 					sheathed = -1;
-					avm.animator.Play("armAnim_Unsheathe");
+					arm.animator.Play("armAnim_Unsheathe");
 					return Yield(2, new WaitForSeconds(0.5f));
 				case 2:
-					if (!avm.sheathing)
+					if (!arm.sheathing)
 					{
 						sheathed = -1;
-						avm.holsterAndUnsheathing = false;
-						RuntimeServices.SetProperty(avm.globalGameControls, "noAttack", false);
-						avm.dontBeDoingSimpleSwingAnymore = true;
-						avm.isInMeleeReadyAnimation = true;
-						avm.ResetStates();
-						avm.ParryOrSwingAfterSwingIfPressingButton();
-						avm.unsheathing = false;
-						avm.sheathing = false;
-						avm.animator.ResetTrigger("Sheathe");
+						arm.holsterAndUnsheathing = false;
+						RuntimeServices.SetProperty(arm.globalGameControls, "noAttack", false);
+						arm.dontBeDoingSimpleSwingAnymore = true;
+						arm.isInMeleeReadyAnimation = true;
+						arm.ResetStates();
+						arm.ParryOrSwingAfterSwingIfPressingButton();
+						arm.unsheathing = false;
+						arm.sheathing = false;
+						arm.animator.ResetTrigger("Sheathe");
 						YieldDefault(1);
 					}
 					return false;
