@@ -4,32 +4,32 @@ using UnityEngine;
 
 public partial class ArmMove : MonoBehaviour
 {
-    internal sealed partial class hs : Boo.Lang.GenericGenerator<WaitForEndOfFrame>
+    internal sealed partial class StartSimpleSwingGenerator : Boo.Lang.GenericGenerator<WaitForEndOfFrame>
     {
         internal ArmMove armMove;
 
-        public hs(ArmMove self_) => armMove = self_;
+        public StartSimpleSwingGenerator(ArmMove self_) => armMove = self_;
 
-        public override System.Collections.Generic.IEnumerator<WaitForEndOfFrame> GetEnumerator() => new ht(armMove);
+        public override System.Collections.Generic.IEnumerator<WaitForEndOfFrame> GetEnumerator() => new StartSimpleSwingEnumerator(armMove);
 
-        internal sealed partial class ht : Boo.Lang.GenericGeneratorEnumerator<WaitForEndOfFrame>, System.Collections.IEnumerator
+        internal sealed partial class StartSimpleSwingEnumerator : Boo.Lang.GenericGeneratorEnumerator<WaitForEndOfFrame>, System.Collections.IEnumerator
         {
-            internal int ayx;
-            internal bool ayy;
-            internal ArmAngles[] ayz;
-            internal AnimationCurve aza;
-            internal int azb;
-            internal string azc;
-            internal object azd;
-            internal bool aze;
-            internal float azf;
-            internal int azg;
-            internal float azh;
-            internal float azi;
-            internal float azj;
-            internal ArmMove azk;
+            internal int chargeStage;
+            internal bool flipToRight;
+            internal ArmAngles[] swingAnimation;
+            internal AnimationCurve swingAnimGraph;
+            internal int initialSteps;
+            internal string chargeTrigger;
+            internal object weaponSlotType;
+            internal bool cancelledByBlock;
+            internal float chargeElapsed;
+            internal int mediumChargePhase;
+            internal float swingRuntime;
+            internal float clipTime;
+            internal float swingElapsed;
+            internal ArmMove armMove;
 
-            public ht(ArmMove self_) => azk = self_;
+            public StartSimpleSwingEnumerator(ArmMove self_) => armMove = self_;
 
             public override bool MoveNext()
             {
@@ -39,12 +39,12 @@ public partial class ArmMove : MonoBehaviour
                     return false;
                 case 2:
                     ChargeFrame();
-                    if (!aze && !azk.sSLetGoOfButton)
+                    if (!cancelledByBlock && !armMove.sSLetGoOfButton)
                         return Yield(2, new WaitForEndOfFrame());
-                    azk.animator.SetTrigger("LetGoOfButton");
+                    armMove.animator.SetTrigger("LetGoOfButton");
                     return Yield(3, new WaitForEndOfFrame());
                 case 3:
-                    if (aze)
+                    if (cancelledByBlock)
                     {
                         FinishSwing();
                         YieldDefault(1);
@@ -53,17 +53,17 @@ public partial class ArmMove : MonoBehaviour
                     ReleaseSwing();
                     break;
                 case 4:
-                    azj += Time.deltaTime;
+                    swingElapsed += Time.deltaTime;
                     break;
                 default:
                     BeginSwing();
-                    if (!azk.sSLetGoOfButton)
+                    if (!armMove.sSLetGoOfButton)
                         return Yield(2, new WaitForEndOfFrame());
-                    azk.animator.SetTrigger("LetGoOfButton");
+                    armMove.animator.SetTrigger("LetGoOfButton");
                     return Yield(3, new WaitForEndOfFrame());
                 }
 
-                if (azj < azk.animator.GetCurrentAnimatorStateInfo(0).normalizedTime % 1 * azk.animator.GetCurrentAnimatorStateInfo(0).length)
+                if (swingElapsed < armMove.animator.GetCurrentAnimatorStateInfo(0).normalizedTime % 1 * armMove.animator.GetCurrentAnimatorStateInfo(0).length)
                 {
                     SwingFrame();
                     return Yield(4, new WaitForEndOfFrame());
@@ -77,317 +77,317 @@ public partial class ArmMove : MonoBehaviour
 
             private void BeginSwing()
             {
-                UnityScript.Lang.UnityRuntimeServices.Invoke(azk.armSway, "Reset", new object[0], typeof(MonoBehaviour));
-                azk.whiteDotInMiddle.SetActive(true);
-                azk.cursorGameObject.renderer.enabled = false;
-                Boo.Lang.Runtime.RuntimeServices.SetProperty(azk.globalGameControls, "noAttack", true);
+                UnityScript.Lang.UnityRuntimeServices.Invoke(armMove.armSway, "Reset", new object[0], typeof(MonoBehaviour));
+                armMove.whiteDotInMiddle.SetActive(true);
+                armMove.cursorGameObject.renderer.enabled = false;
+                Boo.Lang.Runtime.RuntimeServices.SetProperty(armMove.globalGameControls, "noAttack", true);
 
                 ArmMove.runningStaticAnim = true;
                 ArmMove.targeting = true;
-                azk.simpleSwingInProgress = true;
+                armMove.simpleSwingInProgress = true;
 
-                ayx = 1;
-                ayy = false;
-                ayz = null;
-                aza = null;
+                chargeStage = 1;
+                flipToRight = false;
+                swingAnimation = null;
+                swingAnimGraph = null;
 
-                if (azk.doConnectionSwing || azk.justDidRightSwing)
+                if (armMove.doConnectionSwing || armMove.justDidRightSwing)
                 {
-                    azk.sSLetGoOfButton = true;
-                    azk.animator.SetTrigger("LetGoOfButton");
+                    armMove.sSLetGoOfButton = true;
+                    armMove.animator.SetTrigger("LetGoOfButton");
                 }
                 else
                 {
-                    azk.sSLetGoOfButton = false;
-                    azk.animator.ResetTrigger("LetGoOfButton");
+                    armMove.sSLetGoOfButton = false;
+                    armMove.animator.ResetTrigger("LetGoOfButton");
                 }
 
-                azk.animator.SetBool("DoConnectionSwing", azk.doConnectionSwing);
+                armMove.animator.SetBool("DoConnectionSwing", armMove.doConnectionSwing);
 
-                azb = (int)(azk.sSInitialSteps * azk.GetSSRuntimeMulti().x);
+                initialSteps = (int)(armMove.sSInitialSteps * armMove.GetSSRuntimeMulti().x);
 
-                azc = null;
-                azd = UnityScript.Lang.UnityRuntimeServices.GetProperty(azk.inventory, "meleeWeaponSlotType");
-                if (Boo.Lang.Runtime.RuntimeServices.EqualityOperator(azd, 1) || Boo.Lang.Runtime.RuntimeServices.EqualityOperator(azd, 16))
+                chargeTrigger = null;
+                weaponSlotType = UnityScript.Lang.UnityRuntimeServices.GetProperty(armMove.inventory, "meleeWeaponSlotType");
+                if (Boo.Lang.Runtime.RuntimeServices.EqualityOperator(weaponSlotType, 1) || Boo.Lang.Runtime.RuntimeServices.EqualityOperator(weaponSlotType, 16))
                 {
-                    azc = "StartChargeLongsword";
+                    chargeTrigger = "StartChargeLongsword";
                 }
-                else if (Boo.Lang.Runtime.RuntimeServices.EqualityOperator(azd, 2))
+                else if (Boo.Lang.Runtime.RuntimeServices.EqualityOperator(weaponSlotType, 2))
                 {
-                    azc = "StartChargeAxe";
+                    chargeTrigger = "StartChargeAxe";
                 }
-                else if (Boo.Lang.Runtime.RuntimeServices.EqualityOperator(azd, 3))
+                else if (Boo.Lang.Runtime.RuntimeServices.EqualityOperator(weaponSlotType, 3))
                 {
-                    azc = "StartChargeMace";
+                    chargeTrigger = "StartChargeMace";
                 }
 
-                if (azk.justDidRightSwing)
+                if (armMove.justDidRightSwing)
                 {
-                    ayy = true;
+                    flipToRight = true;
                     ArmMove.simpleSwingType = 1;
                 }
                 else
                 {
                     ArmMove.simpleSwingType = 0;
-                    if (!azk.doConnectionSwing)
+                    if (!armMove.doConnectionSwing)
                     {
-                        azk.StartCoroutine_Auto(azk.ChargeMedium());
-                        azk.animator.SetTrigger(azc);
+                        armMove.StartCoroutine_Auto(armMove.ChargeMedium());
+                        armMove.animator.SetTrigger(chargeTrigger);
                     }
                     else
                     {
-                        azk.sSLetGoOfButton = true;
-                        azk.animator.SetTrigger("LetGoOfButton");
+                        armMove.sSLetGoOfButton = true;
+                        armMove.animator.SetTrigger("LetGoOfButton");
                     }
                 }
 
-                if (!Boo.Lang.Runtime.RuntimeServices.EqualityOperator(UnityScript.Lang.UnityRuntimeServices.GetProperty(azk.inventory, "meleeWeaponSlotType"), 2) && ayy)
-                    azk.FlipWeaponToRight();
+                if (!Boo.Lang.Runtime.RuntimeServices.EqualityOperator(UnityScript.Lang.UnityRuntimeServices.GetProperty(armMove.inventory, "meleeWeaponSlotType"), 2) && flipToRight)
+                    armMove.FlipWeaponToRight();
 
-                aze = false;
-                azf = 0;
-                azg = 0;
+                cancelledByBlock = false;
+                chargeElapsed = 0;
+                mediumChargePhase = 0;
             }
 
             private void ChargeFrame()
             {
-                azf += Time.deltaTime;
-                if (ayx == 1 && Boo.Lang.Runtime.RuntimeServices.ToBool(UnityScript.Lang.UnityRuntimeServices.GetProperty(azk.globalGameControls, "mediumSwingCharged")))
+                chargeElapsed += Time.deltaTime;
+                if (chargeStage == 1 && Boo.Lang.Runtime.RuntimeServices.ToBool(UnityScript.Lang.UnityRuntimeServices.GetProperty(armMove.globalGameControls, "mediumSwingCharged")))
                 {
-                    ayx = 2;
+                    chargeStage = 2;
                     ArmMove.simpleSwingType = 2;
-                    azk.FlipWeaponBackToNormal();
+                    armMove.FlipWeaponBackToNormal();
 
-                    if (!azk.doConnectionSwing && azg == 0) azg = 1;
+                    if (!armMove.doConnectionSwing && mediumChargePhase == 0) mediumChargePhase = 1;
                 }
 
-                if (azg == 1 && !azk.moveToRunning && !azk.runningAnim)
+                if (mediumChargePhase == 1 && !armMove.moveToRunning && !armMove.runningAnim)
                 {
-                    azg = 2;
-                    azk.StartCoroutine_Auto(azk.Charge());
+                    mediumChargePhase = 2;
+                    armMove.StartCoroutine_Auto(armMove.Charge());
                 }
 
-                if (ayx == 2 && Boo.Lang.Runtime.RuntimeServices.ToBool(UnityScript.Lang.UnityRuntimeServices.GetProperty(azk.globalGameControls, "swingCharged")))
+                if (chargeStage == 2 && Boo.Lang.Runtime.RuntimeServices.ToBool(UnityScript.Lang.UnityRuntimeServices.GetProperty(armMove.globalGameControls, "swingCharged")))
                 {
-                    ayx = 3;
-                    ayz = azk.animationSimpleHeavy;
-                    aza = azk.simpleHeavyAnimGraph;
+                    chargeStage = 3;
+                    swingAnimation = armMove.animationSimpleHeavy;
+                    swingAnimGraph = armMove.simpleHeavyAnimGraph;
                     ArmMove.simpleSwingType = 3;
-                    azk.FlipWeaponBackToNormal();
+                    armMove.FlipWeaponBackToNormal();
 
-                    azb = (int)(azk.sSInitialSteps * azk.GetSSRuntimeMulti().x);
+                    initialSteps = (int)(armMove.sSInitialSteps * armMove.GetSSRuntimeMulti().x);
 
-                    azk.animator.SetTrigger("ChargeHeavySwing");
+                    armMove.animator.SetTrigger("ChargeHeavySwing");
                 }
 
                 if (Input.GetButton("Block"))
                 {
-                    aze = true;
-                    Boo.Lang.Runtime.RuntimeServices.SetProperty(azk.globalGameControls, "mediumSwingCharged", false);
-                    Boo.Lang.Runtime.RuntimeServices.SetProperty(azk.globalGameControls, "swingCharged", false);
-                    if (azk.charging)
+                    cancelledByBlock = true;
+                    Boo.Lang.Runtime.RuntimeServices.SetProperty(armMove.globalGameControls, "mediumSwingCharged", false);
+                    Boo.Lang.Runtime.RuntimeServices.SetProperty(armMove.globalGameControls, "swingCharged", false);
+                    if (armMove.charging)
                     {
-                        azk.charging = false;
-                        azk.chargeBreak = true;
-                        azk.ClearChargeDots();
+                        armMove.charging = false;
+                        armMove.chargeBreak = true;
+                        armMove.ClearChargeDots();
                     }
-                    if (azk.mediumCharging)
+                    if (armMove.mediumCharging)
                     {
-                        azk.mediumCharging = false;
-                        azk.mediumChargeBreak = true;
+                        armMove.mediumCharging = false;
+                        armMove.mediumChargeBreak = true;
                     }
-                    azk.animator.SetTrigger("ChargeBreak");
+                    armMove.animator.SetTrigger("ChargeBreak");
                 }
             }
 
             private void ReleaseSwing()
             {
-                if (ayx == 1 && !azk.doConnectionSwing)
+                if (chargeStage == 1 && !armMove.doConnectionSwing)
                 {
-                    azb = (int)(azk.sSInitialSteps * azk.GetSSRuntimeMulti().x);
-                    azb = (int)(azb * Mathf.Clamp01(1 - (azf / azk.GetMediumChargeAnimTime())));
+                    initialSteps = (int)(armMove.sSInitialSteps * armMove.GetSSRuntimeMulti().x);
+                    initialSteps = (int)(initialSteps * Mathf.Clamp01(1 - (chargeElapsed / armMove.GetMediumChargeAnimTime())));
                 }
 
-                azh = azk.simpleSwingRuntime;
-                if (ayx == 1) azh = azk.simpleSwingRuntime * azk.GetSSRuntimeMulti().y;
-                else if (ayx == 2) azh = azk.GetSSMediumRuntime();
+                swingRuntime = armMove.simpleSwingRuntime;
+                if (chargeStage == 1) swingRuntime = armMove.simpleSwingRuntime * armMove.GetSSRuntimeMulti().y;
+                else if (chargeStage == 2) swingRuntime = armMove.GetSSMediumRuntime();
 
-                azk.whiteDotInMiddle.SetActive(false);
+                armMove.whiteDotInMiddle.SetActive(false);
 
-                print(azk.animator.GetNextAnimatorStateInfo(0).nameHash + "         " + Animator.StringToHash("Base.armAnim_MediumSwing-Longsword"));
-                print(azk.animator.GetNextAnimatorStateInfo(0).normalizedTime % 1 * azk.animator.GetNextAnimatorStateInfo(0).length);
+                print(armMove.animator.GetNextAnimatorStateInfo(0).nameHash + "         " + Animator.StringToHash("Base.armAnim_MediumSwing-Longsword"));
+                print(armMove.animator.GetNextAnimatorStateInfo(0).normalizedTime % 1 * armMove.animator.GetNextAnimatorStateInfo(0).length);
 
-                if (ayx < 2)
-                    if (ayy) { }
-                if (Boo.Lang.Runtime.RuntimeServices.ToBool(UnityScript.Lang.UnityRuntimeServices.GetProperty(azk.characterData, "stamSupercharged")))
-                    azk.superchargeSwing = true;
+                if (chargeStage < 2)
+                    if (flipToRight) { }
+                if (Boo.Lang.Runtime.RuntimeServices.ToBool(UnityScript.Lang.UnityRuntimeServices.GetProperty(armMove.characterData, "stamSupercharged")))
+                    armMove.superchargeSwing = true;
                 else
-                    azk.superchargeSwing = false;
+                    armMove.superchargeSwing = false;
 
-                if (Boo.Lang.Runtime.RuntimeServices.ToBool(UnityScript.Lang.UnityRuntimeServices.GetProperty(azk.globalGameControls, "swingCharged")))
-                    azk.chargeSwing = true;
+                if (Boo.Lang.Runtime.RuntimeServices.ToBool(UnityScript.Lang.UnityRuntimeServices.GetProperty(armMove.globalGameControls, "swingCharged")))
+                    armMove.chargeSwing = true;
                 else
-                    azk.chargeSwing = false;
+                    armMove.chargeSwing = false;
 
-                if (Boo.Lang.Runtime.RuntimeServices.ToBool(UnityScript.Lang.UnityRuntimeServices.GetProperty(azk.globalGameControls, "mediumSwingCharged")))
-                    azk.mediumChargeSwing = true;
+                if (Boo.Lang.Runtime.RuntimeServices.ToBool(UnityScript.Lang.UnityRuntimeServices.GetProperty(armMove.globalGameControls, "mediumSwingCharged")))
+                    armMove.mediumChargeSwing = true;
                 else
-                    azk.mediumChargeSwing = false;
+                    armMove.mediumChargeSwing = false;
 
                 ArmMove.targeting = false;
-                azk.beenSwingingForABit = false;
-                azk.setCursorPosition();
+                armMove.beenSwingingForABit = false;
+                armMove.setCursorPosition();
 
-                azk.SetTrailRenderersEnabled(false);
-                if (azk.charging)
+                armMove.SetTrailRenderersEnabled(false);
+                if (armMove.charging)
                 {
-                    azk.charging = false;
-                    azk.chargeBreak = true;
-                    azk.ClearChargeDots();
+                    armMove.charging = false;
+                    armMove.chargeBreak = true;
+                    armMove.ClearChargeDots();
                 }
-                if (azk.mediumCharging)
+                if (armMove.mediumCharging)
                 {
-                    azk.mediumCharging = false;
-                    azk.mediumChargeBreak = true;
+                    armMove.mediumCharging = false;
+                    armMove.mediumChargeBreak = true;
                 }
 
-                azk.runTimer = 0;
-                azi = 0;
+                armMove.runTimer = 0;
+                clipTime = 0;
 
-                print("animator.GetCurrentAnimatorStateInfo(0).length = " + azk.animator.GetCurrentAnimatorStateInfo(0).length);
-                azj = 0;
+                print("animator.GetCurrentAnimatorStateInfo(0).length = " + armMove.animator.GetCurrentAnimatorStateInfo(0).length);
+                swingElapsed = 0;
             }
 
             private void SwingFrame()
             {
-                azi = azk.animator.GetCurrentAnimatorStateInfo(0).normalizedTime % 1 * azk.animator.GetCurrentAnimatorStateInfo(0).length;
+                clipTime = armMove.animator.GetCurrentAnimatorStateInfo(0).normalizedTime % 1 * armMove.animator.GetCurrentAnimatorStateInfo(0).length;
 
-                if (azj > (azk.GetSwingStartTime(ArmMove.simpleSwingType) / azh) - (Time.deltaTime * 0.5f) &&
-                    azj < (azk.GetSwingStartTime(ArmMove.simpleSwingType) / azh) + (Time.deltaTime * 0.5f))
+                if (swingElapsed > (armMove.GetSwingStartTime(ArmMove.simpleSwingType) / swingRuntime) - (Time.deltaTime * 0.5f) &&
+                    swingElapsed < (armMove.GetSwingStartTime(ArmMove.simpleSwingType) / swingRuntime) + (Time.deltaTime * 0.5f))
                 {
-                    azk.sweepsThisSwing = 0;
+                    armMove.sweepsThisSwing = 0;
                     ArmMove.swinging = true;
-                    azk.SetTrailRenderersEnabled(true);
-                    azk.SetActiveWeaponCollider();
-                    azk.swingingFrameCounter = 0;
+                    armMove.SetTrailRenderersEnabled(true);
+                    armMove.SetActiveWeaponCollider();
+                    armMove.swingingFrameCounter = 0;
 
-                    if (ayx < 2)
-                        if (!Boo.Lang.Runtime.RuntimeServices.EqualityOperator(UnityScript.Lang.UnityRuntimeServices.GetProperty(azk.inventory, "meleeWeaponSlotType"), 1))
-                            azk.PlayAttackSound(false);
+                    if (chargeStage < 2)
+                        if (!Boo.Lang.Runtime.RuntimeServices.EqualityOperator(UnityScript.Lang.UnityRuntimeServices.GetProperty(armMove.inventory, "meleeWeaponSlotType"), 1))
+                            armMove.PlayAttackSound(false);
                         else
-                            azk.PlayAttackSound(true);
+                            armMove.PlayAttackSound(true);
                     else
-                        azk.PlayAttackSound(false);
+                        armMove.PlayAttackSound(false);
                 }
-                if (azj > (azk.GetSwingEndTime(ArmMove.simpleSwingType) / azh) - (Time.deltaTime * 0.5f) &&
-                    azj < (azk.GetSwingEndTime(ArmMove.simpleSwingType) / azh) + (Time.deltaTime * 0.5f))
+                if (swingElapsed > (armMove.GetSwingEndTime(ArmMove.simpleSwingType) / swingRuntime) - (Time.deltaTime * 0.5f) &&
+                    swingElapsed < (armMove.GetSwingEndTime(ArmMove.simpleSwingType) / swingRuntime) + (Time.deltaTime * 0.5f))
                 {
                     ArmMove.swinging = false;
-                    azk.SetTrailRenderersEnabled(false);
-                    azk.swingingFrameCounter = azk.swingingFrames + 1;
+                    armMove.SetTrailRenderersEnabled(false);
+                    armMove.swingingFrameCounter = armMove.swingingFrames + 1;
                 }
-                if (azj > (azi - (azk.GetSwingingForAbitInSeconds() / azh)) - (Time.deltaTime * 0.5f) &&
-                    azj < (azi - (azk.GetSwingingForAbitInSeconds() / azh)) + (Time.deltaTime * 0.5f))
+                if (swingElapsed > (clipTime - (armMove.GetSwingingForAbitInSeconds() / swingRuntime)) - (Time.deltaTime * 0.5f) &&
+                    swingElapsed < (clipTime - (armMove.GetSwingingForAbitInSeconds() / swingRuntime)) + (Time.deltaTime * 0.5f))
                 {
-                    azk.doConnectionSwing = false;
-                    azk.beenSwingingForABit = true;
+                    armMove.doConnectionSwing = false;
+                    armMove.beenSwingingForABit = true;
                 }
             }
 
             private void EndSwing()
             {
-                azk.swingingFrameCounter = azk.swingingFrames + 1;
-                azk.SetTrailRenderersEnabled(false);
+                armMove.swingingFrameCounter = armMove.swingingFrames + 1;
+                armMove.SetTrailRenderersEnabled(false);
 
                 ArmMove.swinging = false;
 
-                if (azk.superchargeSwing)
+                if (armMove.superchargeSwing)
                 {
-                    Boo.Lang.Runtime.RuntimeServices.SetProperty(azk.characterData, "stamSupercharged", false);
-                    azk.superchargeSwing = false;
+                    Boo.Lang.Runtime.RuntimeServices.SetProperty(armMove.characterData, "stamSupercharged", false);
+                    armMove.superchargeSwing = false;
                 }
                 if (ArmMove.simpleSwingType < 2)
                 {
-                    azk.lastSwingTimer = azk.lastSwingConnectionTime;
+                    armMove.lastSwingTimer = armMove.lastSwingConnectionTime;
                     if (ArmMove.simpleSwingType == 0)
                     {
-                        azk.justDidRightSwing = true;
-                        azk.justDidLeftSwing = false;
+                        armMove.justDidRightSwing = true;
+                        armMove.justDidLeftSwing = false;
                     }
                     else
                     {
-                        azk.justDidLeftSwing = true;
-                        azk.justDidRightSwing = false;
+                        armMove.justDidLeftSwing = true;
+                        armMove.justDidRightSwing = false;
                     }
                 }
                 else
                 {
-                    azk.justDidRightSwing = false;
-                    azk.justDidLeftSwing = false;
+                    armMove.justDidRightSwing = false;
+                    armMove.justDidLeftSwing = false;
                 }
             }
 
             private void FinishSwing()
             {
-                azk.whiteDotInMiddle.SetActive(true);
-                azk.cursorGameObject.SetActive(false);
-                azk.whiteDotInMiddle.SetActive(true);
+                armMove.whiteDotInMiddle.SetActive(true);
+                armMove.cursorGameObject.SetActive(false);
+                armMove.whiteDotInMiddle.SetActive(true);
 
-                azk.FlipWeaponBackToNormal();
+                armMove.FlipWeaponBackToNormal();
 
-                if (azk.chargeSwing)
+                if (armMove.chargeSwing)
                 {
-                    Boo.Lang.Runtime.RuntimeServices.SetProperty(azk.globalGameControls, "swingCharged", false);
-                    azk.chargeSwing = false;
+                    Boo.Lang.Runtime.RuntimeServices.SetProperty(armMove.globalGameControls, "swingCharged", false);
+                    armMove.chargeSwing = false;
                 }
-                if (azk.mediumChargeSwing)
+                if (armMove.mediumChargeSwing)
                 {
-                    Boo.Lang.Runtime.RuntimeServices.SetProperty(azk.globalGameControls, "mediumSwingCharged", false);
-                    azk.mediumChargeSwing = false;
+                    Boo.Lang.Runtime.RuntimeServices.SetProperty(armMove.globalGameControls, "mediumSwingCharged", false);
+                    armMove.mediumChargeSwing = false;
                 }
 
-                if (!azk.doConnectionSwing && azk.clickedWhileSwinging)
+                if (!armMove.doConnectionSwing && armMove.clickedWhileSwinging)
                 {
-                    if (azk.justDidRightSwing || azk.justDidLeftSwing)
+                    if (armMove.justDidRightSwing || armMove.justDidLeftSwing)
                     {
-                        azk.clickedWhileSwinging = false;
-                        azk.doConnectionSwing = true;
+                        armMove.clickedWhileSwinging = false;
+                        armMove.doConnectionSwing = true;
                         ArmMove.runningStaticAnim = false;
-                        Boo.Lang.Runtime.RuntimeServices.SetProperty(azk.globalGameControls, "noAttack", false);
+                        Boo.Lang.Runtime.RuntimeServices.SetProperty(armMove.globalGameControls, "noAttack", false);
                     }
                     else
                     {
-                        if (azk.justDidRightSwing || azk.justDidLeftSwing)
+                        if (armMove.justDidRightSwing || armMove.justDidLeftSwing)
                         {
                             ArmMove.runningStaticAnim = false;
-                            Boo.Lang.Runtime.RuntimeServices.SetProperty(azk.globalGameControls, "noAttack", false);
+                            Boo.Lang.Runtime.RuntimeServices.SetProperty(armMove.globalGameControls, "noAttack", false);
                         }
-                        azk.clickedWhileSwinging = false;
-                        azk.doConnectionSwing = false;
-                        if (!azk.justDidRightSwing && !azk.justDidLeftSwing)
+                        armMove.clickedWhileSwinging = false;
+                        armMove.doConnectionSwing = false;
+                        if (!armMove.justDidRightSwing && !armMove.justDidLeftSwing)
                         {
                             ArmMove.runningStaticAnim = false;
-                            Boo.Lang.Runtime.RuntimeServices.SetProperty(azk.globalGameControls, "noAttack", false);
+                            Boo.Lang.Runtime.RuntimeServices.SetProperty(armMove.globalGameControls, "noAttack", false);
                         }
                     }
                 }
                 else
                 {
-                    if (azk.justDidRightSwing || azk.justDidLeftSwing)
+                    if (armMove.justDidRightSwing || armMove.justDidLeftSwing)
                     {
                         ArmMove.runningStaticAnim = false;
-                        Boo.Lang.Runtime.RuntimeServices.SetProperty(azk.globalGameControls, "noAttack", false);
+                        Boo.Lang.Runtime.RuntimeServices.SetProperty(armMove.globalGameControls, "noAttack", false);
                     }
-                    azk.clickedWhileSwinging = false;
-                    azk.doConnectionSwing = false;
-                    if (!azk.justDidRightSwing && !azk.justDidLeftSwing)
+                    armMove.clickedWhileSwinging = false;
+                    armMove.doConnectionSwing = false;
+                    if (!armMove.justDidRightSwing && !armMove.justDidLeftSwing)
                     {
                         ArmMove.runningStaticAnim = false;
-                        Boo.Lang.Runtime.RuntimeServices.SetProperty(azk.globalGameControls, "noAttack", false);
+                        Boo.Lang.Runtime.RuntimeServices.SetProperty(armMove.globalGameControls, "noAttack", false);
                     }
                 }
 
-                azk.simpleSwingInProgress = false;
+                armMove.simpleSwingInProgress = false;
             }
         }
     }
