@@ -6,9 +6,9 @@ using Debug = UnityEngine.Debug;
 
 public partial class ArmMove : MonoBehaviour
 {
-    internal sealed partial class ih : Boo.Lang.GenericGenerator<YieldInstruction>
+    internal sealed partial class GoBackToHipfireGenerator : Boo.Lang.GenericGenerator<YieldInstruction>
     {
-        internal sealed partial class ii : Boo.Lang.GenericGeneratorEnumerator<YieldInstruction>, IEnumerator
+        internal sealed partial class GoBackToHipfireEnumerator : Boo.Lang.GenericGeneratorEnumerator<YieldInstruction>, IEnumerator
         {
             public override bool MoveNext()
             {
@@ -19,43 +19,43 @@ public partial class ArmMove : MonoBehaviour
                     case 2:
                         break;
                     case 3:
-                        Camera.main.fieldOfView = Camera.main.fieldOfView + bal.ironSightsFOVSpeed;
-                        bal.handsCam.fieldOfView = bal.handsCam.fieldOfView + bal.ironSightsFOVSpeed;
+                        Camera.main.fieldOfView = Camera.main.fieldOfView + armMove.ironSightsFOVSpeed;
+                        armMove.handsCam.fieldOfView = armMove.handsCam.fieldOfView + armMove.ironSightsFOVSpeed;
                         return WidenToNormalFOV();
                     case 4:
                         return WaitThenSetHipfire();
                     default:
-                        bak = UnityScript.Lang.UnityRuntimeServices.Invoke(bal.characterData, "GetZoomFOV", new object[] { }, typeof(MonoBehaviour));
-                        UnityScript.Lang.UnityRuntimeServices.Invoke(bal.globalGameControls, "SetMouseSensToNormal", new object[] { }, typeof(MonoBehaviour));
+                        zoomFOV = UnityScript.Lang.UnityRuntimeServices.Invoke(armMove.characterData, "GetZoomFOV", new object[] { }, typeof(MonoBehaviour));
+                        UnityScript.Lang.UnityRuntimeServices.Invoke(armMove.globalGameControls, "SetMouseSensToNormal", new object[] { }, typeof(MonoBehaviour));
                         break;
                 }
 
-                if (bal.moveToRunning)
+                if (armMove.moveToRunning)
                 {
                     return Yield(2, new WaitForEndOfFrame());
                 }
-                bal.StartCoroutine(bal.MoveTo(bal.anglesRangedHipfire, 10f / bal.ironSightsFOVSpeed));
+                armMove.StartCoroutine(armMove.MoveTo(armMove.anglesRangedHipfire, 10f / armMove.ironSightsFOVSpeed));
                 return WidenToNormalFOV();
             }
 
             private bool WidenToNormalFOV()
             {
-                if (Camera.main.fieldOfView < bal.normalFOV)
+                if (Camera.main.fieldOfView < armMove.normalFOV)
                 {
                     return Yield(3, new WaitForFixedUpdate());
                 }
-                Camera.main.fieldOfView = bal.normalFOV;
-                bal.handsCam.fieldOfView = bal.normalFOV;
+                Camera.main.fieldOfView = armMove.normalFOV;
+                armMove.handsCam.fieldOfView = armMove.normalFOV;
                 return WaitThenSetHipfire();
             }
 
             private bool WaitThenSetHipfire()
             {
-                if (bal.moveToRunning)
+                if (armMove.moveToRunning)
                 {
                     return Yield(4, new WaitForEndOfFrame());
                 }
-                bal.SetAngles(bal.anglesRangedHipfire);
+                armMove.SetAngles(armMove.anglesRangedHipfire);
                 sheathed = -2;
                 YieldDefault(1);
                 return false;

@@ -511,7 +511,7 @@ public partial class ArmMove : MonoBehaviour
 
     public virtual IEnumerator Charge()
     {
-        return new hw(this).GetEnumerator();
+        return new ChargeGenerator(this).GetEnumerator();
     }
 
     public virtual IEnumerator ChargeSuperlungeOrWhirlwind()

@@ -393,11 +393,11 @@ public partial class ArmMove : MonoBehaviour
     }
 
     [Serializable]
-    internal sealed class hw : Boo.Lang.GenericGenerator<WaitForSeconds>
+    internal sealed class ChargeGenerator : Boo.Lang.GenericGenerator<WaitForSeconds>
     {
         internal ArmMove armMove;
 
-        public hw(ArmMove self_) => armMove = self_;
+        public ChargeGenerator(ArmMove self_) => armMove = self_;
 
         public override System.Collections.Generic.IEnumerator<WaitForSeconds> GetEnumerator() => new ChargeEnumerator(armMove);
 
@@ -476,11 +476,11 @@ public partial class ArmMove : MonoBehaviour
     }
 
     [Serializable]
-    internal sealed class hy : Boo.Lang.GenericGenerator<WaitForEndOfFrame>
+    internal sealed class SpecialChargeGenerator : Boo.Lang.GenericGenerator<WaitForEndOfFrame>
     {
         internal ArmMove armMove;
 
-        public hy(ArmMove self_) => armMove = self_;
+        public SpecialChargeGenerator(ArmMove self_) => armMove = self_;
 
         public override System.Collections.Generic.IEnumerator<WaitForEndOfFrame> GetEnumerator() => new SpecialChargeEnumerator(armMove);
 
@@ -575,11 +575,11 @@ public partial class ArmMove : MonoBehaviour
     }
 
     [Serializable]
-    internal sealed class ia : Boo.Lang.GenericGenerator<WaitForEndOfFrame>
+    internal sealed class MediumChargeGenerator : Boo.Lang.GenericGenerator<WaitForEndOfFrame>
     {
         internal ArmMove armMove;
 
-        public ia(ArmMove self_) => armMove = self_;
+        public MediumChargeGenerator(ArmMove self_) => armMove = self_;
 
         public override System.Collections.Generic.IEnumerator<WaitForEndOfFrame> GetEnumerator() => new MediumChargeEnumerator(armMove);
 
@@ -626,11 +626,11 @@ public partial class ArmMove : MonoBehaviour
     }
 
     [Serializable]
-    internal sealed class ic : Boo.Lang.GenericGenerator<Coroutine>
+    internal sealed class RecoilGenerator : Boo.Lang.GenericGenerator<Coroutine>
     {
         internal ArmMove armMove;
 
-        public ic(ArmMove self_) => armMove = self_;
+        public RecoilGenerator(ArmMove self_) => armMove = self_;
 
         public override System.Collections.Generic.IEnumerator<Coroutine> GetEnumerator() => new RecoilEnumerator(armMove);
 
@@ -687,11 +687,11 @@ public partial class ArmMove : MonoBehaviour
     }
 
     [Serializable]
-    internal sealed class ie : Boo.Lang.GenericGenerator<YieldInstruction>
+    internal sealed class ZoomGenerator : Boo.Lang.GenericGenerator<YieldInstruction>
     {
         internal ArmMove armMove;
 
-        public ie(ArmMove self_) => armMove = self_;
+        public ZoomGenerator(ArmMove self_) => armMove = self_;
 
         public override System.Collections.Generic.IEnumerator<YieldInstruction> GetEnumerator() => new ZoomEnumerator(armMove);
 
@@ -763,21 +763,21 @@ public partial class ArmMove : MonoBehaviour
     }
 
     [Serializable]
-    internal sealed partial class ih : Boo.Lang.GenericGenerator<YieldInstruction>
+    internal sealed partial class GoBackToHipfireGenerator : Boo.Lang.GenericGenerator<YieldInstruction>
     {
         internal ArmMove armMove;
 
-        public ih(ArmMove self_) => armMove = self_;
+        public GoBackToHipfireGenerator(ArmMove self_) => armMove = self_;
 
-        public override System.Collections.Generic.IEnumerator<YieldInstruction> GetEnumerator() => new ii(armMove);
+        public override System.Collections.Generic.IEnumerator<YieldInstruction> GetEnumerator() => new GoBackToHipfireEnumerator(armMove);
 
         [Serializable]
-        internal sealed partial class ii : Boo.Lang.GenericGeneratorEnumerator<YieldInstruction>, System.Collections.IEnumerator
+        internal sealed partial class GoBackToHipfireEnumerator : Boo.Lang.GenericGeneratorEnumerator<YieldInstruction>, System.Collections.IEnumerator
         {
-            internal object bak;
-            internal ArmMove bal;
+            internal object zoomFOV;
+            internal ArmMove armMove;
 
-            public ii(ArmMove self_) => bal = self_;
+            public GoBackToHipfireEnumerator(ArmMove self_) => armMove = self_;
         }
     }
 }
