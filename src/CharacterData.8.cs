@@ -15,29 +15,29 @@ public partial class CharacterData : MonoBehaviour
 		return RuntimeServices.GetSlice(skillEntry, stagesKey, new object[] { stage });
 	}
 
-	internal sealed partial class ro : GenericGenerator<WaitForEndOfFrame>
+	internal sealed partial class TransformIntoJellymanGenerator : GenericGenerator<WaitForEndOfFrame>
 	{
 		internal CharacterData self;
 
-		public ro(CharacterData self_)
+		public TransformIntoJellymanGenerator(CharacterData self_)
 		{
 			self = self_;
 		}
 
 		public override IEnumerator<WaitForEndOfFrame> GetEnumerator()
 		{
-			return new rp(self);
+			return new TransformIntoJellymanEnumerator(self);
 		}
 
-		internal sealed partial class rp : GenericGeneratorEnumerator<WaitForEndOfFrame>, IEnumerator
+		internal sealed partial class TransformIntoJellymanEnumerator : GenericGeneratorEnumerator<WaitForEndOfFrame>, IEnumerator
 		{
-			internal float cag;
+			internal float elapsed;
 
-			internal CharacterData cah;
+			internal CharacterData self;
 
-			public rp(CharacterData self_)
+			public TransformIntoJellymanEnumerator(CharacterData self_)
 			{
-				cah = self_;
+				self = self_;
 			}
 
 			public override bool MoveNext()
@@ -47,44 +47,44 @@ public partial class CharacterData : MonoBehaviour
 				case 1:
 					return false;
 				case 2:
-					cag += Time.deltaTime;
+					elapsed += Time.deltaTime;
 					return WaitBeforeTransform();
 				case 3:
-					cag += Time.deltaTime;
+					elapsed += Time.deltaTime;
 					return WaitAfterTransform();
 				default:
-					cah.activeCharacter.notActualRaceIndex = cah.activeCharacter.raceIndex;
-					cah.activeCharacter.notActualColorIndex = cah.activeCharacter.colorIndex;
-					cah.jellymanTransformScreenFX.SetActive(true);
-					cah.jellymanTransformAnimat.SetTrigger("DoEet");
-					cag = 0f;
+					self.activeCharacter.notActualRaceIndex = self.activeCharacter.raceIndex;
+					self.activeCharacter.notActualColorIndex = self.activeCharacter.colorIndex;
+					self.jellymanTransformScreenFX.SetActive(true);
+					self.jellymanTransformAnimat.SetTrigger("DoEet");
+					elapsed = 0f;
 					return WaitBeforeTransform();
 				}
 			}
 
 			private bool WaitBeforeTransform()
 			{
-				if (cag < 1.5f)
+				if (elapsed < 1.5f)
 				{
 					return Yield(2, new WaitForEndOfFrame());
 				}
-				cah.globalGameControls.UnlockRace(RaceIndex.Jellyman);
-				cah.activeCharacter.raceIndex = 3;
-				cah.activeCharacter.colorIndex = 0;
-				cah.activeCharacter.race = cah.races[3];
-				cah.SetRandomRacial();
-				cah.ApplyCharacterGraphics();
-				cag = 0f;
+				self.globalGameControls.UnlockRace(RaceIndex.Jellyman);
+				self.activeCharacter.raceIndex = 3;
+				self.activeCharacter.colorIndex = 0;
+				self.activeCharacter.race = self.races[3];
+				self.SetRandomRacial();
+				self.ApplyCharacterGraphics();
+				elapsed = 0f;
 				return WaitAfterTransform();
 			}
 
 			private bool WaitAfterTransform()
 			{
-				if (cag < 1.7f)
+				if (elapsed < 1.7f)
 				{
 					return Yield(3, new WaitForEndOfFrame());
 				}
-				cah.jellymanTransformScreenFX.SetActive(false);
+				self.jellymanTransformScreenFX.SetActive(false);
 				YieldDefault(1);
 				return false;
 			}
