@@ -24,13 +24,13 @@ public partial class EnemyGeneralBehaviour : MonoBehaviour
 
 		internal sealed partial class DamageAndGroundFireLoopEnumerator : GenericGeneratorEnumerator<WaitForSeconds>, IEnumerator
 		{
-			internal float ahp;
+			internal float damage;
 
-			internal EnemyGeneralBehaviour ahq;
+			internal EnemyGeneralBehaviour self_;
 
 			public DamageAndGroundFireLoopEnumerator(EnemyGeneralBehaviour self_)
 			{
-				ahq = self_;
+				this.self_ = self_;
 			}
 
 			public override bool MoveNext()
@@ -40,17 +40,17 @@ public partial class EnemyGeneralBehaviour : MonoBehaviour
 				case 1:
 					return false;
 				case 2:
-					ahp = RuntimeServices.UnboxSingle(UnityRuntimeServices.Invoke(EnemyGeneralBehaviour.globalGameControls, "GetCurveAt", new object[] { UnityRuntimeServices.GetProperty(EnemyGeneralBehaviour.globalGameControls, "baseFirewalkDmg") }, typeof(MonoBehaviour)));
-					ahq.TakeAcidDmg(ahp, 3, true);
+					damage = RuntimeServices.UnboxSingle(UnityRuntimeServices.Invoke(EnemyGeneralBehaviour.globalGameControls, "GetCurveAt", new object[] { UnityRuntimeServices.GetProperty(EnemyGeneralBehaviour.globalGameControls, "baseFirewalkDmg") }, typeof(MonoBehaviour)));
+					self_.TakeAcidDmg(damage, 3, true);
 					if (RuntimeServices.ToBool(RuntimeServices.InvokeBinaryOperator("op_LessThan", UnityEngine.Random.value, UnityRuntimeServices.Invoke(EnemyGeneralBehaviour.characterData, "GetBurnChance", new object[0], typeof(MonoBehaviour)))))
 					{
-						ahq.SetOnFire(RuntimeServices.UnboxSingle(UnityRuntimeServices.Invoke(EnemyGeneralBehaviour.characterData, "GetBurnDuration", new object[0], typeof(MonoBehaviour))), RuntimeServices.UnboxSingle(UnityRuntimeServices.Invoke(EnemyGeneralBehaviour.characterData, "GetBurnDmgFirewalk", new object[0], typeof(MonoBehaviour))));
+						self_.SetOnFire(RuntimeServices.UnboxSingle(UnityRuntimeServices.Invoke(EnemyGeneralBehaviour.characterData, "GetBurnDuration", new object[0], typeof(MonoBehaviour))), RuntimeServices.UnboxSingle(UnityRuntimeServices.Invoke(EnemyGeneralBehaviour.characterData, "GetBurnDmgFirewalk", new object[0], typeof(MonoBehaviour))));
 					}
 					break;
 				default:
-					if (!ahq.dying)
+					if (!self_.dying)
 					{
-						ahq.PlayAcidSound();
+						self_.PlayAcidSound();
 						return Yield(2, new WaitForSeconds(0.15f));
 					}
 					break;
