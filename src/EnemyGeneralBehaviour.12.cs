@@ -7,18 +7,18 @@ using Object = UnityEngine.Object;
 
 public partial class EnemyGeneralBehaviour : MonoBehaviour
 {
-    internal sealed partial class dp : Boo.Lang.GenericGenerator<WaitForSeconds>
+    internal sealed partial class UseObjectGenerator : Boo.Lang.GenericGenerator<WaitForSeconds>
     {
-        internal EnemyGeneralBehaviour aki;
+        internal EnemyGeneralBehaviour self;
 
-        public dp(EnemyGeneralBehaviour self_)
+        public UseObjectGenerator(EnemyGeneralBehaviour self_)
         {
-            aki = self_;
+            self = self_;
         }
 
         public override global::System.Collections.Generic.IEnumerator<WaitForSeconds> GetEnumerator()
         {
-            return new UseObjectEnumerator(aki);
+            return new UseObjectEnumerator(self);
         }
 
         [Serializable]
@@ -104,13 +104,13 @@ public partial class EnemyGeneralBehaviour : MonoBehaviour
     }
 
     [Serializable]
-    internal sealed class dt : Boo.Lang.GenericGenerator<YieldInstruction>
+    internal sealed class GetSpikedGenerator : Boo.Lang.GenericGenerator<YieldInstruction>
     {
         internal Vector3 pos;
         internal Vector3 normal;
         internal EnemyGeneralBehaviour self;
 
-        public dt(Vector3 pos, Vector3 normal, EnemyGeneralBehaviour self_)
+        public GetSpikedGenerator(Vector3 pos, Vector3 normal, EnemyGeneralBehaviour self_)
         {
             this.pos = pos;
             this.normal = normal;
@@ -213,11 +213,11 @@ public partial class EnemyGeneralBehaviour : MonoBehaviour
     }
 
     [Serializable]
-    internal sealed class dv : Boo.Lang.GenericGenerator<WaitForEndOfFrame>
+    internal sealed class AfterAttackIdleGenerator : Boo.Lang.GenericGenerator<WaitForEndOfFrame>
     {
         internal EnemyGeneralBehaviour self;
 
-        public dv(EnemyGeneralBehaviour self_)
+        public AfterAttackIdleGenerator(EnemyGeneralBehaviour self_)
         {
             self = self_;
         }
@@ -270,11 +270,11 @@ public partial class EnemyGeneralBehaviour : MonoBehaviour
     }
 
     [Serializable]
-    internal sealed class dz : Boo.Lang.GenericGenerator<WaitForEndOfFrame>
+    internal sealed class AttackSoundsGenerator : Boo.Lang.GenericGenerator<WaitForEndOfFrame>
     {
         internal EnemyGeneralBehaviour self;
 
-        public dz(EnemyGeneralBehaviour self_)
+        public AttackSoundsGenerator(EnemyGeneralBehaviour self_)
         {
             self = self_;
         }
@@ -346,11 +346,11 @@ public partial class EnemyGeneralBehaviour : MonoBehaviour
     }
 
     [Serializable]
-    internal sealed class eb : Boo.Lang.GenericGenerator<WaitForSeconds>
+    internal sealed class TakeSimpleParryGenerator : Boo.Lang.GenericGenerator<WaitForSeconds>
     {
         internal EnemyGeneralBehaviour self;
 
-        public eb(EnemyGeneralBehaviour self_)
+        public TakeSimpleParryGenerator(EnemyGeneralBehaviour self_)
         {
             self = self_;
         }
@@ -407,11 +407,11 @@ public partial class EnemyGeneralBehaviour : MonoBehaviour
     }
 
     [Serializable]
-    internal sealed class ei : Boo.Lang.GenericGenerator<WaitForEndOfFrame>
+    internal sealed class StopParryGenerator : Boo.Lang.GenericGenerator<WaitForEndOfFrame>
     {
         internal EnemyGeneralBehaviour self;
 
-        public ei(EnemyGeneralBehaviour self_)
+        public StopParryGenerator(EnemyGeneralBehaviour self_)
         {
             self = self_;
         }
@@ -471,11 +471,11 @@ public partial class EnemyGeneralBehaviour : MonoBehaviour
     }
 
     [Serializable]
-    internal sealed class em : Boo.Lang.GenericGenerator<WaitForEndOfFrame>
+    internal sealed class IceDmgTextGenerator : Boo.Lang.GenericGenerator<WaitForEndOfFrame>
     {
         internal EnemyGeneralBehaviour self;
 
-        public em(EnemyGeneralBehaviour self_)
+        public IceDmgTextGenerator(EnemyGeneralBehaviour self_)
         {
             self = self_;
         }
@@ -534,12 +534,12 @@ public partial class EnemyGeneralBehaviour : MonoBehaviour
     }
 
     [Serializable]
-    internal sealed class ep : Boo.Lang.GenericGenerator<WaitForSeconds>
+    internal sealed class FreezeGenerator : Boo.Lang.GenericGenerator<WaitForSeconds>
     {
         internal float seconds;
         internal EnemyGeneralBehaviour self;
 
-        public ep(float seconds, EnemyGeneralBehaviour self_)
+        public FreezeGenerator(float seconds, EnemyGeneralBehaviour self_)
         {
             this.seconds = seconds;
             self = self_;
