@@ -2,7 +2,7 @@
  * Clears the previous floor and builds the player's current floor over several frames, and sets up
  * a fresh world before handing it to LoadWorld. The floor loader's MoveNext runs one numbered
  * state per call, yields, and resumes at the next state, so the scene is built in stages. Stages
- * share work fields such as cno (the floor being built) and cnp (the start point), and each stage
+ * share work fields such as floor (the floor being built) and startPosition (the start point), and each stage
  * relies on the geometry built before it. The new-world enumerator creates floor 0 and then starts
  * LoadWorld as its own coroutine.
  */
@@ -17,56 +17,56 @@ using UnityScript.Lang;
 public partial class WorldFunctions : MonoBehaviour
 {
 	[System.Serializable]
-	internal sealed partial class uz : GenericGenerator<YieldInstruction>
+	internal sealed partial class LoadActiveFloorGenerator : GenericGenerator<YieldInstruction>
 	{
-		internal bool cnz;
+		internal bool up;
 
-		internal WorldFunctions coa;
+		internal WorldFunctions owner;
 
-		public uz(bool up, WorldFunctions self_)
+		public LoadActiveFloorGenerator(bool up, WorldFunctions self_)
 		{
-			cnz = up;
-			coa = self_;
+			this.up = up;
+			owner = self_;
 		}
 
 		public override IEnumerator<YieldInstruction> GetEnumerator()
 		{
-			return new va(cnz, coa);
+			return new LoadActiveFloorEnumerator(up, owner);
 		}
 
 		[System.Serializable]
-		internal sealed partial class va : GenericGeneratorEnumerator<YieldInstruction>, IEnumerator
+		internal sealed partial class LoadActiveFloorEnumerator : GenericGeneratorEnumerator<YieldInstruction>, IEnumerator
 		{
-			internal Floor cno;
+			internal Floor floor;
 
-			internal Vector3 cnp;
+			internal Vector3 startPosition;
 
-			internal int cnq;
+			internal int roomIndex;
 
-			internal int cnr;
+			internal int corridorIndex;
 
-			internal int cns;
+			internal int spikeRowIndex;
 
-			internal float cnt;
+			internal float newX;
 
-			internal Vector3 cnu;
+			internal Vector3 positionForX;
 
-			internal float cnv;
+			internal float newZ;
 
-			internal Vector3 cnw;
+			internal Vector3 positionForZ;
 
-			internal float cnx;
+			internal float newY;
 
-			internal Vector3 cny;
+			internal Vector3 positionForY;
 
-			internal bool cnz;
+			internal bool up;
 
-			internal WorldFunctions coa;
+			internal WorldFunctions owner;
 
-			public va(bool up, WorldFunctions self_)
+			public LoadActiveFloorEnumerator(bool up, WorldFunctions self_)
 			{
-				cnz = up;
-				coa = self_;
+				this.up = up;
+				owner = self_;
 			}
 
 			/// <summary>
@@ -75,172 +75,172 @@ public partial class WorldFunctions : MonoBehaviour
 			/// </summary>
 			public override bool MoveNext()
 			{
-				bool up;
+				bool result;
 				switch (_state)
 				{
 				// The first call resets the per-load fields, so a reused enumerator does not keep
 				// the last floor or start point.
 				default:
-					cno = null;
-					cnp = default(Vector3);
+					floor = null;
+					startPosition = default(Vector3);
 					bossroomCollapseStage = 0;
 					activeChallengeRoomIndex = -1;
 					// Positions are written back only when a floor was active, so on the first
 					// load there is nothing to save.
 					if (activeFloor != null && !object.ReferenceEquals(activeFloor, null))
 					{
-						coa.WriteWOIPositions();
-						coa.WriteNMEPositions();
+						owner.WriteWOIPositions();
+						owner.WriteNMEPositions();
 					}
-					coa.ClearOutGOs();
-					coa.ClearOutWorldEnemies();
-					// When cnz is set and the character's floor is above 0, the entry one below is
+					owner.ClearOutGOs();
+					owner.ClearOutWorldEnemies();
+					// When up is set and the character's floor is above 0, the entry one below is
 					// dropped from the world. For example, at floor 3, floors[2] becomes null and
 					// activeFloor is cleared.
-					if (cnz && global::Boo.Lang.Runtime.RuntimeServices.ToBool(RuntimeServices.InvokeBinaryOperator("op_GreaterThan", (global::UnityScript.Lang.UnityRuntimeServices.GetProperty(global::UnityScript.Lang.UnityRuntimeServices.GetProperty(coa.characterData, "activeCharacter"), "floor")), (0))))
+					if (up && global::Boo.Lang.Runtime.RuntimeServices.ToBool(RuntimeServices.InvokeBinaryOperator("op_GreaterThan", (global::UnityScript.Lang.UnityRuntimeServices.GetProperty(global::UnityScript.Lang.UnityRuntimeServices.GetProperty(owner.characterData, "activeCharacter"), "floor")), (0))))
 					{
-						activeWorld.floors[global::Boo.Lang.Runtime.RuntimeServices.UnboxInt32(RuntimeServices.InvokeBinaryOperator("op_Subtraction", (global::UnityScript.Lang.UnityRuntimeServices.GetProperty(global::UnityScript.Lang.UnityRuntimeServices.GetProperty(coa.characterData, "activeCharacter"), "floor")), (1)))] = null;
+						activeWorld.floors[global::Boo.Lang.Runtime.RuntimeServices.UnboxInt32(RuntimeServices.InvokeBinaryOperator("op_Subtraction", (global::UnityScript.Lang.UnityRuntimeServices.GetProperty(global::UnityScript.Lang.UnityRuntimeServices.GetProperty(owner.characterData, "activeCharacter"), "floor")), (1)))] = null;
 						activeFloor = null;
 					}
 					GC.Collect();
 					// Unused assets are unloaded after the collection, and loading resumes in
 					// state 2 once that finishes.
-					up = Yield(2, (YieldInstruction)Resources.UnloadUnusedAssets());
+					result = Yield(2, (YieldInstruction)Resources.UnloadUnusedAssets());
 					break;
 				case 2:
 					GC.Collect();
-					up = Yield(3, (YieldInstruction)new WaitForEndOfFrame());
+					result = Yield(3, (YieldInstruction)new WaitForEndOfFrame());
 					break;
 				case 3:
-					global::UnityScript.Lang.UnityRuntimeServices.Invoke(coa.globalGameControls, "IncLoadingDots", new object[0], typeof(MonoBehaviour));
-					coa.unspawnedMarkers = new global::UnityScript.Lang.Array();
+					global::UnityScript.Lang.UnityRuntimeServices.Invoke(owner.globalGameControls, "IncLoadingDots", new object[0], typeof(MonoBehaviour));
+					owner.unspawnedMarkers = new global::UnityScript.Lang.Array();
 					// The floor index is read from the character through late-bound property
 					// lookups, and the value is coerced if the array holds something other than a
 					// Floor.
-					object floorValue = activeWorld.floors[Mathf.Max(RuntimeServices.UnboxInt32(global::UnityScript.Lang.UnityRuntimeServices.GetProperty(global::UnityScript.Lang.UnityRuntimeServices.GetProperty(coa.characterData, "activeCharacter"), "floor")), 0)];
+					object floorValue = activeWorld.floors[Mathf.Max(RuntimeServices.UnboxInt32(global::UnityScript.Lang.UnityRuntimeServices.GetProperty(global::UnityScript.Lang.UnityRuntimeServices.GetProperty(owner.characterData, "activeCharacter"), "floor")), 0)];
 					if (!(floorValue is Floor))
 					{
 						floorValue = RuntimeServices.Coerce(floorValue, typeof(Floor));
 					}
-					cno = (Floor)floorValue;
+					floor = (Floor)floorValue;
 					// The floor is built from the generator's grids and lists, so a floor kept from an
 					// earlier visit or a save has them made again from its seed.
-					if (cno != coa.generatedFloor) coa.GenerateNewFloor(activeWorld.parameters, cno.number, cno.seed);
-					coa.mapSpawnedThisFloor = false;
-					activeFloor = cno;
-					coa.ConstructFloorBoxesAndPits(cno);
-					coa.floorMaker.Set(cno, 10);
+					if (floor != owner.generatedFloor) owner.GenerateNewFloor(activeWorld.parameters, floor.number, floor.seed);
+					owner.mapSpawnedThisFloor = false;
+					activeFloor = floor;
+					owner.ConstructFloorBoxesAndPits(floor);
+					owner.floorMaker.Set(floor, 10);
 					// The height grid matches the floor grid's dimensions, so a 64 by 48 grid
 					// gives a 64 by 48 height grid.
-					coa.heightGrid = (int[,])System.Array.CreateInstance(typeof(int), new int[2]
+					owner.heightGrid = (int[,])System.Array.CreateInstance(typeof(int), new int[2]
 					{
-						cno.grid.GetLength(0),
-						cno.grid.GetLength(1)
+						floor.grid.GetLength(0),
+						floor.grid.GetLength(1)
 					});
-					coa.ConstructPerimeters(cno, activeWorld.parameters);
-					up = Yield(4, (YieldInstruction)new WaitForEndOfFrame());
+					owner.ConstructPerimeters(floor, activeWorld.parameters);
+					result = Yield(4, (YieldInstruction)new WaitForEndOfFrame());
 					break;
 				case 4:
-					global::UnityScript.Lang.UnityRuntimeServices.Invoke(coa.globalGameControls, "IncLoadingDots", new object[0], typeof(MonoBehaviour));
+					global::UnityScript.Lang.UnityRuntimeServices.Invoke(owner.globalGameControls, "IncLoadingDots", new object[0], typeof(MonoBehaviour));
 					// The array holds one slot per room and is allocated before the loop that
 					// builds the rooms.
-					coa.skullReloadStationsByRoom = new GameObject[global::UnityScript.Lang.Extensions.get_length(cno.rooms)];
-					for (cnq = 0; cnq < global::UnityScript.Lang.Extensions.get_length(cno.rooms); cnq++)
+					owner.skullReloadStationsByRoom = new GameObject[global::UnityScript.Lang.Extensions.get_length(floor.rooms)];
+					for (roomIndex = 0; roomIndex < global::UnityScript.Lang.Extensions.get_length(floor.rooms); roomIndex++)
 					{
-						coa.ConstructRoom(cno, cno.rooms[cnq]);
+						owner.ConstructRoom(floor, floor.rooms[roomIndex]);
 					}
 					// typeIndex selects the extras. Type 0 gets mosses and cobwebs but no upper
 					// walls. Type 1 gets upper walls only. Type 2 gets upper walls, paintings,
 					// mosses and cobwebs.
-					if (cno.typeIndex > 0)
+					if (floor.typeIndex > 0)
 					{
-						coa.ConstructUpperWalls(cno);
-						if (cno.typeIndex == 2)
+						owner.ConstructUpperWalls(floor);
+						if (floor.typeIndex == 2)
 						{
-							coa.ConstructAllPaintings(cno);
+							owner.ConstructAllPaintings(floor);
 						}
 					}
-					if (cno.typeIndex != 1)
+					if (floor.typeIndex != 1)
 					{
-						coa.ConstructAllMosses();
-						coa.ConstructAllExtraCobwebs(cno);
+						owner.ConstructAllMosses();
+						owner.ConstructAllExtraCobwebs(floor);
 					}
-					coa.ConstructAllCockroaches();
-					up = Yield(5, (YieldInstruction)new WaitForEndOfFrame());
+					owner.ConstructAllCockroaches();
+					result = Yield(5, (YieldInstruction)new WaitForEndOfFrame());
 					break;
 				case 5:
-					global::UnityScript.Lang.UnityRuntimeServices.Invoke(coa.globalGameControls, "IncLoadingDots", new object[0], typeof(MonoBehaviour));
-					coa.ConstructAllRoofBeams(cno);
-					coa.ConstructCodeScroll(cno);
-					coa.ConstructRoomWalls(cno);
-					coa.ConstructOuterWalls(cno);
-					up = Yield(6, (YieldInstruction)new WaitForEndOfFrame());
+					global::UnityScript.Lang.UnityRuntimeServices.Invoke(owner.globalGameControls, "IncLoadingDots", new object[0], typeof(MonoBehaviour));
+					owner.ConstructAllRoofBeams(floor);
+					owner.ConstructCodeScroll(floor);
+					owner.ConstructRoomWalls(floor);
+					owner.ConstructOuterWalls(floor);
+					result = Yield(6, (YieldInstruction)new WaitForEndOfFrame());
 					break;
 				case 6:
-					global::UnityScript.Lang.UnityRuntimeServices.Invoke(coa.globalGameControls, "IncLoadingDots", new object[0], typeof(MonoBehaviour));
-					for (cnr = 0; cnr < global::UnityScript.Lang.Extensions.get_length(cno.corridors); cnr++)
+					global::UnityScript.Lang.UnityRuntimeServices.Invoke(owner.globalGameControls, "IncLoadingDots", new object[0], typeof(MonoBehaviour));
+					for (corridorIndex = 0; corridorIndex < global::UnityScript.Lang.Extensions.get_length(floor.corridors); corridorIndex++)
 					{
-						coa.ConstructCorridor(cno, cno.corridors[cnr]);
+						owner.ConstructCorridor(floor, floor.corridors[corridorIndex]);
 					}
 					// Each stored spike row is unboxed as a Vector4 from the untyped array.
-					for (cns = 0; cns < coa.spikesTileRows.length; cns++)
+					for (spikeRowIndex = 0; spikeRowIndex < owner.spikesTileRows.length; spikeRowIndex++)
 					{
-						coa.ConstructSpikesTileRow((Vector4)coa.spikesTileRows[cns]);
+						owner.ConstructSpikesTileRow((Vector4)owner.spikesTileRows[spikeRowIndex]);
 					}
-					coa.ConstructSavegameConsole(cno);
-					coa.ConstructItemHatch(cno);
-					up = Yield(7, (YieldInstruction)new WaitForEndOfFrame());
+					owner.ConstructSavegameConsole(floor);
+					owner.ConstructItemHatch(floor);
+					result = Yield(7, (YieldInstruction)new WaitForEndOfFrame());
 					break;
 				case 7:
-					global::UnityScript.Lang.UnityRuntimeServices.Invoke(coa.globalGameControls, "IncLoadingDots", new object[0], typeof(MonoBehaviour));
-					// cnz selects which start point is used, playerStart or playerStartDown, and
+					global::UnityScript.Lang.UnityRuntimeServices.Invoke(owner.globalGameControls, "IncLoadingDots", new object[0], typeof(MonoBehaviour));
+					// up selects which start point is used, playerStart or playerStartDown, and
 					// its ground level comes from groundLevelGrid at that cell.
-					if (cnz)
+					if (up)
 					{
-						cnp = coa.P(cno.playerStartX, cno.playerStartY, coa.groundLevelGrid[cno.playerStartX, cno.playerStartY]);
+						startPosition = owner.P(floor.playerStartX, floor.playerStartY, owner.groundLevelGrid[floor.playerStartX, floor.playerStartY]);
 					}
 					else
 					{
-						cnp = coa.P(cno.playerStartDownX, cno.playerStartDownY, coa.groundLevelGrid[cno.playerStartDownX, cno.playerStartDownY]);
+						startPosition = owner.P(floor.playerStartDownX, floor.playerStartDownY, owner.groundLevelGrid[floor.playerStartDownX, floor.playerStartDownY]);
 					}
 					// Unity's transform.position returns a copy, so each axis is changed on a copy
 					// and then assigned back. The height is raised by a fixed offset above the
 					// ground point.
-					cnt = cnp.x;
-					cnu = coa.player.transform.position;
-					cnu.x = cnt;
-					coa.player.transform.position = cnu;
-					cnv = cnp.z;
-					cnw = coa.player.transform.position;
-					cnw.z = cnv;
-					coa.player.transform.position = cnw;
-					cnx = cnp.y + 6.9405f;
-					cny = coa.player.transform.position;
-					cny.y = cnx;
-					coa.player.transform.position = cny;
-					coa.ConstructCorridorLights(cno);
-					coa.SelectivelyDoCLights();
-					coa.SelectivelyDoRoomLights();
-					coa.LoadWorldItems();
+					newX = startPosition.x;
+					positionForX = owner.player.transform.position;
+					positionForX.x = newX;
+					owner.player.transform.position = positionForX;
+					newZ = startPosition.z;
+					positionForZ = owner.player.transform.position;
+					positionForZ.z = newZ;
+					owner.player.transform.position = positionForZ;
+					newY = startPosition.y + 6.9405f;
+					positionForY = owner.player.transform.position;
+					positionForY.y = newY;
+					owner.player.transform.position = positionForY;
+					owner.ConstructCorridorLights(floor);
+					owner.SelectivelyDoCLights();
+					owner.SelectivelyDoRoomLights();
+					owner.LoadWorldItems();
 					// Waypoints and the minimap are built last, after all floor geometry exists.
-					coa.satanPathfinding.MakeAllWaypoints(cno, coa.dungeonOrigin);
-					global::UnityScript.Lang.UnityRuntimeServices.Invoke(coa.minimap, "BuildMap", new object[1]
+					owner.satanPathfinding.MakeAllWaypoints(floor, owner.dungeonOrigin);
+					global::UnityScript.Lang.UnityRuntimeServices.Invoke(owner.minimap, "BuildMap", new object[1]
 					{
 						activeFloor
 					}, typeof(MonoBehaviour));
 					// The skybox is hidden only on floor number 0.
-					coa.skyboxGO.SetActive(activeFloor.number != 0);
-					coa.floorLoaded = true;
+					owner.skyboxGO.SetActive(activeFloor.number != 0);
+					owner.floorLoaded = true;
 					// This marks the sequence finished, so later calls land in state 1 and return
 					// false.
 					YieldDefault(1);
-					up = false;
+					result = false;
 					break;
 				case 1:
-					up = false;
+					result = false;
 					break;
 				}
-				return up;
+				return result;
 			}
 		}
 	}
@@ -250,13 +250,13 @@ public partial class WorldFunctions : MonoBehaviour
 	/// GetEnumerator call.
 	/// </summary>
 	[System.Serializable]
-	internal sealed class vb : GenericGenerator<WaitForEndOfFrame>
+	internal sealed class NewWorldGenerator : GenericGenerator<WaitForEndOfFrame>
 	{
 		internal WorldParameters worldParameters;
 
 		internal WorldFunctions owner;
 
-		public vb(WorldParameters worldParameters, WorldFunctions self_)
+		public NewWorldGenerator(WorldParameters worldParameters, WorldFunctions self_)
 		{
 			this.worldParameters = worldParameters;
 			owner = self_;

@@ -23,13 +23,13 @@ public partial class WorldFunctions : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Builds the scene of the character's current floor over several frames (the uz generator).
+	/// Builds the scene of the character's current floor over several frames (the LoadActiveFloorGenerator).
 	/// up tells from where the player arrives: true puts him at playerStart, false at
 	/// playerStartDown.
 	/// </summary>
 	public virtual IEnumerator LoadActiveFloor(bool up)
 	{
-		return new uz(up, this).GetEnumerator();
+		return new LoadActiveFloorGenerator(up, this).GetEnumerator();
 	}
 
 	/// <summary>
