@@ -63,15 +63,15 @@ public partial class Inventory : MonoBehaviour
 
     public virtual System.Collections.IEnumerator ScanForRequirements()
     {
-        return new ScanForRequirementssc(this).GetEnumerator();
+        return new ScanForRequirementsGenerator(this).GetEnumerator();
     }
 
     [System.Serializable]
-    internal sealed class ScanForRequirementssc : Boo.Lang.GenericGenerator<WaitForEndOfFrame>
+    internal sealed class ScanForRequirementsGenerator : Boo.Lang.GenericGenerator<WaitForEndOfFrame>
     {
         internal Inventory inv;
 
-        public ScanForRequirementssc(Inventory inventory)
+        public ScanForRequirementsGenerator(Inventory inventory)
         {
             inv = inventory;
         }
