@@ -50,7 +50,7 @@ public partial class WorldFunctions : MonoBehaviour {
 		// is only read by the SpikesRoom branch.
 		int variant = (int)room.gameplayVariant;
 		bool elevatedSpot = NeedsElevatedSpot(variant);
-		Quaternion qq = new Quaternion();
+		Quaternion rotation = new Quaternion();
 		// p, q, r and s are scratch values whose meaning changes by branch. In
 		// Cellar/TortureChamber, p, q and r first hold the counts for three groups of large
 		// objects, and r is later reused as a random list index.
@@ -155,32 +155,32 @@ public partial class WorldFunctions : MonoBehaviour {
 			// The scan starts at 1 because each tile is compared with its neighbours at x-1, y-1
 			// and both. A tile qualifies only when all four cells of that 2x2 block share one maze
 			// value.
-			for (int pq = 1 ; pq < room.sizeX ; pq++)			
-				for (int qp = 1 ; qp < room.sizeY ; qp++) {
+			for (int mazeX = 1 ; mazeX < room.sizeX ; mazeX++)			
+				for (int mazeY = 1 ; mazeY < room.sizeY ; mazeY++) {
 				
-					chosenOneIndex = maze[pq,qp];
+					chosenOneIndex = maze[mazeX,mazeY];
 				
-					if (maze[pq - 1, qp] != chosenOneIndex)
+					if (maze[mazeX - 1, mazeY] != chosenOneIndex)
 						continue;
 				
-					if (maze[pq - 1, qp - 1] != chosenOneIndex)
+					if (maze[mazeX - 1, mazeY - 1] != chosenOneIndex)
 						continue;
 				
-					if (maze[pq, qp - 1] != chosenOneIndex)
+					if (maze[mazeX, mazeY - 1] != chosenOneIndex)
 						continue;
 					
 					// A block is skipped when the tile stored at auxArray[0][21], auxArray[0][22]
-					// lies at (pq-1, qp), (pq-1, qp-1) or (pq, qp).
-					if ((pq-1) == AuxValue(room, 0, 21)-room.originX && (qp)==AuxValue(room, 0, 22)-room.originY)
+					// lies at (mazeX-1, mazeY), (mazeX-1, mazeY-1) or (mazeX, mazeY).
+					if ((mazeX-1) == AuxValue(room, 0, 21)-room.originX && (mazeY)==AuxValue(room, 0, 22)-room.originY)
 						continue;
 					
-					if ((pq-1) == AuxValue(room, 0, 21)-room.originX && (qp-1)==AuxValue(room, 0, 22)-room.originY)
+					if ((mazeX-1) == AuxValue(room, 0, 21)-room.originX && (mazeY-1)==AuxValue(room, 0, 22)-room.originY)
 						continue;
 					
-					if ((pq) == AuxValue(room, 0, 21)-room.originX && (qp)==AuxValue(room, 0, 22)-room.originY)
+					if ((mazeX) == AuxValue(room, 0, 21)-room.originX && (mazeY)==AuxValue(room, 0, 22)-room.originY)
 						continue;
 				
-					tilesForDesks.Push(new Vector2(pq,qp));
+					tilesForDesks.Push(new Vector2(mazeX,mazeY));
 				}
 			
 			
@@ -314,9 +314,9 @@ public partial class WorldFunctions : MonoBehaviour {
 					
 					position = P((int)(room.originX + ((Vector2)tilesForDesks[tileIndex]).x), (int)(room.originY + ((Vector2)tilesForDesks[tileIndex]).y), 1);
 					
-					qq = Quaternion.Euler(0, UnityEngine.Random.Range(0,360), 0);
+					rotation = Quaternion.Euler(0, UnityEngine.Random.Range(0,360), 0);
 					
-					AddWorldObjectInstance(room, position, qq, chosenOne, intAux, true, new Vector2(room.originX + ((Vector2)tilesForDesks[tileIndex]).x, room.originY + ((Vector2)tilesForDesks[tileIndex]).y));
+					AddWorldObjectInstance(room, position, rotation, chosenOne, intAux, true, new Vector2(room.originX + ((Vector2)tilesForDesks[tileIndex]).x, room.originY + ((Vector2)tilesForDesks[tileIndex]).y));
 					
 					tilesForDesks.RemoveAt(tileIndex);
 					
@@ -332,9 +332,9 @@ public partial class WorldFunctions : MonoBehaviour {
 				
 				position = P(AuxValue(room, 0, 15), AuxValue(room, 0, 16), 0);
 				
-				qq = Quaternion.Euler(0, UnityEngine.Random.Range(0,360), 0);
+				rotation = Quaternion.Euler(0, UnityEngine.Random.Range(0,360), 0);
 				
-				AddWorldObjectInstance(room, position, qq, chosenOne, intAux, true, new Vector2(AuxValue(room, 0, 15), AuxValue(room, 0, 16)));
+				AddWorldObjectInstance(room, position, rotation, chosenOne, intAux, true, new Vector2(AuxValue(room, 0, 15), AuxValue(room, 0, 16)));
 				
 
 			}
@@ -455,20 +455,20 @@ public partial class WorldFunctions : MonoBehaviour {
 											chosenOne2 = floor.type.smallWOsUniversal[intAux];
 										}
 										
-										WorldObjectInstance mpk = new WorldObjectInstance();
+										WorldObjectInstance subObject = new WorldObjectInstance();
 										
-										mpk.sizeBracket = 0;
+										subObject.sizeBracket = 0;
 										
 										if(chosenOne2.layOnSidePlease)
-											mpk.rotation = Quaternion.Euler(0, UnityEngine.Random.Range(0,360), 90);
+											subObject.rotation = Quaternion.Euler(0, UnityEngine.Random.Range(0,360), 90);
 										else
-											mpk.rotation = Quaternion.Euler(0, UnityEngine.Random.Range(0,360), 0);
+											subObject.rotation = Quaternion.Euler(0, UnityEngine.Random.Range(0,360), 0);
 										
-										mpk.position = new Vector3(cl5, 0, 0);
-										mpk.worldObject = chosenOne2;
-										mpk.worldObjectIndex = intAux;
+										subObject.position = new Vector3(cl5, 0, 0);
+										subObject.worldObject = chosenOne2;
+										subObject.worldObjectIndex = intAux;
 										
-										((WorldObjectInstance)room.worldObjectInstances[room.worldObjectInstances.length - 1]).subObjects.Push(mpk);
+										((WorldObjectInstance)room.worldObjectInstances[room.worldObjectInstances.length - 1]).subObjects.Push(subObject);
 										
 									}
 								
@@ -483,7 +483,7 @@ public partial class WorldFunctions : MonoBehaviour {
 				// times libraryPodiumsPerSquare, rounded; for example, a 4x4 room at 0.25 gives 4.
 				if(AuxValue(room, 0, 0) == 1) {
 					
-					int nb = Mathf.RoundToInt((room.sizeX*room.sizeY) * globalGameControls.libraryPodiumsPerSquare);
+					int podiumCount = Mathf.RoundToInt((room.sizeX*room.sizeY) * globalGameControls.libraryPodiumsPerSquare);
 					
 					tilesForDesks.Clear();
 				
@@ -491,7 +491,7 @@ public partial class WorldFunctions : MonoBehaviour {
 					// angle in z.
 					tilesForDesks = EligibleUpperPositions(floor, room, false);
 					
-					for (i = 0 ; i < nb && tilesForDesks.length > 0 ; i++) {
+					for (i = 0 ; i < podiumCount && tilesForDesks.length > 0 ; i++) {
 						tileIndex = UnityEngine.Random.Range(0, tilesForDesks.length);
 				
 						// Only the first podium can hold the chest, and only in a treasure room.
@@ -520,9 +520,9 @@ public partial class WorldFunctions : MonoBehaviour {
 						
 							// The spot's angle has the object's own orientation subtracted, so
 							// objects with different model facings end up pointing the same way.
-							qq = Quaternion.Euler(0, ((Vector3)tilesForDesks[tileIndex]).z - chosenOne.orientation, 0);
+							rotation = Quaternion.Euler(0, ((Vector3)tilesForDesks[tileIndex]).z - chosenOne.orientation, 0);
 						
-							AddWorldObjectInstance(room, position, qq, chosenOne, p, true, new Vector2(room.originX + ((Vector3)tilesForDesks[tileIndex]).x, room.originY + ((Vector3)tilesForDesks[tileIndex]).y));
+							AddWorldObjectInstance(room, position, rotation, chosenOne, p, true, new Vector2(room.originX + ((Vector3)tilesForDesks[tileIndex]).x, room.originY + ((Vector3)tilesForDesks[tileIndex]).y));
 						
 							tilesForDesks.RemoveAt(tileIndex);
 							
@@ -549,20 +549,20 @@ public partial class WorldFunctions : MonoBehaviour {
 											chosenOne2 = floor.type.smallWOsUniversal[p];
 										}
 										
-										WorldObjectInstance mpo = new WorldObjectInstance();
+										WorldObjectInstance subObject = new WorldObjectInstance();
 										
-										mpo.sizeBracket = 0;
+										subObject.sizeBracket = 0;
 										
 										if(chosenOne2.layOnSidePlease)
-											mpo.rotation = Quaternion.Euler(0, UnityEngine.Random.Range(0,360), 90);
+											subObject.rotation = Quaternion.Euler(0, UnityEngine.Random.Range(0,360), 90);
 										else
-											mpo.rotation = Quaternion.Euler(0, UnityEngine.Random.Range(0,360), 0);
+											subObject.rotation = Quaternion.Euler(0, UnityEngine.Random.Range(0,360), 0);
 										
-										mpo.position = new Vector3(cl7, 0, 0);
-										mpo.worldObject = chosenOne2;
-										mpo.worldObjectIndex = p;
+										subObject.position = new Vector3(cl7, 0, 0);
+										subObject.worldObject = chosenOne2;
+										subObject.worldObjectIndex = p;
 										
-										((WorldObjectInstance)room.worldObjectInstances[room.worldObjectInstances.length - 1]).subObjects.Push(mpo);
+										((WorldObjectInstance)room.worldObjectInstances[room.worldObjectInstances.length - 1]).subObjects.Push(subObject);
 										
 									}
 					}
@@ -576,9 +576,9 @@ public partial class WorldFunctions : MonoBehaviour {
 					
 					// The medium count comes from the area, not from mediumAmount. For example, a
 					// 4x5 room gives round(20 * 0.15) = 3.
-					int oi = Mathf.RoundToInt((float)(room.sizeX * room.sizeY) * 0.15f);
+					int mediumCount = Mathf.RoundToInt((float)(room.sizeX * room.sizeY) * 0.15f);
 					
-					AddMediumWOIsAtPositions(floor, room, tilesForDesks, oi);
+					AddMediumWOIsAtPositions(floor, room, tilesForDesks, mediumCount);
 					
 					return true;
 					
@@ -805,7 +805,7 @@ public partial class WorldFunctions : MonoBehaviour {
 						
 					if(i == 0) {
 						eligiblePositions = eligiblePositionsC;
-						qq = Quaternion.identity;
+						rotation = Quaternion.identity;
 					}
 					
 					else eligiblePositions = eligiblePositionsA;
@@ -825,9 +825,9 @@ public partial class WorldFunctions : MonoBehaviour {
 						position = P((int) (room.originX + posAux.x), (int) (room.originY + posAux.y), 0);
 						
 						if(i == 2)
-							qq = Quaternion.Euler(0, posAux.z, 0);
+							rotation = Quaternion.Euler(0, posAux.z, 0);
 						
-						AddWorldObjectInstance(room, position, qq, chosenOne, s, false, new Vector2(room.originX + posAux.x, room.originY + posAux.y));
+						AddWorldObjectInstance(room, position, rotation, chosenOne, s, false, new Vector2(room.originX + posAux.x, room.originY + posAux.y));
 						
 						room.objectGrid[(int)posAux.x, (int)posAux.y] = 2;
 						
@@ -879,20 +879,20 @@ public partial class WorldFunctions : MonoBehaviour {
 										chosenOne2 = floor.type.smallWOsUniversal[s];
 									}
 
-									var ops = new WorldObjectInstance();
+									var subObject = new WorldObjectInstance();
 
-									ops.sizeBracket = 0;
+									subObject.sizeBracket = 0;
 
 									if (chosenOne2.layOnSidePlease)
-										ops.rotation = Quaternion.Euler(0, UnityEngine.Random.Range(0, 360), 90);
+										subObject.rotation = Quaternion.Euler(0, UnityEngine.Random.Range(0, 360), 90);
 									else
-										ops.rotation = Quaternion.Euler(0, UnityEngine.Random.Range(0, 360), 0);
+										subObject.rotation = Quaternion.Euler(0, UnityEngine.Random.Range(0, 360), 0);
 
-									ops.position = new Vector3(cl8, 0, 0);
-									ops.worldObject = chosenOne2;
-									ops.worldObjectIndex = s;
+									subObject.position = new Vector3(cl8, 0, 0);
+									subObject.worldObject = chosenOne2;
+									subObject.worldObjectIndex = s;
 
-									((WorldObjectInstance)room.worldObjectInstances[room.worldObjectInstances.length - 1]).subObjects.Push(ops);
+									((WorldObjectInstance)room.worldObjectInstances[room.worldObjectInstances.length - 1]).subObjects.Push(subObject);
 
 								}
 						}
@@ -987,9 +987,9 @@ public partial class WorldFunctions : MonoBehaviour {
 					
 					position = new Vector3(((Vector4)eligiblePositions[r]).x, ((Vector4)eligiblePositions[r]).y, ((Vector4)eligiblePositions[r]).z);
 				
-					qq = Quaternion.Euler(0, ((Vector4)eligiblePositions[r]).w, 0);
+					rotation = Quaternion.Euler(0, ((Vector4)eligiblePositions[r]).w, 0);
 					
-					AddWorldObjectInstance(room, position, qq, chosenOne, intAux, boolAux, new Vector2(-1,-1));
+					AddWorldObjectInstance(room, position, rotation, chosenOne, intAux, boolAux, new Vector2(-1,-1));
 					
 					eligiblePositions.RemoveAt(r);
 				}
@@ -1001,9 +1001,9 @@ public partial class WorldFunctions : MonoBehaviour {
 				
 				//first, get potential master spots
 										
-					var rv = GetMasterRoomPrimeREs(room);
+					var primeREs = GetMasterRoomPrimeREs(room);
 						
-						var md = 0;
+						var masterLevel = 0;
 						
 						var mp = 0;
 						
@@ -1035,15 +1035,15 @@ public partial class WorldFunctions : MonoBehaviour {
 						// that level times 50 and shifted 50 on x and z.
 						for (i = 0 ; i < (int)(room.sizeX-1) ; i++)
 							for (l = 0 ; l < (int)(room.sizeY-1) ; l++) {
-								md = room.masterGrid[i,l];
+								masterLevel = room.masterGrid[i,l];
 								
-								if (room.masterGrid[i,l + 1] != md)
+								if (room.masterGrid[i,l + 1] != masterLevel)
 									continue;
 								
-								if (room.masterGrid[i + 1,l + 1] != md)
+								if (room.masterGrid[i + 1,l + 1] != masterLevel)
 									continue;
 								
-								if (room.masterGrid[i + 1,l] != md)
+								if (room.masterGrid[i + 1,l] != masterLevel)
 									continue;
 								
 								//OBJECT GRID!
@@ -1055,7 +1055,7 @@ public partial class WorldFunctions : MonoBehaviour {
 								
 								position = P(room.originX + i, room.originY + l, 0);
 								
-								position += new Vector3(50, md*50, 50);
+								position += new Vector3(50, masterLevel*50, 50);
 								
 								eligiblePositions.Push(position);
 							}
@@ -1180,23 +1180,23 @@ public partial class WorldFunctions : MonoBehaviour {
 								 
 								 //better spot amount check
 								 if(!noTreasureRoom)
-									if(eligiblePositions.length > 0 || rv.length > 0) {
+									if(eligiblePositions.length > 0 || primeREs.length > 0) {
 										
 										
 										intAux = 0;
 										
 										chosenOne = floor.type.standardChest;
 										
-										// A chest on an rv position is turned 45 degrees. On a
+										// A chest on a primeREs position is turned 45 degrees. On a
 										// wall spot it faces the spot's stored angle.
-										if(rv.length > 0) {
+										if(primeREs.length > 0) {
 											
-											r = UnityEngine.Random.Range(0, rv.length);
-											position = (Vector3)rv[r];
+											r = UnityEngine.Random.Range(0, primeREs.length);
+											position = (Vector3)primeREs[r];
 											
 											AddWorldObjectInstance(room, position, Quaternion.Euler(0, 45, 0), chosenOne, intAux, false, new Vector2(-1,-1));
 											
-											rv.RemoveAt(r);
+											primeREs.RemoveAt(r);
 											
 										}
 										else {
@@ -1213,20 +1213,20 @@ public partial class WorldFunctions : MonoBehaviour {
 										noTreasureRoom = true;
 									}
 								
-							// A loot crate takes one rv position if any are left after the chest.
-							if(rv.length > 0) {
+							// A loot crate takes one primeREs position if any are left after the chest.
+							if(primeREs.length > 0) {
 								
 								intAux = 14;
 								
 								chosenOne = floor.type.shrines[intAux];
 								
-								r = UnityEngine.Random.Range(0, rv.length);
+								r = UnityEngine.Random.Range(0, primeREs.length);
 								
-								position = (Vector3)rv[r];
+								position = (Vector3)primeREs[r];
 								
 								AddWorldObjectInstance(room, position, Quaternion.identity, chosenOne, intAux, true, new Vector2(-1,-1));
 								
-								rv.RemoveAt(r);
+								primeREs.RemoveAt(r);
 							}
 							
 							intAux = 1;
@@ -1236,17 +1236,17 @@ public partial class WorldFunctions : MonoBehaviour {
 							
 							// The count is the area divided by 9 and rounded: 5x5 gives 3 and 3x3
 							// gives 1.
-							int nb = Mathf.RoundToInt((room.sizeX*room.sizeY)*(1f/9));
+							int objectCount = Mathf.RoundToInt((room.sizeX*room.sizeY)*(1f/9));
 							
-							for(l = 0 ; (l < nb) && (eligiblePositions.length > 0) ; l++) {
+							for(l = 0 ; (l < objectCount) && (eligiblePositions.length > 0) ; l++) {
 								
 								r = UnityEngine.Random.Range(0, eligiblePositions.length);
 								
 								position = new Vector3(((Vector4)eligiblePositions[r]).x, ((Vector4)eligiblePositions[r]).y, ((Vector4)eligiblePositions[r]).z);
 				
-								qq = Quaternion.Euler(0, ((Vector4)eligiblePositions[r]).w, 0);
+								rotation = Quaternion.Euler(0, ((Vector4)eligiblePositions[r]).w, 0);
 								
-								AddWorldObjectInstance(room, position, qq, chosenOne, intAux, true, new Vector2(-1,-1));
+								AddWorldObjectInstance(room, position, rotation, chosenOne, intAux, true, new Vector2(-1,-1));
 								
 								eligiblePositions.RemoveAt(r);
 							}
@@ -1261,21 +1261,21 @@ public partial class WorldFunctions : MonoBehaviour {
 							// since Range(-1, 2) returns -1, 0 or 1. It is placed 3 times for a
 							// sum of 8 and once otherwise.
 							if(room.sizeX + room.sizeY == 10)
-								nb = 4 + UnityEngine.Random.Range(-1, 2);
+								objectCount = 4 + UnityEngine.Random.Range(-1, 2);
 							else if(room.sizeX + room.sizeY == 8)
-								nb = 3;
-							else nb = 1;
+								objectCount = 3;
+							else objectCount = 1;
 							
-							for(i = 0 ; (i < nb) && (eligiblePositions.length > 0) ; i++) {
+							for(i = 0 ; (i < objectCount) && (eligiblePositions.length > 0) ; i++) {
 								r = UnityEngine.Random.Range(0, eligiblePositions.length);
 								
 								
 								
 								position = new Vector3(((Vector4)eligiblePositions[r]).x, ((Vector4)eligiblePositions[r]).y, ((Vector4)eligiblePositions[r]).z);
 					
-								qq = Quaternion.Euler(0, ((Vector4)eligiblePositions[r]).w, 0);
+								rotation = Quaternion.Euler(0, ((Vector4)eligiblePositions[r]).w, 0);
 								
-								AddWorldObjectInstance(room, position, qq, chosenOne, p, true, new Vector2(-1,-1));
+								AddWorldObjectInstance(room, position, rotation, chosenOne, p, true, new Vector2(-1,-1));
 								
 								eligiblePositions.RemoveAt(r);
 							}
