@@ -386,19 +386,19 @@ public partial class WorldFunctions : MonoBehaviour {
 				}
 			}
 			type = 9 + curSkullType;
-			int sinp = 0;
-			int[] wellam = {3,2,2,1};
-			int[] ode = {4,3,3,2};
-			int[] lnes = {1,0,0,0};
+			int skullCount = 0;
+			int[] skullCountsNormal = {3,2,2,1};
+			int[] skullCountsSizeSum10 = {4,3,3,2};
+			int[] challengeExtraSkulls = {1,0,0,0};
 			if (room.sizeX + room.sizeY == 10) {
-				sinp = ode[curSkullType];
+				skullCount = skullCountsSizeSum10[curSkullType];
 			} else {
-				sinp = wellam[curSkullType];
+				skullCount = skullCountsNormal[curSkullType];
 			}
 			if (room.challengeRoomLevel != 0) {
-				sinp = sinp + lnes[curSkullType];
+				skullCount = skullCount + challengeExtraSkulls[curSkullType];
 			}
-			for (mageType = 0; mageType < sinp; mageType++) {
+			for (mageType = 0; mageType < skullCount; mageType++) {
 				i = Random.Range (0,poses.length);
 				Vector3 posePos = (Vector3)poses[i];
 				poses.RemoveAt (i);
