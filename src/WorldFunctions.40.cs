@@ -4,7 +4,7 @@ public partial class WorldFunctions : UnityEngine.MonoBehaviour
 {
   public virtual void CreateLibrary(Floor floor, Room room)
   {
-    bool coh = true;
+    bool wantedExitWalkerThrough = true;
     this.InitializeLibrary(room);
     UnityScript.Lang.Array libraryData = (UnityScript.Lang.Array)room.auxArray[0];
     if (System.Convert.ToSingle(libraryData[0]) > 0)
@@ -387,7 +387,7 @@ public partial class WorldFunctions : UnityEngine.MonoBehaviour
             currentCorridorAdjacent = floor.corridors[floor.indexGrid[i_1, j_0]];
             if (currentCorridorAdjacent.exitWalkerThrough == room.exitWalkerThrough && currentCorridorAdjacent.targetWalkerThrough == room.targetWalkerThrough)
               potentialSecretPassagesConnected.Push((object)new UnityEngine.Vector4((float)i_1, (float)j_0, 0.0f, 0.0f));
-            else if (currentCorridorAdjacent.exitWalkerThrough == coh && !currentCorridorAdjacent.targetWalkerThrough)
+            else if (currentCorridorAdjacent.exitWalkerThrough == wantedExitWalkerThrough && !currentCorridorAdjacent.targetWalkerThrough)
               potentialSecretPassesWaypoints.Push((object)new UnityEngine.Vector4((float)i_1, (float)j_0, 0.0f, 2f));
             else
               potentialSecretPassesWaypoints.Push((object)new UnityEngine.Vector4((float)i_1, (float)j_0, 0.0f, 1f));
@@ -398,7 +398,7 @@ public partial class WorldFunctions : UnityEngine.MonoBehaviour
             currentCorridorAdjacent = floor.corridors[floor.indexGrid[i_1, j_1]];
             if (currentCorridorAdjacent.exitWalkerThrough == room.exitWalkerThrough && currentCorridorAdjacent.targetWalkerThrough == room.targetWalkerThrough)
               potentialSecretPassagesConnected.Push((object)new UnityEngine.Vector4((float)i_1, (float)j_1, 2f, 0.0f));
-            else if (currentCorridorAdjacent.exitWalkerThrough == coh && !currentCorridorAdjacent.targetWalkerThrough)
+            else if (currentCorridorAdjacent.exitWalkerThrough == wantedExitWalkerThrough && !currentCorridorAdjacent.targetWalkerThrough)
               potentialSecretPassesWaypoints.Push((object)new UnityEngine.Vector4((float)i_1, (float)j_1, 2f, 2f));
             else
               potentialSecretPassesWaypoints.Push((object)new UnityEngine.Vector4((float)i_1, (float)j_1, 2f, 1f));
@@ -414,7 +414,7 @@ public partial class WorldFunctions : UnityEngine.MonoBehaviour
             currentCorridorAdjacent = floor.corridors[floor.indexGrid[i_2, j_2]];
             if (currentCorridorAdjacent.exitWalkerThrough == room.exitWalkerThrough && currentCorridorAdjacent.targetWalkerThrough == room.targetWalkerThrough)
               potentialSecretPassagesConnected.Push((object)new UnityEngine.Vector4((float)i_2, (float)j_2, 1f, 0.0f));
-            else if (currentCorridorAdjacent.exitWalkerThrough == coh && !currentCorridorAdjacent.targetWalkerThrough)
+            else if (currentCorridorAdjacent.exitWalkerThrough == wantedExitWalkerThrough && !currentCorridorAdjacent.targetWalkerThrough)
               potentialSecretPassesWaypoints.Push((object)new UnityEngine.Vector4((float)i_2, (float)j_2, 1f, 2f));
             else
               potentialSecretPassesWaypoints.Push((object)new UnityEngine.Vector4((float)i_2, (float)j_2, 1f, 1f));
@@ -425,7 +425,7 @@ public partial class WorldFunctions : UnityEngine.MonoBehaviour
             currentCorridorAdjacent = floor.corridors[floor.indexGrid[i_3, j_2]];
             if (currentCorridorAdjacent.exitWalkerThrough == room.exitWalkerThrough && currentCorridorAdjacent.targetWalkerThrough == room.targetWalkerThrough)
               potentialSecretPassagesConnected.Push((object)new UnityEngine.Vector4((float)i_3, (float)j_2, 3f, 0.0f));
-            else if (currentCorridorAdjacent.exitWalkerThrough == coh && !currentCorridorAdjacent.targetWalkerThrough)
+            else if (currentCorridorAdjacent.exitWalkerThrough == wantedExitWalkerThrough && !currentCorridorAdjacent.targetWalkerThrough)
               potentialSecretPassesWaypoints.Push((object)new UnityEngine.Vector4((float)i_3, (float)j_2, 3f, 2f));
             else
               potentialSecretPassesWaypoints.Push((object)new UnityEngine.Vector4((float)i_3, (float)j_2, 3f, 1f));
