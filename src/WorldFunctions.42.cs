@@ -68,8 +68,8 @@ public partial class WorldFunctions : MonoBehaviour
         }, typeof(UnityEngine.MonoBehaviour));
     
         int j;
-        int tsai;
-        int tri;
+        int tileX;
+        int tileY;
         bool[,] hmap = new bool[room.sizeX, room.sizeY];
         Room room2;
         int[] dincs;
@@ -78,69 +78,69 @@ public partial class WorldFunctions : MonoBehaviour
         Vector2 offsetvec = new Vector2();
         UnityScript.Lang.Array foundCorners = new UnityScript.Lang.Array();
         UnityScript.Lang.Array foundOffsetvecs = new UnityScript.Lang.Array();
-        tsai = room.originX;
+        tileX = room.originX;
 
-        for (; tsai < (room.originX + room.sizeX); tsai += 2) {
-            tri = room.originY + room.sizeY;
+        for (; tileX < (room.originX + room.sizeX); tileX += 2) {
+            tileY = room.originY + room.sizeY;
             
-            if (!hmap[tsai - room.originX, tri - room.originY - 1]) {
-                corner = TryOverpass(floor, room, room.arrayIndex, tsai, tri, 0, 1, room.exitWalkerThrough, room.targetWalkerThrough);
+            if (!hmap[tileX - room.originX, tileY - room.originY - 1]) {
+                corner = TryOverpass(floor, room, room.arrayIndex, tileX, tileY, 0, 1, room.exitWalkerThrough, room.targetWalkerThrough);
                 
                 if (!(corner.x < 0)) {
                     corner.w = 0;
                     
                     if (corner.z == 0) {
                         ((UnityScript.Lang.Array)foundCorners).Push(corner);
-                        ((UnityScript.Lang.Array)foundOffsetvecs).Push(new Vector2(tsai, tri));
+                        ((UnityScript.Lang.Array)foundOffsetvecs).Push(new Vector2(tileX, tileY));
                     }
                 }
             }
             
-            tri = room.originY - 1;
+            tileY = room.originY - 1;
             
-            if (!hmap[tsai - room.originX, tri - room.originY + 1]) {
-                corner = TryOverpass(floor, room, room.arrayIndex, tsai, tri, 0, -1, room.exitWalkerThrough, room.targetWalkerThrough);
+            if (!hmap[tileX - room.originX, tileY - room.originY + 1]) {
+                corner = TryOverpass(floor, room, room.arrayIndex, tileX, tileY, 0, -1, room.exitWalkerThrough, room.targetWalkerThrough);
                 
                 if (!(corner.x < 0)) {
                     corner.w = 180;
                     
                     if (corner.z == 0) {
                         ((UnityScript.Lang.Array)foundCorners).Push(corner);
-                        ((UnityScript.Lang.Array)foundOffsetvecs).Push(new Vector2(tsai, tri));
+                        ((UnityScript.Lang.Array)foundOffsetvecs).Push(new Vector2(tileX, tileY));
                     }
                 }
             }
         }
         
-        tri = room.originY;
+        tileY = room.originY;
 
-        for (; tri < (room.originY + room.sizeY); tri += 2) {
-            tsai = room.originX + room.sizeX;
+        for (; tileY < (room.originY + room.sizeY); tileY += 2) {
+            tileX = room.originX + room.sizeX;
             
-            if (!hmap[tsai - room.originX - 1, tri - room.originY]) {
-                corner = TryOverpass(floor, room, room.arrayIndex, tsai, tri, 1, 0, room.exitWalkerThrough, room.targetWalkerThrough);
+            if (!hmap[tileX - room.originX - 1, tileY - room.originY]) {
+                corner = TryOverpass(floor, room, room.arrayIndex, tileX, tileY, 1, 0, room.exitWalkerThrough, room.targetWalkerThrough);
                                
                if (!(corner.x < 0)) {
                        corner.w = 90;
                                         
                        if (corner.z == 0) {
                            ((UnityScript.Lang.Array)foundCorners).Push(corner);
-                           ((UnityScript.Lang.Array)foundOffsetvecs).Push(new Vector2(tsai, tri));
+                           ((UnityScript.Lang.Array)foundOffsetvecs).Push(new Vector2(tileX, tileY));
                        }
                    }
             }
             
-            tsai = room.originX - 1;
+            tileX = room.originX - 1;
             
-            if (!hmap[tsai - room.originX + 1, tri - room.originY]) {
-                corner = TryOverpass(floor, room, room.arrayIndex, tsai, tri, -1, 0, room.exitWalkerThrough, room.targetWalkerThrough);
+            if (!hmap[tileX - room.originX + 1, tileY - room.originY]) {
+                corner = TryOverpass(floor, room, room.arrayIndex, tileX, tileY, -1, 0, room.exitWalkerThrough, room.targetWalkerThrough);
                 
                 if (!(corner.x < 0)) {
                     corner.w = 270;
                     
                     if (corner.z == 0) {
                         ((UnityScript.Lang.Array)foundCorners).Push(corner);
-                        ((UnityScript.Lang.Array)foundOffsetvecs).Push(new Vector2(tsai, tri));
+                        ((UnityScript.Lang.Array)foundOffsetvecs).Push(new Vector2(tileX, tileY));
                     }
                 }
             }
@@ -222,61 +222,61 @@ public partial class WorldFunctions : MonoBehaviour
             corridorsWithMatchingWalkers = new UnityScript.Lang.Array();
             corridor = null;
             stepsize = 1;
-            tsai = room.originX;
+            tileX = room.originX;
             
-            for (; tsai < (room.originX + room.sizeX); tsai += stepsize) {
-                tri = room.originY + room.sizeY + 1;
+            for (; tileX < (room.originX + room.sizeX); tileX += stepsize) {
+                tileY = room.originY + room.sizeY + 1;
                 
-                if ((tri < (floor.grid).GetLength(1))) {
-                    if ((int)(floor.grid)[tsai, tri] == 6) {
+                if ((tileY < (floor.grid).GetLength(1))) {
+                    if ((int)(floor.grid)[tileX, tileY] == 6) {
                         
-                        corridor = (Corridor)floor.corridors[((int) (floor.indexGrid)[tsai, tri])];
+                        corridor = (Corridor)floor.corridors[((int) (floor.indexGrid)[tileX, tileY])];
                         
                         if ((corridor.exitWalkerThrough == room.exitWalkerThrough && corridor.targetWalkerThrough == room.targetWalkerThrough)) {
-                            ((UnityScript.Lang.Array)corridorsWithMatchingWalkers).Push(new Vector4(tsai, tri, 0, 0));
+                            ((UnityScript.Lang.Array)corridorsWithMatchingWalkers).Push(new Vector4(tileX, tileY, 0, 0));
                         }
                     }
                 }
                 
-                tri = room.originY - 2;
+                tileY = room.originY - 2;
                 
-                if (tri > 0) {
-                    if ((int)(floor.grid)[tsai, tri] == 6) {
+                if (tileY > 0) {
+                    if ((int)(floor.grid)[tileX, tileY] == 6) {
                         
-                        corridor = (Corridor)floor.corridors[((int) (floor.indexGrid)[tsai, tri])];
+                        corridor = (Corridor)floor.corridors[((int) (floor.indexGrid)[tileX, tileY])];
                         
                         if ((corridor.exitWalkerThrough == room.exitWalkerThrough && corridor.targetWalkerThrough == room.targetWalkerThrough)) {
-                            ((UnityScript.Lang.Array)corridorsWithMatchingWalkers).Push(new Vector4(tsai, tri, 2, 0));
+                            ((UnityScript.Lang.Array)corridorsWithMatchingWalkers).Push(new Vector4(tileX, tileY, 2, 0));
                         }
                     }
                 }
             }
             
-            tri = room.originY;
+            tileY = room.originY;
 
-            for (; tri < (room.originY + room.sizeY); tri += stepsize) {
-                tsai = room.originX + room.sizeX + 1;
+            for (; tileY < (room.originY + room.sizeY); tileY += stepsize) {
+                tileX = room.originX + room.sizeX + 1;
                 
-                if ((tsai < (floor.grid).GetLength(0))) {
-                    if ((int)(floor.grid)[tsai, tri] == 6) {
+                if ((tileX < (floor.grid).GetLength(0))) {
+                    if ((int)(floor.grid)[tileX, tileY] == 6) {
                         
-                        corridor = (Corridor)floor.corridors[((int) (floor.indexGrid)[tsai, tri])];
+                        corridor = (Corridor)floor.corridors[((int) (floor.indexGrid)[tileX, tileY])];
                         
                         if ((corridor.exitWalkerThrough == room.exitWalkerThrough && corridor.targetWalkerThrough == room.targetWalkerThrough)) {
-                            ((UnityScript.Lang.Array)corridorsWithMatchingWalkers).Push(new Vector4(tsai, tri, 1, 0));
+                            ((UnityScript.Lang.Array)corridorsWithMatchingWalkers).Push(new Vector4(tileX, tileY, 1, 0));
                         }
                     }
                 }
                 
-                tsai = room.originX - 2;
+                tileX = room.originX - 2;
                 
-                if (tsai > 0) {
-                    if ((int)(floor.grid)[tsai, tri] == 6) {
+                if (tileX > 0) {
+                    if ((int)(floor.grid)[tileX, tileY] == 6) {
                         
-                        corridor = (Corridor)floor.corridors[((int) (floor.indexGrid)[tsai, tri])];
+                        corridor = (Corridor)floor.corridors[((int) (floor.indexGrid)[tileX, tileY])];
                         
                         if ((corridor.exitWalkerThrough == room.exitWalkerThrough && corridor.targetWalkerThrough == room.targetWalkerThrough)) {
-                            ((UnityScript.Lang.Array)corridorsWithMatchingWalkers).Push(new Vector4(tsai, tri, 3, 0));
+                            ((UnityScript.Lang.Array)corridorsWithMatchingWalkers).Push(new Vector4(tileX, tileY, 3, 0));
                         }
                     }
                 }
@@ -390,55 +390,55 @@ public partial class WorldFunctions : MonoBehaviour
                 UnityScript.Lang.Array foundOffsetvecs2 = new UnityScript.Lang.Array();
 				Vector3 offsetvec2 = new Vector3();
                 
-                tsai = room.originX;
+                tileX = room.originX;
                 
-                for (; tsai < (room.originX + room.sizeX); tsai++) {
-                    tri = room.originY + room.sizeY;
-                    if ((tri < (floor.grid).GetLength(1))) {
-                        if (!hmap[tsai - room.originX, tri - 1 - room.originY]) {
-                            corner2 = TryUpperPassage(floor, tsai, tri, 1, room.exitWalkerThrough, room.targetWalkerThrough, false);
+                for (; tileX < (room.originX + room.sizeX); tileX++) {
+                    tileY = room.originY + room.sizeY;
+                    if ((tileY < (floor.grid).GetLength(1))) {
+                        if (!hmap[tileX - room.originX, tileY - 1 - room.originY]) {
+                            corner2 = TryUpperPassage(floor, tileX, tileY, 1, room.exitWalkerThrough, room.targetWalkerThrough, false);
                             if (!(corner2.x < 0)) {
                                 ((UnityScript.Lang.Array)foundCorners2).Push(corner2);
-                                ((UnityScript.Lang.Array)foundOffsetvecs2).Push(new Vector3(tsai, tri, 0));
+                                ((UnityScript.Lang.Array)foundOffsetvecs2).Push(new Vector3(tileX, tileY, 0));
                             }
                         }
                     }
                     
-                    tri = room.originY - 1;
+                    tileY = room.originY - 1;
                     
-                    if (tri > 0) {
-                        if (!hmap[tsai - room.originX, tri + 1 - room.originY]) {
-                            corner2 = TryUpperPassage(floor, tsai, tri, 1, room.exitWalkerThrough, room.targetWalkerThrough, false);
+                    if (tileY > 0) {
+                        if (!hmap[tileX - room.originX, tileY + 1 - room.originY]) {
+                            corner2 = TryUpperPassage(floor, tileX, tileY, 1, room.exitWalkerThrough, room.targetWalkerThrough, false);
                             if (!(corner2.x < 0)) {
                                 ((UnityScript.Lang.Array)foundCorners2).Push(corner2);
-                                ((UnityScript.Lang.Array)foundOffsetvecs2).Push(new Vector3(tsai, tri, 180));
+                                ((UnityScript.Lang.Array)foundOffsetvecs2).Push(new Vector3(tileX, tileY, 180));
                             }
                         }
                     }
                 }
-                tri = room.originY;
+                tileY = room.originY;
 
-                for (; tri < (room.originY + room.sizeY); tri++) {
-                    tsai = room.originX + room.sizeX;
+                for (; tileY < (room.originY + room.sizeY); tileY++) {
+                    tileX = room.originX + room.sizeX;
                     
-                    if ((tsai < (floor.grid).GetLength(0))) {
-                        if (!hmap[tsai - 1 - room.originX, tri - room.originY]) {
-                            corner2 = TryUpperPassage(floor, tsai, tri, 1, room.exitWalkerThrough, room.targetWalkerThrough, false);
+                    if ((tileX < (floor.grid).GetLength(0))) {
+                        if (!hmap[tileX - 1 - room.originX, tileY - room.originY]) {
+                            corner2 = TryUpperPassage(floor, tileX, tileY, 1, room.exitWalkerThrough, room.targetWalkerThrough, false);
                             if (!(corner2.x < 0)) {
                                 ((UnityScript.Lang.Array)foundCorners2).Push(corner2);
-                                ((UnityScript.Lang.Array)foundOffsetvecs2).Push(new Vector3(tsai, tri, 90));
+                                ((UnityScript.Lang.Array)foundOffsetvecs2).Push(new Vector3(tileX, tileY, 90));
                             }
                         }
                     }
                     
-                    tsai = room.originX - 1;
+                    tileX = room.originX - 1;
 
-                    if (tsai > 0) {
-                        if (!hmap[tsai + 1 - room.originX, tri - room.originY]) {
-                            corner2 = TryUpperPassage(floor, tsai, tri, 1, room.exitWalkerThrough, room.targetWalkerThrough, false);
+                    if (tileX > 0) {
+                        if (!hmap[tileX + 1 - room.originX, tileY - room.originY]) {
+                            corner2 = TryUpperPassage(floor, tileX, tileY, 1, room.exitWalkerThrough, room.targetWalkerThrough, false);
                             if (!(corner2.x < 0)) {
                                 ((UnityScript.Lang.Array)foundCorners2).Push(corner2);
-                                ((UnityScript.Lang.Array)foundOffsetvecs2).Push(new Vector3(tsai, tri, 270));
+                                ((UnityScript.Lang.Array)foundOffsetvecs2).Push(new Vector3(tileX, tileY, 270));
                             }
                         }
                     }
