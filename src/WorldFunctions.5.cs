@@ -326,8 +326,8 @@ public partial class WorldFunctions : MonoBehaviour {
 		    GameObject banner = (GameObject)Instantiate(prefab, origin, Quaternion.Euler(0,currentQuestFacePosition.z,0));
 		    banner.transform.parent = roomArchitecture;
 		    prefab = floor.type.traps[8].prefab;
-		    GameObject foo = (GameObject)Instantiate(prefab, origin, Quaternion.Euler(0,currentQuestFacePosition.z,0));
-		    foo.transform.parent = roomArchitecture;
+		    GameObject questFaceTrap = (GameObject)Instantiate(prefab, origin, Quaternion.Euler(0,currentQuestFacePosition.z,0));
+		    questFaceTrap.transform.parent = roomArchitecture;
 		}
 	}
 
