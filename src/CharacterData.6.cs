@@ -9,9 +9,9 @@ public partial class CharacterData : UnityEngine.MonoBehaviour
 {
     public virtual float GetBurnDmg()
     {
-        float who = (RuntimeServices.UnboxSingle(GetRangedDmg().dmg[0])) * 3;
-        who = RuntimeServices.UnboxSingle(RuntimeServices.InvokeBinaryOperator("op_Multiply", who, RuntimeServices.InvokeBinaryOperator("op_Addition", 1, UnityRuntimeServices.Invoke(RuntimeServices.GetSlice(RuntimeServices.GetSlice(RuntimeServices.GetSlice(skillArrays, "trees", new object[]{1}), "skills", new object[]{6}), "stages", new object[]{1}), "GetValue", new object[]{activeCharacter.skills[1].y[6], 1}, typeof(UnityEngine.MonoBehaviour)))));
-        return who;
+        float burnDmg = (RuntimeServices.UnboxSingle(GetRangedDmg().dmg[0])) * 3;
+        burnDmg = RuntimeServices.UnboxSingle(RuntimeServices.InvokeBinaryOperator("op_Multiply", burnDmg, RuntimeServices.InvokeBinaryOperator("op_Addition", 1, UnityRuntimeServices.Invoke(RuntimeServices.GetSlice(RuntimeServices.GetSlice(RuntimeServices.GetSlice(skillArrays, "trees", new object[]{1}), "skills", new object[]{6}), "stages", new object[]{1}), "GetValue", new object[]{activeCharacter.skills[1].y[6], 1}, typeof(UnityEngine.MonoBehaviour)))));
+        return burnDmg;
     }
     public virtual float GetBurnDmgMelee()
     {
@@ -26,15 +26,15 @@ public partial class CharacterData : UnityEngine.MonoBehaviour
     }
     public virtual float GetBurnDmgFirewalk()
     {
-        float who = globalGameControls.GetCurveForPlayerLevel((int)(globalGameControls.baseFirewalkDmg * 3));
-        who = RuntimeServices.UnboxSingle(RuntimeServices.InvokeBinaryOperator("op_Multiply", who, RuntimeServices.InvokeBinaryOperator("op_Addition", 1, UnityRuntimeServices.Invoke(RuntimeServices.GetSlice(RuntimeServices.GetSlice(RuntimeServices.GetSlice(skillArrays, "trees", new object[]{1}), "skills", new object[]{6}), "stages", new object[]{1}), "GetValue", new object[]{activeCharacter.skills[1].y[6], 1}, typeof(UnityEngine.MonoBehaviour)))));
-        return who;
+        float burnDmg = globalGameControls.GetCurveForPlayerLevel((int)(globalGameControls.baseFirewalkDmg * 3));
+        burnDmg = RuntimeServices.UnboxSingle(RuntimeServices.InvokeBinaryOperator("op_Multiply", burnDmg, RuntimeServices.InvokeBinaryOperator("op_Addition", 1, UnityRuntimeServices.Invoke(RuntimeServices.GetSlice(RuntimeServices.GetSlice(RuntimeServices.GetSlice(skillArrays, "trees", new object[]{1}), "skills", new object[]{6}), "stages", new object[]{1}), "GetValue", new object[]{activeCharacter.skills[1].y[6], 1}, typeof(UnityEngine.MonoBehaviour)))));
+        return burnDmg;
     }
     public virtual float GetBurnDmgLava()
     {
-        float who = globalGameControls.GetCurveForPlayerLevel((int)(globalGameControls.baseNMELavaDmg * 3));
-        who = RuntimeServices.UnboxSingle(RuntimeServices.InvokeBinaryOperator("op_Multiply", who, RuntimeServices.InvokeBinaryOperator("op_Addition", 1, UnityRuntimeServices.Invoke(RuntimeServices.GetSlice(RuntimeServices.GetSlice(RuntimeServices.GetSlice(skillArrays, "trees", new object[]{1}), "skills", new object[]{6}), "stages", new object[]{1}), "GetValue", new object[]{activeCharacter.skills[1].y[6], 1}, typeof(UnityEngine.MonoBehaviour)))));
-        return who;
+        float burnDmg = globalGameControls.GetCurveForPlayerLevel((int)(globalGameControls.baseNMELavaDmg * 3));
+        burnDmg = RuntimeServices.UnboxSingle(RuntimeServices.InvokeBinaryOperator("op_Multiply", burnDmg, RuntimeServices.InvokeBinaryOperator("op_Addition", 1, UnityRuntimeServices.Invoke(RuntimeServices.GetSlice(RuntimeServices.GetSlice(RuntimeServices.GetSlice(skillArrays, "trees", new object[]{1}), "skills", new object[]{6}), "stages", new object[]{1}), "GetValue", new object[]{activeCharacter.skills[1].y[6], 1}, typeof(UnityEngine.MonoBehaviour)))));
+        return burnDmg;
     }
     public virtual float GetBurnDuration()
     {
@@ -199,8 +199,8 @@ public partial class CharacterData : UnityEngine.MonoBehaviour
     }
     public virtual void UpdateCooldownDisplayL()
     {
-        float fig = RuntimeServices.UnboxSingle(RuntimeServices.InvokeBinaryOperator("op_Subtraction", 1, RuntimeServices.InvokeBinaryOperator("op_Division", lungeCooldown, UnityRuntimeServices.GetProperty(RuntimeServices.GetSlice(RuntimeServices.GetSlice(skillArrays, "trees", new object[]{0}), "skills", new object[]{9}), "cooldown"))));
-        UnityRuntimeServices.Invoke(cooldownGraphics, "SetBar", new object[]{1, fig}, typeof(UnityEngine.MonoBehaviour));
+        float cooldownFill = RuntimeServices.UnboxSingle(RuntimeServices.InvokeBinaryOperator("op_Subtraction", 1, RuntimeServices.InvokeBinaryOperator("op_Division", lungeCooldown, UnityRuntimeServices.GetProperty(RuntimeServices.GetSlice(RuntimeServices.GetSlice(skillArrays, "trees", new object[]{0}), "skills", new object[]{9}), "cooldown"))));
+        UnityRuntimeServices.Invoke(cooldownGraphics, "SetBar", new object[]{1, cooldownFill}, typeof(UnityEngine.MonoBehaviour));
     }
     public virtual void UpdateAllCooldownDisplays()
     {
@@ -277,11 +277,11 @@ public partial class CharacterData : UnityEngine.MonoBehaviour
     }
     public virtual float GetComboTimeMulti()
     {
-        float who = 1;
+        float timeMulti = 1;
         if (RuntimeServices.ToBool(RuntimeServices.InvokeBinaryOperator("op_GreaterThanOrEqual", activeCharacter.skills[0].y[0], UnityRuntimeServices.GetProperty(RuntimeServices.GetSlice(RuntimeServices.GetSlice(RuntimeServices.GetSlice(skillArrays, "trees", new object[]{0}), "skills", new object[]{0}), "stages", new object[]{1}), "minSkillLevel"))))
-            who = RuntimeServices.UnboxSingle(RuntimeServices.InvokeBinaryOperator("op_Subtraction", who, UnityRuntimeServices.Invoke(RuntimeServices.GetSlice(RuntimeServices.GetSlice(RuntimeServices.GetSlice(skillArrays, "trees", new object[]{0}), "skills", new object[]{0}), "stages", new object[]{1}), "GetValue", new object[]{activeCharacter.skills[0].y[0], 0}, typeof(UnityEngine.MonoBehaviour))));
-        who *= ((float)(UnityEngine.Mathf.Clamp(UnityEngine.Mathf.Pow(globalGameControls.comboTimeSpeedMulti, (float)comboLevel), (float)0, globalGameControls.maxComboTimeSpeedMulti)));
-        return who;
+            timeMulti = RuntimeServices.UnboxSingle(RuntimeServices.InvokeBinaryOperator("op_Subtraction", timeMulti, UnityRuntimeServices.Invoke(RuntimeServices.GetSlice(RuntimeServices.GetSlice(RuntimeServices.GetSlice(skillArrays, "trees", new object[]{0}), "skills", new object[]{0}), "stages", new object[]{1}), "GetValue", new object[]{activeCharacter.skills[0].y[0], 0}, typeof(UnityEngine.MonoBehaviour))));
+        timeMulti *= ((float)(UnityEngine.Mathf.Clamp(UnityEngine.Mathf.Pow(globalGameControls.comboTimeSpeedMulti, (float)comboLevel), (float)0, globalGameControls.maxComboTimeSpeedMulti)));
+        return timeMulti;
     }
     public virtual void UpdateComboDisplay()
     {
