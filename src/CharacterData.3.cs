@@ -499,11 +499,11 @@ public partial class CharacterData : MonoBehaviour
         float typeValue = (float)than;
         float t = (float)type;
         if (typeValue == 16) typeValue = 1.5f;
-        int tff = type;
-        if (tff == 1 || tff == 20) t = 1;
-        else if (tff == 2 || tff == 22) t = 2;
-        else if (tff == 3 || tff == 23) t = 3;
-        else if (tff == 16 || tff == 11) t = 1.5f;
+        int weaponType = type;
+        if (weaponType == 1 || weaponType == 20) t = 1;
+        else if (weaponType == 2 || weaponType == 22) t = 2;
+        else if (weaponType == 3 || weaponType == 23) t = 3;
+        else if (weaponType == 16 || weaponType == 11) t = 1.5f;
         if (t < typeValue) return 1;
         else if (t == typeValue) return 0;
         else return -1;
