@@ -311,18 +311,18 @@ public partial class Inventory : MonoBehaviour {
 		var n = 1;
 		while (n < UnityScript.Lang.Extensions.get_length(hotKeys))  {
 			if ((RuntimeServices.EqualityOperator(hotKeyItemNames[n], itemName))){
-				var pls = -1;
+				var foundItemID = -1;
 				var pleez = 0;
 				for (var m = 0; m < arrays.inventoryItems.length; m++){
 					
 					if ((RuntimeServices.EqualityOperator(UnityRuntimeServices.GetProperty(UnityRuntimeServices.GetProperty(arrays.inventoryItems[m], "item"), "name"), hotKeyItemNames[n]))){
-						pls = Boo.Lang.Runtime.RuntimeServices.UnboxInt32(UnityRuntimeServices.GetProperty(arrays.inventoryItems[m], "iD"));
+						foundItemID = Boo.Lang.Runtime.RuntimeServices.UnboxInt32(UnityRuntimeServices.GetProperty(arrays.inventoryItems[m], "iD"));
 						pleez = Boo.Lang.Runtime.RuntimeServices.UnboxInt32(UnityRuntimeServices.GetProperty(UnityRuntimeServices.GetProperty(arrays.inventoryItems[m], "item"), "charges"));
 					}
 				}
-				if (pls != -1){
+				if (foundItemID != -1){
 					if (pleez > 0 || ignoreCharges){
-						AssignHotkey(n, pls);
+						AssignHotkey(n, foundItemID);
 					}
 				}
 			}
@@ -367,8 +367,8 @@ public partial class Inventory : MonoBehaviour {
 		return bKeyId;
 	}
 	public virtual void UseKey(int iD){
-		var utem = UnityRuntimeServices.GetProperty(UnityRuntimeServices.GetProperty(arrays.inventoryItems[ArrayFindItem(arrays.inventoryItems, iD)], "item"), "name");
-		UnityRuntimeServices.Invoke(messageText, "SpawnNoticeText", new System.Object[]{Boo.Lang.Runtime.RuntimeServices.op_Addition(((string) utem).ToUpper(), " USED"), 100}, typeof(MonoBehaviour));
+		var itemName = UnityRuntimeServices.GetProperty(UnityRuntimeServices.GetProperty(arrays.inventoryItems[ArrayFindItem(arrays.inventoryItems, iD)], "item"), "name");
+		UnityRuntimeServices.Invoke(messageText, "SpawnNoticeText", new System.Object[]{Boo.Lang.Runtime.RuntimeServices.op_Addition(((string) itemName).ToUpper(), " USED"), 100}, typeof(MonoBehaviour));
 		RemoveItem(iD);
 	}
 	public virtual int HasAmazonQueen(bool dead){
