@@ -109,7 +109,7 @@ public partial class EnemyGeneralBehaviour : UnityEngine.MonoBehaviour
 		}
 		UnityEngine.GameObject foundObject = (UnityEngine.GameObject)null;
 		int itemType = 0;
-		float par = 0;
+		float sqrDistance = 0;
 		float dist = 9999999;
 		bool valid = false;
 		int ix = 0;
@@ -144,10 +144,10 @@ public partial class EnemyGeneralBehaviour : UnityEngine.MonoBehaviour
 					}
 					if (valid)
 					{
-						par = (((UnityEngine.Collider)objectsInSphere[ix]).gameObject.transform.position - transform.position).sqrMagnitude;
-						if (!(par >= dist))
+						sqrDistance = (((UnityEngine.Collider)objectsInSphere[ix]).gameObject.transform.position - transform.position).sqrMagnitude;
+						if (!(sqrDistance >= dist))
 						{
-							dist = par;
+							dist = sqrDistance;
 							foundObject = ((UnityEngine.Collider)objectsInSphere[ix]).gameObject;
 						}
 					}
@@ -175,16 +175,16 @@ public partial class EnemyGeneralBehaviour : UnityEngine.MonoBehaviour
 		}
 		UnityEngine.GameObject foundObject = (UnityEngine.GameObject)null;
 		float dist = 9999999;
-		float par = 0;
+		float sqrDistance = 0;
 		int ix = 0;
 		while (ix < UnityScript.Lang.Extensions.get_length(objectsInSphere))
 		{
 			if ((bool)((PointToChild)((UnityEngine.Component)objectsInSphere[ix]).gameObject.GetComponent(typeof(PointToChild))) && (bool)((OpenChest)((PointToChild)((UnityEngine.Component)objectsInSphere[ix]).gameObject.GetComponent(typeof(PointToChild))).thing.GetComponent(typeof(OpenChest))))
 			{
-				par = (((UnityEngine.Collider)objectsInSphere[ix]).gameObject.transform.position - transform.position).sqrMagnitude;
-				if (!(par >= dist))
+				sqrDistance = (((UnityEngine.Collider)objectsInSphere[ix]).gameObject.transform.position - transform.position).sqrMagnitude;
+				if (!(sqrDistance >= dist))
 				{
-					dist = par;
+					dist = sqrDistance;
 					foundObject = ((UnityEngine.Collider)objectsInSphere[ix]).gameObject;
 				}
 			}
