@@ -51,12 +51,12 @@ public class Pickupable : MonoBehaviour
 	/// </summary>
 	public virtual int ArrayFindItem(UnityScript.Lang.Array array, int iD)
 	{
-		int nay = ((int)0);
-		for (; nay < array.length; nay++)
+		int index = ((int)0);
+		for (; index < array.length; index++)
 		{
-		if (Boo.Lang.Runtime.RuntimeServices.EqualityOperator(UnityScript.Lang.UnityRuntimeServices.GetProperty(array[nay], "iD"), iD))
+		if (Boo.Lang.Runtime.RuntimeServices.EqualityOperator(UnityScript.Lang.UnityRuntimeServices.GetProperty(array[index], "iD"), iD))
 		{
-			return nay;
+			return index;
 		}
 		}
 		return -1;

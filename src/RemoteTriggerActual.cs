@@ -15,15 +15,15 @@ public class RemoteTriggerActual : MonoBehaviour
 	
 	public virtual void Trigger()
 	{
-		int nay = ((int)0);
-		for (; nay < UnityScript.Lang.Extensions.get_length(((System.Array)this.scriptsToTrigger)); nay++)
+		int index = ((int)0);
+		for (; index < UnityScript.Lang.Extensions.get_length(((System.Array)this.scriptsToTrigger)); index++)
 		{
-		UnityScript.Lang.UnityRuntimeServices.Invoke(scriptsToTrigger[nay], "Trigger", new object[]{}, typeof(MonoBehaviour));
+		UnityScript.Lang.UnityRuntimeServices.Invoke(scriptsToTrigger[index], "Trigger", new object[]{}, typeof(MonoBehaviour));
 		}
-		nay = ((int)0);
-		for (; nay < UnityScript.Lang.Extensions.get_length(((System.Array)this.protrudingBoardRemotes)); nay++)
+		index = ((int)0);
+		for (; index < UnityScript.Lang.Extensions.get_length(((System.Array)this.protrudingBoardRemotes)); index++)
 		{
-		StartCoroutine(protrudingBoardRemotes[nay].Trigger());
+		StartCoroutine(protrudingBoardRemotes[index].Trigger());
 		}
 	}
 }
