@@ -1,4 +1,4 @@
-// Crafting at a smithy, the shop, levelling, the skill book, quests, shrines and altars and the race unlocks (issue 11), from a new game through the host.
+// Crafting at a smithy, the shop, levelling, the skill book, quests, shrines and altars and the race unlocks, from a new game through the host.
 using System.IO;
 using System.Linq;
 using UnityEngine;

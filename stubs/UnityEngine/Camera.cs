@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine's Camera (owner: physics), written from src/'s callers. Draws nothing; its projections
+// Stand-in for UnityEngine's Camera, written from src/'s callers. Draws nothing; its projections
 // between world, viewport and screen points are real (perspective or orthographic), from the camera's transform,
 // its rect and Screen.width/height.
 using System;

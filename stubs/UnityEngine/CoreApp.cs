@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine's Application, SceneManager, PlayerPrefs (kept in a file under persistentDataPath),
-// Debug (writes to Engine.Log) and TextAsset (owner: core).
+// Debug (writes to Engine.Log) and TextAsset.
 using System;
 using System.Collections.Generic;
 using System.Globalization;

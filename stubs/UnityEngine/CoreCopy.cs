@@ -1,4 +1,4 @@
-// Stand-in for the engine's serialization as Instantiate and asset loading use it (owner: core).
+// Stand-in for the engine's serialization as Instantiate and asset loading use it.
 // Which fields are kept: for the game's types, public instance fields (not [NonSerialized], not readonly); for the
 // engine stand-in's own types, every instance field not marked [NonSerialized]. Kept field types: numbers, bools,
 // strings, enums, engine Objects (references), one-dimensional arrays and List<T> of kept types, structs,

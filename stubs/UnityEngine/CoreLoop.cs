@@ -1,4 +1,4 @@
-// Stand-in for the engine's player loop (owner: core): the Engine class that the host drives, Time, coroutines and
+// Stand-in for the engine's player loop: the Engine class that the host drives, Time, coroutines and
 // their yield instructions, and the messages (Awake, Start, Update, ...) found by reflection on MonoBehaviours.
 //
 // Engine API for the host:

@@ -1,4 +1,4 @@
-// Stand-in for the engine's transform arithmetic (owner: core): the small vector and rotation helpers that
+// Stand-in for the engine's transform arithmetic: the small vector and rotation helpers that
 // Transform needs, written on the x/y/z/w fields so that the object model does not wait on the maths types.
 // Rotations follow the engine's convention: left-handed axes, Euler angles in degrees applied Z, then X, then Y.
 using System;

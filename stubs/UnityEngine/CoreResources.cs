@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Resources (owner: core): Resources.Load reads assets from the game's Resources folder
+// Stand-in for UnityEngine.Resources: Resources.Load reads assets from the game's Resources folder
 // (Engine.ResourcesRoot, by default src/Resources). Loaded assets are cached; a missing path gives null.
 //
 // "PATH.json" holds a GameObject prefab in this plain JSON form:

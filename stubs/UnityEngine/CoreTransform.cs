@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Transform (owner: core): the hierarchy and the local/world position, rotation and scale.
+// Stand-in for UnityEngine.Transform: the hierarchy and the local/world position, rotation and scale.
 // World values are composed through the parents (translation, rotation, scale), as the engine does.
 using System;
 using System.Collections;

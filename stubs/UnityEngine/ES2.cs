@@ -1,4 +1,4 @@
-// Stand-in for the ES2 save library (owner: runtime): ES2, ES2Writer, ES2Reader, ES2Data. Written from
+// Stand-in for the ES2 save library: ES2, ES2Writer, ES2Reader, ES2Data. Written from
 // its callers in src/ (SaveLoad.cs, LoadGameMenu.cs). Saves are real files: a path is "file" or
 // "file?tag=name"; a relative file lies under Application.persistentDataPath. A file holds its tagged
 // values as one JSON object (one tag a line): numbers, booleans and strings as they are, enums as

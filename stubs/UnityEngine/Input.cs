@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine's Input and KeyCode (owner: physics), written from src/'s callers.
+// Stand-in for UnityEngine's Input and KeyCode, written from src/'s callers.
 // The host feeds it each frame (Press/Release/SetMousePosition/MoveMouse/Type, then EndFrame after the frame);
 // button and axis names map to keys through the game's input settings file (src/ProjectSettings/InputManager.json).
 using System;

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine's maths types (owner: maths): Vector2/3/4, Quaternion, Mathf, Color, Rect, Bounds,
+// Stand-in for UnityEngine's maths types: Vector2/3/4, Quaternion, Mathf, Color, Rect, Bounds,
 // Ray, LayerMask, Random (a seeded PRNG of our own), AnimationCurve/Keyframe. Real arithmetic, written from src/'s
 // callers. Conventions: left-handed, Y up, Z forward, angles in degrees, Euler angles applied Z, then X, then Y.
 using System;

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine's object model (owner: core): Object ("destroyed equals null"), GameObject, Component,
+// Stand-in for UnityEngine's object model: Object ("destroyed equals null"), GameObject, Component,
 // Behaviour, MonoBehaviour. Transform is in CoreTransform.cs, the player loop and coroutines in CoreLoop.cs,
 // the deep copy of Instantiate in CoreCopy.cs. Written from the callers in src/.
 using System;

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine's physics queries and step (owner: physics), written from src/'s callers. Plain: every
+// Stand-in for UnityEngine's physics queries and step, written from src/'s callers. Plain: every
 // collider counts as its world axis-aligned box (PhysicsBodies.cs); rays, overlaps and sweeps test those boxes; each
 // fixed step moves the rigidbodies simply and sends the trigger and collision messages of the pairs of boxes that
 // overlap or touch. Gravity comes from the game's physics settings file (src/ProjectSettings/DynamicsManager.json).

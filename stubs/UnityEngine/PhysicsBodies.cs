@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine's colliders, CharacterController and Rigidbody (owner: physics), written from src/'s
+// Stand-in for UnityEngine's colliders, CharacterController and Rigidbody, written from src/'s
 // callers. Plain: each collider is the world axis-aligned box around its shape (the transform's position, rotation
 // and lossy scale applied to its center/size/radius/height); moves stop at the boxes of non-trigger colliders.
 using System;

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine's rendering, audio, animation, GUI and UI types (owner: maths). Plain: they keep the values
+// Stand-in for UnityEngine's rendering, audio, animation, GUI and UI types. Plain: they keep the values
 // they are given and draw or play nothing (renderers are always visible; audio keeps its clip and isPlaying;
 // Animator/Animation keep their parameters and have no clips, so no animation events). Written from src/'s callers.
 // Assets have public parameterless constructors so that a loader can make blank placeholders.

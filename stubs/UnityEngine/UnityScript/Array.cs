@@ -1,4 +1,4 @@
-// Stand-in for UnityScript's runtime (owner: runtime): UnityScript.Lang.Array, the dynamic list of
+// Stand-in for UnityScript's runtime: UnityScript.Lang.Array, the dynamic list of
 // the converted code. Written from its callers in src/. Elements are plain objects that the callers
 // cast or hand to the late-bound runtime services.
 using System;

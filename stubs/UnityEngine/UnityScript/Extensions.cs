@@ -1,4 +1,4 @@
-// Stand-in for UnityScript's runtime (owner: runtime): Extensions, the "length" of .NET arrays as
+// Stand-in for UnityScript's runtime: Extensions, the "length" of .NET arrays as
 // the converted code calls it. Written from its callers in src/.
 namespace UnityScript.Lang
 {

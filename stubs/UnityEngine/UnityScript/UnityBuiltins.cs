@@ -1,4 +1,4 @@
-// Stand-in for UnityScript's runtime (owner: runtime): UnityBuiltins, the global functions parseInt
+// Stand-in for UnityScript's runtime: UnityBuiltins, the global functions parseInt
 // and parseFloat. Written from their callers in src/.
 using System.Globalization;
 

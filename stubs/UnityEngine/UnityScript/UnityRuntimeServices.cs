@@ -1,4 +1,4 @@
-// Stand-in for UnityScript's runtime (owner: runtime): UnityRuntimeServices, the late-bound calls of
+// Stand-in for UnityScript's runtime: UnityRuntimeServices, the late-bound calls of
 // the converted code. Written from its callers in src/; member lookup, overload choice and
 // conversions are handed on to Boo.Lang's RuntimeServices.
 using System;
