@@ -220,7 +220,7 @@ public class WorldObjectTests
 	public void ABillboardSeenFromTheSideSwitchesItsSpriteSide()
 	{
 		GameHost game = InGame(out StringWriter log, out FloorType type);
-		// as on an item or an enemy: the billboard at its holder's origin (Billboard measures from its localPosition)
+		// as on an item or an enemy: the billboard at its holder's origin
 		var board = new GameObject("board");
 		board.transform.parent = new GameObject("holder") { transform = { position = new Vector3(0, 0.8f, 20) } }.transform;
 		board.transform.localPosition = Vector3.zero;
