@@ -44,9 +44,14 @@ public class AcidPuddle : MonoBehaviour
 				standingInsidePool = true;
 			}
 		}
-		else if (other.gameObject.GetComponent(typeof(EnemyColliderScript)) != null)
+		else
 		{
-			Component enemyGeneralBehaviour = ((EnemyColliderScript)other.gameObject.GetComponent(typeof(EnemyColliderScript))).enemyGeneralBehaviour;
+			EnemyColliderScript enemyCollider = (EnemyColliderScript)other.gameObject.GetComponent(typeof(EnemyColliderScript));
+			if (enemyCollider == null)
+			{
+				return;
+			}
+			Component enemyGeneralBehaviour = enemyCollider.enemyGeneralBehaviour;
 			object aggro = UnityRuntimeServices.GetProperty(UnityRuntimeServices.GetProperty(enemyGeneralBehaviour, "instance"), "aggro");
 			if (RuntimeServices.ToBool(RuntimeServices.InvokeBinaryOperator("op_LessThanOrEqual", aggro, 0)))
 			{
@@ -76,11 +81,12 @@ public class AcidPuddle : MonoBehaviour
 			standingInsidePool = false;
 			return;
 		}
-		if (other.gameObject.GetComponent(typeof(EnemyColliderScript)) == null)
+		EnemyColliderScript enemyCollider = (EnemyColliderScript)other.gameObject.GetComponent(typeof(EnemyColliderScript));
+		if (enemyCollider == null)
 		{
 			return;
 		}
-		Component enemyGeneralBehaviour = ((EnemyColliderScript)other.gameObject.GetComponent(typeof(EnemyColliderScript))).enemyGeneralBehaviour;
+		Component enemyGeneralBehaviour = enemyCollider.enemyGeneralBehaviour;
 		int num = -1;
 		if (temporary)
 		{
