@@ -504,14 +504,14 @@ public class MagicShooter : UnityEngine.MonoBehaviour
 				UnityEngine.Vector3 dir = fireOrigin.transform.forward;
 				if (UnityEngine.Physics.Raycast(((UnityEngine.Component)UnityEngine.Camera.main).transform.position, dir, out tempHit, float.PositiveInfinity, (int)this.layerMask))
 				{
-					if (RuntimeServices.EqualityOperator(((UnityEngine.Component)hit.transform).gameObject.layer, 16))
+					if (RuntimeServices.EqualityOperator(((UnityEngine.Component)tempHit.transform).gameObject.layer, 16))
 					{
-						UnityEngine.Component enemyCollider = (UnityEngine.Component)((EnemyColliderScript)((UnityEngine.Component)hit.transform).gameObject.GetComponent(typeof(EnemyColliderScript)));
+						UnityEngine.Component enemyCollider = (UnityEngine.Component)((EnemyColliderScript)((UnityEngine.Component)tempHit.transform).gameObject.GetComponent(typeof(EnemyColliderScript)));
 						if (RuntimeServices.ToBool(UnityScript.Lang.UnityRuntimeServices.GetProperty((object)enemyCollider, "head")))
 						{
 							UnityScript.Lang.UnityRuntimeServices.Invoke((object)UnityScript.Lang.UnityRuntimeServices.GetProperty((object)enemyCollider, "enemyGeneralBehaviour"), "TakeRangedHeadshot", new object[]
 							{
-								hit.point,
+								tempHit.point,
 								-dir,
 								dmgData
 							}, typeof(UnityEngine.MonoBehaviour));
@@ -520,7 +520,7 @@ public class MagicShooter : UnityEngine.MonoBehaviour
 						{
 							UnityScript.Lang.UnityRuntimeServices.Invoke((object)UnityScript.Lang.UnityRuntimeServices.GetProperty((object)enemyCollider, "enemyGeneralBehaviour"), "TakeRangedHit", new object[]
 							{
-								hit.point,
+								tempHit.point,
 								-dir,
 								dmgData,
 								true
@@ -534,7 +534,7 @@ public class MagicShooter : UnityEngine.MonoBehaviour
 					RuntimeServices.SetSlice((object)UnityScript.Lang.UnityRuntimeServices.GetProperty((object)tempData, "dmgData"), "dmg", new object[]
 					{
 						0,
-						RuntimeServices.InvokeBinaryOperator("op_Division", (object)dmgData.dmg[0], amountOfIcicles)
+						dmgData.dmg[0]
 					});
 					RuntimeServices.SetProperty((object)tempData, "magicShooter", (object)this);
 					if ((bool)(UnityEngine.Object)tempHit.rigidbody)
