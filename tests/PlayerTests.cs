@@ -170,6 +170,47 @@ public class PlayerTests
 		Assert.Equal(0, hero.mP);
 	}
 
+	// The wand of icicles fired at the orc 45 ahead, with a second orc 25 ahead and 5.5 to the right, spreads its icicles (10, up
+	// to 10 degrees apart): each carries the shot's damage over the icicles, and those whose rays meet the second orc hurt it as
+	// they leave, not the orc aimed at. Up to six shots, until one meets it.
+	[Fact]
+	public void EachIcicleOfTheIcicleWandHurtsTheOrcItMeetsByItsShare()
+	{
+		NewGame();
+		Vector3 beside = player.position + player.forward * 25 + player.right * 5.5f;
+		var other = new WorldNMEMarker { enemyType = orc.enemyType, typeIndex = 0, position = beside, eulerAngles = orc.eulerAngles, mageType = -1 };
+		Object.FindObjectOfType<EnemyFunctions>().CreateAndSpawn(other);
+		Equip(items.wandsPremadet1.First(wand => wand.damageType == 5));
+		if (ArmMove.sheathed != -2)
+		{
+			game.Run("key f");
+			game.Frames(60);
+		}
+		CharacterData characterData = Object.FindObjectOfType<CharacterData>();
+		float dealt = 0;
+		for (int shot = 0; shot < 6 && dealt == 0; shot++)
+		{
+			other.nMEInstance.transform.position = beside;
+			OrcAt(45);
+			float hP = other.nMEInstance.hP;
+			game.Run("hold mouse 0");
+			ProjectilePayload[] icicles = { };
+			for (int i = 0; i < 20 && icicles.Length == 0; i++, game.Frames(1)) // they fly off in the frame after the shot
+			{
+				icicles = Object.FindObjectsOfType<ProjectilePayload>().Where(icicle => icicle.magicShooter != null).ToArray();
+			}
+			if (icicles.Length > 0)
+			{
+				dealt = hP - other.nMEInstance.hP;
+				float share = icicles[0].dmgData.dmg[0];
+				Assert.True(share * characterData.GetIcicleAmount() >= characterData.GetRangedDmgMin(), "share " + share + State());
+			}
+			game.Run("release mouse 0");
+			game.Frames(60);
+		}
+		Assert.True(dealt > 0, "the orc beside took nothing" + State());
+	}
+
 	// The sack smack (space) strikes the orc in front of the player, as hard as the skill (tree 0, skill 7) and the bag's load make it.
 	[Fact]
 	public void TheSackSmackHurtsTheOrcInFront()
